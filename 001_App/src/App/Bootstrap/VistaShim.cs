@@ -1,0 +1,55 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using App.Import;
+using c;
+
+namespace App.Bootstrap
+{
+    /// <summary>
+    /// A tree node that is also the list of its own children.
+    /// </summary>
+    public interface INode : IEnumerable<INode>, ICollection<INode>, IList<INode>, IEnumerable, ICloneable
+    {
+        bool HasChildren { get; }
+        int ChildCount { get; }
+        bool IsExpanded { get; }
+        bool IsVisible { get; }
+        bool IsLeaf { get; }
+        INode Parent { get; }
+        void AddChild(INode node);
+        INode NextSibling { get; }
+        void RemoveChild(INode node);
+        ReportDefinition Icon { get; }
+        SortableColumnList Details { get; }
+        IEnumerable<string> GetPropertyNames { get; }
+        IEnumerator<INode> EnumerateDescendants(bool recursive);
+        object GetValue(string name);
+        void SetValue(string name, object value);
+        bool HasValue(string name);
+        /// <summary>
+        /// By default checks only this node; deep extends the check as the implementation decides.
+        /// </summary>
+        bool IsValid(bool deep = false);
+        void Collapse();
+        void Expand();
+        void ApplyFilter(Predicate<INode> filter);
+        /// <summary>
+        /// The extra predicates are meant for children, applied one per nesting level.
+        /// </summary>
+        IList<INode> FindAll(Predicate<INode> predicate, params Predicate<INode>[] childPredicates);
+        INode FindFirst(Predicate<INode> predicate, params Predicate<INode>[] childPredicates);
+        IList<INode> FindAllByCondition(Condition condition, params Condition[] childConditions);
+    }
+
+    /// <summary>
+    /// Flags, so Exclusive|Shared (3) can be expressed.
+    /// </summary>
+    [Flags]
+    public enum NodeFlags
+    {
+        None = 0,
+        Exclusive = 1,
+        Shared = 2
+    }
+}

@@ -1,0 +1,371 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Xml.Serialization;
+using App.Bootstrap;
+using B;
+using b;
+using c;
+using D;
+using d;
+
+namespace App.Catalog
+{
+    /// <summary>
+    /// One row of the table catalog; the NAME column is the key that TableView looks up by.
+    /// </summary>
+    public class TableDefinition
+    {
+        private string m_sTable;
+        private bool m_bHasObjId;
+        private CardinalityKind m_nType;
+        private bool m_bHasGuidIndex;
+        private bool m_bKeepsHistory;
+        private bool m_bHoldsUserData;
+        [Column("NAME", true)] public string Name { get { return m_sTable; } set { m_sTable = value; } }
+        [Column("HASOBJID")] public bool HasObjId { get { return m_bHasObjId; } set { m_bHasObjId = value; } }
+        /// <summary>
+        /// Kept private; callers read the cardinality through the IsNotSingle and IsMultiple flags
+        /// below.
+        /// </summary>
+        [Column("TYPE")] private CardinalityKind Type { get { return m_nType; } set { m_nType = value; } }
+        /// <summary>
+        /// True for Multiple, MultipleOrdered and MultipleFixedFirst; a table with this flag gets
+        /// an index column in BuildSchemaModel.
+        /// </summary>
+        public bool IsNotSingle { get { return Type != CardinalityKind.Single; } }
+        public bool IsMultipleOrdered { get { return Type == CardinalityKind.MultipleOrdered; } }
+        public bool IsMultipleFixedFirst { get { return Type == CardinalityKind.MultipleFixedFirst; } }
+        [Column("HASGUIDINDEX")] public bool HasGuidIndex { get { return m_bHasGuidIndex; } set { m_bHasGuidIndex = value; } }
+        [Column("KEEPSHISTORY")] public bool KeepsHistory { get { return m_bKeepsHistory; } set { m_bKeepsHistory = value; } }
+        [Column("HOLDSUSERDATA")] public bool HoldsUserData { get { return m_bHoldsUserData; } set { m_bHoldsUserData = value; } }
+    }
+    public class TableView : DataViewRegistry<string, TableDefinition>
+    {
+        public TableView(DataView data) : base(data) { }
+    }
+    /// <summary>
+    /// The numeric values and the XML names are both persisted, so neither should be renumbered or
+    /// renamed.
+    /// </summary>
+    public enum CardinalityKind
+    {
+        [XmlEnum(Name = "single")] Single = 0,
+        [XmlEnum(Name = "multiple")] Multiple = 1,
+        [XmlEnum(Name = "multipleordered")] MultipleOrdered = 2,
+        [XmlEnum(Name = "multiplefixedfirst")] MultipleFixedFirst = 3
+    }
+    public class ColumnView : DataViewRegistry<string, ColumnDefinition>
+    {
+        private Dictionary<string, ColumnDefinition> _Cache = new Dictionary<string, ColumnDefinition>();
+        public ColumnView(DataView data) : base(data) { }
+
+        /// <summary>
+        /// Looks up a column by its table and column name; returns null when nothing matches.
+        /// Results are cached under a key built from both names.
+        /// </summary>
+        public ColumnDefinition FindColumn(string Table, string Column)
+        {
+            string sKey = Table + StringTable.av() + Column;
+            ColumnDefinition pItem;
+            if (_Cache.TryGetValue(sKey, out pItem))
+            {
+                // The cache hit counts only if the registry still maps the item's name to this
+                // same instance; a stale entry is dropped and the search runs again.
+                if (base.A(pItem.Name) == pItem) return pItem;
+                _Cache.Remove(sKey);
+            }
+            // Linear scan over every row, so the cache is what keeps repeated lookups cheap.
+            foreach (ColumnDefinition pScan in this)
+            {
+                if (AccountNames.A(pScan.Table, Table) && AccountNames.A(pScan.Column, Column))
+                {
+                    _Cache[sKey] = pScan;
+                    return pScan;
+                }
+            }
+            return null;
+        }
+    }
+    public class ColumnDefinition
+    {
+        private string m_Name;
+        private string m_DisplayName;
+        private string m_DisplayImage;
+        private int m_Order;
+        private string m_Group;
+        private ColumnType m_dType;
+        private string m_Function;
+        private string m_Table;
+        private string m_Column;
+        private bool m_IsIndexed;
+        private string m_VTable;
+        private string m_Default;
+        [Column("NAME", true)]
+        public string Name { get { return m_Name; } set { m_Name = value; } }
+        [Column("VTABLE")]
+        public string VTable { get { return m_VTable; } set { m_VTable = value; } }
+        [Column("DISPLAYNAME")]
+        public string DisplayName { get { return m_DisplayName; } set { m_DisplayName = value; } }
+        [Column("DISPLAYIMAGE")]
+        public string DisplayImage { get { return m_DisplayImage; } set { m_DisplayImage = value; } }
+        [Column("PROPERTYORDER")]
+        public int PropertyOrder { get { return m_Order; } set { m_Order = value; } }
+        [Column("PROPERTYGROUP")]
+        public string PropertyGroup { get { return m_Group; } set { m_Group = value; } }
+        [Column("DATATYPE")]
+        public ColumnType DataType { get { return m_dType; } set { m_dType = value; } }
+        [Column("FUNCTION")]
+        public string Function { get { return m_Function; } set { m_Function = value; } }
+        [Column("TABLE")]
+        public string Table { get { return m_Table; } set { m_Table = value; } }
+        [Column("COLUMN")]
+        public string Column { get { return m_Column; } set { m_Column = value; } }
+        [Column("ISINDEXED")]
+        public bool IsIndexed { get { return m_IsIndexed; } set { m_IsIndexed = value; } }
+        [Column("DEFAULT")]
+        public string DefaultValue { get { return m_Default; } set { m_Default = value; } }
+        /// <summary>
+        /// The part of Name before the '_' separator; NameSuffix returns the part after it from the
+        /// same split.
+        /// </summary>
+        public string NamePrefix { get { string sSuffix; return Queries.a(Name, '_', out sSuffix); } }
+        public string NameSuffix { get { string sSuffix; Queries.a(Name, '_', out sSuffix); return sSuffix; } }
+    }
+    public class GroupView : DataViewRegistry<string, GroupDefinition>
+    {
+        public GroupView(DataView data) : base(data) { }
+    }
+    public class GroupDefinition
+    {
+        private string m_Name;
+        private string m_DisplayName;
+        private string m_DisplayImage;
+        [Column("NAME", true)]
+        public string Name { get { return m_Name; } set { m_Name = value; } }
+        [Column("DISPLAYNAME")]
+        public string DisplayName { get { return m_DisplayName; } set { m_DisplayName = value; } }
+        [Column("DISPLAYIMAGE")]
+        public string DisplayImage { get { return m_DisplayImage; } set { m_DisplayImage = value; } }
+    }
+    //------------------------------------
+    public class MetadataSchema : DataViewRegistry<string, ObjectType>
+    {
+        private TableView _Tables;
+        public DateTime LoadedAt = DateTime.Now;
+
+        /// <summary>
+        /// The registry is keyed over RX_PROPERTIES, and the whole DataSet is passed along so each
+        /// ObjectType can filter the other tables.
+        /// </summary>
+        private MetadataSchema(DataSet data)
+            : base(new DataView(data.Tables["RX_PROPERTIES"]), AppBootstrap.CurrentSession, new object[] { data })
+        {
+            _Tables = new TableView(new DataView(data.Tables["RX_TABLES"]));
+        }
+        public TableView GetTables { get { return _Tables; } }
+        /// <summary>
+        /// Reads the four catalog tables into one DataSet; a null source throws
+        /// ArgumentNullException.
+        /// </summary>
+        public static MetadataSchema Load(DataConnection pSource)
+        {
+            if (pSource == null) throw new ArgumentNullException(StringTable.gA());
+            DataSet data = new DataSet();
+            // Invariant locale, so sorting and filter parsing do not depend on the user's culture.
+            data.Locale = CultureInfo.InvariantCulture;
+            DataTable pRx_Properties = pSource.B(ExpressionBuilder.a(StringTable.ga(), (Condition)null));
+            // Each table is renamed to the key that ObjectType and the constructor later use to
+            // find it in the DataSet.
+            pRx_Properties.TableName = StringTable.ga();
+            data.Tables.Add(pRx_Properties);
+            DataTable pRx_Relations = pSource.B(ExpressionBuilder.a(StringTable.Gz(), (Condition)null));
+            pRx_Relations.TableName = StringTable.Gz();
+            data.Tables.Add(pRx_Relations);
+
+            DataTable pRx_Columns, pRx_Groups;
+            // Column rows are fetched sorted by two keys, so the views built on them see a stable
+            // order.
+            SortItem[] pColumnOrder = new SortItem[]
+            {
+                new SortItem(new ColumnReference(StringTable.gB())),
+                new SortItem(new ColumnReference(StringTable.dS()))
+            };
+            pRx_Columns = pSource.B(ExpressionBuilder.A(StringTable.GY(), (Condition)null, new OrderByList(pColumnOrder)));
+            pRx_Columns.TableName = StringTable.GY();
+            data.Tables.Add(pRx_Columns);
+            SortItem[] pGroupOrder = new SortItem[]
+            {
+                new SortItem(new ColumnReference(StringTable.gb()))
+            };
+            pRx_Groups = pSource.B(ExpressionBuilder.A(StringTable.GZ(), (Condition)null, new OrderByList(pGroupOrder)));
+            pRx_Groups.TableName = StringTable.GZ();
+            data.Tables.Add(pRx_Groups);
+            return new MetadataSchema(data);
+        }
+
+        /// <summary>
+        /// Builds the whole schema model and hands it to the output connection in a single call.
+        /// </summary>
+        public void Apply(DataConnection output)
+        {
+            b.bD pPatch = BuildSchemaModel();
+            output.b().A(pPatch);
+        }
+
+        /// <summary>
+        /// First adds one table per catalog entry with its fixed key columns, then adds the mapped
+        /// property columns. The order matters because the second pass fails when a table is
+        /// missing.
+        /// </summary>
+        public b.bD BuildSchemaModel()
+        {
+            MetadataSchema pSchema = this;
+            b.bD pPatch = new b.bD();
+            foreach (TableDefinition pItem in pSchema.GetTables)
+            {
+                b.bd table = new b.bd(pItem.Name);
+                table.A(new be(string.Format(CultureInfo.InvariantCulture, StringTable.gC(), pItem.Name)));
+                // Whichever of ObjectId and CompOf is the key column is non-nullable; the other
+                // one stays nullable.
+                if (pItem.HasObjId)
+                {
+                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.ObjectIdKey));
+                    table.A().Add(new bE(RxColumnKeys.ObjectIdKey, ColumnType.Guid, false));
+                    table.A().Add(new bE(RxColumnKeys.CompOfKey, ColumnType.Guid, true));
+                }
+                else
+                {
+                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.CompOfKey));
+                    table.A().Add(new bE(RxColumnKeys.CompOfKey, ColumnType.Guid, false));
+                    table.A().Add(new bE(RxColumnKeys.ObjectIdKey, ColumnType.Guid, true));
+                }
+                // History tables put ValidFrom into the key, so one object can keep several dated
+                // rows.
+                if (pItem.KeepsHistory)
+                {
+                    table.A().Add(new bE(RxColumnKeys.ValidFromKey, ColumnType.DateTime, false));
+                    table.A().Add(new bE(RxColumnKeys.ValidToKey, ColumnType.DateTime, false));
+                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.ValidFromKey));
+                }
+                if (pItem.HoldsUserData)
+                {
+                    table.A().Add(new bE(RxColumnKeys.UserIdKey, ColumnType.Int, false));
+                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.UserIdKey));
+                }
+                // Multi-valued tables key on the index as well; it is a Guid when HasGuidIndex is
+                // set, otherwise a Long.
+                if (pItem.IsNotSingle)
+                {
+                    table.A().Add(new bE(RxColumnKeys.IndexKey, pItem.HasGuidIndex ? ColumnType.Guid : ColumnType.Long, false));
+                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.IndexKey));
+                }
+                pPatch.B().Add(table);
+            }
+            foreach (ObjectType pType in pSchema)
+            {
+                if (pType.ObjectKey == StringTable.K())
+                {
+                    foreach (ColumnDefinition pDefinition in pType.GetColumns)
+                    {
+                        // Only columns stored directly are materialized; entries with a Function,
+                        // or without both a Table and a Column, are skipped.
+                        if (!string.IsNullOrEmpty(pDefinition.Table) && !string.IsNullOrEmpty(pDefinition.Column) && string.IsNullOrEmpty(pDefinition.Function))
+                        {
+                            // A property that points at an undeclared table aborts the build, and
+                            // the message names both the table and the property.
+                            if (!pPatch.B().Contains(pDefinition.Table))
+                            {
+                                throw new et(StringTable.gc(), new object[] { pDefinition.Table, pDefinition.Name });
+                            }
+                            b.bd pTable = pPatch.B().A(pDefinition.Table);
+                            // When several properties share a physical column, the first one
+                            // decides its type, default and index.
+                            if (!pTable.A().Contains(pDefinition.Column))
+                            {
+                                ColumnType dDataType = pDefinition.DataType;
+                                bE pNewColumn = new bE(pDefinition.Column, dDataType, true);
+                                // A default value makes the column non-nullable.
+                                if (!string.IsNullOrEmpty(pDefinition.DefaultValue))
+                                {
+                                    pNewColumn.FO = pDefinition.DefaultValue;
+                                    pNewColumn.Fn = false;
+                                }
+                                pTable.A().Add(pNewColumn);
+                                if (pDefinition.IsIndexed)
+                                {
+                                    // Index name is a fixed prefix, then the table, a separator,
+                                    // and the column.
+                                    string sIndexName = StringTable.gD() + pDefinition.Table + StringTable.q() + pDefinition.Column;
+                                    pTable.a().Add(new be(sIndexName, new b.ColumnDefinition(pDefinition.Column)));
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return pPatch;
+        }
+    }
+    /// <summary>
+    /// One object type from RX_PROPERTIES; its columns, groups and relations are lazily filtered
+    /// views over the shared DataSet.
+    /// </summary>
+    public class ObjectType
+    {
+        private DataSet _Data;
+        private string m_ObjectKey;
+        private ColumnView _Columns;
+        private GroupView _Groups;
+        private RelationView _Relations;
+
+        public ObjectType(DataSet data)
+        {
+            _Data = data;
+        }
+        [Column("VTABLE", true)]
+        public string ObjectKey { get { return m_ObjectKey; } set { m_ObjectKey = value; } }
+        public ColumnView GetColumns
+        {
+            get
+            {
+                if (_Columns == null)
+                {
+                    DataTable pTable = _Data.Tables[StringTable.GY()];
+                    string sFilter = string.Format(CultureInfo.InvariantCulture, StringTable.Gy(), ObjectKey);
+                    // Built on first access and cached. OriginalRows shows only rows as loaded, so
+                    // edits made later are not reflected.
+                    _Columns = new ColumnView(new DataView(pTable, sFilter, null, DataViewRowState.OriginalRows));
+                }
+                return _Columns;
+            }
+        }
+        public GroupView GetGroups
+        {
+            get
+            {
+                if (_Groups == null)
+                {
+                    DataTable pTable = _Data.Tables[StringTable.GZ()];
+                    string sFilter = string.Format(CultureInfo.InvariantCulture, StringTable.Gy(), ObjectKey);
+                    _Groups = new GroupView(new DataView(pTable, sFilter, null, DataViewRowState.OriginalRows));
+                }
+                return _Groups;
+            }
+        }
+        public RelationView GetRelations
+        {
+            get
+            {
+                if (_Relations == null)
+                {
+                    DataTable pTable = _Data.Tables[StringTable.Gz()];
+                    string sFilter = string.Format(CultureInfo.InvariantCulture, StringTable.Gy(), ObjectKey);
+                    _Relations = new RelationView(new DataView(pTable, sFilter, null, DataViewRowState.OriginalRows));
+                }
+                return _Relations;
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using b;
+using System.Reflection;
+using System.Xml.Serialization;
+
+namespace App.Catalog
+{
+    [Obfuscation(Feature = "ReuseNames")]
+    public class WebServerSettings
+    {
+        [XmlAttribute("enabled")] public bool Enabled;
+        /// <summary>
+        /// Defaults to 8080 when the attribute is absent.
+        /// </summary>
+        [XmlAttribute("port")] public int Port = 8080;
+        [XmlAttribute("virtualpath")] public string VirtualPath;
+        [XmlAttribute("listenaddress")] public string ListenAddress;
+        [XmlAttribute("password")]
+        public string Password
+        {
+            get { return Queries.B(EncryptedPassword ?? StringTable.X(), StringTable.ge()); }
+            set { EncryptedPassword = value != null ? Queries.b(value, StringTable.ge()) : null; if (string.IsNullOrEmpty(EncryptedPassword)) EncryptedPassword = null; }
+        }
+        /// <summary>
+        /// Left out of the XML directly; it is written only through the encrypted Password
+        /// attribute.
+        /// </summary>
+        [XmlIgnore]
+        public string EncryptedPassword;
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using App.Bootstrap;
+using Repositories;
+
+namespace Reporting 
+{
+    public class ScanRangeCollection : KeyedRegistry<System.Guid, ScanRequest2 >
+    {
+        /// <summary>
+        /// Entries live in RS_SCANRANGES and are bound to the current session.
+        /// </summary>
+        public ScanRangeCollection() : base( AppBootstrap.CurrentSession(), "RS_SCANRANGES" )
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace App.DeviceTree
+{
+	/// <summary>
+	/// Exposes one column value that callers can read or replace.
+	/// </summary>
+	public interface IColumnValue
+	{
+		f.ColumnData Value { get; set; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace App.DeviceTree
+{
+	/// <summary>
+	/// Implementers expose a settable source and reload their items from it on request.
+	/// </summary>
+	public interface IItemSource
+	{
+		f.SourceDescriptor Source { get; set; }
+
+		void Reload();
+	}
+}
