@@ -1403,6 +1403,10 @@ internal partial class StringTable
     public static string dl() { return "dl"; }
     public static string dm() { return "dm"; }
     public static string dn() { return "dn"; }
+    public static string @do() { return "do"; }
+    public static string @if() { return "if"; }
+    public static string @in() { return "in"; }
+    public static string @is() { return "is"; }
     public static string dp() { return "dp"; }
     public static string dq() { return "dq"; }
     public static string dr() { return "dr"; }

@@ -10,6 +10,7 @@ using App.Storage.Xml;
 using Sql;
 using Reporting;
 using Expressions;
+using ColumnDefinition = Expressions.ColumnDefinition;
 
 namespace DataAccess
 {
@@ -164,7 +165,7 @@ namespace DataAccess
                     // The old session object is removed and a new one wraps the same connection.
                     // Callers still holding the old session share that connection.
                     connections.Remove(cSQLConn);
-                    DbSession cSQLConnRet = new DbSession(parId, cSQLConn.Connection, this, parPrimary);
+                    DbSession cSQLConnRet = new DbSession(parId, cSQLConn.connection, this, parPrimary);
                     connections.Add(cSQLConnRet);
                     return cSQLConnRet;
                 }
@@ -355,7 +356,7 @@ namespace DataAccess
                                     // A null value in a column that does not allow nulls is
                                     // replaced by that column's default, if it has one. Otherwise
                                     // the null is inserted as is.
-                                    if (cVal.Value == null && !cDbField.Expression.AllowNull &&
+                                    if (cVal.Value == null && !cDbField.Expression.IsNullable &&
                                         cDbField.Expression.DefaultValue != null)
                                         cVal = new ConstantValue(cDbField.Expression.DefaultValue, cDbField.Table);
 
@@ -394,7 +395,7 @@ namespace DataAccess
             // Only an explicit Dispose releases the connections. The list itself is not cleared.
             if (parDisposing)
                 foreach (DbSession cSQLConn in connections)
-                  cSQLConn.Connection.Dispose();
+                  cSQLConn.connection.Dispose();
         }
 
         public void Dispose()

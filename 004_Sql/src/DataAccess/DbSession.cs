@@ -9,6 +9,7 @@ using App.Storage.Xml;
 using Expressions;
 using Reporting;
 using Sql;
+using StorageException = DataAccess.FormattedException;
 
 namespace DataAccess
 {
@@ -163,7 +164,7 @@ namespace DataAccess
             // is 0.
             EnsureConnection();
 
-            if (Singleton<Logger>.IsCreated())
+            if (Singleton<Logger>.IsCreated)
             {
                 Singleton<Logger>.GetInstance().LogDebug(StringTable.GetText92(), this.ConnectionName, transactionLevel);
             }
@@ -211,7 +212,7 @@ namespace DataAccess
             // Begin makes transactionLevel -1, and the next Begin then skips opening a
             // transaction.
             CheckState();
-            if (Singleton<Logger>.IsCreated())
+            if (Singleton<Logger>.IsCreated)
             {
                 // The logged level is the one that will remain after this commit.
                 Singleton<Logger>.GetInstance().LogDebug(StringTable.GetText95(), this.ConnectionName, transactionLevel - 1);
@@ -255,7 +256,7 @@ namespace DataAccess
             CheckState();
             try
             {
-                if (Singleton<Logger>.IsCreated())
+                if (Singleton<Logger>.IsCreated)
                 {
                     Singleton<Logger>.GetInstance().LogDebug(StringTable.GetText99(), this.ConnectionName);
                 }
@@ -348,7 +349,7 @@ namespace DataAccess
             List<IDbCommand> cmds = new List<IDbCommand>();
             foreach (string sql in sqls)
             {
-                if (Singleton<Logger>.IsCreated())
+                if (Singleton<Logger>.IsCreated)
                 {
                     #region Для отладки
                     StringBuilder debugMessage = new StringBuilder();
@@ -375,7 +376,7 @@ namespace DataAccess
                             string sqlValueStr;
                             // A binary value longer than 256 bytes is replaced by a fixed
                             // placeholder instead of being rendered.
-                            if (sqlValue.Type == ColumnDataType.Binary
+                            if (sqlValue.Type == ColumnDataType.BinaryType
                                 && ((byte[])sqlValue.Value).Length > 256)
                             {
                                 sqlValueStr = StringTable.GetText107();
@@ -688,7 +689,7 @@ namespace DataAccess
                         SqlOptions options = CreateSqlOptions();
                         options.UseParameter = false;
                         string sql = expression.ToSql(options);
-                        if (Singleton<Logger>.IsCreated())
+                        if (Singleton<Logger>.IsCreated)
                         {
                             Singleton<Logger>.GetInstance().LogInfo(StringTable.GetText120(), sql);
                         }
@@ -793,7 +794,7 @@ namespace DataAccess
                     options.UseParameter = false;
                     string sql = SqlRootNode.ToSql(options);
                     ex.Data[StringTable.GetText20()] = sql;
-                    if (Singleton<Logger>.IsCreated())
+                    if (Singleton<Logger>.IsCreated)
                     {
                         StringBuilder debugMessage = new StringBuilder();
                         debugMessage.Append(StringTable.GetText126()).AppendLine(p_SqlRootNode.ToSql(SqlOptions.CreateDefault()));
@@ -855,7 +856,7 @@ namespace DataAccess
                 column.Operator = table;
                 if (table.PrimaryIndex != null)
                 {
-                    column.IsOptional = table.PrimaryIndex.ColumnNames.Contains(schemaColumn.Name);
+                    column.IsOptional = table.PrimaryIndex.Columns.Contains(schemaColumn.Name);
                 }
                 columns.Add(column);
             }
@@ -1062,7 +1063,7 @@ namespace DataAccess
                 if (!dataRow.Table.Columns.Contains(p_strColumnName))
                 {
                     if (p_dbTable.PrimaryIndex == null
-                        || p_dbTable.PrimaryIndex.ColumnNames.Contains(p_strColumnName))
+                        || p_dbTable.PrimaryIndex.Columns.Contains(p_strColumnName))
                     {
                         throw new StorageException(StringTable.GetText132(), p_strColumnName);
                     }
@@ -1073,7 +1074,7 @@ namespace DataAccess
                 }
 
                 if (p_dbTable.PrimaryIndex == null
-                    || p_dbTable.PrimaryIndex.ColumnNames.Contains(p_strColumnName))
+                    || p_dbTable.PrimaryIndex.Columns.Contains(p_strColumnName))
                 {
                     // The Original version is used so the row is still found when the key column
                     // itself was edited. For a deleted row, only Original can be read.
@@ -1316,7 +1317,7 @@ namespace DataAccess
             {
                 if (connection != null)
                 {
-                    if (Singleton<Logger>.IsCreated())
+                    if (Singleton<Logger>.IsCreated)
                     {
                         Singleton<Logger>.GetInstance().LogDebug(StringTable.GetText138(), this.ConnectionName);
                     }

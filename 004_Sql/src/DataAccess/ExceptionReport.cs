@@ -126,7 +126,7 @@ namespace DataAccess {
             StringBuilder sb = new StringBuilder();
             {
                 string s_Message = exception.Message;
-                if (Singleton<StringLocalizer>.IsCreated())
+                if (Singleton<StringLocalizer>.IsCreated)
                     s_Message = Singleton<StringLocalizer>.GetInstance().Translate(exception.Message, new object[0]);
 
                 sb.AppendLine(s_Message);

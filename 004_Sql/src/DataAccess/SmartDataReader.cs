@@ -4,6 +4,8 @@ using App.Storage.Xml;
 using Reporting;
 using Expressions;
 using Sql;
+using ColumnDefinition = Expressions.ColumnDefinition;
+using StorageException = DataAccess.FormattedException;
 
 namespace DataAccess
 {
@@ -251,7 +253,7 @@ namespace DataAccess
 
 							// On PostgreSQL, values of this column type that arrive as strings are
 							// base64-decoded into bytes.
-							if (session.ProviderKind == ProviderKind.PostgreSqlProvider && column.Table == ColumnDataType.kE && boxed is string)
+							if (session.ProviderKind == ProviderKind.PostgreSqlProvider && column.Table == ColumnDataType.BinaryType && boxed is string)
 							{
 								value = Convert.FromBase64String((string)boxed);
 							}

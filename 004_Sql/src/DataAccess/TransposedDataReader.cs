@@ -6,6 +6,8 @@ using App.Storage.Xml;
 using Reporting;
 using Expressions;
 using Sql;
+using ColumnDefinition = Expressions.ColumnDefinition;
+using StorageException = DataAccess.FormattedException;
 
 namespace DataAccess
 {

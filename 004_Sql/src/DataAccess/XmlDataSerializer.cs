@@ -8,6 +8,7 @@ using App.Storage.Xml;
 using Expressions;
 using Reporting;
 using Sql;
+using ColumnDefinition = App.Storage.Xml.ColumnDefinition;
 
 namespace DataAccess
 {
@@ -218,7 +219,7 @@ namespace DataAccess
                                     serializedValue = Convert.ToBoolean(columnValue, CultureInfo.InvariantCulture) ? StringTable.GetText157() : StringTable.GetText156();
                                     break;
 
-                                case ColumnDataType.GuidType:
+                                case ColumnDataType.UniqueIdType:
                                     Guid guid = new Guid(Convert.ToString(columnValue, CultureInfo.InvariantCulture));
                                     serializedValue = guid.ToString(StringTable.GetText199());
                                     break;
@@ -236,7 +237,7 @@ namespace DataAccess
                                     serializedValue = newBlob.ToString();
                                     break;
 
-                                case ColumnDataType.VariantType:
+                                case ColumnDataType.IpAddressType:
                                     serializedValue = columnValue.ToString();
                                     break;
 

@@ -115,7 +115,7 @@ namespace Expressions
                         if (_InputExpression != null)
                         {
                             condition = new BinaryExpression(
-                                FilterOperator.Ki,
+                                FilterOperator.Equal,
                                 (Sql.SqlDataSource)_InputExpression.Clone(),
                                 (Sql.SqlNode)whenThen.WhenExpression.Clone());
                         }
@@ -147,7 +147,7 @@ namespace Expressions
                         if (_InputExpression != null)
                         {
                             condition = new BinaryExpression(
-                                FilterOperator.Ki,
+                                FilterOperator.Equal,
                                 (Sql.SqlDataSource)_InputExpression.Clone(),
                                 (Sql.SqlNode)whenThen.WhenExpression.Clone());
                         }
@@ -175,7 +175,7 @@ namespace Expressions
                     return builder.ToString();
                 // Any dialect not listed here is rejected rather than rendered.
                 default:
-                    throw new SqlException(StringTable.Hx());
+                    throw new DataException(StringTable.Hx());
             }
         }
 
@@ -210,7 +210,7 @@ namespace Expressions
                                 //不能都字符串
                                 if (!QueryFactory.IsTextType(type) || !QueryFactory.IsTextType(itemType))
                                 {
-                                    throw new SqlException(StringTable.HY(), new object[] { type.ToString(), itemType.ToString() });
+                                    throw new DataException(StringTable.HY(), new object[] { type.ToString(), itemType.ToString() });
                                 }
                             }
                         }
@@ -236,7 +236,7 @@ namespace Expressions
                     // In the simple form each WHEN must be a SqlDataSource so it can be resolved
                     // to a value for comparison.
                     Sql.ConstantValue whenResult = ((Sql.SqlDataSource)whenThen.WhenExpression).Resolve(dataRow);
-                    if (BinaryExpression.A(FilterOperator.Ki, inputResult, whenResult))
+                    if (BinaryExpression.Compare(FilterOperator.Equal, inputResult, whenResult))
                     {
                         return whenThen.ThenExpression.Resolve(dataRow);
                     }

@@ -40,5 +40,6 @@ namespace Expressions {
         
         [global::System.Xml.Serialization.XmlEnum(Name = "ipaddress")]
         IpAddressType = 10,
+        NullType = 11,
     }
 }

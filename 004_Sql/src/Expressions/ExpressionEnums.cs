@@ -22,6 +22,12 @@ namespace Expressions {
         None = 0,
         Ascending = 1,
         Descending = 2,
+        And = 3,
+        Or = 4,
+        Not = 5,
+        KQ = And,
+        Kq = Or,
+        KR = Not,
     }
 
     public enum ExportFormat {
@@ -31,6 +37,11 @@ namespace Expressions {
         Excel = 3,
         Xml = 4,
         Html = 5,
+        Add = 6,
+        Subtract = 7,
+        Multiply = 8,
+        Divide = 9,
+        Modulo = 10,
     }
 
     public enum ReportAlignment {
@@ -40,6 +51,17 @@ namespace Expressions {
         Top = 3,
         Middle = 4,
         Bottom = 5,
+        None = 6,
+        Count = 7,
+        Sum = 8,
+        Average = 9,
+        Min = 10,
+        Max = 11,
+        jS = Count,
+        jT = Average,
+        js = Sum,
+        jt = Max,
+        jU = Min,
     }
 
     /// <summary>
@@ -61,5 +83,28 @@ namespace Expressions {
         Kind12 = 12,
         Kind13 = 13,
         Kind14 = 14,
+        Now = 15,
+        Upper = 16,
+        Lower = 17,
+        Trim = 18,
+        Substring = 19,
+        Length = 20,
+        LeftTrim = 21,
+        RightTrim = 22,
+        CurrentDate = 23,
+        CurrentTime = 24,
+        ColumnIndex = 25,
+        CurrentUser = 26,
+        NewId = 27,
+        Concat = 28,
+        Sign = 29,
+        Abs = 30,
+        ToText = 31,
+        DateValue = 32,
+        Time = 33,
+        Date = 34,
+        Null = 35,
+        IfNull = 36,
+        Call = 37,
     }
 }

@@ -1,5 +1,6 @@
 namespace Expressions {
     using System;
+    using Reporting;
     using System.Collections.Generic;
     /// <summary>
     /// Rewrites one statement against a schema. Table sources and result columns are per instance,
@@ -73,7 +74,7 @@ namespace Expressions {
                     if (source.Value == null) {
                         bool isTable = source.ParameterType as Sql.TableIdentifier != null;
                         bool isQuery = source.ParameterType as Sql.SelectStatement != null;
-                        if (isTable && GetSchema().Tables.A(((Sql.TableIdentifier) source.ParameterType).TableName).aNP.Contains(column.ColumnName)
+                        if (isTable && GetSchema().Tables.Find(((Sql.TableIdentifier) source.ParameterType).TableName).Columns.Contains(column.ColumnName)
                             || isQuery && FindSelectColumn((Sql.SelectStatement) source.ParameterType, column.ColumnName) != null) {
                             if (tableName != null) {
                                 throw new QueryException(StringTable.io(), column.ColumnName);
@@ -114,7 +115,7 @@ namespace Expressions {
                 // the schema. For a derived query, the substituted alias wins over the plain
                 // alias.
                 columnName = GetSchema().GetColumnName(table.TableName, columnName);
-                column.Type = GetSchema().Tables.A(table.TableName).aNP.A(columnName).ColumnType;
+                column.Type = GetSchema().Tables.Find(table.TableName).Columns.Find(columnName).ColumnType;
             } else if (query != null) {
                 Sql.SelectColumn selectColumn = FindSelectColumn(query, columnName);
                 if (selectColumn == null) {
@@ -159,17 +160,17 @@ namespace Expressions {
         private void AddResultColumn(Sql.SelectColumn selectColumn) {
             // The result column is named by the select alias. Only a plain column reference on a
             // real table carries schema details, and it is optional when it belongs to the table's
-            // aNQ set.
+            // primary key columns.
             ColumnDefinition definition = new ColumnDefinition();
             definition.Name = selectColumn.Alias;
-            definition.ColumnType = selectColumn.Node.DataType;
+            definition.Table = selectColumn.Node.DataType;
             Sql.ColumnRef column = selectColumn.Node as Sql.ColumnRef;
             if (column != null) {
                 Sql.TableIdentifier table = GetTableSources()[column.TableRef.TableName].ParameterType as Sql.TableIdentifier;
                 if (table != null) {
-                    definition.Operator = GetSchema().Tables.A(table.TableName);
-                    definition.Expression = definition.Operator.aNP.A(column.ColumnName);
-                    if (definition.Operator.aNQ != null && definition.Operator.aNQ.Fo.Contains(column.ColumnName)) {
+                    definition.Operator = GetSchema().Tables.Find(table.TableName);
+                    definition.Expression = definition.Operator.Columns.Find(column.ColumnName);
+                    if (definition.Operator.PrimaryIndex != null && definition.Operator.PrimaryIndex.Columns.Contains(column.ColumnName)) {
                         definition.IsOptional = true;
                     }
                 }
@@ -203,7 +204,7 @@ namespace Expressions {
                 Sql.TableIdentifier tMd = source.ParameterType as Sql.TableIdentifier;
                 Sql.SelectStatement stMd = source.ParameterType as Sql.SelectStatement;
                 if (tMd != null) {
-                    foreach (App.Storage.Xml.ColumnDefinition tableColumn in GetSchema().Tables.A(tMd.TableName).aNP) {
+                    foreach (App.Storage.Xml.ColumnDefinition tableColumn in GetSchema().Tables.Find(tMd.TableName).Columns) {
                         if (App.Storage.Xml.Helpers.MatchGlobPattern(tableColumn.Name, pattern)) {
                             alist.Add(new Sql.SelectColumn(new Sql.ColumnRef(new Sql.TableIdentifier(tMd.TableName), tableColumn.Name)));
                         }
@@ -382,14 +383,14 @@ namespace Expressions {
                 // For definitions whose Table is 0, the type is updated from the select column's
                 // data type after resolution.
                 if (definition.Table == 0) {
-                    definition.ColumnType = selectColumn.DataType;
+                    definition.Table = selectColumn.DataType;
                 }
             }
             
             // For the Jet provider, a join condition that refers to more than one other table
             // moves the preceding joins into a derived subquery. Outer references to those tables
             // are then redirected to the generated subquery columns.
-            if (schema.GetSource().c() == Sql.ProviderKind.MsJetProvider) {
+            if (schema.GetSource().ProviderKind == Sql.ProviderKind.MsJetProvider) {
                 foreach (Sql.JoinTable source in query.SelectTableList) {
                     for (Sql.JoinTable current = source; current != null; current = current.SelectTable) {
                         string alias = current.TableRef.Alias;

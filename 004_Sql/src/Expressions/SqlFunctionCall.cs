@@ -120,9 +120,9 @@ namespace Expressions
       // An unlisted function leaves the name null.
       value = argument.ToSql(info);
 
-      // On SQL Server a kd argument is wrapped before the call; for jt and jU the call result is
+      // On SQL Server a UniqueIdType argument is wrapped before the call; for jt and jU the call result is
       // wrapped again.
-      if (info.SqlDialect == Sql.ProviderKind.MsSqlProvider && argument.DataType == ColumnDataType.kd)
+      if (info.SqlDialect == Sql.ProviderKind.MsSqlProvider && argument.DataType == ColumnDataType.UniqueIdType)
       {
         value = info.ApplyKeywordCase(StringTable.GE()) + value + info.ApplyKeywordCase(StringTable.Hc());
 

@@ -95,7 +95,7 @@ namespace Expressions {
         /// and a repeated culture and condition pair within one key throws.
         /// </summary>
         public static NamedItemCollection LoadStrings( string a, NamedItemCollection b ) {
-            if ( Singleton<Logger>.IsCreated() ) Singleton<Logger>.GetInstance().LogDebug( StringTable.GetText936(), new object[] { a } );
+            if ( Singleton<Logger>.IsCreated ) Singleton<Logger>.GetInstance().LogDebug( StringTable.GetText936(), new object[] { a } );
             System.Xml.XmlReaderSettings readerSettings = new System.Xml.XmlReaderSettings();
             // CloseInput is set because the file reader created below is owned here and must be
             // closed when the using block ends.
@@ -363,7 +363,7 @@ namespace Expressions {
                 else {
                     ci3 = StringTable.GetText951();
                 }
-                if( Singleton<Logger>.IsCreated() ) Singleton<Logger>.GetInstance().LogDebug( StringTable.GetText952(), new object[] { ci3 } );
+                if( Singleton<Logger>.IsCreated ) Singleton<Logger>.GetInstance().LogDebug( StringTable.GetText952(), new object[] { ci3 } );
                 string messageFile = Singleton<PathResolver>.GetInstance().ResolveFile( ci3 + StringTable.GetText953() );
                 if( File.Exists( messageFile ) ) {
                     StringLocalizer.LoadStrings( messageFile, this.strings );
@@ -406,7 +406,7 @@ namespace Expressions {
             formatStringKey = StringLocalizer.StripMarkers( formatStringKey );
                 format = formatStringKey;
                 if( !this.strings.Contains( formatStringKey ) ) {
-                    if( Singleton<Logger>.IsCreated() ) Singleton<Logger>.GetInstance().LogDebug( StringTable.GetText954(), new object[] { formatStringKey } );
+                    if( Singleton<Logger>.IsCreated ) Singleton<Logger>.GetInstance().LogDebug( StringTable.GetText954(), new object[] { formatStringKey } );
                 }
                 else {
                 // Eine Übersetzung wird nur übernommen, wenn ihre Bedingung erfüllt ist.
@@ -451,7 +451,7 @@ namespace Expressions {
                         availableTexts.Add( t );
                     }
                 }
-                if( availableTexts.Count == 0 && Singleton<Logger>.IsCreated() ) {
+                if( availableTexts.Count == 0 && Singleton<Logger>.IsCreated ) {
                     Singleton<Logger>.GetInstance().LogDebug( StringTable.GetText956(), new object[] { formatStringKey } );
                 }
                 bool keyFound = false;

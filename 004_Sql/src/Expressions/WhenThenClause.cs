@@ -46,12 +46,12 @@ namespace Expressions
 
         public override string ToSql(Sql.SqlOptions context)
         {
-            throw new SqlException(StringTable.GetText150());
+            throw new DataException(StringTable.GetText150());
         }
 
         public override Sql.ConstantValue Resolve(System.Data.DataRow dataRow)
         {
-            throw new SqlException(StringTable.GetText150());
+            throw new DataException(StringTable.GetText150());
         }
 
         public override object Clone()

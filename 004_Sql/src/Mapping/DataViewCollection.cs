@@ -53,8 +53,8 @@ namespace Mapping
       {
         // The filter constant takes the column's mapped type so equality is rendered in the right
         // form.
-        ColumnDataType type = db.TableMap.aNo.A(sourceTable).aNP.A(sourceFilterColumn).FN;
-        sourceFilter = new BinaryExpression(FilterOperator.Ki, new ColumnRef(sourceFilterColumn), new ConstantValue(filterValue, type));
+        ColumnDataType type = db.TableMap.Tables.Find(sourceTable).Columns.Find(sourceFilterColumn).ColumnType;
+        sourceFilter = new BinaryExpression(FilterOperator.Equal, new ColumnRef(sourceFilterColumn), new ConstantValue(filterValue, type));
       }
       this.query = QueryFactory.CreateFilteredSelect(sourceTable, sourceFilter);
 
@@ -81,12 +81,12 @@ namespace Mapping
     {
       foreach (MemberInfo memberInfo in typeof(T1).GetMembers())
       {
-        Dz attribute = (Dz)Attribute.GetCustomAttribute(memberInfo, typeof(Dz), false);
+        ColumnMapAttribute attribute = (ColumnMapAttribute)Attribute.GetCustomAttribute(memberInfo, typeof(ColumnMapAttribute), false);
         if (attribute != null && attribute.IsTypeColumn)
         {
           // At most one type column per T1 is allowed.
-          if (typeColumn != null) throw new DZ(StringTable.JL(), typeColumn);
-          typeColumn = attribute.A();
+          if (typeColumn != null) throw new MappingException(StringTable.JL(), typeColumn);
+          typeColumn = attribute.GetColumnName();
           LoadSubclasses();
         }
       }
@@ -100,7 +100,7 @@ namespace Mapping
 
       // The key is read by reflection from the single key member found by FindKeyMember.
       this.keyExtractor = subF != null ? (CloneableKeyedCollection<T0, T1>.KeyExtractor)(r => (T0)subF.GetValue(r)) : r => (T0)subP.GetValue(r, new object[] { });
-      if (this.items == null) this.items = new CloneableKeyedCollection<T0, T1>(this.keyExtractor, new BP<T0>());
+      if (this.items == null) this.items = new CloneableKeyedCollection<T0, T1>(this.keyExtractor, new KeyComparer<T0>());
 
       this.rows.Clear();
       foreach (DataRowView rowView in this.view)
@@ -117,7 +117,7 @@ namespace Mapping
             var classKey = (string)row[this.typeColumn];
             // A type key with no matching subclass throws instead of falling back to T1.
             if (!this.typesByKey.TryGetValue(classKey, out Type t))
-              throw new DZ(StringTable.Jl(), classKey, this.typeColumn);
+              throw new MappingException(StringTable.Jl(), classKey, this.typeColumn);
             item = (T1)Activator.CreateInstance(t, this.itemConstructorParameters);
           }
           else
@@ -164,9 +164,9 @@ namespace Mapping
     private struct MemberEntry
     {
       public MemberInfo member;
-      public Dz attribute;
+      public ColumnMapAttribute attribute;
 
-      public MemberEntry(MemberInfo memberInfo, Dz attr)
+      public MemberEntry(MemberInfo memberInfo, ColumnMapAttribute attr)
       {
         member = memberInfo;
         attribute = attr;
@@ -183,7 +183,7 @@ namespace Mapping
         MemberInfo[] memberInfos = tp.GetMembers(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
         foreach (var item in memberInfos)
         {
-          var din = (Dz)Attribute.GetCustomAttribute(item, typeof(Dz), false);
+          var din = (ColumnMapAttribute)Attribute.GetCustomAttribute(item, typeof(ColumnMapAttribute), false);
           if (din != null && item.DeclaringType == tp) res.Add(new MemberEntry(item, din));
         }
       }
@@ -199,15 +199,15 @@ namespace Mapping
         var item = entry.member;
         var attr = entry.attribute;
         // Exactly one key member is required; none or two both throw.
-        if (attr.a())
+        if (attr.GetIsRequired())
         {
           if (result != null)
-            throw new DZ(StringTable.JM(), typeof(T1).ToString());
+            throw new MappingException(StringTable.JM(), typeof(T1).ToString());
           result = item;
-          column = entry.attribute.A();
+          column = entry.attribute.GetColumnName();
         }
       }
-      if (result == null) throw new DZ(StringTable.Jm(), typeof(T1).ToString());
+      if (result == null) throw new MappingException(StringTable.Jm(), typeof(T1).ToString());
       return result;
     }
 
@@ -231,9 +231,9 @@ namespace Mapping
           dataType = subP.PropertyType;
         }
 
-        if (!attr.IsTypeColumn && !String.IsNullOrEmpty(attr.A()))
+        if (!attr.IsTypeColumn && !String.IsNullOrEmpty(attr.GetColumnName()))
         {
-          var columnName = attr.A();
+          var columnName = attr.GetColumnName();
           if (dataRow.Table.Columns.Contains(columnName))
           {
             var value = dataRow[columnName];
@@ -290,26 +290,26 @@ namespace Mapping
         }
         else if (value.GetType().IsEnum)
         {
-          value = TypeDescriptor.GetConverter(value).ConvertTo(value, row.Table.Columns[attr.A()].DataType);
+          value = TypeDescriptor.GetConverter(value).ConvertTo(value, row.Table.Columns[attr.GetColumnName()].DataType);
         }
-        if (!String.IsNullOrEmpty(attr.A()))
+        if (!String.IsNullOrEmpty(attr.GetColumnName()))
         {
-          object curVal = row[attr.A()];
+          object curVal = row[attr.GetColumnName()];
           // Only changed columns are written, and BeginEdit is called once for the first change.
           if ((value != null) && (curVal != null) && !(value.Equals(curVal)))
           {
             if (!isUpdating) row.BeginEdit();
             isUpdating = true;
 
-            row[attr.A()] = value;
+            row[attr.GetColumnName()] = value;
           }
         }
-        if (attr.a())
+        if (attr.GetIsRequired())
           key = (T0)value;
       }
 
       // Every item must have a non-null key, checked after all columns are copied.
-      if (key == null) { throw new DZ(StringTable.JN()); }
+      if (key == null) { throw new MappingException(StringTable.JN()); }
 
       if (isUpdating) row.EndEdit();
     }

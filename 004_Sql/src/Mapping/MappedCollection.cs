@@ -11,6 +11,7 @@ using App.Storage.Xml;
 using Sql;
 using DataAccess;
 using Expressions;
+using ColumnDefinition = App.Storage.Xml.ColumnDefinition;
 
 namespace Mapping
 {
@@ -81,7 +82,7 @@ namespace Mapping
         /// </summary>
         private void BuildMappings()
         {
-            TableSchema schema = connection.TableMap().Tables.Find(tableName);
+            TableSchema schema = connection.TableMap.Tables.Find(tableName);
             Type itemType = typeof(T1);
             mappings = new List<ColumnMapping>();
 
@@ -92,7 +93,7 @@ namespace Mapping
 
                 foreach (MemberInfo member in members)
                 {
-                    MappedColumnAttribute column = (MappedColumnAttribute)Attribute.GetCustomAttribute(member, typeof(MappedColumnAttribute), false);
+                    ColumnMapAttribute column = (ColumnMapAttribute)Attribute.GetCustomAttribute(member, typeof(ColumnMapAttribute), false);
                     var field = member as FieldInfo;
                     var property = member as PropertyInfo;
 
@@ -191,7 +192,7 @@ namespace Mapping
 
                                 // At most one member may be marked as key. A second key anywhere
                                 // in the hierarchy aborts construction.
-                                if (column.IsKey())
+                                if (column.GetIsRequired())
                                 {
                                     if (keyMapping == null) { keyMapping = mapping; }
                                     else
@@ -442,7 +443,7 @@ namespace Mapping
             {
                 SqlCondition condition = null;
 
-                foreach (IndexColumn indexColumn in connection.TableMap().Tables.Find(tableName).PrimaryIndex.Columns)
+                foreach (IndexColumn indexColumn in connection.TableMap.Tables.Find(tableName).PrimaryIndex.Columns)
                 {
                     ColumnMapping found = null;
 
@@ -474,7 +475,7 @@ namespace Mapping
 
             foreach (ColumnMapping mapping in mappings)
             {
-                if (!mapping.ColumnAttribute.IsKey() || !skipKey)
+                if (!mapping.ColumnAttribute.GetIsRequired() || !skipKey)
                 {
                     if (!string.IsNullOrEmpty(mapping.ColumnAttribute.GetColumnName()))
                     {
@@ -515,7 +516,7 @@ namespace Mapping
 
                 if (columnName != null)
                 {
-                     columnType = connection.TableMap().Tables.Find(tableName).Columns.Find(columnName).ColumnType;
+                     columnType = connection.TableMap.Tables.Find(tableName).Columns.Find(columnName).ColumnType;
                      condition = new BinaryExpression(FilterOperator.Equal, new ColumnRef(columnName), new ConstantValue(value, columnType));
                 }
 
@@ -745,7 +746,7 @@ namespace Mapping
 
             public MemberInfo Member;
 
-            public MappedColumnAttribute ColumnAttribute;
+            public ColumnMapAttribute ColumnAttribute;
 
             public ColumnDefinition Column;
 

@@ -205,7 +205,7 @@ namespace Reporting
         {
             ColumnDataType Type = target.DataType;
             // Undefined and binary columns are matched as strings.
-            if (Type == ColumnDataType.UndefinedType || Type == ColumnDataType.BinaryType)
+            if (Type == ColumnDataType.NoneType || Type == ColumnDataType.BinaryType)
             {
                 Type = ColumnDataType.StringType;
             }
@@ -482,7 +482,7 @@ namespace Reporting
                     SortState OrderDirection = (SortState)SortOrder;
                     int MemberIndexAsInt = (int)MemberIndex;
                     // Positions of zero or less, or direction None, mean no sorting.
-                    if (MemberIndexAsInt > 0 && OrderDirection != SortState.None)
+                    if (MemberIndexAsInt > 0 && OrderDirection != SortState.Unsorted)
                     {
                         OrderByItem TemporaryOrderExpression = new OrderByItem((SqlDataSource)Expression.Clone(), OrderDirection == SortState.Descending ? QueryMode.ModeSecond : QueryMode.ModeFirst);
                         if (row == Item)

@@ -36,7 +36,7 @@ namespace Reporting
                 {
                     // The stream is left open because the decoded image may still read from it.
                     MemoryStream stream = new MemoryStream(Data);
-                    image = System.Drawing.Image.FromStream(stream);
+                    image = PdfSharp.Drawing.XImage.FromStream(stream);
                 }
                 return image;
             }

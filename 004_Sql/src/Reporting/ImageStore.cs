@@ -205,7 +205,7 @@ namespace Reporting
                         // the resolved path passes the check.
                         if (!Helpers.IsSafeFilePath(file))
                         {
-                            file = PathResolver.c(file);
+                            file = Singleton<PathResolver>.GetInstance().ResolveFile(file);
                         }
                         if (file != null && Helpers.IsSafeFilePath(file))
                         {

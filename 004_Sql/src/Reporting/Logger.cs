@@ -257,7 +257,7 @@ namespace Reporting
 
         public void LogInfo(string message, params object[] args)
         {
-            Write(LogLevel.Info, message, args);
+            Write(LogLevel.Information, message, args);
         }
 
         public void LogWarning(string message)

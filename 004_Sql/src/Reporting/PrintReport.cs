@@ -6,6 +6,7 @@ using PdfSharp.Drawing;
 using PdfSharp;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
 namespace Reporting
 {
@@ -149,6 +150,11 @@ namespace Reporting
             return this.bounds;
         }
 
+        XRect IBounded.Bounds
+        {
+            get { return this.bounds; }
+        }
+
         private void SetBounds(XRect value)
         {
             this.bounds = value;
@@ -183,7 +189,7 @@ namespace Reporting
                     // Retrieve graphics object from the page event
                     System.Drawing.Graphics graphics = e.Graphics;
                     graphics.ScaleTransform(1.3888888f, 1.3888888f);
-                    XGraphics xGraphics = XGraphics.FromGraphics(graphics, new XSize(e.PageBounds.Width / 100f * 72f, e.PageBounds.Height / 100f * 72f), XGraphicsUnit.Point);
+                    XGraphics xGraphics = XGraphicsGdi.FromGraphics(graphics, new XSize(e.PageBounds.Width / 100f * 72f, e.PageBounds.Height / 100f * 72f), XGraphicsUnit.Point);
                     this.RenderPage(new PdfCanvas(xGraphics), this.currentPage);
                     this.currentPage++;
                     e.HasMorePages = this.currentPage <= this.pageCount;
@@ -235,7 +241,7 @@ namespace Reporting
             System.Drawing.Printing.PageSettings settings = this.printDocument.DefaultPageSettings;
             try
             {
-                PdfSharp.Drawing.XRect pageBounds = (XRect)settings.Bounds;
+                PdfSharp.Drawing.XRect pageBounds = new XRect(settings.Bounds.X, settings.Bounds.Y, settings.Bounds.Width, settings.Bounds.Height);
                 this.SetPageSize(new XSize(this.HundredthsInchToMillimeters(pageBounds.Width), this.HundredthsInchToMillimeters(pageBounds.Height)));
                 this.printerMargins = new Margins(this.HundredthsInchToMillimeters(settings.Margins.Left), this.HundredthsInchToMillimeters(settings.Margins.Top), this.HundredthsInchToMillimeters(settings.Margins.Right), this.HundredthsInchToMillimeters(settings.Margins.Bottom));
             }
@@ -277,7 +283,7 @@ namespace Reporting
             if (!this.UseFixedMargins())
             {
                 var current = this.ContentMargins();
-                margins = new Margins(Math.Max(current.Left(), this.printerMargins.Left()), Math.Max(this.ContentMargins().Top(), this.printerMargins.Top()), Math.Max(this.ContentMargins().Right(), this.printerMargins.Right()), Math.Max(this.ContentMargins().Bottom(), this.printerMargins.Bottom()));
+                margins = new Margins(Math.Max(current.Left, this.printerMargins.Left), Math.Max(this.ContentMargins().Top, this.printerMargins.Top), Math.Max(this.ContentMargins().Right, this.printerMargins.Right), Math.Max(this.ContentMargins().Bottom, this.printerMargins.Bottom));
             }
             else
             {
@@ -288,24 +294,24 @@ namespace Reporting
             if (this.Header() != null)
             {
                 // The header is as wide as the space between the margins
-                this.Header().Measure(canvas, size.Width - margins.Left() - margins.Right() - this.Header().Margin().Left() - this.Header().Margin().Right(), -1, null);
+                this.Header().Measure(canvas, size.Width - margins.Left - margins.Right - this.Header().Margin.Left - this.Header().Margin.Right, -1, null);
                 // Height taken by the header at the top
-                headerHeight = this.Header().Size().Height + this.Header().Margin().Top() + this.Header().Margin().Bottom();
-                this.Header().Arrange(new PdfSharp.Drawing.XPoint(margins.Left() + this.Header().Margin().Left(), margins.Top() + this.Header().Margin().Top()), 0, 0);
+                headerHeight = this.Header().Size.Height + this.Header().Margin.Top + this.Header().Margin.Bottom;
+                this.Header().Arrange(new PdfSharp.Drawing.XPoint(margins.Left + this.Header().Margin.Left, margins.Top + this.Header().Margin.Top), 0, 0);
             }
             if (this.Footer() != null)
             {
-                this.Footer().Measure(canvas, size.Width - margins.Left() - margins.Right(), -1, null);
+                this.Footer().Measure(canvas, size.Width - margins.Left - margins.Right, -1, null);
                 // Height taken by the footer at the bottom
-                footerHeight = this.Footer().Size().Height + this.Footer().Margin().Top() + this.Footer().Margin().Bottom();
-                this.Footer().Arrange(new XPoint(margins.Left() + this.Footer().Margin().Left(), size.Height - margins.Bottom() - footerHeight + this.Footer().Margin().Top()), 0, 0);
+                footerHeight = this.Footer().Size.Height + this.Footer().Margin.Top + this.Footer().Margin.Bottom;
+                this.Footer().Arrange(new XPoint(margins.Left + this.Footer().Margin.Left, size.Height - margins.Bottom - footerHeight + this.Footer().Margin.Top), 0, 0);
             }
             // Area of the body between header and footer
-            this.SetBounds(new PdfSharp.Drawing.XRect(margins.Left() + ((Element2)this.Body()).Margin().Left(), margins.Top() + headerHeight + ((Element2)this.Body()).Margin().Top(), size.Width - margins.Left() - margins.Right() - ((Element2)this.Body()).Margin().Left() - ((Element2)this.Body()).Margin().Right(), size.Height - margins.Top() - margins.Bottom() - ((Element2)this.Body()).Margin().Top() - ((Element2)this.Body()).Margin().Bottom() - headerHeight - footerHeight));
+            this.SetBounds(new PdfSharp.Drawing.XRect(margins.Left + ((Element2)this.Body()).Margin.Left, margins.Top + headerHeight + ((Element2)this.Body()).Margin.Top, size.Width - margins.Left - margins.Right - ((Element2)this.Body()).Margin.Left - ((Element2)this.Body()).Margin.Right, size.Height - margins.Top - margins.Bottom - ((Element2)this.Body()).Margin.Top - ((Element2)this.Body()).Margin.Bottom - headerHeight - footerHeight));
             this.Body().Measure(canvas, this.Bounds().Width, this.Bounds().Height, this);
             ((Element2)this.Body()).Arrange(this.Bounds().TopLeft, 1, this.Bounds().TopLeft.Y);
-            this.pageCount = this.Body().RowSpan() + 1;
-            return this.Body().RowSpan() + 1;
+            this.pageCount = this.Body().RowSpan + 1;
+            return this.Body().RowSpan + 1;
         }
         /// <summary>
         /// Draws the report on the graphics and on the specified page.
@@ -577,9 +583,9 @@ namespace Reporting
                 writer.RegisterFormatter(typeof(Margins), o =>
                 {
                     Margins p = (Margins)o;
-                    if (p.Left() == 0 && p.Top() == 0 && p.Right() == 0 && p.Bottom() == 0)
+                    if (p.Left == 0 && p.Top == 0 && p.Right == 0 && p.Bottom == 0)
                         return null;
-                    return string.Format(CultureInfo.InvariantCulture, StringTable.GetText475(), p.Left(), p.Top(), p.Right(), p.Bottom());
+                    return string.Format(CultureInfo.InvariantCulture, StringTable.GetText475(), p.Left, p.Top, p.Right, p.Bottom);
                 });
                 writer.RegisterFormatter(typeof(PdfSharp.Drawing.XColor), o =>
                 {

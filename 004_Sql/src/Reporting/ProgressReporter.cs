@@ -50,6 +50,10 @@ namespace Reporting {
             return this.stopRequested;
         }
 
+        bool IExpressionNode.IsEmpty {
+            get { return this.IsEmpty(); }
+        }
+
         private void SetStopRequested(bool value) {
             this.stopRequested = value;
         }

@@ -26,6 +26,13 @@ namespace Reporting {
         Value = 1,
         Range = 2,
         Custom = 3,
+        Rows = Value,
+        All = Range,
+        Columns = Custom,
+        HAusrichtungZentriert = Range,
+        HAusrichtungRechts = Custom,
+        HF = Range,
+        Hf = Custom,
     }
 
     public enum SortState {
@@ -45,5 +52,10 @@ namespace Reporting {
         None = 0,
         Grouped = 1,
         Summarized = 2,
+        All = Grouped,
+        Total = Summarized,
+        HAusrichtungZentriert = Grouped,
+        VAusrichtungUnten = Summarized,
+        Hg = Summarized,
     }
 }

@@ -87,7 +87,7 @@ namespace Reporting
     //
     // public methods
 
-    public override void Layout(PdfCanvas info, double x, double y, IBounded anchor)
+    public override void Measure(PdfCanvas info, double x, double y, IBounded anchor)
     {
       // Rows are rebuilt from Items on every layout, so earlier runs never accumulate.
       this.Rows.Clear();
@@ -160,7 +160,7 @@ namespace Reporting
                 BeginsNewRow = beginsNewRow,
                 BeginsNewParagraph = beginsNewParagraph
               };
-              run.A(ResultGrouping.Hg);
+              run.VerticalAlignment = ResultGrouping.Hg;
               this.Rows.Add(run);
             }
             // A newline marks the next run as a paragraph start; punctuation also forces a new row
@@ -188,7 +188,7 @@ namespace Reporting
             BeginsNewRow = beginsNewRow,
             BeginsNewParagraph = beginsNewParagraph
           };
-          run.A(ResultGrouping.Hg);
+          run.VerticalAlignment = ResultGrouping.Hg;
           this.Rows.Add(run);
         }
 
@@ -198,7 +198,7 @@ namespace Reporting
         beginsNewRow = false;
       }
 
-      base.Layout(info, x, y, anchor);
+      base.Measure(info, x, y, anchor);
     }
 
     public override string ToString()

@@ -70,7 +70,7 @@ namespace Reporting
             set { summary = value; }
         }
 
-        public override void Render(PdfCanvas canvas, double width, double height, IBounded bounds)
+        public override void Measure(PdfCanvas canvas, double width, double height, IBounded bounds)
         {
             double totalWidth = 0;
             foreach (ReportShape column in Columns)
@@ -120,7 +120,7 @@ namespace Reporting
                 Items.Add((Element2)cell);
             }
 
-            base.Render(canvas, width, height, bounds);
+            base.Measure(canvas, width, height, bounds);
 
             // After layout, each non-data child, such as a repeated header or the prefix, gets the
             // first and last data row numbers of the run that follows it, plus the total row
@@ -209,9 +209,9 @@ namespace Reporting
             return children;
         }
 
-        public override void WriteXml(XmlObjectWriter writer)
+        public override void Serialize(XmlObjectWriter writer)
         {
-            base.WriteXml(writer);
+            base.Serialize(writer);
 
             writer.SetRootName(StringTable.GetText445());
             // A name-less null entry is queued ahead of the other elements; null values are not
@@ -231,12 +231,12 @@ namespace Reporting
             writer.AddAttribute(StringTable.GetText430(), null);
         }
 
-        public override void ReadXml(ObjectReader reader)
+        public override void Deserialize(ObjectReader reader)
         {
             // Rows are read before the base data and the columns, in an order that differs from
             // the one WriteXml uses.
             reader.ReadElements<ReportChart>(StringTable.GetText498(), Rows);
-            base.ReadXml(reader);
+            base.Deserialize(reader);
             reader.ReadElements<ReportShape>(StringTable.GetText491(), Columns);
 
             Prefix = (Element2)reader.ReadElement(StringTable.GetText492());

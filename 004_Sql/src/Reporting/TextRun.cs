@@ -65,6 +65,10 @@ namespace Reporting
       }
     }
 
+    public bool BeginsNewRow { get; set; }
+
+    public bool BeginsNewParagraph { get; set; }
+
     public static XSize MeasureText(PdfCanvas info, string text, XFont style)
     {
       return info.MeasureString(text, style, XStringFormat.TopLeft);
@@ -80,7 +84,7 @@ namespace Reporting
       size.Width += this.Padding.Left + this.Padding.Right;
       size.Height += this.Padding.Top + this.Padding.Bottom;
 
-      this.A(size);
+      this.Size = size;
     }
 
     public override void Render(PdfCanvas info, int anchorLevel, IBounded anchor, IDictionary<string, string> originals)
@@ -123,8 +127,8 @@ namespace Reporting
                   var actualSize = info.MeasureString(text, this.Font, XStringFormats.Default);
                   adjustedRegion = new XRect
                     (
-                      region.Left + (region.Width - actualSize.Width) * this.HorizontalFactor,
-                      region.Top + (region.Height - actualSize.Height) * this.VerticalFactor,
+                      region.Left + (region.Width - actualSize.Width) * this.HorizontalFactor(),
+                      region.Top + (region.Height - actualSize.Height) * this.VerticalFactor(),
                       actualSize.Width,
                       actualSize.Height
                     );

@@ -171,7 +171,7 @@ namespace Reporting
                     // Every handler is tried, not only the first that succeeds, so several may add
                     // to the same object.
                     foreach (IRowFilter handler in activeHandlers)
-                        if (handler.TryWrite(this, value))
+                        if (handler.Accept(this, value))
                             handled = true;
                     if (!handled)
                         throw new Exception(string.Format(StringTable.GetText481(), value.GetType().ToString()));
@@ -238,7 +238,7 @@ namespace Reporting
             // No finalizer here, but this keeps derived types from needing to suppress one.
             GC.SuppressFinalize(this);
         }
-        bool IRowFilter.TryWrite(XmlObjectWriter target, object value)
+        bool IRowFilter.Accept(XmlObjectWriter target, object value)
         {
             IVisitor visitor = value as IVisitor;
             if (visitor != null)
@@ -246,6 +246,11 @@ namespace Reporting
                 visitor.Serialize(target);
                 return true;
             }
+            return false;
+        }
+        bool IRowFilter.Accept(ObjectReader source, object value)
+        {
+            // The writer only writes.
             return false;
         }
 

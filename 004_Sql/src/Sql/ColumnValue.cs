@@ -8,14 +8,14 @@ namespace Sql
     /// </summary>
     internal struct ColumnValue {
         public string Text;
-        public decimal Number;
+        public decimal NumberValue;
         public SqlNode Node;
-        public SqlDataSource DataSource;
+        public SqlDataSource Expression;
         public SqlCondition Condition;
-        public XmlValueKind ValueKind;
-        public DateTime Date;
+        public XmlValueKind JoinKind;
+        public DateTime DateValue;
         public Expressions.ColumnFlags Flags;
-        public bool Boolean;
-        public byte[] Binary;
+        public bool Flag;
+        public byte[] IntegerValue;
     }
 }

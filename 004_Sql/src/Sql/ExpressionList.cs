@@ -1,6 +1,6 @@
 namespace Sql
 {
-    public class ExpressionList : ExpressionBase
+    public class ExpressionList : OperandList
     {
 
         #region Constructors

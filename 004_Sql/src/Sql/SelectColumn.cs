@@ -139,7 +139,7 @@ namespace Sql
 			}
 
 			// Column attributes are rendered only for the Native dialect.
-			if (ColumnAttributes != null && ColumnAttributes.Count > 0 && Context.SqlDialect == ProviderKind.Native)
+			if (ColumnAttributes != null && ColumnAttributes.Count > 0 && Context.SqlDialect == ProviderKind.RenlazaProvider)
 			{
 				Result.Append(Context.ApplyKeywordCase(StringTable.GetText640())).Append(ColumnAttributes.ToSql(Context));
 			}

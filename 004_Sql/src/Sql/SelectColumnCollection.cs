@@ -37,7 +37,7 @@ namespace Sql
                 foreach (SelectColumn ColumnIdentifier in this)
                 {
                     // Hidden columns are left out for every dialect except Native.
-                    if (Context.SqlDialect == ProviderKind.Native || ColumnIdentifier.Visible)
+                    if (Context.SqlDialect == ProviderKind.RenlazaProvider || ColumnIdentifier.Visible)
                     {
                         if (Result.Length > 0)
                         {

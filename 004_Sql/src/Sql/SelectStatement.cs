@@ -155,7 +155,7 @@ namespace Sql
 			StringBuilder Result = new StringBuilder();
             Result.Append(Context.ApplyKeywordCase(StringTable.GetText622()));
 			// The transpose keyword is rendered only for the Native dialect.
-			if (transpose && Context.SqlDialect == ProviderKind.Native)
+			if (transpose && Context.SqlDialect == ProviderKind.RenlazaProvider)
 			{
 				Result.Append(Context.ApplyKeywordCase(StringTable.GetText623()));
 			}

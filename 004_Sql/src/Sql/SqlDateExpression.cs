@@ -139,7 +139,7 @@ namespace Sql
             switch (text.SqlDialect)
             {
                 // Inside Standard, the function kind decides the form of the output.
-                case DatenbankTypen.Standard:
+                case ProviderKind.RenlazaProvider:
                     // Each case needs only its own operands; an operand that the case uses but is
                     // null causes a NullReferenceException.
                     switch (Function)

@@ -20,12 +20,21 @@ namespace Sql
         MySqlProvider = 4,
         [System.Xml.Serialization.XmlEnum("oracle")]
         OracleProvider = 5,
+        None = 6,
+        Sqlite = 7,
     }
 
     [Flags]
     public enum ParseOptions {
         None = 0,
         Extended = 1,
+        Default = None,
+        iv = None,
+        CompactSyntax = 2,
+        Compact = CompactSyntax,
+        Legacy = 4,
+        AccessType = 8,
+        NoParameters = 16,
     }
 
     /// <summary>
@@ -42,6 +51,18 @@ namespace Sql
         Element6 = 6,
         Element7 = 7,
         Element8 = 8,
+        Primary = 20,
+        Function = 21,
+        Unknown = 22,
+        JD = 23,
+        Multiply = 24,
+        Add = 25,
+        Comparison = 26,
+        JF = 27,
+        Jf = 28,
+        JG = 29,
+        Join = 30,
+        JC = 31,
     }
 
     public enum XmlValueKind {
@@ -49,6 +70,10 @@ namespace Sql
         Number = 1,
         Date = 2,
         Binary = 3,
+        None = 4,
+        Inner = 5,
+        LeftOuter = 6,
+        RightOuter = 7,
     }
 
     public enum BoolOption {
@@ -84,6 +109,15 @@ namespace Sql
         Dashed = 2,
         Dotted = 3,
         DashDotted = 4,
+        Empty = 5,
+        Value = 6,
+        Column = 7,
+        Range = 8,
+        Thisday = Empty,
+        Today = Value,
+        Intoday = Range,
+        Intodays = 9,
+        Today4 = Column,
     }
 
     public enum QueryMode {

@@ -57,7 +57,7 @@ namespace Sql
             switch (text.SqlDialect)
             {
                 // Standard is the only dialect that produces output.
-                case DatenbankTypen.Standard:
+                case ProviderKind.RenlazaProvider:
                     // The name is wrapped in the same text on both sides.
                     return StringTable.GetText398() + name + StringTable.GetText398();
                 // Any other dialect reaches this branch.

@@ -54,7 +54,7 @@ namespace Sql
             switch (text.SqlDialect)
             {
                 // Standard is the only supported dialect.
-                case DatenbankTypen.Standard:
+                case ProviderKind.RenlazaProvider:
                     // The name is wrapped in the same text on both sides.
                     return StringTable.GetText398() + name + StringTable.GetText398();
                 // Every other dialect throws.

@@ -1023,19 +1023,19 @@ namespace Sql
 				// The table is at depth 8, the column names at 6 and the values at 2 of the ten
 				// symbols of rule 21.
 				case 21:
-					CurrentValue.Node = new Expressions.InsertStatement((TableIdentifier)StackValue(8).Node, (Expressions.ColumnNameList)StackValue(6).Node, (Expressions.ExpressionList)StackValue(2).Node);
+					CurrentValue.Node = new Expressions.InsertStatement((TableIdentifier)StackValue(8).Node, (Expressions.ColumnNameList)StackValue(6).Node, (ExpressionList)StackValue(2).Node);
 					return;
 				// -70 values always come from rules 222 to 232, so they are ConstantValue and this
 				// cast holds.
 				case 22:
 				{
-					Expressions.ExpressionList values = new Expressions.ExpressionList();
+					ExpressionList values = new ExpressionList();
 					values.Add((ConstantValue)StackValue(1).Expression);
 					CurrentValue.Node = values;
 					return;
 				}
 				case 23:
-					((Expressions.ExpressionList)StackValue(3).Node).Add((ConstantValue)StackValue(1).Expression);
+					((ExpressionList)StackValue(3).Node).Add((ConstantValue)StackValue(1).Expression);
 					CurrentValue.Node = StackValue(3).Node;
 					return;
 				// One name per 149 token, in source order.
@@ -1178,7 +1178,7 @@ namespace Sql
 					return;
 				// The name is at depth 4, the type at 3, the flags at 2 and the default at 1.
 				case 57:
-					CurrentValue.Node = new InsertStatement(StackValue(4).Text, (Expressions.DataTypeExpression)StackValue(3).Node, StackValue(2).Flags, (ConstantValue)StackValue(1).Node);
+					CurrentValue.Node = new cx(StackValue(4).Text, (Expressions.DataTypeExpression)StackValue(3).Node, StackValue(2).Flags, (ConstantValue)StackValue(1).Node);
 					return;
 				case 59:
 					CurrentValue.Flags = Expressions.ColumnFlags.Flag1;
@@ -1219,7 +1219,7 @@ namespace Sql
 					CurrentValue.Node = new Expressions.DataTypeExpression(Expressions.ColumnDataType.DateType);
 					return;
 				case 71:
-					CurrentValue.Node = new Expressions.DataTypeExpression(Expressions.ColumnDataType.DecimalType);
+					CurrentValue.Node = new Expressions.DataTypeExpression(Expressions.ColumnDataType.UniqueIdType);
 					return;
 				// Depths for the ten symbols of rule 72: -60 at 9 (Distinct), -61 at 8
 				// (Transpose), -18 at 7, -19 at 5, -43 at 4, -29 at 3, -44 at 2 and -30 at 1.
@@ -1370,14 +1370,14 @@ namespace Sql
 				}
 				case 110:
 				{
-					ExpressionBase expressions = new ExpressionBase();
+					OperandList expressions = new OperandList();
 					expressions.Add(StackValue(1).Expression);
 					CurrentValue.Node = expressions;
 					return;
 				}
 				case 112:
 				{
-					ExpressionBase expressions = (ExpressionBase)StackValue(4).Node;
+					OperandList expressions = (OperandList)StackValue(4).Node;
 					expressions.Add(StackValue(2).Expression);
 					CurrentValue.Node = expressions;
 					return;
@@ -1495,14 +1495,14 @@ namespace Sql
 				// The operand list inside 145 parentheses; rule 146 takes the list at depth 3.
 				case 145:
 				{
-					ExpressionBase expressions = new ExpressionBase();
+					OperandList expressions = new OperandList();
 					expressions.Add(StackValue(1).Expression);
 					CurrentValue.Node = expressions;
 					return;
 				}
 				case 146:
 				{
-					ExpressionBase expressions = (ExpressionBase)StackValue(3).Node;
+					OperandList expressions = (OperandList)StackValue(3).Node;
 					expressions.Add(StackValue(1).Expression);
 					CurrentValue.Node = expressions;
 					return;
@@ -1530,10 +1530,10 @@ namespace Sql
 					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.NotEqual, StackValue(3).Expression, (SqlNode)StackValue(1).Expression);
 					return;
 				case 156:
-					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.LessThan, StackValue(3).Expression, (SqlNode)StackValue(1).Expression);
+					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.Less, StackValue(3).Expression, (SqlNode)StackValue(1).Expression);
 					return;
 				case 157:
-					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.GreaterThan, StackValue(3).Expression, (SqlNode)StackValue(1).Expression);
+					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.Greater, StackValue(3).Expression, (SqlNode)StackValue(1).Expression);
 					return;
 				case 158:
 					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.LessOrEqual, StackValue(3).Expression, (SqlNode)StackValue(1).Expression);
@@ -1554,7 +1554,7 @@ namespace Sql
 				case 163:
 					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.IsNotNull, StackValue(4).Expression);
 					return;
-				// Depth 2 holds either an ExpressionBase from -37 (rules 164 and 165) or a
+				// Depth 2 holds either an OperandList from -37 (rules 164 and 165) or a
 				// SelectStatement from -4 (rules 166 and 167).
 				case 164:
 				case 166:
@@ -1573,10 +1573,10 @@ namespace Sql
 					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.NotEqual, (SqlDataSource)null, (SqlNode)StackValue(1).Expression);
 					return;
 				case 170:
-					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.LessThan, (SqlDataSource)null, (SqlNode)StackValue(1).Expression);
+					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.Less, (SqlDataSource)null, (SqlNode)StackValue(1).Expression);
 					return;
 				case 171:
-					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.GreaterThan, (SqlDataSource)null, (SqlNode)StackValue(1).Expression);
+					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.Greater, (SqlDataSource)null, (SqlNode)StackValue(1).Expression);
 					return;
 				case 172:
 					CurrentValue.Condition = new Expressions.BinaryExpression(Expressions.FilterOperator.LessOrEqual, (SqlDataSource)null, (SqlNode)StackValue(1).Expression);
@@ -1673,10 +1673,10 @@ namespace Sql
 					CurrentValue.Expression = new Expressions.SqlFunctionCall(Expressions.ReportAlignment.Average, StackValue(2).Expression);
 					return;
 				case 202:
-					CurrentValue.Expression = new Expressions.SqlFunctionCall(Expressions.ReportAlignment.Minimum, StackValue(2).Expression);
+					CurrentValue.Expression = new Expressions.SqlFunctionCall(Expressions.ReportAlignment.Min, StackValue(2).Expression);
 					return;
 				case 203:
-					CurrentValue.Expression = new Expressions.SqlFunctionCall(Expressions.ReportAlignment.Maximum, StackValue(2).Expression);
+					CurrentValue.Expression = new Expressions.SqlFunctionCall(Expressions.ReportAlignment.Max, StackValue(2).Expression);
 					return;
 				case 204:
 					CurrentValue.Expression = new Expressions.DateFunctionNode(Expressions.ExpressionKind.Now);
@@ -1735,13 +1735,13 @@ namespace Sql
 					CurrentValue.Node = new TableIdentifier(StackValue(1).Text);
 					return;
 				// Each literal token keeps its own conversion. 150 is stored from Text as
-				// DecimalType, 155 from IntegerValue, 152 from NumberValue, and 153 from
+				// UniqueIdType, 155 from IntegerValue, 152 from NumberValue, and 153 from
 				// NumberValue typed IntegerType.
 				case 222:
 					CurrentValue.Expression = new ConstantValue(StackValue(1).Text);
 					return;
 				case 223:
-					CurrentValue.Expression = new ConstantValue((object)StackValue(1).Text, Expressions.ColumnDataType.DecimalType);
+					CurrentValue.Expression = new ConstantValue((object)StackValue(1).Text, Expressions.ColumnDataType.UniqueIdType);
 					return;
 				case 224:
 					CurrentValue.Expression = new ConstantValue(StackValue(1).IntegerValue);

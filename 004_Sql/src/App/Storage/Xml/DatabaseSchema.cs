@@ -90,19 +90,19 @@ namespace App.Storage.Xml {
 
             // SQL Server Compact is excluded here even though it reports the SQL Server provider
             // kind, so it falls through to the NotImplementedException branch.
-            if (session.ProviderKind() == ProviderKind.MsSqlProvider && session.Dialect() != DatabaseProvider.MsSqlCompactProvider) {
+            if (session.ProviderKind == ProviderKind.MsSqlProvider && session.Dialect != DatabaseProvider.MsSqlCompactProvider) {
                 DataTable data = session.QueryTable(new TextStatement(StringTable.GetText209()));
                 foreach (global::System.Data.DataRow row in data.Rows) {
                     result.Add((string)row[StringTable.GetText196()]);
                 }
             }
-            else if (session.ProviderKind() == ProviderKind.PostgreSqlProvider) {
+            else if (session.ProviderKind == ProviderKind.PostgreSqlProvider) {
                 DataTable data = session.QueryTable(new TextStatement(StringTable.GetText210()));
                 foreach (global::System.Data.DataRow row in data.Rows) {
                     result.Add((string)row[StringTable.GetText211()]);
                 }
             }
-            else if (session.ProviderKind() == ProviderKind.MySqlProvider) {
+            else if (session.ProviderKind == ProviderKind.MySqlProvider) {
                 DataTable data = session.QueryTable(new TextStatement(StringTable.GetText212()));
                 foreach (global::System.Data.DataRow row in data.Rows) {
                     result.Add((string)row[StringTable.GetText213()]);
@@ -144,7 +144,7 @@ namespace App.Storage.Xml {
 
             // The dialect is tested before the provider kind, so the Oracle dialect takes this
             // branch rather than the later OracleProvider branch.
-            if (session.Dialect() == DatabaseProvider.OracleProvider) {
+            if (session.Dialect == DatabaseProvider.OracleDatabaseProvider) {
                 DataTable schemaTables = session.QueryTable(new TextStatement(StringTable.GetText215()));
                 DataView vw = new DataView(schemaTables);
                 vw.Sort = StringTable.GetText196();
@@ -154,17 +154,17 @@ namespace App.Storage.Xml {
                     refTabNames.Add(tableName, tableName);
                 }
             }
-            else if (session.Dialect() == DatabaseProvider.MsSqlCompactProvider) {
+            else if (session.Dialect == DatabaseProvider.MsSqlCompactProvider) {
                 DataTable schemaTables = session.QueryTable(new TextStatement(StringTable.GetText217()));
                 foreach (global::System.Data.DataRow vRow in schemaTables.Rows) {
                     string tableName = (string)(vRow[StringTable.GetText218()]);
                     refTabNames.Add(tableName, tableName);
                 }
             }
-            else if (session.Dialect() == DatabaseProvider.OleDbProvider || session.ProviderKind() == ProviderKind.MsSqlProvider) {
+            else if (session.Dialect == DatabaseProvider.OleDbProvider || session.ProviderKind == ProviderKind.MsSqlProvider) {
                 DataTable schemaTables;
 
-                if (session.ProviderKind() == ProviderKind.MsSqlProvider) {
+                if (session.ProviderKind == ProviderKind.MsSqlProvider) {
                     schemaTables = session.QueryTable(new TextStatement(StringTable.GetText219()));
                 }
                 else {
@@ -180,7 +180,7 @@ namespace App.Storage.Xml {
                     string tableType = (string)(vRow[StringTable.GetText220()]);
                     // Only the SQL Server query returns an owner column. With OLE DB the owner is
                     // null, and the exclusion test compares against null.
-                    string owner = session.ProviderKind() == ProviderKind.MsSqlProvider ? (string)(vRow[StringTable.GetText221()]) : null;
+                    string owner = session.ProviderKind == ProviderKind.MsSqlProvider ? (string)(vRow[StringTable.GetText221()]) : null;
 
                     if (tableType == StringTable.GetText222() && tableName != StringTable.GetText223() && !tableName.StartsWith(StringTable.GetText224())) {
                         refTabNames.Add(tableName, tableName);
@@ -192,7 +192,7 @@ namespace App.Storage.Xml {
                     }
                 }
             }
-            else if (session.ProviderKind() == ProviderKind.MySqlProvider) {
+            else if (session.ProviderKind == ProviderKind.MySqlProvider) {
                 DataTable schemaTables = session.QueryTable(new TextStatement(StringTable.GetText228()));
                 DataView vw = new DataView(schemaTables);
                 vw.Sort = StringTable.GetText216();
@@ -208,7 +208,7 @@ namespace App.Storage.Xml {
                     }
                 }
             }
-            else if (session.ProviderKind() == ProviderKind.PostgreSqlProvider) {
+            else if (session.ProviderKind == ProviderKind.PostgreSqlProvider) {
                 DataTable schemaTables = session.QueryTable(new TextStatement(StringTable.GetText230()));
                 foreach (global::System.Data.DataRow vRow in schemaTables.Rows) {
                     string tableName = (string)(vRow[StringTable.GetText216()]);
@@ -220,7 +220,7 @@ namespace App.Storage.Xml {
                     }
                 }
             }
-            else if (session.ProviderKind() == ProviderKind.OracleProvider) {
+            else if (session.ProviderKind == ProviderKind.OracleProvider) {
                 DataTable schemaTables = session.QueryTable(new TextStatement(StringTable.GetText233()));
                 foreach (global::System.Data.DataRow vRow in schemaTables.Rows) {
                     string tableName = (string)(vRow[StringTable.GetText216()]);
@@ -233,7 +233,7 @@ namespace App.Storage.Xml {
                 }
             }
             else {
-                throw new SchemaException(StringTable.GetText235(), session.ProviderKind().ToString());
+                throw new SchemaException(StringTable.GetText235(), session.ProviderKind.ToString());
             }
 
             // With clearExisting set to false, cached TableSchema objects for names that still
@@ -511,6 +511,10 @@ namespace App.Storage.Xml {
         public T0 GetByKey(string key) {
             return base[key];
         }
+
+        public T0 Find(string key) {
+            return GetByKey(key);
+        }
     }
 
     public class FilterableBindingList<T0> : System.ComponentModel.BindingList<T0> {
@@ -688,13 +692,13 @@ namespace App.Storage.Xml {
 
         public override void LogException(Exception ex, string file) {
             // Reports are dropped silently until the Logger singleton has been created.
-            if (Singleton<Logger>.IsCreated()) {
+            if (Singleton<Logger>.IsCreated) {
                 Singleton<Logger>.GetInstance().LogInfo(ExceptionReport.BuildReport(ex));
             }
         }
 
         public override void LogExceptionFlag(Exception ex, bool tracePresence) {
-            if (Singleton<Logger>.IsCreated()) {
+            if (Singleton<Logger>.IsCreated) {
                 Singleton<Logger>.GetInstance().LogInfo(ExceptionReport.BuildReport(ex));
             }
         }

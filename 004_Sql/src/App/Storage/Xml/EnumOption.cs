@@ -38,7 +38,7 @@ namespace App.Storage.Xml
 						string displaystring = attribute.Description;
 						// The description is translated only when a localizer already exists and
 						// the text is a localization key.
-						if (Singleton<StringLocalizer>.IsCreated() && StringLocalizer.IsLocalizationKey(displaystring))
+						if (Singleton<StringLocalizer>.IsCreated && StringLocalizer.IsLocalizationKey(displaystring))
 							displaystring = Singleton<StringLocalizer>.GetInstance().Translate(displaystring, new object[0]);
 
 						object value = field.GetValue(null);

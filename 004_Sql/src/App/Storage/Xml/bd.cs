@@ -150,7 +150,7 @@ namespace App.Storage.Xml
             ColumnDataType result = ColumnDataType.NoneType;
             string name;
             int index;
-            switch (session.ProviderKind())
+            switch (session.ProviderKind)
             {
                 case ProviderKind.MsJetProvider:
                 case ProviderKind.MsSqlProvider:
@@ -164,7 +164,7 @@ namespace App.Storage.Xml
                     {
                         length = Convert.ToInt64(size, CultureInfo.InvariantCulture);
                     }
-                    if (session.Dialect() == DatabaseProvider.MsSqlCeProvider)
+                    if (session.Dialect == DatabaseProvider.MsSqlCeProvider)
                     {
                         name = (string)typeName;
                         if (name != null)
@@ -215,7 +215,7 @@ namespace App.Storage.Xml
                                 switch (index)
                                 {
                                     case 0:
-                                        result = ColumnDataType.kd;
+                                        result = ColumnDataType.UniqueIdType;
                                         break;
                                     case 1:
                                     case 2:
@@ -223,7 +223,7 @@ namespace App.Storage.Xml
                                         // A CE string column becomes StringType only when its
                                         // length is positive and fits MaxIdentifierLength().
                                         // Otherwise it becomes TextType.
-                                        if (length > 0L && length <= session.MaxIdentifierLength())
+                                        if (length > 0L && length <= session.MaxIdentifierLength)
                                         {
                                             result = ColumnDataType.StringType;
                                         }
@@ -236,10 +236,10 @@ namespace App.Storage.Xml
                                         result = ColumnDataType.IntegerType;
                                         break;
                                     case 5:
-                                        result = ColumnDataType.ke;
+                                        result = ColumnDataType.BooleanType;
                                         break;
                                     case 6:
-                                        result = ColumnDataType.kE;
+                                        result = ColumnDataType.BinaryType;
                                         break;
                                     case 7:
                                         result = ColumnDataType.DateType;
@@ -248,7 +248,7 @@ namespace App.Storage.Xml
                             }
                         }
                     }
-                    else if (session.Dialect() == DatabaseProvider.MsSqlCompactProvider)
+                    else if (session.Dialect == DatabaseProvider.MsSqlCompactProvider)
                     {
                         name = (string)typeName;
                         if (name != null)
@@ -300,7 +300,7 @@ namespace App.Storage.Xml
                                 switch (index)
                                 {
                                     case 0:
-                                        result = ColumnDataType.kd;
+                                        result = ColumnDataType.UniqueIdType;
                                         break;
                                     case 1:
                                         result = ColumnDataType.DateType;
@@ -319,10 +319,10 @@ namespace App.Storage.Xml
                                         break;
                                     case 6:
                                     case 7:
-                                        result = ColumnDataType.kE;
+                                        result = ColumnDataType.BinaryType;
                                         break;
                                     case 8:
-                                        result = ColumnDataType.ke;
+                                        result = ColumnDataType.BooleanType;
                                         break;
                                 }
                             }
@@ -338,7 +338,7 @@ namespace App.Storage.Xml
                             case 130:
                                 // A zero or oversized length maps to TextType. Any other length
                                 // maps to StringType.
-                                if (length == 0L || length > session.MaxIdentifierLength())
+                                if (length == 0L || length > session.MaxIdentifierLength)
                                 {
                                     result = ColumnDataType.TextType;
                                 }
@@ -358,17 +358,17 @@ namespace App.Storage.Xml
                                 result = ColumnDataType.IntegerType;
                                 break;
                             case 128:
-                                result = ColumnDataType.kE;
+                                result = ColumnDataType.BinaryType;
                                 break;
                             case 11:
-                                result = ColumnDataType.ke;
+                                result = ColumnDataType.BooleanType;
                                 break;
                             case 7:
                             case 135:
                                 result = ColumnDataType.DateType;
                                 break;
                             case 72:
-                                result = ColumnDataType.kd;
+                                result = ColumnDataType.UniqueIdType;
                                 break;
                         }
                     }
@@ -436,12 +436,12 @@ namespace App.Storage.Xml
                                     result = ColumnDataType.NumberType;
                                     break;
                                 case 3:
-                                    // The same type name maps to kE or TextType depending on the
+                                    // The same type name maps to BinaryType or TextType depending on the
                                     // prefix of the detail text. A null or empty detail always
                                     // gives TextType.
                                     if (!string.IsNullOrEmpty(detail) && detail.StartsWith(StringTable.GetText265()))
                                     {
-                                        result = ColumnDataType.kE;
+                                        result = ColumnDataType.BinaryType;
                                     }
                                     else
                                     {
@@ -452,10 +452,10 @@ namespace App.Storage.Xml
                                     result = ColumnDataType.NumberType;
                                     break;
                                 case 5:
-                                    result = ColumnDataType.ke;
+                                    result = ColumnDataType.BooleanType;
                                     break;
                                 case 6:
-                                    result = ColumnDataType.kE;
+                                    result = ColumnDataType.BinaryType;
                                     break;
                                 case 7:
                                     result = ColumnDataType.DateType;
@@ -561,10 +561,10 @@ namespace App.Storage.Xml
                             result = ColumnDataType.TextType;
                             break;
                         case 8:
-                            result = ColumnDataType.ke;
+                            result = ColumnDataType.BooleanType;
                             break;
                         case 9:
-                            result = ColumnDataType.kE;
+                            result = ColumnDataType.BinaryType;
                             break;
                     }
                     break;
@@ -641,11 +641,11 @@ namespace App.Storage.Xml
                                 result = ColumnDataType.TextType;
                                 break;
                             case 6:
-                                // A length of 1 marks ke. Longer values of the same type stay
+                                // A length of 1 marks BooleanType. Longer values of the same type stay
                                 // strings.
                                 if (length == 1L)
                                 {
-                                    result = ColumnDataType.ke;
+                                    result = ColumnDataType.BooleanType;
                                 }
                                 else
                                 {
@@ -656,7 +656,7 @@ namespace App.Storage.Xml
                                 result = ColumnDataType.DateType;
                                 break;
                             case 8:
-                                result = ColumnDataType.kE;
+                                result = ColumnDataType.BinaryType;
                                 break;
                         }
                     }
@@ -666,7 +666,7 @@ namespace App.Storage.Xml
                 default:
                     throw new SchemaException(StringTable.GetText284(), new object[]
                     {
-                        session.ProviderKind().ToString()
+                        session.ProviderKind.ToString()
                     });
             }
             // Every branch that finds no match, including RenlazaProvider, which maps nothing,
@@ -675,7 +675,7 @@ namespace App.Storage.Xml
             {
                 throw new SchemaException(StringTable.GetText285(), new object[]
                 {
-                    session.ProviderKind().ToString(),
+                    session.ProviderKind.ToString(),
                     typeName.ToString()
                 });
             }
@@ -683,13 +683,13 @@ namespace App.Storage.Xml
             // MaxIdentifierLength() - 1 were 32, the length-32 rule would take precedence.
             if (result == ColumnDataType.StringType && length == 32L)
             {
-                result = ColumnDataType.kd;
+                result = ColumnDataType.UniqueIdType;
             }
             // For example, with MaxIdentifierLength() = 255, a string column of length 254 becomes
-            // kF.
-            if (result == ColumnDataType.StringType && length == session.MaxIdentifierLength() - 1)
+            // IpAddressType.
+            if (result == ColumnDataType.StringType && length == session.MaxIdentifierLength - 1)
             {
-                result = ColumnDataType.kF;
+                result = ColumnDataType.IpAddressType;
             }
             if (result == ColumnDataType.StringType && length == 64L)
             {
@@ -717,10 +717,10 @@ namespace App.Storage.Xml
             string tableName = this.Name;
             // Both the OLE DB dialects and SQL Server share this path. The branches below pick a
             // query per dialect, with the generic OLE DB schema rowset as the last fallback.
-            if (session.Dialect() == DatabaseProvider.OleDbProvider || session.ProviderKind() == ProviderKind.MsSqlProvider)
+            if (session.Dialect == DatabaseProvider.OleDbProvider || session.ProviderKind == ProviderKind.MsSqlProvider)
             {
                 DataTable columnTable;
-                if (session.Dialect() == DatabaseProvider.MsSqlCeProvider)
+                if (session.Dialect == DatabaseProvider.MsSqlCeProvider)
                 {
                     columnTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText286(), new object[]
                     {
@@ -729,7 +729,7 @@ namespace App.Storage.Xml
                 }
                 else
                 {
-                    if (session.Dialect() == DatabaseProvider.MsSqlCompactProvider)
+                    if (session.Dialect == DatabaseProvider.MsSqlCompactProvider)
                     {
                         columnTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText287(), new object[]
                         {
@@ -738,7 +738,7 @@ namespace App.Storage.Xml
                     }
                     else
                     {
-                        if (session.ProviderKind() == ProviderKind.MsSqlProvider)
+                        if (session.ProviderKind == ProviderKind.MsSqlProvider)
                         {
                             columnTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText288(), new object[]
                             {
@@ -766,7 +766,7 @@ namespace App.Storage.Xml
                     object size;
                     bool nullable;
                     object dataType;
-                    if (session.Dialect() == DatabaseProvider.MsSqlCeProvider)
+                    if (session.Dialect == DatabaseProvider.MsSqlCeProvider)
                     {
                         size = columnRow[StringTable.GetText291()];
                         // The CE column metadata exposes nullability as a bool. Elsewhere it may
@@ -792,7 +792,7 @@ namespace App.Storage.Xml
                     this.columns.Add(column);
                 }
                 DataTable indexTable;
-                if (session.Dialect() == DatabaseProvider.MsSqlCeProvider)
+                if (session.Dialect == DatabaseProvider.MsSqlCeProvider)
                 {
                     indexTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText297(), new object[]
                     {
@@ -801,7 +801,7 @@ namespace App.Storage.Xml
                 }
                 else
                 {
-                    if (session.Dialect() == DatabaseProvider.MsSqlCompactProvider)
+                    if (session.Dialect == DatabaseProvider.MsSqlCompactProvider)
                     {
                         indexTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText298(), new object[]
                         {
@@ -810,7 +810,7 @@ namespace App.Storage.Xml
                     }
                     else
                     {
-                        if (session.ProviderKind() == ProviderKind.MsSqlProvider)
+                        if (session.ProviderKind == ProviderKind.MsSqlProvider)
                         {
                             indexTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText299(), new object[]
                             {
@@ -836,7 +836,7 @@ namespace App.Storage.Xml
                 {
                     string indexName = (string)indexRow[StringTable.GetText300()];
                     bool isPrimary;
-                    if (session.Dialect() == DatabaseProvider.MsSqlCeProvider)
+                    if (session.Dialect == DatabaseProvider.MsSqlCeProvider)
                     {
                         isPrimary = Convert.ToBoolean(indexRow[StringTable.GetText301()], CultureInfo.InvariantCulture);
                     }
@@ -863,7 +863,7 @@ namespace App.Storage.Xml
                         }
                         key = this.indexes.GetByKey(indexName);
                     }
-                    if (session.Dialect() == DatabaseProvider.MsSqlCeProvider)
+                    if (session.Dialect == DatabaseProvider.MsSqlCeProvider)
                     {
                         // The CE flag has the opposite sense, so it is negated. IsUnique is
                         // overwritten by every row of an index, so the last row decides.
@@ -878,7 +878,7 @@ namespace App.Storage.Xml
             }
             else
             {
-                if (session.ProviderKind() == ProviderKind.MySqlProvider)
+                if (session.ProviderKind == ProviderKind.MySqlProvider)
                 {
                     DataTable columnTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText305(), new object[]
                     {
@@ -948,7 +948,7 @@ namespace App.Storage.Xml
                 }
                 else
                 {
-                    if (session.ProviderKind() == ProviderKind.PostgreSqlProvider)
+                    if (session.ProviderKind == ProviderKind.PostgreSqlProvider)
                     {
                         DataTable columnTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText317(), new object[]
                         {
@@ -998,7 +998,7 @@ namespace App.Storage.Xml
                             }
                         }
                     }
-                    else if (session.ProviderKind() == ProviderKind.OracleProvider)
+                    else if (session.ProviderKind == ProviderKind.OracleProvider)
                     {
                         DataTable columnTable = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText326(), new object[]
                         {
@@ -1016,14 +1016,14 @@ namespace App.Storage.Xml
                         // filter.
                         lock (this)
                         {
-                            if (this.dataSource.TableMap().Table == null)
+                            if (this.dataSource.TableMap.Table == null)
                             {
-                                this.dataSource.TableMap().Table = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText330(), new object[0])));
+                                this.dataSource.TableMap.Table = session.QueryTable(new TextStatement(string.Format(CultureInfo.InvariantCulture, StringTable.GetText330(), new object[0])));
                             }
                             // The shared view is re-filtered to this table before it is
                             // enumerated. It is read and filtered inside this lock.
-                            this.dataSource.TableMap().Table.DefaultView.RowFilter = StringTable.GetText331() + tableName + StringTable.GetText332();
-                            foreach (DataRowView indexRow in this.dataSource.TableMap().Table.DefaultView)
+                            this.dataSource.TableMap.Table.DefaultView.RowFilter = StringTable.GetText331() + tableName + StringTable.GetText332();
+                            foreach (DataRowView indexRow in this.dataSource.TableMap.Table.DefaultView)
                             {
                                 string indexName = (string)indexRow[StringTable.GetText300()];
                                 string columnName = (string)indexRow[StringTable.GetText290()];
@@ -1071,7 +1071,7 @@ namespace App.Storage.Xml
             string tableName = (existing != null) ? existing.Name : table.Name;
             if (!table.Removed)
             {
-                cX newColumns = new cX();
+                ColumnList newColumns = new ColumnList();
                 foreach (ColumnDefinition column in item.Columns)
                 {
                     if (existing == null || !existing.Columns.Contains(column.Name))
@@ -1081,7 +1081,7 @@ namespace App.Storage.Xml
                         {
                             definition.Constraints |= ColumnFlags.Flag1;
                         }
-                        newColumns.a(definition);
+                        newColumns.Add(definition);
                     }
                     else
                     {
@@ -1122,7 +1122,7 @@ namespace App.Storage.Xml
                     {
                         keyColumns.UnescapeHex(keyColumn.Name);
                     }
-                    newColumns.a(new cY(item.PrimaryIndex.Name, keyColumns, ColumnFlags.Flag2));
+                    newColumns.Add(new SetOperation(item.PrimaryIndex.Name, keyColumns, ColumnFlags.Flag2));
                 }
                 if (newColumns.Count > 0)
                 {
@@ -1140,7 +1140,7 @@ namespace App.Storage.Xml
                             addedColumns.Add(new DialectNode((SqlNode)addedColumn.Clone()));
                             // Only for Jet, each added column that has a default also gets an
                             // UPDATE that writes the default into the rows already in the table.
-                            if (addedColumn.Default != null && session.ProviderKind() == ProviderKind.MsJetProvider)
+                            if (addedColumn.Default != null && session.ProviderKind == ProviderKind.MsJetProvider)
                             {
                                 defaults.Add(new ColumnAssignment(addedColumn.ColumnName, (ConstantValue)addedColumn.Default.Clone()));
                             }
@@ -1154,9 +1154,9 @@ namespace App.Storage.Xml
                     }
                     foreach (cx addedColumn in newColumns)
                     {
-                        // On Npgsql, every added kE column gets an extra statement after the
+                        // On Npgsql, every added BinaryType column gets an extra statement after the
                         // create or alter.
-                        if (session.Dialect() == DatabaseProvider.NpgsqlProvider && addedColumn.ColumnDataType.SqlDataType == ColumnDataType.kE)
+                        if (session.Dialect == DatabaseProvider.NpgsqlProvider && addedColumn.ColumnDataType.SqlDataType == ColumnDataType.BinaryType)
                         {
                             result.RemoveChild(new TextStatement(string.Format(StringTable.GetText336(), addedColumn.ColumnName, tableName)));
                         }
@@ -1178,7 +1178,7 @@ namespace App.Storage.Xml
                     }
                 }
                 // An existing table that had no primary key gets it in a separate ALTER, after its
-                // indexes. The key flags also include KA when the key is unique.
+                // indexes. The key flags also include Flag4 when the key is unique.
                 if (existing != null && existing.PrimaryIndex == null && item.PrimaryIndex != null)
                 {
                     SqlListExpression addedKeys = new SqlListExpression();
@@ -1187,7 +1187,7 @@ namespace App.Storage.Xml
                     {
                         keyColumns.UnescapeHex(keyColumn.Name);
                     }
-                    addedKeys.Add(new DialectNode(new cY(item.PrimaryIndex.Name, keyColumns, ColumnFlags.Flag2 | (item.PrimaryIndex.IsUnique ? ColumnFlags.KA : ColumnFlags.NoFlags))));
+                    addedKeys.Add(new DialectNode(new SetOperation(item.PrimaryIndex.Name, keyColumns, ColumnFlags.Flag2 | (item.PrimaryIndex.IsUnique ? ColumnFlags.Flag4 : ColumnFlags.NoFlags))));
                     ISpecifiedNode keyStatement = new ISpecifiedNode(new TableIdentifier(tableName), BoolOption.Standard, addedKeys);
                     result.RemoveChild(keyStatement);
                 }
