@@ -12,7 +12,7 @@ namespace App.Filtering
 {
     public class FilterGrid : UserControl
     {
-        public delegate IEnumerable<c.ColumnReference> ValueLookupHandler(string table);
+        public delegate IEnumerable<Sql.ConstantValue> ValueLookupHandler(string table);
 
         #region Private Property
         private FilterGrid.ValueLookupHandler valueLookup;
@@ -26,7 +26,7 @@ namespace App.Filtering
         private KryptonGroup group;
         private ContextMenuStrip contextMenu;
         private ImageList iconList;
-        private C.GridOptions iconSource;
+        private Reporting.ImageStore iconSource;
         #endregion Private Property
 
         #region Public Property
@@ -83,7 +83,7 @@ namespace App.Filtering
             }
         }
 
-        public C.GridOptions IconSource
+        public Reporting.ImageStore IconSource
         {
             get
             {
@@ -155,13 +155,13 @@ namespace App.Filtering
             InitializeComponent();
             // Columns are only built when the string formatter service is available and not in
             // design mode. Otherwise the grid stays without columns.
-            if (!c.ServiceLocator<D.IStringFormatter>.A() || ((Site != null) && Site.DesignMode)) return;
+            if (!Sql.Singleton<Expressions.StringLocalizer>.IsCreated || ((Site != null) && Site.DesignMode)) return;
             //The First Set of Items in the Expression
             App.Grid.LookupColumn BoolOpCol = new App.Grid.LookupColumn();
-            BoolOpCol.HeaderText = c.ServiceLocator<D.IStringFormatter>.a().A("«And/Or»");
-            BoolOpCol.Name = "BoolOp";
-            BoolOpCol.DataPropertyName = "BoolOp";
-            BoolOpCol.CellDropDownOpening(new EventHandler(OnCellDropDownOpening));
+            BoolOpCol.HeaderText = Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate("«And/Or»");
+            BoolOpCol.Name = StringTable.GetString257();
+            BoolOpCol.DataPropertyName = StringTable.GetString257();
+            BoolOpCol.CellDropDownOpening += new EventHandler(OnCellDropDownOpening);
             BoolOpCol.ValueType = typeof(FilterJoin);
             BoolOpCol.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             BoolOpCol.DefaultCellStyle.ForeColor = Color.Brown;
@@ -169,34 +169,34 @@ namespace App.Filtering
 
             App.Grid.LookupColumn leftColumn = new App.Grid.LookupColumn();
             leftColumn.HeaderText = "(";
-            leftColumn.Name = "LeftParentheses";
-            leftColumn.DataPropertyName = "LeftParentheses";
-            leftColumn.CellDropDownOpening(new EventHandler(OnCellDropDownOpening));
+            leftColumn.Name = StringTable.GetString255();
+            leftColumn.DataPropertyName = StringTable.GetString255();
+            leftColumn.CellDropDownOpening += new EventHandler(OnCellDropDownOpening);
             grid.Columns.Add(leftColumn);
 
             App.Grid.TreeColumn nameColumn = new App.Grid.TreeColumn();
-            nameColumn.HeaderText = c.ServiceLocator<D.IStringFormatter>.a().A("«Property»");
-            nameColumn.Name = "PropertyName";
-            nameColumn.DataPropertyName = "PropertyName";
+            nameColumn.HeaderText = Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate("«Property»");
+            nameColumn.Name = StringTable.GetString235();
+            nameColumn.DataPropertyName = StringTable.GetString235();
             nameColumn.MinimumWidth = 100;
             grid.Columns.Add(nameColumn);
 
             App.Grid.LookupColumn compareOperator = new App.Grid.LookupColumn();
-            compareOperator.HeaderText = c.ServiceLocator<D.IStringFormatter>.a().A("«Operator»");
-            compareOperator.Name = "PredicateOperator";
-            compareOperator.DataPropertyName = "PredicateOperator";
-            compareOperator.CellDropDownOpening(new EventHandler(OnCellDropDownOpening));
+            compareOperator.HeaderText = Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate("«Operator»");
+            compareOperator.Name = StringTable.GetString258();
+            compareOperator.DataPropertyName = StringTable.GetString258();
+            compareOperator.CellDropDownOpening += new EventHandler(OnCellDropDownOpening);
             compareOperator.ValueType = typeof(FilterOperator);
             compareOperator.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             compareOperator.DefaultCellStyle.ForeColor = Color.Green;
             grid.Columns.Add(compareOperator);
 
             App.Grid.LookupColumn valueColumn = new App.Grid.LookupColumn();
-            valueColumn.HeaderText = c.ServiceLocator<D.IStringFormatter>.a().A("«Value»");
-            valueColumn.Name = "Value";
-            valueColumn.DataPropertyName = "Value";
-            valueColumn.CellDropDownOpening(new EventHandler(OnCellDropDownOpening));
-            valueColumn.ValueType = typeof(c.ExpressionNode);
+            valueColumn.HeaderText = Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate("«Value»");
+            valueColumn.Name = StringTable.GetString245();
+            valueColumn.DataPropertyName = StringTable.GetString245();
+            valueColumn.CellDropDownOpening += new EventHandler(OnCellDropDownOpening);
+            valueColumn.ValueType = typeof(Sql.SqlNode);
             valueColumn.MinimumWidth = 100;
             valueColumn.DefaultCellStyle.ForeColor = Color.Blue;
             valueColumn.NullAsEmpty = true;
@@ -204,8 +204,8 @@ namespace App.Filtering
 
             App.Grid.LookupColumn rightColumn = new App.Grid.LookupColumn();
             rightColumn.HeaderText = ")";
-            rightColumn.DataPropertyName = "RightParentheses";
-            rightColumn.CellDropDownOpening(new EventHandler(OnCellDropDownOpening));
+            rightColumn.DataPropertyName = StringTable.GetString256();
+            rightColumn.CellDropDownOpening += new EventHandler(OnCellDropDownOpening);
             grid.Columns.Add(rightColumn);
 
             grid.AddRowMoved(new RowDragGrid.RowMovedHandler(OnGridRowMoved));
@@ -223,7 +223,7 @@ namespace App.Filtering
             List<DataRow> rows = new List<DataRow>();
             foreach (DataRow row in ((FilterTable)grid.DataSource).Rows)
             {
-                string propName = b.AppUtilities.A(row[StringTable.GetString235()]);
+                string propName = App.Storage.Xml.Helpers.ToNullableString(row[StringTable.GetString235()]);
                 // Rows with no property are kept, and only names the tree no longer has are
                 // dropped.
                 if (propName != null && GetRootNode().FindItem(propName) == null)
@@ -245,7 +245,7 @@ namespace App.Filtering
             contextMenu.Items.Clear();
             if (grid.SelectedRows.Count > 0)
             {
-                string text = c.ServiceLocator<D.IStringFormatter>.a().A(StringTable.GetString234());
+                string text = Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate(StringTable.GetString234());
                 contextMenu.Items.Add(text, null, new EventHandler(OnDeleteRowsClick));
                 e.Cancel = false;
                 return;
@@ -272,13 +272,13 @@ namespace App.Filtering
             string columnName = null;
 
             App.Grid.LookupCell cell = (App.Grid.LookupCell)sender;
-            string propName = b.AppUtilities.A(cell.OwningRow.Cells[StringTable.GetString235()].Value);
+            string propName = App.Storage.Xml.Helpers.ToNullableString(cell.OwningRow.Cells[StringTable.GetString235()].Value);
 
             TreeItem obj = null;
             if (propName != null)
             {
                 obj = GetRootNode().FindItem(propName);
-                c.ck ckProp = D.ExpressionParser.b(propName) as c.ck;
+                Sql.ColumnRef ckProp = Expressions.SqlStatementParser.CloneRightArgument(propName) as Sql.ColumnRef;
                 if (ckProp != null)
                     columnName = ckProp.ColumnName;
             }
@@ -307,7 +307,7 @@ namespace App.Filtering
             // And/Or
             else if (dataPropertyName == StringTable.GetString257())
             {
-                cell.DataSource = b.LookupBinding.A(typeof(FilterJoin), delegate(object prop)
+                cell.DataSource = App.Storage.Xml.EnumOption.GetOptions(typeof(FilterJoin), delegate(object prop)
                 {
                     // The current value is always offered so the cell never shows a value missing
                     // from its list. Otherwise the first row may only pick None, and every later
@@ -317,8 +317,8 @@ namespace App.Filtering
                                                                   || ((cell.RowIndex == 0) && ((FilterJoin)prop != FilterJoin.None))) ? false : true);
 
                 });
-                cell.DisplayMember = b.LookupBinding.DisplayStringPropertyName;
-                cell.ValueMember = b.LookupBinding.ValuePropertyName;
+                cell.DisplayMember = App.Storage.Xml.EnumOption.DisplayStringPropertyName;
+                cell.ValueMember = App.Storage.Xml.EnumOption.ValuePropertyName;
             }
             // Value
             else if (dataPropertyName == StringTable.GetString245())
@@ -326,14 +326,14 @@ namespace App.Filtering
                 // With no matching property there is no type to go by, so the list is left
                 // unchanged.
                 if (obj == null) return;
-                List<b.LookupBinding> ls = new List<b.LookupBinding>();
+                List<App.Storage.Xml.EnumOption> ls = new List<App.Storage.Xml.EnumOption>();
 
                 // Boolean properties get two fixed entries. Other types ask the lookup handlers by
                 // column name, and only a property parsed as c.ck supplies that name.
-                if (obj.Data == D.ColumnType.Boolean)
+                if (obj.Data == Expressions.ColumnDataType.BooleanType)
                 {
-                    ls.Add(new b.LookupBinding(new c.ColumnReference(false), c.ServiceLocator<D.IStringFormatter>.a().A(StringTable.GetString94())));
-                    ls.Add(new b.LookupBinding(new c.ColumnReference(true), c.ServiceLocator<D.IStringFormatter>.a().A(StringTable.GetString95())));
+                    ls.Add(new App.Storage.Xml.EnumOption(new Sql.ConstantValue(false), Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate(StringTable.GetString94())));
+                    ls.Add(new App.Storage.Xml.EnumOption(new Sql.ConstantValue(true), Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate(StringTable.GetString95())));
                 }
                 else
                 {
@@ -341,32 +341,32 @@ namespace App.Filtering
                     {
                         // If several handlers are attached, all of them run but only the last
                         // one's result is listed.
-                        foreach (c.ColumnReference item in valueLookup.Invoke(columnName))
+                        foreach (Sql.ConstantValue item in valueLookup.Invoke(columnName))
                         {
                             string s;
-                            if (D.QueryFactory.A(item.DataType))
+                            if (Expressions.QueryFactory.IsTextType(item.DataType))
                             {
                                 s = (string)item.Value;
                             }
                             else
-                                s = item.A(c.Culture.A());
+                                s = item.ToSql(Sql.SqlOptions.CreateDefault());
 
                             // An entry without text is shown with the fallback string so the list
                             // never holds a null label.
-                            ls.Add(new b.LookupBinding(item, s ?? StringTable.GetString14()));
+                            ls.Add(new App.Storage.Xml.EnumOption(item, s ?? StringTable.GetString14()));
                         }
                     }
                 }
 
                 cell.DataSource = ls;
-                cell.DisplayMember = b.LookupBinding.DisplayStringPropertyName;
-                cell.ValueMember = b.LookupBinding.ValuePropertyName;
+                cell.DisplayMember = App.Storage.Xml.EnumOption.DisplayStringPropertyName;
+                cell.ValueMember = App.Storage.Xml.EnumOption.ValuePropertyName;
             }
             // Operator
             else if (dataPropertyName == StringTable.GetString258())
             {
                 if (obj == null) return;
-                cell.DataSource = b.LookupBinding.A(typeof(FilterOperator), delegate(object prop)
+                cell.DataSource = App.Storage.Xml.EnumOption.GetOptions(typeof(FilterOperator), delegate(object prop)
                 {
                     if (Object.Equals(cell.Value, prop))
                         return true;
@@ -374,28 +374,28 @@ namespace App.Filtering
                     // Raw SQL is only offered while Ctrl is held as the list opens.
                     if (o == FilterOperator.PlainSql)
                         return Control.ModifierKeys == Keys.Control;
-                    D.ColumnType type = obj.Data;
+                    Expressions.ColumnDataType type = obj.Data;
                     // Boolean and Guid properties allow only equality tests, and DateTime adds
                     // age, day-count and emptiness tests.
-                    if (type == D.ColumnType.Boolean || type == D.ColumnType.Guid)
+                    if (type == Expressions.ColumnDataType.BooleanType || type == Expressions.ColumnDataType.UniqueIdType)
                         return o == FilterOperator.IsEqual || o == FilterOperator.IsNotEqual;
-                    if (type == D.ColumnType.DateTime)
+                    if (type == Expressions.ColumnDataType.DateType)
                         return o == FilterOperator.IsEqual || o == FilterOperator.IsNotEqual
                             || o == FilterOperator.IsOlderThan || o == FilterOperator.IsNewerThan
                             || o == FilterOperator.IsOlderThanDays || o == FilterOperator.IsNewerThanDays
                             || o == FilterOperator.IsNotEmpty || o == FilterOperator.IsEmpty;
-                    if (D.QueryFactory.a(type))
+                    if (Expressions.QueryFactory.IsNumericType(type))
                         return o == FilterOperator.IsEqual || o == FilterOperator.IsNotEqual
                             || o == FilterOperator.IsMoreThan || o == FilterOperator.IsLessThan
                             || o == FilterOperator.IsNotEmpty || o == FilterOperator.IsEmpty;
                     // For text types by QueryFactory.A and for Text, the date-age operators are
                     // hidden. Every other type gets all operators.
-                    return (!D.QueryFactory.A(type) && type != D.ColumnType.Text)
+                    return (!Expressions.QueryFactory.IsTextType(type) && type != Expressions.ColumnDataType.TextType)
                         || (o != FilterOperator.IsNewerThan && o != FilterOperator.IsOlderThan
                             && o != FilterOperator.IsNewerThanDays && o != FilterOperator.IsOlderThanDays);
                 });
-                cell.DisplayMember = b.LookupBinding.DisplayStringPropertyName;
-                cell.ValueMember = b.LookupBinding.ValuePropertyName;
+                cell.DisplayMember = App.Storage.Xml.EnumOption.DisplayStringPropertyName;
+                cell.ValueMember = App.Storage.Xml.EnumOption.ValuePropertyName;
             }
         }
 
@@ -447,14 +447,14 @@ namespace App.Filtering
                 // a check.
                 TreeItem info = GetRootNode().FindItem(name);
                 FilterOperator comparison;
-                c.ExpressionNode value = CreateDefaultValue(info.Data, out comparison);
-                c.ColumnReference oldValue = e.Row[StringTable.GetString245()] as c.ColumnReference;
+                Sql.SqlNode value = CreateDefaultValue(info.Data, out comparison);
+                Sql.ConstantValue oldValue = e.Row[StringTable.GetString245()] as Sql.ConstantValue;
                 // The existing value is kept when the new property has the same type, or when both
                 // types fall in the same family by QueryFactory.A or by QueryFactory.a. Otherwise
                 // the default for the new type replaces it. The operator is reset either way.
                 if (oldValue == null || ((oldValue.DataType != info.Data) &&
-                                            !(D.QueryFactory.A(oldValue.DataType) && D.QueryFactory.A(info.Data)) &&
-                                            !(D.QueryFactory.a(oldValue.DataType) && D.QueryFactory.a(info.Data))))
+                                            !(Expressions.QueryFactory.IsTextType(oldValue.DataType) && Expressions.QueryFactory.IsTextType(info.Data)) &&
+                                            !(Expressions.QueryFactory.IsNumericType(oldValue.DataType) && Expressions.QueryFactory.IsNumericType(info.Data))))
                     e.Row[StringTable.GetString245()] = value;
                 e.Row[StringTable.GetString258()] = comparison;
             }
@@ -479,16 +479,17 @@ namespace App.Filtering
                     TreeItem info = GetRootNode().FindItem(name);
                     if (predicator == FilterOperator.IsEmpty || predicator == FilterOperator.IsNotEmpty)
                     {
-                        e.Row[StringTable.GetString245()] = new c.ColumnReference(null, D.ColumnType.Unknown);
+                        e.Row[StringTable.GetString245()] = new Sql.ConstantValue(null, Expressions.ColumnDataType.NoneType);
                     }
                     else if (predicator == FilterOperator.IsOlderThanDays || predicator == FilterOperator.IsNewerThanDays)
                     {
                         // Day-based comparisons start with a count of 7.
-                        e.Row[StringTable.GetString245()] = new c.ColumnReference(7);
+                        e.Row[StringTable.GetString245()] = new Sql.ConstantValue(7);
                     }
                     else if (predicator == FilterOperator.PlainSql)
                     {
-                        e.Row[StringTable.GetString245()] = new D.PredicateNode(D.PredicateType.PlainSql, null, null);
+                        // 004 has no plain-SQL predicate type: the empty predicate LookupCell falls back to stands in.
+                        e.Row[StringTable.GetString245()] = new Expressions.BinaryExpression(Expressions.FilterOperator.IsNotNull, null, null);
                     }
                     else
                     {
@@ -622,38 +623,38 @@ namespace App.Filtering
         /// DateTime starts at today with IsOlderThan, numbers by QueryFactory.a start at 0 with
         /// IsMoreThan, and Text uses Contains.
         /// </summary>
-        private c.ColumnReference CreateDefaultValue(D.ColumnType type, out FilterOperator predictor)
+        private Sql.ConstantValue CreateDefaultValue(Expressions.ColumnDataType type, out FilterOperator predictor)
         {
-            c.ColumnReference value;
-            if (type == D.ColumnType.DateTime)
+            Sql.ConstantValue value;
+            if (type == Expressions.ColumnDataType.DateType)
             {
-                value = new c.ColumnReference(DateTime.Today);
+                value = new Sql.ConstantValue(DateTime.Today);
                 predictor = FilterOperator.IsOlderThan;
             }
-            else if (type == D.ColumnType.Guid)
+            else if (type == Expressions.ColumnDataType.UniqueIdType)
             {
-                value = new c.ColumnReference(Guid.Empty);
+                value = new Sql.ConstantValue(Guid.Empty);
                 predictor = FilterOperator.IsEqual;
             }
-            else if (type == D.ColumnType.Text)
+            else if (type == Expressions.ColumnDataType.TextType)
             {
-                value = new c.ColumnReference(StringTable.GetString259());
+                value = new Sql.ConstantValue(StringTable.GetString259());
                 predictor = FilterOperator.Contains;
             }
-            else if (D.QueryFactory.a(type))
+            else if (Expressions.QueryFactory.IsNumericType(type))
             {
-                value = new c.ColumnReference(new decimal(0));
+                value = new Sql.ConstantValue(new decimal(0));
                 predictor = FilterOperator.IsMoreThan;
             }
-            else if (type == D.ColumnType.Boolean)
+            else if (type == Expressions.ColumnDataType.BooleanType)
             {
-                value = new c.ColumnReference(true);
+                value = new Sql.ConstantValue(true);
                 predictor = FilterOperator.IsEqual;
             }
             else
             {
                 predictor = FilterOperator.IsEqual;
-                value = new c.ColumnReference(StringTable.GetString14());
+                value = new Sql.ConstantValue(StringTable.GetString14());
             }
             return value;
         }
@@ -689,14 +690,14 @@ namespace App.Filtering
             }
             else if (dataPropertyName == StringTable.GetString245())
             {
-                c.ColumnReference cg = e.Value as c.ColumnReference;
+                Sql.ConstantValue cg = e.Value as Sql.ConstantValue;
                 if (cg != null)
                 {
-                    if (cg.DataType == D.ColumnType.Boolean)
+                    if (cg.DataType == Expressions.ColumnDataType.BooleanType)
                     {
-                        e.Value = c.ServiceLocator<D.IStringFormatter>.a().A(((bool)cg.Value) ? StringTable.GetString95() : StringTable.GetString94());
+                        e.Value = Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate(((bool)cg.Value) ? StringTable.GetString95() : StringTable.GetString94());
                     }
-                    else if (cg.DataType == D.ColumnType.DateTime)
+                    else if (cg.DataType == Expressions.ColumnDataType.DateType)
                     {
                         // Dates are shown without the time part.
                         e.Value = ((DateTime)cg.Value).ToShortDateString();

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using b;
+using App.Storage.Xml;
 using ComponentFactory.Krypton.Toolkit;
 
 namespace App.Filtering
@@ -9,7 +9,7 @@ namespace App.Filtering
 	/// Descriptions are shown through the converter; the guillemet-marked texts look like keys for
 	/// translation rather than final wording.
 	/// </summary>
-	[TypeConverter(typeof(EnumDescriptionConverter))]
+	[TypeConverter(typeof(DescriptionEnumConverter))]
 	public enum FilterJoin
 	{
 		#region Description
@@ -30,7 +30,7 @@ namespace App.Filtering
 		#endregion Description
 	}
 
-	[TypeConverter(typeof(EnumDescriptionConverter))]
+	[TypeConverter(typeof(DescriptionEnumConverter))]
 	public enum FilterOperator
 	{
 		#region Description

@@ -14,19 +14,19 @@ namespace App.Filtering
         /// </summary>
         private FilterTable(string predicateStatement)
         {
-            Columns.Add("BoolOp", typeof(FilterJoin));
-            Columns.Add("LeftParentheses", typeof(int));
-            Columns.Add("PropertyName", typeof(string));
-            Columns.Add("PredicateOperator", typeof(FilterOperator));
-            Columns.Add("Value", typeof(c.ExpressionNode));
-            Columns.Add("RightParentheses", typeof(int));
-            Columns["LeftParentheses"].DefaultValue = 0;
-            Columns["RightParentheses"].DefaultValue = 0;
-            Columns["BoolOp"].DefaultValue = FilterJoin.None;
+            Columns.Add(StringTable.GetString257(), typeof(FilterJoin));
+            Columns.Add(StringTable.GetString255(), typeof(int));
+            Columns.Add(StringTable.GetString235(), typeof(string));
+            Columns.Add(StringTable.GetString258(), typeof(FilterOperator));
+            Columns.Add(StringTable.GetString245(), typeof(Sql.SqlNode));
+            Columns.Add(StringTable.GetString256(), typeof(int));
+            Columns[StringTable.GetString255()].DefaultValue = 0;
+            Columns[StringTable.GetString256()].DefaultValue = 0;
+            Columns[StringTable.GetString257()].DefaultValue = FilterJoin.None;
 
             if (predicateStatement != null && predicateStatement.Trim().Length > 0)
             {
-                c.CommandOptions predicate = D.ExpressionParser.ParseCondition(predicateStatement);
+                Sql.SqlCondition predicate = Expressions.SqlStatementParser.CloneWhereClause(predicateStatement);
                 AddCondition(predicate, FilterJoin.None);
             }
         }
@@ -41,18 +41,18 @@ namespace App.Filtering
         /// is None at the root. Brackets are added only where a child group's join differs from the
         /// parent's. For example, A and (B or C) gives B one "(" and C one ")".
         /// </summary>
-        private void AddCondition(c.CommandOptions node, FilterJoin op)
+        private void AddCondition(Sql.SqlCondition node, FilterJoin op)
         {
-            D.LogicalNode compoundAlgebra = node as D.LogicalNode;
+            Expressions.BinaryCondition compoundAlgebra = node as Expressions.BinaryCondition;
             if (compoundAlgebra != null)
             {
                 FilterJoin childOP = 0;
                 switch (compoundAlgebra.OPType)
                 {
-                    case D.LogicalOperator.And:
+                    case Expressions.SortOrder.And:
                         childOP = FilterJoin.And;
                         break;
-                    case D.LogicalOperator.Or:
+                    case Expressions.SortOrder.Or:
                         childOP = FilterJoin.Or;
                         break;
                     default:
@@ -85,28 +85,28 @@ namespace App.Filtering
             }
             else
             {
-                D.PredicateNode predicateAlgebra = node as D.PredicateNode;
+                Expressions.BinaryExpression predicateAlgebra = node as Expressions.BinaryExpression;
                 if (predicateAlgebra != null)
                 {
                     // Predicates marked excluded add no row, so they vanish from the text rebuilt
                     // later.
-                    if (predicateAlgebra.GetAttributes(typeof(c.ExcludedAttribute)).Length > 0)
+                    if (predicateAlgebra.GetType().GetCustomAttributes(typeof(c.ExcludedAttribute), true).Length > 0)
                     {
                         return;
                     }
 
                     DataRow row = NewRow();
-                    var value = predicateAlgebra.RightArgument as c.ColumnReference;
-                    var func = predicateAlgebra.RightArgument as D.ComparisonNode;
+                    var value = predicateAlgebra.RightArgument as Sql.ConstantValue;
+                    var func = predicateAlgebra.RightArgument as Expressions.BinaryExpression2;
                     bool isFunc = false;
                     if (func != null)
                     {
-                        var fun = func.LeftExpression as D.FunctionNode;
+                        var fun = func.LeftArgument as Expressions.DateFunctionNode;
                         // A right side of "Now minus a reference" is read as a day count. Only
                         // then are the newer/older-than-days operators chosen below.
-                        if (func.Operator == D.ComparisonOperator.Subtract && fun != null && fun.Function == D.FunctionKind.Now)
+                        if (func.Operation == Expressions.ExportFormat.Subtract && fun != null && fun.Function == Expressions.ExpressionKind.Now)
                         {
-                            value = func.RightExpression as c.ColumnReference;
+                            value = func.RightArgument as Sql.ConstantValue;
                             if (value != null)
                             {
                                 isFunc = true;
@@ -114,35 +114,35 @@ namespace App.Filtering
                         }
                     }
 
-                    var func2 = predicateAlgebra.RightArgument as D.FunctionNode;
-                    if (func2 != null && func2.Function == D.FunctionKind.Now)
+                    var func2 = predicateAlgebra.RightArgument as Expressions.DateFunctionNode;
+                    if (func2 != null && func2.Function == Expressions.ExpressionKind.Now)
                     {
                         // A bare Now on the right is also treated as a day-based comparison, with
                         // a value of 0.
-                        value = new c.ColumnReference(0);
+                        value = new Sql.ConstantValue(0);
                         isFunc = true;
                     }
 
                     FilterOperator comparisonType = FilterOperator.PlainSql;
-                    row[StringTable.GetString235()] = ((c.ExpressionNode)predicateAlgebra.LeftArgument).ToText(c.Culture.GetDefault());
+                    row[StringTable.GetString235()] = ((Sql.SqlNode)predicateAlgebra.LeftArgument).ToSql(Sql.SqlOptions.CreateDefault());
                     // Anything with no plain reference value falls through as PlainSql, except IS
                     // NULL and IS NOT NULL. The whole predicate is then kept and edited as text.
-                    if (predicateAlgebra.Type == D.PredicateType.IsNull || predicateAlgebra.Type == D.PredicateType.IsNotNull || value != null)
+                    if (predicateAlgebra.Type == Expressions.FilterOperator.IsNull || predicateAlgebra.Type == Expressions.FilterOperator.IsNotNull || value != null)
                     {
                         switch (predicateAlgebra.Type)
                         {
-                            case D.PredicateType.Equal:
+                            case Expressions.FilterOperator.Equal:
                                 comparisonType = FilterOperator.IsEqual;
                                 break;
-                            case D.PredicateType.NotEqual:
+                            case Expressions.FilterOperator.NotEqual:
                                 comparisonType = FilterOperator.IsNotEqual;
                                 break;
-                            case D.PredicateType.GreaterThan:
+                            case Expressions.FilterOperator.Greater:
                                 if (isFunc)
                                 {
                                     comparisonType = FilterOperator.IsNewerThanDays;
                                 }
-                                else if (value.DataType == D.ColumnType.DateTime)
+                                else if (value.DataType == Expressions.ColumnDataType.DateType)
                                 {
                                     comparisonType = FilterOperator.IsNewerThan;
                                 }
@@ -151,12 +151,12 @@ namespace App.Filtering
                                     comparisonType = FilterOperator.IsMoreThan;
                                 }
                                 break;
-                            case D.PredicateType.LessThan:
+                            case Expressions.FilterOperator.Less:
                                 if (isFunc)
                                 {
                                     comparisonType = FilterOperator.IsOlderThanDays;
                                 }
-                                else if (value.DataType == D.ColumnType.DateTime)
+                                else if (value.DataType == Expressions.ColumnDataType.DateType)
                                 {
                                     comparisonType = FilterOperator.IsOlderThan;
                                 }
@@ -165,22 +165,22 @@ namespace App.Filtering
                                     comparisonType = FilterOperator.IsLessThan;
                                 }
                                 break;
-                            case D.PredicateType.IsNotNull:
+                            case Expressions.FilterOperator.IsNotNull:
                                 comparisonType = FilterOperator.IsNotEmpty;
-                                value = new c.ColumnReference(null, D.ColumnType.Unknown);
+                                value = new Sql.ConstantValue(null, Expressions.ColumnDataType.NoneType);
                                 break;
-                            case D.PredicateType.IsNull:
+                            case Expressions.FilterOperator.IsNull:
                                 comparisonType = FilterOperator.IsEmpty;
-                                value = new c.ColumnReference(null, D.ColumnType.Unknown);
+                                value = new Sql.ConstantValue(null, Expressions.ColumnDataType.NoneType);
                                 break;
-                            case D.PredicateType.Like:
-                            case D.PredicateType.NotLike:
+                            case Expressions.FilterOperator.Like:
+                            case Expressions.FilterOperator.NotLike:
                                 // One wildcard is stripped from each end, then mapped: both ends
                                 // give Contains/NotContains, a trailing wildcard gives StartsWith,
                                 // a leading one gives EndsWith. A NOT LIKE with only one wildcard,
                                 // or a LIKE with none, stays PlainSql. Yet the value is still
                                 // replaced by the stripped text.
-                                bool isNot = predicateAlgebra.Type == D.PredicateType.NotLike;
+                                bool isNot = predicateAlgebra.Type == Expressions.FilterOperator.NotLike;
                                 string val = System.Convert.ToString(value.Value);
                                 bool isBeginningPercentSign = false;
                                 bool isEndingPercentSign = false;
@@ -214,7 +214,7 @@ namespace App.Filtering
                                 {
                                     comparisonType = FilterOperator.EndsWith;
                                 }
-                                value = new c.ColumnReference(val);
+                                value = new Sql.ConstantValue(val);
                                 break;
                             default:
                                 throw new System.Exception(StringTable.GetString264());
@@ -226,7 +226,7 @@ namespace App.Filtering
                         // The left side is cleared on a copy, so the stored value holds only
                         // operator and operand. The field name is kept in its own column, and the
                         // parsed tree is left unchanged.
-                        var newAlgebra = (D.PredicateNode)predicateAlgebra.Clone();
+                        var newAlgebra = (Expressions.BinaryExpression)predicateAlgebra.Clone();
                         newAlgebra.LeftArgument = null;
                         row[StringTable.GetString245()] = newAlgebra;
                     }
@@ -290,14 +290,14 @@ namespace App.Filtering
                 }
                 else
                 {
-                    c.ColumnReference predicateValue = dr[StringTable.GetString245()] as c.ColumnReference;
-                    D.PredicateNode valueAlgebra = dr[StringTable.GetString245()] as D.PredicateNode;
+                    Sql.ConstantValue predicateValue = dr[StringTable.GetString245()] as Sql.ConstantValue;
+                    Expressions.BinaryExpression valueAlgebra = dr[StringTable.GetString245()] as Expressions.BinaryExpression;
 
                     if (predicateValue != null)
                     {
                         // The stored value is cloned before wildcards are added, so the cell keeps
                         // the text without them.
-                        predicateValue = (c.ColumnReference)((c.ExpressionNode)predicateValue).Clone();
+                        predicateValue = (Sql.ConstantValue)((Sql.SqlNode)predicateValue).Clone();
                         switch (predicateOperatorEnum)
                         {
                             case FilterOperator.IsEqual:
@@ -343,13 +343,13 @@ namespace App.Filtering
                         if (predicateOperatorEnum != FilterOperator.IsEmpty && predicateOperatorEnum != FilterOperator.IsNotEmpty)
                         {
                             sb.Append(' ');
-                            string valueText = (predicateValue != null) ? predicateValue.ToText(c.Culture.GetDefault()) : StringTable.GetString277();
+                            string valueText = (predicateValue != null) ? predicateValue.ToSql(Sql.SqlOptions.CreateDefault()) : StringTable.GetString277();
                             sb.Append(valueText);
                         }
                     }
                     else if (valueAlgebra != null)
                     {
-                        sb.Append(valueAlgebra.ToText(c.Culture.GetDefault()));
+                        sb.Append(valueAlgebra.ToSql(Sql.SqlOptions.CreateDefault()));
                     }
                 }
 

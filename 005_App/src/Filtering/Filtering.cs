@@ -9,9 +9,9 @@ namespace App.Filtering
   using System.Windows.Forms;
   using ComponentFactory.Krypton.Toolkit;
   using App.Grid;
-  using B;
-  using C;
-  using D;
+  using Reporting;
+  using Sql;
+  using Expressions;
   using b;
   using c;
 
@@ -44,7 +44,7 @@ namespace App.Filtering
       );
       // When the setting is missing, a detached element holding the default scheme name stands in,
       // so ApplyPalette always has an element to write to and store.
-      schemeElement = ServiceLocator<SettingsKeys>.a().a("user:colorscheme");
+      schemeElement = Singleton<SettingsKeys>.GetInstance().a("user:colorscheme");
       if (schemeElement == null)
       {
         schemeElement = (new XmlDocument()).CreateElement("colorscheme");
@@ -80,8 +80,8 @@ namespace App.Filtering
       currentPalette = palette;
       // The key is trimmed of IStringFormatter.Lt and IStringFormatter.LU before saving, so the
       // stored text is the bare name that the constructor's Contains test looks for.
-      schemeElement.InnerText = currentPalette.Key.Trim(new char[] { IStringFormatter.Lt, IStringFormatter.LU });
-      ServiceLocator<SettingsKeys>.a().A(StringTable.GetString167(), schemeElement);
+      schemeElement.InnerText = currentPalette.Key.Trim(new char[] { StringLocalizer.OpenMarker, StringLocalizer.CloseMarker });
+      Singleton<SettingsKeys>.GetInstance().A(StringTable.GetString167(), schemeElement);
       if (manager != null) {
         int smoothingType = 0;
         // smoothingType starts at 0 and is filled in by the native call. If the call leaves it
@@ -153,7 +153,7 @@ namespace App.Filtering
     private bool cancelRequested;
     private bool finished;
     private System.Windows.Forms.IWin32Window ownerWindow;
-    private CursorScope progressScope;
+    private ProgressReporter progressScope;
     private System.ComponentModel.IContainer components;
     private BufferedTableLayoutPanel layoutPanel;
     private System.Windows.Forms.Button cancelButton;
@@ -165,10 +165,10 @@ namespace App.Filtering
     {
       ownerWindow = owner;
       InitializeComponent();
-      ((Renlaza.FXWF.GuiAbstractionWF)ServiceLocator<ErrorReporter>.a()).LocalizeComponent(this);
-      progressScope = new CursorScope(new CloseHandler(UpdateProgress));
+      ((Renlaza.FXWF.GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
+      progressScope = new ProgressReporter(new ColumnComparison(UpdateProgress));
     }
-    public CursorScope GetProgressScope()
+    public ProgressReporter GetProgressScope()
     {
       return progressScope;
     }
@@ -214,9 +214,9 @@ namespace App.Filtering
                 }
                 else
                 {
-                  actionButton.Text = ServiceLocator<IStringFormatter>.a().A(StringTable.GetString283());
+                  actionButton.Text = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString283());
                   progressBar.Value = 100;
-                  statusLabel.Text = ServiceLocator<IStringFormatter>.a().A(StringTable.GetString283());
+                  statusLabel.Text = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString283());
                   detailLabel.Text = StringTable.GetString14();
                   actionButton.Enabled = true;
                 }

@@ -4,6 +4,11 @@ using System.IO;
 using System.Windows.Forms;
 
 using Renlaza.FXWF;
+using b;
+using Sql;
+using Expressions;
+using Reporting;
+using App.Storage.Xml;
 using PdfSharp.Forms;
 using PdfSharp.Drawing;
 
@@ -23,7 +28,7 @@ namespace App.Filtering
         {
             // Document is created before InitializeComponent because the combo selections made
             // below raise handlers that read Document.
-            Document = new ReportDocument();
+            Document = new PrintReport();
 
             //
             // Required for Windows Form Designer support
@@ -49,7 +54,7 @@ namespace App.Filtering
             }
             #endregion
 
-            ((GuiAbstractionWF)ServiceLocator<ErrorReporter>.a()).LocalizeComponent(this);
+            ((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
 
             pagePreview.SetRenderEvent(RenderPage);
         }
@@ -60,7 +65,7 @@ namespace App.Filtering
         public double pointSize = 10;
         public event EventHandler ScaleChanged;
 
-        public ReportDocument Document { get; set; }
+        public PrintReport Document { get; set; }
 
         /// <summary>
         /// Eine Eventfunktion, die beim Öffnen des Forms das Dokument berechnen
@@ -73,7 +78,7 @@ namespace App.Filtering
             // Each time the form loads, the preview starts again at the first page.
             PageNumber = 1;
 
-            Text = ServiceLocator<IStringFormatter>.a().A(StringTable.GetString168(), new object[0]) + " - " + Document.a();
+            Text = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString168(), new object[0]) + " - " + Document.Title();
             LoadDocument();
         }
 
@@ -87,9 +92,9 @@ namespace App.Filtering
         /// </summary>
         public void RenderPage(XGraphics gfx)
         {
-            using (new OperationScope(StringTable.GetString170()))
+            using (new StopwatchScope(StringTable.GetString170()))
             {            
-                Document.A(new PageRenderer(gfx), PageNumber);
+                Document.RenderPage(new PdfCanvas(gfx), PageNumber);
             }
         }
 
@@ -98,14 +103,14 @@ namespace App.Filtering
         {
             using (new WaitCursorScope())
             {
-                Document.a(true);
-                // Document.d() is treated as millimetres and converted to PDF points (1/72 inch);
+                Document.LoadPrinterSettings(true);
+                // Document.PageSize() is treated as millimetres and converted to PDF points (1/72 inch);
                 // an A4 width of 210 mm gives 210 / 25.4 * 72 ≈ 595.3 pt.
-                pagePreview.PageSize = new PdfSharp.Drawing.XSize(Document.d().Width / 25.4 * 72, Document.d().Height / 25.4 * 72);
+                pagePreview.PageSize = new PdfSharp.Drawing.XSize(Document.PageSize().Width / 25.4 * 72, Document.PageSize().Height / 25.4 * 72);
 
                 // PageCount is only known after Document.a(true) has run, so it is read after the
                 // layout.
-                PageCount = Document.g();
+                PageCount = Document.ComputePageCount();
                 UpdatePageDisplay();
             }
         }
@@ -125,7 +130,7 @@ namespace App.Filtering
                 PageNumber = 1;
 
             textBoxPage.Text = PageNumber.ToString();
-            lblPage.Text = ServiceLocator<IStringFormatter>.a().A(StringTable.GetString171(), new object[] { PageCount });
+            lblPage.Text = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString171(), new object[] { PageCount });
             
             pagePreview.Refresh();
         }
@@ -139,10 +144,10 @@ namespace App.Filtering
             pageSetupDialog.AllowOrientation = true;
             pageSetupDialog.AllowMargins = true;
             pageSetupDialog.AllowPrinter = false;
-            pageSetupDialog.Document = Document.f();
+            pageSetupDialog.Document = Document.Printer();
             // The dialog edits the document's own DefaultPageSettings in place, so after OK the
             // document only needs to be reloaded to pick up the new size.
-            pageSetupDialog.PageSettings = Document.f().DefaultPageSettings;
+            pageSetupDialog.PageSettings = Document.Printer().DefaultPageSettings;
             pageSetupDialog.EnableMetric = true;
 
             if (pageSetupDialog.ShowDialog() == DialogResult.OK)
@@ -178,7 +183,7 @@ namespace App.Filtering
         private void printToolStripButton_Click(object sender, EventArgs e)
         {
             PrintDialog printDialog = new PrintDialog();
-            printDialog.Document = Document.f();
+            printDialog.Document = Document.Printer();
             printDialog.AllowCurrentPage = false;
             printDialog.AllowSomePages = true;
             // The printable range is offered as 1 to PageCount. The current-page option stays off
@@ -188,7 +193,7 @@ namespace App.Filtering
 
             if (printDialog.ShowDialog() == DialogResult.OK)
             {
-                Document.G();
+                Document.Print();
             }
         }
 
@@ -219,8 +224,8 @@ namespace App.Filtering
             dlg.AddExtension = true;
             dlg.CheckPathExists = true;
             dlg.DefaultExt = StringTable.GetString172();
-            dlg.FileName = AppUtilities.A(Document.a(), '_');
-            dlg.Filter = ServiceLocator<IStringFormatter>.a().A(StringTable.GetString173(), new object[0]);
+            dlg.FileName = Helpers.ReplaceInvalidFileNameChars(Document.Title(), '_');
+            dlg.Filter = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString173(), new object[0]);
             dlg.OverwritePrompt = true;
 
             DialogResult result = dlg.ShowDialog(this);
@@ -235,14 +240,14 @@ namespace App.Filtering
                     if (File.Exists(filename))
                         File.Delete(filename);
 
-                    using (ServiceLocator<ErrorReporter>.a().a())
+                    using (Singleton<ErrorReporter>.GetInstance().a())
                     {
-                        this.Document.C(filename);
+                        this.Document.ExportPdf(filename);
                     }
                 }
                 catch (Exception exception)
                 {
-                    ServiceLocator<ErrorReporter>.a().A(exception, StringTable.GetString174());
+                    Singleton<ErrorReporter>.GetInstance().A(exception, StringTable.GetString174());
                     // Returning here means a file that failed to save is never opened.
                     return;
                 }
@@ -271,7 +276,7 @@ namespace App.Filtering
                 double.TryParse(fontsizestring, NumberStyles.Any, CultureInfo.InvariantCulture, out fontsize);
                 pointSize = fontsize;
 
-                using (new OperationScope(StringTable.GetString176()))
+                using (new StopwatchScope(StringTable.GetString176()))
                 {
                     // ScaleChanged is raised before LoadDocument so that subscribers can apply the
                     // new pointSize before the pages are laid out again.

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 
-using B;
-using D;
+using DataAccess;
+using Expressions;
 
 namespace App.Filtering
 {
@@ -19,7 +19,7 @@ namespace App.Filtering
  {
  foreach (TreeItem item in this)
  {
- if (KeyComparer.AreEqual(item.Key, key))
+ if (NameComparer.AreEqual(item.Key, key))
  return item;
 
  TreeItem childResult = item.Children.FindItem(key);
@@ -41,7 +41,7 @@ namespace App.Filtering
 
  private string _text;
 
- private ColumnType _data;
+ private ColumnDataType _data;
 
  private string _imageKey;
 
@@ -49,7 +49,7 @@ namespace App.Filtering
 
  TreeItemCollection _children = new TreeItemCollection();
 
- public TreeItem(string key, ColumnType data, string text, string imageKey, string selectedImageKey)
+ public TreeItem(string key, ColumnDataType data, string text, string imageKey, string selectedImageKey)
  {
  this.Key = key;
  this.Data = data;
@@ -70,7 +70,7 @@ namespace App.Filtering
  private set { _text = value; }
  }
 
- public ColumnType Data
+ public ColumnDataType Data
  {
  get { return _data; }
  private set { _data = value; }

@@ -8,9 +8,9 @@ using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 
 using App.Grid;
-using C;
-using D;
-using c;
+using Reporting;
+using Expressions;
+using Sql;
 
 namespace App.Filtering
 {
@@ -28,10 +28,10 @@ namespace App.Filtering
  private KeyAwareDataGrid DataGridView;
  private ContextMenuStrip _rowsPopupMenu;
  private KryptonGroup kryptonGroup;
- private QueryTable _table;
+ private ColumnMappingTable _table;
  private TreeItemCollection _rootItems;
  private ImageList _icons;
- private GridOptions _preferences;
+ private ImageStore _preferences;
  private bool _advancedColumns;
 
  public DataTableGridControl()
@@ -51,7 +51,7 @@ namespace App.Filtering
 
  private static readonly object EventContentChanged = new object();
 
- public QueryTable Table
+ public ColumnMappingTable Table
  {
  get { return _table; }
  set { _table = value; }
@@ -75,7 +75,7 @@ namespace App.Filtering
  set { _icons = value; }
  }
 
- public GridOptions Preferences
+ public ImageStore Preferences
  {
  get { return _preferences; }
  set { _preferences = value; }
@@ -83,7 +83,8 @@ namespace App.Filtering
 
  public bool IsEditable
  {
- get { return Table.Editable; }
+ // Rows of a grouped or aggregated query cannot be edited.
+ get { return !Table.HasAggregates(); }
  }
 
  public bool AdvancedColumns
@@ -113,7 +114,7 @@ namespace App.Filtering
 
  if (DataGridView.SelectedRows.Count > 0)
  {
- string text = ServiceLocator<IStringFormatter>.Get().Format(StringTable.GetString234(), new object[0]);
+ string text = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString234(), new object[0]);
  this._rowsPopupMenu.Items.Add(text, null, removeRowMenuItem_Click);
  e.Cancel = false;
  }
@@ -159,7 +160,7 @@ namespace App.Filtering
  }
 
  DataGridView.SuspendLayout();
- QueryTable filterTable = QueryTable.FromBase64String(pv_value);
+ ColumnMappingTable filterTable = ColumnMappingTable.Create(pv_value);
 
  foreach (DataColumn col in filterTable.Columns)
  {
@@ -182,14 +183,14 @@ namespace App.Filtering
  FillTreeNodes(RootItems, treeColumn.GetNodes());
  treeColumn.SetImageList(Icons);
  treeColumn.SetIconSource(Preferences);
- treeColumn.HeaderText = ServiceLocator<IStringFormatter>.Get().Format(StringTable.GetString236(), new object[0]);
+ treeColumn.HeaderText = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString236(), new object[0]);
  }
  else if (headerText == StringTable.GetString237())
  {
  if (txtColumn == null)
  txtColumn = new DataGridViewTextBoxColumn();
 
- txtColumn.HeaderText = ServiceLocator<IStringFormatter>.Get().Format(StringTable.GetString238(), new object[0]);
+ txtColumn.HeaderText = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString238(), new object[0]);
 
  if (!AdvancedColumns)
  txtColumn.MinimumWidth = 100;
@@ -199,9 +200,9 @@ namespace App.Filtering
  if (lookupColumn == null)
  lookupColumn = new LookupColumn();
 
- lookupColumn.HeaderText = ServiceLocator<IStringFormatter>.Get().Format(StringTable.GetString240(), new object[0]);
+ lookupColumn.HeaderText = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString240(), new object[0]);
 
- Renlaza.FXWF.GuiAbstractionWF.ConfigureLookup(lookupColumn, typeof(PickerEditor));
+ Renlaza.FXWF.GuiAbstractionWF.ConfigureLookup(lookupColumn, typeof(AggregateKind));
  }
  else if (AdvancedColumns && headerText == StringTable.GetString241())
  {
@@ -224,7 +225,7 @@ namespace App.Filtering
  if (lookupColumn == null)
  lookupColumn = new LookupColumn();
 
- lookupColumn.HeaderText = ServiceLocator<IStringFormatter>.Get().Format(StringTable.GetString242(), new object[0]);
+ lookupColumn.HeaderText = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString242(), new object[0]);
 
  var items = new List<KeyValuePair<string, int>>();
  items.Add(new KeyValuePair<string, int>(StringTable.GetString243(), 0));
@@ -243,9 +244,9 @@ namespace App.Filtering
  if (lookupColumn == null)
  lookupColumn = new LookupColumn();
 
- lookupColumn.HeaderText = ServiceLocator<IStringFormatter>.Get().Format(StringTable.GetString247(), new object[0]);
+ lookupColumn.HeaderText = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString247(), new object[0]);
 
- Renlaza.FXWF.GuiAbstractionWF.ConfigureLookup(lookupColumn, typeof(RangeEditor));
+ Renlaza.FXWF.GuiAbstractionWF.ConfigureLookup(lookupColumn, typeof(SortState));
  }
 
  // A column that is not already in the grid is added only if one of the branches above built it.
@@ -302,7 +303,7 @@ namespace App.Filtering
  }
  else
  {
- this.Table.Complete(filterTable);
+ this.Table.CopyFrom(filterTable);
  }
  
  Table.AcceptChanges();
@@ -312,12 +313,12 @@ namespace App.Filtering
  DataGridView.ResumeLayout();
  }
 
- private void FillFilter(ItemEntryCollection pv_entries, TreeItemCollection pv_items)
+ private void FillFilter(ColumnInfoCollection pv_entries, TreeItemCollection pv_items)
  {
  foreach (TreeItem item in pv_items)
  {
  if (item.Key != null)
- pv_entries.Add(new ItemEntry(item.Key, item.Data));
+ pv_entries.Add(new ColumnInfo(item.Key, item.Data));
 
  FillFilter(pv_entries, item.Children);
  }
@@ -325,14 +326,14 @@ namespace App.Filtering
 
  private void FillNodeList(DataRow pv_currRow, DataColumn pv_column)
  {
- ItemEntryCollection entries = new ItemEntryCollection();
+ ColumnInfoCollection entries = new ColumnInfoCollection();
 
  FillFilter(entries, RootItems);
 
- SelectQuery query = this.Table.CreateQuery(pv_currRow, pv_column, entries);
+ SelectStatement query = this.Table.BuildSelectStatement(pv_currRow, pv_column, entries);
 
  if (query.SelectColumnList.Count == 0)
- query.SelectColumnList.Add(new SelectColumn(new ColumnReference(StringTable.GetString248()),
+ query.SelectColumnList.Add(new SelectColumn(new ConstantValue(StringTable.GetString248()),
  StringTable.GetString249()));
 
  // The flag stops AcceptChanges from re-entering OnTableChanged.
@@ -340,7 +341,7 @@ namespace App.Filtering
  Table.AcceptChanges();
  _ignoreDataTableChanges = false;
 
- _filter = ((ExpressionNode) query).ToText(Culture.Create(true));
+ _filter = ((SqlNode) query).ToSql(SqlOptions.Create(true));
  }
 
  void table_RowChanged(object sender, DataRowChangeEventArgs e)

@@ -43,6 +43,12 @@ namespace App.Filtering
         /// </summary>
         public event RowMovedHandler RowMoved;
 
+        public void SetRowContextMenu(System.Windows.Forms.ContextMenuStrip value) { RowContextMenu = value; }
+
+        public void SetDragEnabled(bool value) { DragEnabled = value; }
+
+        public void AddRowMoved(RowMovedHandler value) { RowMoved += value; }
+
 
         protected override void OnCreateControl()
         {
@@ -59,7 +65,7 @@ namespace App.Filtering
             }
             catch (Exception ex)
             {
-                ServiceLocator<ErrorLogger>.a().A(StringTable.GetString254(), new object[] { ExceptionFormatter.A(ex) });
+                Sql.Singleton<Reporting.Logger>.GetInstance().LogError(StringTable.GetString254(), new object[] { DataAccess.ExceptionReport.BuildReport(ex) });
             }
         }
 

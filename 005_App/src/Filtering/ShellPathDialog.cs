@@ -61,6 +61,8 @@ namespace App.Filtering
         {
             // The buffer holds MaxPath characters, so a starting path longer than that throws
             // here.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return RunIconList(hwndOwner);
             StringBuilder sb = new StringBuilder(_path, MaxPath);
             int val;
             bool result = PickIconDlg(hwndOwner, sb, MaxPath, out val);
@@ -75,6 +77,21 @@ namespace App.Filtering
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Outside Windows there is no shell32: a plain list of the file's icons stands in.
+        /// </summary>
+        private bool RunIconList(IntPtr hwndOwner)
+        {
+            using (IconListDialog dialog = new IconListDialog(_path, _iconIndex))
+            {
+                if (dialog.ShowDialog(Control.FromHandle(hwndOwner)) != DialogResult.OK || dialog.SelectedIconIndex < 0)
+                    return false;
+                _path = Environment.ExpandEnvironmentVariables(dialog.SelectedPath);
+                _iconIndex = dialog.SelectedIconIndex;
+                return true;
+            }
         }
 
         public override void Reset()

@@ -49,14 +49,14 @@ namespace App.Filtering
             {
                 string s1 = e.Node.Checked ? StringTable.GetString279() : StringTable.GetString278();
                 if (n != null && n.GetShowCheckBox()) s1 += StringTable.GetString280();
-                c.ServiceLocator<C.GridOptions>.a().a(s1).A(e.Graphics, n2, e.Bounds.Y + (this.ItemHeight - 16) / 2, 16, 16);
+                Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage(s1).Draw(e.Graphics, n2, e.Bounds.Y + (this.ItemHeight - 16) / 2, 16, 16);
                 // Each 16-pixel glyph takes an 18-pixel slot, so the label starts 36 pixels right
                 // of the node when both glyphs show.
                 n2 += 18;
             }
 
             string s2 = e.Node.ImageKey ?? StringTable.GetString281();
-            c.ServiceLocator<C.GridOptions>.a().a(s2).A(e.Graphics, n2, e.Bounds.Y + (this.ItemHeight - 16) / 2, 16, 16);
+            Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage(s2).Draw(e.Graphics, n2, e.Bounds.Y + (this.ItemHeight - 16) / 2, 16, 16);
             n2 += 18;
 
             // Centres the text vertically, e.g. an item height of 18 and a text height of 14 give
@@ -74,7 +74,7 @@ namespace App.Filtering
                 font,
                 e.Node.IsSelected ? SystemBrushes.HighlightText : SystemBrushes.WindowText,
                 point);
-            ((Renlaza.FXWF.GuiAbstractionWF)c.ServiceLocator<b.ErrorReporter>.a()).ViewState().a();
+            ((Renlaza.FXWF.GuiAbstractionWF)Sql.Singleton<b.ErrorReporter>.GetInstance()).ViewState.GetCurrentPalette();
 
             base.OnDrawNode(e);
         }

@@ -27,11 +27,11 @@ namespace App.Grid
                 // Skips the compiler-generated value__ field, leaving only the named members.
                 if (!field.IsSpecialName)
                 {
-                    b.ColorLabelAttribute el = (b.ColorLabelAttribute)Attribute.GetCustomAttribute(field, typeof(b.ColorLabelAttribute));
+                    App.Storage.Xml.ColorAttribute el = (App.Storage.Xml.ColorAttribute)Attribute.GetCustomAttribute(field, typeof(App.Storage.Xml.ColorAttribute));
                     string name;
                     if (el != null)
                     {
-                        name = el.A();
+                        name = el.GetName();
                     }
                     else
                     {
@@ -39,19 +39,19 @@ namespace App.Grid
                     }
                     // When a string formatter is registered, captions go through it, e.g. for
                     // localisation.
-                    if (c.ServiceLocator<D.IStringFormatter>.A())
+                    if (Sql.Singleton<Expressions.StringLocalizer>.IsCreated)
                     {
-                        name = c.ServiceLocator<D.IStringFormatter>.a().A(name);
+                        name = Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate(name);
                     }
                     Color color = Color.FromKnownColor(KnownColor.WindowText);
                     object o = field.GetValue(null);
                     Enum enumVar = (Enum)o;
                     // Colours are looked up by name; an unknown name yields an empty colour
                     // instead of an error.
-                    if (el != null && el.a() != null)
+                    if (el != null && el.ForeColorName != null)
                     {
                         //Use only color names - not color codes
-                        color = Color.FromName(el.a());
+                        color = Color.FromName(el.ForeColorName);
                     }
 
                     // Two members with the same value make Add throw, because the value is the

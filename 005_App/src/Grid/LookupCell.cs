@@ -98,8 +98,8 @@ namespace App.Grid
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
             // The current value decides the editor style. Numeric or string references and raw
             // predicates allow free text, and anything else is pick-from-list.
-            c.ColumnReference oldValue = this.Value as c.ColumnReference;
-            D.PredicateNode oldValueAlgebra = this.Value as D.PredicateNode;
+            Sql.ConstantValue oldValue = this.Value as Sql.ConstantValue;
+            Expressions.BinaryExpression oldValueAlgebra = this.Value as Expressions.BinaryExpression;
 
             ComboEditingControl comboBox = this.DataGridView.EditingControl as ComboEditingControl;
             KryptonDataGridViewDateTimePickerEditingControl dateTimePicker = this.DataGridView.EditingControl as KryptonDataGridViewDateTimePickerEditingControl;
@@ -123,10 +123,10 @@ namespace App.Grid
                 this.BindDataSource();
 
                 string editingText = (string)(this.FormattedValue);
-                if (oldValue != null && (D.QueryFactory.IsNumeric(oldValue.DataType) || D.QueryFactory.IsString(oldValue.DataType)))
+                if (oldValue != null && (Expressions.QueryFactory.IsNumericType(oldValue.DataType) || Expressions.QueryFactory.IsTextType(oldValue.DataType)))
                 {
                     comboBox.DropDownStyle = ComboBoxStyle.DropDown;
-                    if (D.QueryFactory.IsString(oldValue.DataType))
+                    if (Expressions.QueryFactory.IsTextType(oldValue.DataType))
                     {
                         editingText = (string)oldValue.Value;
                     }
@@ -136,7 +136,7 @@ namespace App.Grid
                 else if (oldValueAlgebra != null)
                 {
                     comboBox.DropDownStyle = ComboBoxStyle.DropDown;
-                    editingText = oldValueAlgebra.ToText(c.Culture.GetDefault());
+                    editingText = oldValueAlgebra.ToSql(Sql.SqlOptions.CreateDefault());
                 }
                 else
                 {
@@ -158,7 +158,7 @@ namespace App.Grid
 
                 // A date reference with no value opens at today's date, not at the picker's last
                 // value.
-                if (oldValue != null && oldValue.DataType == D.ColumnType.DateTime)
+                if (oldValue != null && oldValue.DataType == Expressions.ColumnDataType.DateType)
                 {
                     dateTimePicker.Checked = true;
                     if (oldValue.Value == null)
@@ -279,11 +279,11 @@ namespace App.Grid
             get
             {
                 LookupColumn column = (LookupColumn)this.OwningColumn;
-                if (typeof(c.ExpressionNode).IsAssignableFrom(column.ValueType))
+                if (typeof(Sql.SqlNode).IsAssignableFrom(column.ValueType))
                 {
-                    c.ColumnReference vl = this.Value as c.ColumnReference;
+                    Sql.ConstantValue vl = this.Value as Sql.ConstantValue;
 
-                    if (vl != null && vl.DataType == D.ColumnType.DateTime)
+                    if (vl != null && vl.DataType == Expressions.ColumnDataType.DateType)
                     {
                         return typeof(KryptonDataGridViewDateTimePickerEditingControl);
                     }
@@ -296,14 +296,14 @@ namespace App.Grid
         {
             LookupColumn column = (LookupColumn)this.OwningColumn;
             bool allowDbNullValue = this.NullAsEmptyOverride.HasValue ? this.NullAsEmptyOverride.Value : column.NullAsEmpty;
-            c.ColumnReference asp = value as c.ColumnReference;
+            Sql.ConstantValue asp = value as Sql.ConstantValue;
             if (asp != null)
             {
                 // An Unknown-typed reference, as set for empty and not-empty rows, makes the cell
                 // read-only and greyed, with the StringTable.GetString14 text. Any other type
                 // makes the cell editable again. This formatting call has that side effect on the
                 // cell.
-                if (asp.DataType == D.ColumnType.Unknown)
+                if (asp.DataType == Expressions.ColumnDataType.NoneType)
                 {
                     if (this.RowIndex >= 0)
                     {
@@ -332,7 +332,7 @@ namespace App.Grid
                     }
                     else
                     {
-                        if (!D.QueryFactory.IsString(asp.DataType))
+                        if (!Expressions.QueryFactory.IsTextType(asp.DataType))
                         {
                             return StringTable.GetString92();
                         }
@@ -343,36 +343,36 @@ namespace App.Grid
 
                     }
                 }
-                else if (asp.DataType == D.ColumnType.Boolean)
+                else if (asp.DataType == Expressions.ColumnDataType.BooleanType)
                 {
-                    return c.ServiceLocator<D.IStringFormatter>.GetService().Format((bool)asp.Value ? StringTable.GetString95() : StringTable.GetString94(), new object[0]);
+                    return Sql.Singleton<Expressions.StringLocalizer>.GetInstance().Translate((bool)asp.Value ? StringTable.GetString95() : StringTable.GetString94(), new object[0]);
                 }
-                else if (asp.DataType == D.ColumnType.DateTime)
+                else if (asp.DataType == Expressions.ColumnDataType.DateType)
                 {
                     return ((DateTime)asp.Value).ToShortDateString();
                 }
                 else if (allowDbNullValue)
                 {
-                    return asp.ToText(c.Culture.GetDefault());
+                    return asp.ToSql(Sql.SqlOptions.CreateDefault());
                 }
-                else if (D.QueryFactory.IsString(asp.DataType))
+                else if (Expressions.QueryFactory.IsTextType(asp.DataType))
                 {
                     return (string)asp.Value;
                 }
-                else if (D.QueryFactory.IsNumeric(asp.DataType))
+                else if (Expressions.QueryFactory.IsNumericType(asp.DataType))
                 {
                     return System.Convert.ToDecimal(asp.Value).ToString();
                 }
                 else
                 {
-                    return asp.ToText(c.Culture.GetDefault());
+                    return asp.ToSql(Sql.SqlOptions.CreateDefault());
                 }
             }
 
-            D.PredicateNode oldValueAlgebra = value as D.PredicateNode;
+            Expressions.BinaryExpression oldValueAlgebra = value as Expressions.BinaryExpression;
             if (oldValueAlgebra != null)
             {
-                return oldValueAlgebra.ToText(c.Culture.GetDefault());
+                return oldValueAlgebra.ToSql(Sql.SqlOptions.CreateDefault());
             }
             else if (value != null && value is System.Enum)
             {
@@ -419,29 +419,29 @@ namespace App.Grid
                 {
                     return comboBox.SelectedValue;
                 }
-                else if (comboBox.SelectedValue is c.ColumnReference)
+                else if (comboBox.SelectedValue is Sql.ConstantValue)
                 {
                     return comboBox.SelectedValue;
                 }
                 else
                 {
                     string editingText = comboBox.Text;
-                    c.ColumnReference asp = this.Value as c.ColumnReference;
-                    D.PredicateNode oldValueAlgebra = this.Value as D.PredicateNode;
+                    Sql.ConstantValue asp = this.Value as Sql.ConstantValue;
+                    Expressions.BinaryExpression oldValueAlgebra = this.Value as Expressions.BinaryExpression;
                     if (asp != null)
                     {
-                        object predicateValue = c.ColumnReference.ConvertValue(editingText, asp.DataType, CultureInfo.CurrentCulture);
+                        object predicateValue = Sql.ConstantValue.ConvertValue(editingText, asp.DataType, CultureInfo.CurrentCulture);
                         // When free text fails to convert, a fallback is used. Guid gives
                         // Guid.Empty, and other types that are not numeric give
                         // StringTable.GetString14. A number gives null when the check box is
                         // shown, else 0.
                         if (predicateValue == null || predicateValue is System.Exception)
                         {
-                            if (asp.DataType == D.ColumnType.Guid)
+                            if (asp.DataType == Expressions.ColumnDataType.UniqueIdType)
                             {
                                 predicateValue = System.Guid.Empty;
                             }
-                            else if (!D.QueryFactory.IsNumeric(asp.DataType))
+                            else if (!Expressions.QueryFactory.IsNumericType(asp.DataType))
                             {
                                 predicateValue = StringTable.GetString14();
                             }
@@ -451,7 +451,7 @@ namespace App.Grid
                             }
                         }
 
-                        var abc = new c.ColumnReference(predicateValue, asp.DataType);
+                        var abc = new Sql.ConstantValue(predicateValue, asp.DataType);
                         return abc;
                     }
                     else if (oldValueAlgebra != null)
@@ -459,14 +459,14 @@ namespace App.Grid
                         // Text is re-parsed as a predicate by adding the StringTable.GetString98
                         // text in front. A failed parse gives an IS NOT NULL with no operands
                         // instead of throwing.
-                        D.ParsedExpression pa = (D.ParsedExpression)D.ExpressionParser.Parse(StringTable.GetString98() + editingText, true);
+                        Expressions.UnaryKeywordExpression pa = (Expressions.UnaryKeywordExpression)Expressions.SqlStatementParser.ParseFirstNode(StringTable.GetString98() + editingText, true);
                         if (pa != null)
                         {
-                            return pa.Expression;
+                            return pa.Condition;
                         }
                         else
                         {
-                            return new D.PredicateNode(D.PredicateType.IsNotNull, (c.ArgumentNode)null, (c.ExpressionNode)null);
+                            return new Expressions.BinaryExpression(Expressions.FilterOperator.IsNotNull, (Sql.SqlDataSource)null, (Sql.SqlNode)null);
                         }
                     }
                     else
@@ -478,7 +478,7 @@ namespace App.Grid
             else if (dateTimePicker != null)
             {
                 // An unchecked picker stores a DateTime reference with a null value.
-                return new c.ColumnReference(dateTimePicker.Checked ? (object)dateTimePicker.Value : null, D.ColumnType.DateTime);
+                return new Sql.ConstantValue(dateTimePicker.Checked ? (object)dateTimePicker.Value : null, Expressions.ColumnDataType.DateType);
             }
 
             return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);

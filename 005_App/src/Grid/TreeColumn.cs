@@ -87,12 +87,12 @@ namespace App.Grid
         }
 
         /// <summary>Image List to be used by this column during cell presentation</summary>
-        public C.GridOptions GetIconSource()
+        public Reporting.ImageStore GetIconSource()
         {
             return _cellTemplate.GetIconSource();
         }
 
-        public void SetIconSource(C.GridOptions value)
+        public void SetIconSource(Reporting.ImageStore value)
         {
             if (_cellTemplate.GetIconSource() != value)
             {
@@ -309,7 +309,7 @@ namespace App.Grid
                 {
                     return o;
                 }
-                else if (B.KeyComparer.A(node.Tag, tagRef) == 0)
+                else if (DataAccess.ComparerFactory.A().Compare(node.Tag, tagRef) == 0)
                 {
                     return node;
                 }
@@ -358,7 +358,7 @@ namespace App.Grid
                 // FindNodeByValue in PrepareEditingControlForEdit.
                 foreach (TreeNode node in _overlayTree.Nodes)
                 {
-                    if (B.KeyComparer.A(value, node.Tag) == 0)
+                    if (DataAccess.ComparerFactory.A().Compare(value, node.Tag) == 0)
                     {
                         _overlayTree.SelectedNode = node;
                         break;
@@ -508,7 +508,7 @@ namespace App.Grid
         /// Shared root taken from the column; clones use the same instance.
         /// </summary>
         TreeNode _rootNode;
-        C.GridOptions _imageListRef;
+        Reporting.ImageStore _imageListRef;
         ImageList _imageList;
 
         #endregion
@@ -528,12 +528,12 @@ namespace App.Grid
         }
 
         /// <summary>Imagelist to be used for presentation</summary>
-        public C.GridOptions GetIconSource()
+        public Reporting.ImageStore GetIconSource()
         {
             return this._imageListRef;
         }
 
-        public void SetIconSource(C.GridOptions value)
+        public void SetIconSource(Reporting.ImageStore value)
         {
             this._imageListRef = value;
         }
@@ -624,7 +624,7 @@ namespace App.Grid
             {
                 // GetIconSource must be set before a matching node is painted, or this line
                 // throws.
-                Icon icon = GetIconSource().a(node.ImageKey).A(16, 16, (Renlaza.FXWF.GuiAbstractionWF.GetColorDepth() > 8 ? 8 : -1));
+                Icon icon = GetIconSource().GetImage(node.ImageKey).ToIconFrame(16, 16, (Renlaza.FXWF.GuiAbstractionWF.GetColorDepth() > 8 ? 8 : -1));
 
                 // The icon is centred vertically and drawn inside the left padding set by
                 // SetImageList.

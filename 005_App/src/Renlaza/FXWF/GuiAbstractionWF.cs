@@ -10,11 +10,17 @@ using System.Windows.Forms;
 using App.Filtering;
 using App.Grid;
 using b;
-using B;
-using c;
-using C;
+using DataAccess;
+using Sql;
+using Reporting;
 using ComponentFactory.Krypton.Toolkit;
-using D;
+using Expressions;
+using App.Storage.Xml;
+using DialogOutcome = System.Windows.Forms.DialogResult;
+using MessageButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageIcon = System.Windows.Forms.MessageBoxIcon;
+using MessageOptions = System.Windows.Forms.MessageBoxDefaultButton;
+using KeyModifiers = System.Windows.Forms.Keys;
 
 namespace Renlaza.FXWF
 {
@@ -105,7 +111,7 @@ namespace Renlaza.FXWF
 				Type[] types = assembly.GetTypes();
 				foreach (Type type in types) {
 					RegisteredNameAttribute formattributeAttribute = (RegisteredNameAttribute)Attribute.GetCustomAttribute(type, typeof(RegisteredNameAttribute));
-					if (formattributeAttribute != null && KeyComparer.A(formattributeAttribute.A(), name)) {
+					if (formattributeAttribute != null && NameComparer.A(formattributeAttribute.A(), name)) {
 						formType = type;
 						break;
 					}
@@ -293,13 +299,13 @@ namespace Renlaza.FXWF
 		/// Images are requested from the options at the given size under each key; a duplicate key
 		/// in keys is added again.
 		/// </summary>
-		public override object CreateImageList(GridOptions options, IEnumerable<string> keys, int width, int height)
+		public override object CreateImageList(ImageStore options, IEnumerable<string> keys, int width, int height)
 		{
 			var list = new ImageList();
 			list.ImageSize = new Size(width, height);
 				list.ColorDepth = (ColorDepth)GetColorDepth();
 			foreach (string key in keys)
-				list.Images.Add(key, options.a(key).A(width, height));
+				list.Images.Add(key, options.GetImage(key).ToBitmap2(width, height));
 			// Reading Handle forces the native image list to be created now, on the calling
 			// thread.
 			IntPtr intPtr = list.Handle;
@@ -412,14 +418,14 @@ namespace Renlaza.FXWF
 			}
 			// Binds the lookup column to the values of the given type, using the value and display
 			// properties of LookupBinding.
-			column.DataSource = LookupBinding.A(type, null);
-			column.ValueMember = LookupBinding.ValuePropertyName;
-			column.DisplayMember = LookupBinding.DisplayStringPropertyName;
+			column.DataSource = EnumOption.GetOptions(type, null);
+			column.ValueMember = EnumOption.ValuePropertyName;
+			column.DisplayMember = EnumOption.DisplayStringPropertyName;
 		}
 
 		private static string Translate(string text, params object[] args)
 		{
-			return ServiceLocator<IStringFormatter>.a().A(text, args);
+			return Singleton<StringLocalizer>.GetInstance().Translate(text, args);
 		}
 
 		/// <summary>
@@ -473,6 +479,20 @@ namespace Renlaza.FXWF
 		public override string GetCompanyName()
 		{
 			return NativeMethods.A(NativeMethods.ResourceKey.tD);
+		}
+
+		/// <summary>
+		/// Makes a GuiAbstractionWF the program's UI service (Singleton&lt;ErrorReporter&gt;), together
+		/// with the user settings its palette selector keeps. Call it once at start-up on the UI
+		/// thread: the service's invoker control is created on the thread that constructs it.
+		/// </summary>
+		public static GuiAbstractionWF Register()
+		{
+			GuiAbstractionWF service = new GuiAbstractionWF();
+			Singleton<ErrorReporter>.Reset();
+			Singleton<ErrorReporter>.SetFactory(() => service);
+			Singleton<SettingsKeys>.SetFactory(() => new SettingsKeys());
+			return service;
 		}
 		#endregion Methods
 	}
