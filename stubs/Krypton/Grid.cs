@@ -31,6 +31,37 @@ namespace ComponentFactory.Krypton.Toolkit
             get { return stateCommon; }
         }
 
+        /// <summary>
+        /// Mono's DataGridView throws when a column is added while the columns size to all cells
+        /// and the new-row is shown; columns are therefore added with that sizing paused.
+        /// </summary>
+        protected override DataGridViewColumnCollection CreateColumnsInstance()
+        {
+            return new ColumnCollection(this);
+        }
+
+        private class ColumnCollection : DataGridViewColumnCollection
+        {
+            public ColumnCollection(DataGridView grid)
+                : base(grid)
+            {
+            }
+
+            public override int Add(DataGridViewColumn dataGridViewColumn)
+            {
+                DataGridViewAutoSizeColumnsMode mode = DataGridView.AutoSizeColumnsMode;
+                DataGridView.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
+                try
+                {
+                    return base.Add(dataGridViewColumn);
+                }
+                finally
+                {
+                    DataGridView.AutoSizeColumnsMode = mode;
+                }
+            }
+        }
+
         /// <summary>True removes the grid's outer border.</summary>
         public bool HideOuterBorders
         {
