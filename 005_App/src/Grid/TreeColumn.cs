@@ -309,7 +309,7 @@ namespace App.Grid
                 {
                     return o;
                 }
-                else if (DataAccess.ComparerFactory.A().Compare(node.Tag, tagRef) == 0)
+                else if (DataAccess.ComparerFactory.A().Equals(node.Tag, tagRef))
                 {
                     return node;
                 }
@@ -358,7 +358,7 @@ namespace App.Grid
                 // FindNodeByValue in PrepareEditingControlForEdit.
                 foreach (TreeNode node in _overlayTree.Nodes)
                 {
-                    if (DataAccess.ComparerFactory.A().Compare(value, node.Tag) == 0)
+                    if (DataAccess.ComparerFactory.A().Equals(value, node.Tag))
                     {
                         _overlayTree.SelectedNode = node;
                         break;
