@@ -1,8 +1,11 @@
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using App.Filtering;
+using ComponentFactory.Krypton.Toolkit;
 using DataAccess;
 using Expressions;
 using Renlaza.FXWF;
@@ -66,6 +69,21 @@ namespace Inventory.Tests
                 Assert.Equal(App.Filtering.FilterOperator.Contains, (App.Filtering.FilterOperator)first[3]);
                 Assert.Equal("(a GetString272 'GetString265GetString259GetString265'GetString268b GetString269)", filter.GetSourceName());
             }
+        }
+
+        [Fact]
+        public void PaletteSelector_RestoresTheSavedColourScheme()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Singleton<b.SettingsKeys>.Reset();
+            Singleton<b.SettingsKeys>.SetFactory(() => new b.SettingsKeys(file));
+            PaletteSelector first = new PaletteSelector();
+            KeyValuePair<string, KryptonPalette> black = (KeyValuePair<string, KryptonPalette>)first.GetPalettes()[2];
+            first.ApplyPalette(black);
+
+            Singleton<b.SettingsKeys>.Reset();
+            Assert.Equal(black.Key, new PaletteSelector().GetCurrentPalette().Key);
+            File.Delete(file);
         }
 
         [Fact]

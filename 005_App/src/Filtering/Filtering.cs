@@ -44,7 +44,8 @@ namespace App.Filtering
       );
       // When the setting is missing, a detached element holding the default scheme name stands in,
       // so ApplyPalette always has an element to write to and store.
-      schemeElement = Singleton<SettingsKeys>.GetInstance().a("user:colorscheme");
+      // Read under the accessor it is saved under (ApplyPalette); a literal key stood here.
+      schemeElement = Singleton<SettingsKeys>.GetInstance().a(StringTable.GetString167());
       if (schemeElement == null)
       {
         schemeElement = (new XmlDocument()).CreateElement("colorscheme");

@@ -388,7 +388,8 @@ namespace App.Filtering
             this.printsetupbutton.Name = "printsetupbutton";
             this.printsetupbutton.Size = new System.Drawing.Size(23, 22);
             this.printsetupbutton.Text = "toolStripButton6";
-            this.printsetupbutton.Click += new System.EventHandler(this.printToolStripButton_Click);
+            // Mended: the page-setup and print buttons had each other's handlers.
+            this.printsetupbutton.Click += new System.EventHandler(this.Setup);
             // 
             // printbutton
             // 
@@ -398,7 +399,7 @@ namespace App.Filtering
             this.printbutton.Name = "printbutton";
             this.printbutton.Size = new System.Drawing.Size(23, 22);
             this.printbutton.Text = "toolStripButton4";
-            this.printbutton.Click += new System.EventHandler(this.Setup);
+            this.printbutton.Click += new System.EventHandler(this.printToolStripButton_Click);
             // 
             // saveasbutton
             // 
