@@ -79,6 +79,21 @@ namespace Inventory.Tests
             Assert.Empty(parameters);
         }
 
+        [Theory]
+        [InlineData(ProviderKind.RenlazaProvider, "update t set a = GetText109p0", "id uniqueid")]
+        [InlineData(ProviderKind.MsJetProvider, "update [t] set [a] = GetText109p0", "[id] guid")]
+        [InlineData(ProviderKind.MsSqlProvider, "update [t] set [a] = GetText109p0", "[id] uniqueidentifier")]
+        [InlineData(ProviderKind.PostgreSqlProvider, "update \"t\" set \"a\" = GetText109p0", "\"id\" uuid")]
+        [InlineData(ProviderKind.MySqlProvider, "update `t` set `a` = GetText111p0", "`id` char(36)")]
+        [InlineData(ProviderKind.OracleProvider, "update \"t\" set \"a\" = GetText112p0", "\"id\" char(36)")]
+        public void EachDialect_QuotesNamesMapsTypesAndPrefixesParameters(ProviderKind dialect, string update, string column)
+        {
+            SqlOptions options = new SqlOptions(dialect, ParseOptions.Default);
+            Assert.Equal(update, Parse("UPDATE t SET a = 7").ToSql(options));
+            Assert.Equal(7, options.SqlValueParameters["p0"]);
+            Assert.Contains("(" + column + " not null)", Parse("CREATE TABLE t (id UNIQUEID NOT NULL)").ToSql(options));
+        }
+
         [Fact]
         public void SyntaxError_ReportsPosition()
         {

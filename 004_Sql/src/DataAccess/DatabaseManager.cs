@@ -57,6 +57,21 @@ namespace DataAccess
             // whenever Schema changes.
             DataSet = new QueryRewriter(Schema);
         }
+
+        /// <summary>
+        /// Over a connection opened outside: the providers' type names, connection-string formats
+        /// and session setup statements are hidden strings. The schema is not read from the server
+        /// (its queries are hidden strings too) but taken from a loaded one, with the primary
+        /// session as its source.
+        /// </summary>
+        internal DatabaseManager(ConnectionSettings parEntSettings, IDbConnection parOpenConnection, DatabaseSchema parLoadedSchema)
+        {
+            Options = parEntSettings;
+            primaryConnection = new DbSession("Primary for DBSchema", parOpenConnection, this, true);
+            connections.Add(primaryConnection);
+            Schema = new DatabaseSchema(primaryConnection, parLoadedSchema);
+            DataSet = new QueryRewriter(Schema);
+        }
         #endregion
 
         #region Özellikler

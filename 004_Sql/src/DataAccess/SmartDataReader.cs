@@ -94,8 +94,9 @@ namespace DataAccess
 					}
 					drinfo.Position = (int)datarow["ColumnOrdinal"];
 					// These dialects report ordinals starting at one, so they are shifted down to
-					// the zero-based index GetValue expects.
-					if (connection.Dialect == DatabaseProvider.MySqlDatabaseProvider || connection.Dialect == DatabaseProvider.NpgsqlProvider) drinfo.Position = drinfo.Position - 1;
+					// the zero-based index GetValue expects. Npgsql 4 (the one served here) counts
+					// from zero, unlike the Npgsql this was written for, so it is no longer shifted.
+					if (connection.Dialect == DatabaseProvider.MySqlDatabaseProvider) drinfo.Position = drinfo.Position - 1;
 				}
 
 				// A mismatch catches supplied definitions that were never returned, and duplicate

@@ -75,6 +75,16 @@ namespace App.Storage.Xml {
         }
 
         /// <summary>
+        /// Over a session whose schema queries are not at hand: the tables of a loaded schema.
+        /// </summary>
+        internal DatabaseSchema(DbSession session, DatabaseSchema loaded) {
+            source = session;
+            foreach (TableSchema table in loaded.Tables) {
+                tables.Add(table);
+            }
+        }
+
+        /// <summary>
         /// Přehodnocení celé struktury pro databázi, ze které jsou data načtena.
         /// Bere v potaz pouze BASE TABLE
         /// </summary>

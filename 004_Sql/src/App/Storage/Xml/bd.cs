@@ -1114,8 +1114,10 @@ namespace App.Storage.Xml
                     }
                 }
                 // A primary key is put into the column list only when the schema table has none.
-                // For a new table it becomes part of CREATE TABLE.
-                if ((existing == null || existing.PrimaryIndex == null) && item.PrimaryIndex != null)
+                // For a new table it becomes part of CREATE TABLE. Mended: an existing table
+                // without one got it here too, besides the separate ALTER below (twice, and the
+                // key in the column list broke the cast to cx there).
+                if (existing == null && item.PrimaryIndex != null)
                 {
                     ColumnNameList keyColumns = new ColumnNameList();
                     foreach (IndexColumn keyColumn in item.PrimaryIndex.Columns)

@@ -1,0 +1,54 @@
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Npgsql;
+using Reporting;
+using Sql;
+using Xunit;
+
+namespace Inventory.Tests
+{
+    /// <summary>
+    /// DbSession rewrites statements against its schema before it runs them; no server is needed.
+    /// </summary>
+    public class QueryRewriterTests
+    {
+        private static readonly DbSession Session = TestDatabase.Open(new NpgsqlConnection()).Primary;
+
+        private static Statement Parse(string sql)
+        {
+            SqlStatementParser parser = new SqlStatementParser();
+            parser.Parse(sql);
+            return parser.SqlRootNode[0];
+        }
+
+        [Fact]
+        public void Select_TakesTheSchemaSpellingQualifiesColumnsAndDescribesTheResult()
+        {
+            ColumnDefinitionCollection columns;
+            Statement rewritten = Session.RewriteStatementWithFilter(Parse("SELECT d.name, id FROM device AS d"), out columns);
+
+            Assert.Equal("gettext622\"d\"GetText43\"Name\"gettext639\"name\",\"d\"GetText43\"Id\"gettext639\"id\"gettext625\"Device\"cachedstring639\"d\"gettext626GetText7",
+                rewritten.ToSql(new SqlOptions(ProviderKind.PostgreSqlProvider, ParseOptions.Default)));
+            Assert.Equal(new[] { "name", "id" }, new[] { columns[0].Name, columns[1].Name });
+            Assert.Equal("Device", columns[1].Operator.Name);
+            Assert.Equal(ColumnDataType.IntegerType, columns[1].Table);
+            Assert.False(columns[0].IsOptional);
+            Assert.True(columns[1].IsOptional);
+        }
+
+        [Fact]
+        public void Insert_TakesTheSchemaSpellingOfTableAndColumns()
+        {
+            Statement rewritten = Session.RewriteStatement(Parse("INSERT INTO DEVICE (NAME) VALUES ('x')"));
+            Assert.Equal("insert into Device (Name) values ('x')", rewritten.ToSql(SqlOptions.CreateDefault()));
+        }
+
+        [Fact]
+        public void AmbiguousColumn_IsRejected()
+        {
+            SchemaException error = Assert.Throws<SchemaException>(() => Session.RewriteStatement(Parse("SELECT id FROM device AS x INNER JOIN device AS y ON x.id = y.id")));
+            Assert.Equal("io", Assert.IsType<QueryException>(error.InnerException).Message);
+        }
+    }
+}
