@@ -94,6 +94,8 @@ namespace Reporting
             // The base draws the border first, with the line drawn over it. The base Render uses
             // the base Margin.
             base.Render(context, zeile, style, zusatz);
+            // Mended: the line was drawn on every row (page), not only on the rule's own.
+            if (zeile < this.Level || zeile > this.Level + RowSpan) return;
 
             // With an empty colour, the thickness is ignored and a standard black pen is used.
             XPen grafischerStift = (Margin == XColor.Empty) ? XPens.Black :
