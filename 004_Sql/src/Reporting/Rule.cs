@@ -100,8 +100,8 @@ namespace Reporting
             // With an empty colour, the thickness is ignored and a standard black pen is used.
             XPen grafischerStift = (Margin == XColor.Empty) ? XPens.Black :
                 new XPen(Margin, context.ToPoints(Background));
-            // The line lies in the box inside the padding, centred vertically. It is drawn on
-            // every call, with no check of the current row.
+            // The line lies in the box inside the padding, centred vertically. It was drawn on
+            // every call, with no check of the current row (mended above).
             XRect größe = new XRect(
                 Origin.X + Padding.Left,
                 Origin.Y + Padding.Top,
