@@ -94,12 +94,14 @@ namespace Reporting
             // The base draws the border first, with the line drawn over it. The base Render uses
             // the base Margin.
             base.Render(context, zeile, style, zusatz);
+            // Mended: the line was drawn on every row (page), not only on the rule's own.
+            if (zeile < this.Level || zeile > this.Level + RowSpan) return;
 
             // With an empty colour, the thickness is ignored and a standard black pen is used.
             XPen grafischerStift = (Margin == XColor.Empty) ? XPens.Black :
                 new XPen(Margin, context.ToPoints(Background));
-            // The line lies in the box inside the padding, centred vertically. It is drawn on
-            // every call, with no check of the current row.
+            // The line lies in the box inside the padding, centred vertically. It was drawn on
+            // every call, with no check of the current row (mended above).
             XRect größe = new XRect(
                 Origin.X + Padding.Left,
                 Origin.Y + Padding.Top,
