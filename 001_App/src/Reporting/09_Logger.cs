@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
-using b;
+using App.Storage.Xml;
 
 namespace Reporting
 {
@@ -58,13 +58,13 @@ namespace Reporting
         /// position, are what get stored.
         /// </summary>
         [XmlEnum("disabled")]
-        [bm("«Disabled»", ForeColorName = "gray")]
+        [Color("«Disabled»", ForeColorName = "gray")]
         Disabled = 0,
         [XmlEnum("excluded")]
-        [bm("«Excluded»", ForeColorName = "red")]
+        [Color("«Excluded»", ForeColorName = "red")]
         Excluded = 2,
         [XmlEnum("enabled")]
-        [bm("«Enabled»", ForeColorName = "green")]
+        [Color("«Enabled»", ForeColorName = "green")]
         Enabled = 1
     }
 
@@ -90,21 +90,21 @@ namespace Reporting
     public enum InsertState
     {
         NotSet = 0,
-        [bm("")]
+        [Color("")]
         Placeholder = 1,
-        [bm("«Waiting for insert»", ForeColorName = "Goldenrod")]
+        [Color("«Waiting for insert»", ForeColorName = "Goldenrod")]
         WaitingForInsert = 2,
-        [bm("«Inserting»")]
+        [Color("«Inserting»")]
         Inserting = 3,
-        [bm("«Inserted»", ForeColorName = "Green")]
+        [Color("«Inserted»", ForeColorName = "Green")]
         Inserted = 4,
-        [bm("«Ignored»", ForeColorName = "Gray")]
+        [Color("«Ignored»", ForeColorName = "Gray")]
         Ignored = 5,
-        [bm("«Declined»", ForeColorName = "Red")]
+        [Color("«Declined»", ForeColorName = "Red")]
         Declined = 6,
-        [bm("«Failed»", ForeColorName = "Red")]
+        [Color("«Failed»", ForeColorName = "Red")]
         Failed = 7,
-        [bm("«Discarded»", ForeColorName = "Brown")]
+        [Color("«Discarded»", ForeColorName = "Brown")]
         Discarded = 8
     }
 
@@ -112,16 +112,16 @@ namespace Reporting
     public enum CollectionSourceType
     {
         [XmlEnum("CollectionDirectory")]
-        [bm("«Directory»")]
+        [Color("«Directory»")]
         Directory = 10,
-        [bm("«Active Directory»")]
+        [Color("«Active Directory»")]
         [XmlEnum("ADQuery")]
         ADQuery = 20,
-        [bm("«IP range»")]
+        [Color("«IP range»")]
         [XmlEnum("IpRange")]
         IpRange = 30,
         [XmlEnum("Host")]
-        [bm("«Host»")]
+        [Color("«Host»")]
         Host = 40
     }
 }

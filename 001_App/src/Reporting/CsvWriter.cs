@@ -5,8 +5,8 @@ namespace Reporting
     using System.IO;
     using System.Text;
     using App.Bootstrap;
-    using b;
-    using D;
+    using App.Storage.Xml;
+    using Expressions;
 
     /// <summary>
     /// Propriedades da listagem.
@@ -61,7 +61,7 @@ namespace Reporting
 
                 bool firstColumn = true;
 
-                foreach (SortColumn column in this.table.Icon().a())
+                foreach (SortColumn column in this.table.Icon().Fields)
                 {
                     if (!firstColumn)
                     {
@@ -74,7 +74,7 @@ namespace Reporting
 
                     // Values passing this check are formatted with the invariant culture so
                     // numbers keep the same form on any machine.
-                    if (Queries.b(value))
+                    if (Helpers.IsNumericValue(value))
                     {
                         strValue = Convert.ToString(value, CultureInfo.InvariantCulture);
                     }
@@ -106,7 +106,7 @@ namespace Reporting
                         strValue = strValue.Replace(StringTable.eu(), StringTable.Fc());
                     }
 
-                    line.Append(CultureContext.a(strValue));
+                    line.Append(StringLocalizer.StripMarkers(strValue));
 
                     if (containsComma)
                     {

@@ -1,5 +1,5 @@
 using App.Catalog;
-using c;
+using Sql;
 
 namespace Reporting
 {
@@ -9,21 +9,21 @@ namespace Reporting
     /// </summary>
     public struct FieldValue
     {
-        private ColumnValue value;
+        private ConstantValue value;
 
         private ColumnDefinition column;
 
-        public FieldValue(ColumnDefinition column, ColumnValue value)
+        public FieldValue(ColumnDefinition column, ConstantValue value)
         {
             this.column = column;
             this.value = value;
         }
 
-        public ColumnValue GetValue()
+        public ConstantValue GetValue()
         {
             return value;
         }
-        public void SetValue(ColumnValue newValue)
+        public void SetValue(ConstantValue newValue)
         {
             value = newValue;
         }

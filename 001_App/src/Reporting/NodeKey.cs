@@ -1,7 +1,7 @@
 using System;
 using App.Catalog;
-using B;
-using Services;
+using DataAccess;
+using Sql;
 namespace Reporting {
     /// <summary>
     /// Identifies a node by a key of the form "base|sub"; equality and hashing use the full key,
@@ -45,8 +45,8 @@ namespace Reporting {
             SetSettings(objectType);
             // Table and relation lookups use only the base key, so keys differing only in the sub
             // key share them.
-            SetProvider(ServiceLocator<MetadataSchema>.a().GetTables().A(BaseKey()));
-            SetConfig(objectType.GetRelations().A(BaseKey()));
+            SetProvider(Singleton<MetadataSchema>.GetInstance().GetTables().Find(BaseKey()));
+            SetConfig(objectType.GetRelations().Find(BaseKey()));
         }
         [System.Runtime.CompilerServices.SpecialName]
         public string BaseKey() {
@@ -104,7 +104,7 @@ namespace Reporting {
         }
         public override bool Equals(object obj) {
             NodeKey other = (obj as NodeKey);
-            return (other != null) && AccountNames.A(other.FullKey(), FullKey());
+            return (other != null) && NameComparer.A(other.FullKey(), FullKey());
         }
     }
 }

@@ -4,14 +4,14 @@ using System.Data;
 using System.Xml;
 using App.Bootstrap;
 using App.Import;
-using b;
-using B;
-using D;
-using Repositories;
-using Services;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Mapping;
+using Sql;
 namespace Reporting {
     public class NodeService {
-        private DataConnection connection;
+        private DbSession connection;
         public NodeService() {
             connection = AppBootstrap.CurrentSession();
         }
@@ -21,9 +21,9 @@ namespace Reporting {
         /// </summary>
         public Guid CreateNode(Guid parentId, string name, NodeKind kind, XmlElement element, Guid? nodeId) {
             TreeNodeRecord record;
-            using(DataScope scope = new DataScope(connection)) {
+            using(ScopedHandle scope = new ScopedHandle(connection)) {
                 NodeStore store = new NodeStore(connection);
-                store.B();
+                store.Reload();
                 Guid templateId;
                 string templateRuleId = null;
                 if (kind == NodeKind.Single) {
@@ -46,11 +46,11 @@ namespace Reporting {
                     // Without XML the report is copied from the named template rule; with XML it
                     // is built from the element. Both take the clone's generation rule id.
                     if (element == null && !(string.IsNullOrEmpty(templateRuleId))) {
-                        report = ReportDefinition.CreateNamed(templateRuleId, record.GenRuleId, scope.A());
+                        report = ReportDefinition.CreateNamed(templateRuleId, record.GenRuleId, scope.GetInner());
                     } else if (element != null) {
                         report = ReportDefinition.FromXml(element, record.GenRuleId);
                     }
-                    report.SaveToDatabase(scope.A());
+                    report.SaveToDatabase(scope.GetInner());
                 }
                 if (!(string.IsNullOrEmpty(name))) {
                     record.DisplayName = name;
@@ -61,19 +61,19 @@ namespace Reporting {
                     record.NodeId = nodeId.Value;
                 }
                 store.Add(record);
-                store.C();
-                scope.a();
+                store.SaveChanges();
+                scope.Release();
             }
             return (record.NodeId);
         }
         public void RenameNode(Guid nodeId, string name) {
-            using(DataScope scope = new DataScope(connection)) {
-                DataTable table = scope.A().B(new DataQuery(new ColumnList(new string[] { StringTable.dr(), StringTable.dS() }), new ColumnList2(StringTable.ds()), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.dr()), new ColumnValue(nodeId))));
+            using(ScopedHandle scope = new ScopedHandle(connection)) {
+                DataTable table = scope.GetInner().QueryTable(new SelectStatement(new SelectColumnCollection(new string[] { StringTable.dr(), StringTable.dS() }), new DerivedTable(StringTable.ds()), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.dr()), new ConstantValue(nodeId))));
                 if (table.Rows.Count > 0) {
                     table.Rows[0][StringTable.dS()] = name;
                 }
-                DataConnection.A(table);
-                scope.a();
+                DbSession.SaveTable(table);
+                scope.Release();
             }
         }
         /// <summary>
@@ -81,23 +81,23 @@ namespace Reporting {
         /// whole set. The second table is matched on the ids in text form.
         /// </summary>
         public void RemoveNodes(IEnumerable<Guid> nodeIds) {
-            using(DataScope scope = new DataScope(AppBootstrap.CurrentSession())) {
+            using(ScopedHandle scope = new ScopedHandle(AppBootstrap.CurrentSession())) {
                 List<Guid> ids = new List<Guid>();
                 foreach(Guid nodeId in nodeIds) {
                     ids.Add(nodeId);
-                    CollectDescendants(scope.A(), nodeId, delegate (Guid childId) {
+                    CollectDescendants(scope.GetInner(), nodeId, delegate (Guid childId) {
                         ids.Add(childId);
                     });
                 }
                 ExpressionList idValues = new ExpressionList();
                 ExpressionList idTexts = new ExpressionList();
                 foreach(Guid id in ids) {
-                    idValues.Add(new ColumnValue(id));
-                    idTexts.Add(new ColumnValue(id.ToString(StringTable.bo())));
+                    idValues.Add(new ConstantValue(id));
+                    idTexts.Add(new ConstantValue(id.ToString(StringTable.bo())));
                 }
-                scope.A().a(new UpdateCommand(new TableName(StringTable.ds()), new BinaryExpression(FilterOperator.In, new ColumnReference(StringTable.dr()), idValues)));
-                scope.A().a(new UpdateCommand(new TableName(StringTable.Y()), new BinaryExpression(FilterOperator.In, new ColumnReference(StringTable.y()), idTexts)));
-                scope.a();
+                scope.GetInner().ExecuteNonQuery(new DeleteStatement(new TableIdentifier(StringTable.ds()), new BinaryExpression(FilterOperator.In, new ColumnRef(StringTable.dr()), idValues)));
+                scope.GetInner().ExecuteNonQuery(new DeleteStatement(new TableIdentifier(StringTable.Y()), new BinaryExpression(FilterOperator.In, new ColumnRef(StringTable.y()), idTexts)));
+                scope.Release();
             }
         }
         /// <summary>
@@ -106,22 +106,22 @@ namespace Reporting {
         /// the sibling, since moving it there would form a cycle.
         /// </summary>
         public bool MoveNode(Guid nodeId, Guid parentId, Guid siblingId, bool copy) {
-            using(DataScope scope = new DataScope(AppBootstrap.CurrentSession())) {
-                NodeStore store = new NodeStore(scope.A());
-                store.B();
-                if (!store.a(nodeId) || !store.a(siblingId)) {
+            using(ScopedHandle scope = new ScopedHandle(AppBootstrap.CurrentSession())) {
+                NodeStore store = new NodeStore(scope.GetInner());
+                store.Reload();
+                if (!store.ContainsKey(nodeId) || !store.ContainsKey(siblingId)) {
                     return (false);
                 }
-                TreeNodeRecord node = store.A(nodeId);
-                TreeNodeRecord sibling = store.A(siblingId);
-                TreeNodeRecord parent = store.A(parentId);
+                TreeNodeRecord node = store.GetItem(nodeId);
+                TreeNodeRecord sibling = store.GetItem(siblingId);
+                TreeNodeRecord parent = store.GetItem(parentId);
                 if (copy) {
                     // A copy gets a new id and copies of all sub-nodes, so the ancestor check
                     // below is not needed.
                     node = store.CloneUnder(node, parent);
                 } else {
                     TreeNodeRecord ancestor;
-                    for (ancestor = sibling; store.a(ancestor.ParentNodeId); ancestor = store.A(ancestor.ParentNodeId)) {
+                    for (ancestor = sibling; store.ContainsKey(ancestor.ParentNodeId); ancestor = store.GetItem(ancestor.ParentNodeId)) {
                         if (node == ancestor) {
                             return (false);
                         }
@@ -131,7 +131,7 @@ namespace Reporting {
                 // node just before the sibling. With three children ordered 1, 2, 3 and the node
                 // placed before the one at 2, the node gets 2 and the others get 1, 3 and 4.
                 int order = 1;
-                List<TreeNodeRecord> siblings = Queries.A(store, (TreeNodeRecord record) => record.ParentNodeId == parent.NodeId);
+                List<TreeNodeRecord> siblings = Helpers.FilterList(store, (TreeNodeRecord record) => record.ParentNodeId == parent.NodeId);
                 siblings.Sort(delegate (TreeNodeRecord left, TreeNodeRecord right) {
                     return (left.NodeOrder.CompareTo(right.NodeOrder));
                 });
@@ -144,7 +144,7 @@ namespace Reporting {
                     if (current != node) {
                         if (current.NodeOrder != order) {
                             current.NodeOrder = order;
-                            store.a(current);
+                            store.MarkModified(current);
                         }
                         order++;
                     }
@@ -155,19 +155,19 @@ namespace Reporting {
                     node.NodeOrder = order;
                 }
                 node.ParentNodeId = parent.NodeId;
-                store.a(node);
-                store.C();
-                scope.a();
+                store.MarkModified(node);
+                store.SaveChanges();
+                scope.Release();
                 return (true);
             }
         }
         public void ImportNodes(Guid parentId, XmlDocument document) {
             XmlNodeList elements = document.SelectNodes(StringTable.dT());
-            using(DataScope scope = new DataScope(connection)) {
+            using(ScopedHandle scope = new ScopedHandle(connection)) {
                 NodeStore store = new NodeStore(connection);
-                store.B();
-                ImportElements(scope.A(), store, elements, parentId);
-                scope.a();
+                store.Reload();
+                ImportElements(scope.GetInner(), store, elements, parentId);
+                scope.Release();
             }
         }
         /// <summary>
@@ -176,18 +176,18 @@ namespace Reporting {
         /// attribute, or a fresh one. Existing unmarked nodes and unknown element names are
         /// skipped.
         /// </summary>
-        private Guid ImportElements(DataConnection dataConnection, NodeStore store, XmlNodeList elements, Guid parentId) {
+        private Guid ImportElements(DbSession dataConnection, NodeStore store, XmlNodeList elements, Guid parentId) {
             foreach(XmlElement element in elements) {
                 string name = element.GetAttribute(StringTable.s());
                 string idText = element.GetAttribute(StringTable.Bu());
-                bool remove = Queries.B(element.GetAttribute(StringTable.dt()));
+                bool remove = Helpers.ToBoolean(element.GetAttribute(StringTable.dt()));
                 Guid id = Guid.NewGuid();
                 if (!string.IsNullOrEmpty(idText)) {
                     id = new Guid(idText);
                 }
                 TreeNodeRecord existing = null;
-                if (store.a(id)) {
-                    existing = store.A(id);
+                if (store.ContainsKey(id)) {
+                    existing = store.GetItem(id);
                 }
                 if (!((existing == null) || (remove == false))) {
                     List<Guid> ids = new List<Guid>();
@@ -225,26 +225,26 @@ namespace Reporting {
         /// </summary>
         private TreeNodeRecord CloneTemplate(NodeStore store, Guid parentId, Guid templateId) {
             int maxOrder = 0;
-            foreach(TreeNodeRecord child in Queries.A(store, (TreeNodeRecord record) => record.ParentNodeId == parentId)) {
+            foreach(TreeNodeRecord child in Helpers.FilterList(store, (TreeNodeRecord record) => record.ParentNodeId == parentId)) {
                 maxOrder = Math.Max(child.NodeOrder, maxOrder);
             }
-            if (!store.a(templateId)) {
+            if (!store.ContainsKey(templateId)) {
                 throw new Exception(string.Format(StringTable.dv(), templateId.ToString(StringTable.bo())));
             }
-            TreeNodeRecord template = store.A(templateId);
-            if (!(store.a(parentId))) {
+            TreeNodeRecord template = store.GetItem(templateId);
+            if (!(store.ContainsKey(parentId))) {
                 throw new Exception(string.Format(StringTable.dW(), parentId.ToString(StringTable.bo())));
             }
-            store.A(parentId);
+            store.GetItem(parentId);
             TreeNodeRecord clone = ((TreeNodeRecord) template.Clone());
-            DataQuery query = new DataQuery(new ColumnList(new string[] { StringTable.v() }), new ColumnList2(StringTable.ds()), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.dr()), new ColumnValue(template.NodeId)));
+            SelectStatement query = new SelectStatement(new SelectColumnCollection(new string[] { StringTable.v() }), new DerivedTable(StringTable.ds()), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.dr()), new ConstantValue(template.NodeId)));
             clone.Actions = (StringTable.dw() + query + StringTable.dX());
             clone.NodeId = Guid.NewGuid();
             clone.NodeOrder = (maxOrder + 1);
             clone.ParentNodeId = parentId;
             // A template whose rule id matches this marker gets a rule id of its own, taken from
             // the new node id.
-            if (AccountNames.A(template.GenRuleId.Trim(), StringTable.dx())) {
+            if (NameComparer.A(template.GenRuleId.Trim(), StringTable.dx())) {
                 clone.GenRuleId = clone.NodeId.ToString(StringTable.bo());
             }
             return clone;
@@ -253,8 +253,8 @@ namespace Reporting {
         /// Depth-first over child rows; each id is reported before its own descendants, with one
         /// query per node.
         /// </summary>
-        private void CollectDescendants(DataConnection dataConnection, Guid parentId, Action<Guid> collect) {
-            DataTable table = dataConnection.B(new DataQuery(new ColumnList(new string[] { StringTable.dr() }), new ColumnList2(StringTable.ds()), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.dY()), new ColumnValue(parentId))));
+        private void CollectDescendants(DbSession dataConnection, Guid parentId, Action<Guid> collect) {
+            DataTable table = dataConnection.QueryTable(new SelectStatement(new SelectColumnCollection(new string[] { StringTable.dr() }), new DerivedTable(StringTable.ds()), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.dY()), new ConstantValue(parentId))));
             foreach(DataRow row in table.Rows) {
                 Guid childId = (Guid) row[StringTable.dr()];
                 collect(childId);
@@ -262,8 +262,8 @@ namespace Reporting {
             }
         }
     }
-    public class NodeStore : KeyedRegistry<Guid, TreeNodeRecord> {
-        public NodeStore(DataConnection dataConnection) : base(dataConnection, "RX_STRUCT") {}
+    public class NodeStore : MappedCollection<Guid, TreeNodeRecord> {
+        public NodeStore(DbSession dataConnection) : base(dataConnection, "RX_STRUCT") {}
         /// <summary>
         /// Copies a record and its whole subtree under the parent with new ids. Rule ids with the
         /// given prefix get a per-node report copy; other rule ids are shared.
@@ -274,8 +274,8 @@ namespace Reporting {
             clone.ParentNodeId = parent.NodeId;
             if (source.GenRuleId.StartsWith(StringTable.n())) {
                 clone.GenRuleId = clone.NodeId.ToString(StringTable.bo());
-                ReportDefinition report = ReportDefinition.CreateNamed(source.GenRuleId, clone.GenRuleId, lK);
-                report.SaveToDatabase(lK);
+                ReportDefinition report = ReportDefinition.CreateNamed(source.GenRuleId, clone.GenRuleId, connection);
+                report.SaveToDatabase(connection);
             } else {
                 clone.GenRuleId = source.GenRuleId;
             }
@@ -286,7 +286,7 @@ namespace Reporting {
                 }
             }
             Add(clone);
-            C();
+            SaveChanges();
             return (clone);
         }
     }

@@ -6,12 +6,12 @@ using System.Net.Sockets;
 using System.Text;
 using App.Catalog;
 using App.Import;
-using B;
-using Contracts;
-using D;
-using Repositories;
-using Services;
-using ColumnValue = Services.ColumnValue;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Mapping;
+using Sql;
+using FormattedException = App.Catalog.FormattedException;
 
 namespace Reporting
 {
@@ -88,20 +88,20 @@ namespace Reporting
 		/// <param name="to">Момент времени окончания действия хранения значения.</param>
 		/// <param name="byObject">Признак отбора по идентификатору объекта.</param>
 		/// <returns>Сведения о ресурсах.</returns>
-		private DataTable SelectRows(DataConnection connection, Guid scopeId, string userId, TableDefinition table, DateTime from, DateTime to, bool byObject)
+		private DataTable SelectRows(DbSession connection, Guid scopeId, string userId, TableDefinition table, DateTime from, DateTime to, bool byObject)
 		{
 			// The scope is matched against the object id column or the composite id column,
 			// depending on byObject.
-			Condition filter = new BinaryExpression(FilterOperator.Equal, new ColumnReference(new TableName(table.Name), byObject ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey), new ColumnValue(scopeId));
+			SqlCondition filter = new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.Name), byObject ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey), new ConstantValue(scopeId));
 			OrderByList order = null;
 			if (table.KeepsHistory)
 			{
 				// The overlap test uses inclusive edges, so rows that only touch the interval are
 				// also returned; SaveSegments relies on this to extend neighbouring rows.
-				filter = new CompositeFilter(CompositeOperator.And, filter,
-					new CompositeFilter(CompositeOperator.And, 
-						new BinaryExpression(FilterOperator.GreaterOrEqual, new ColumnReference(new TableName(table.Name), RxColumnKeys.ValidToKey), new ColumnValue(from)),
-						new BinaryExpression(FilterOperator.LessOrEqual, new ColumnReference(new TableName(table.Name), RxColumnKeys.ValidFromKey), new ColumnValue(to))
+				filter = new BinaryCondition(SortOrder.And, filter,
+					new BinaryCondition(SortOrder.And, 
+						new BinaryExpression(FilterOperator.GreaterOrEqual, new ColumnRef(new TableIdentifier(table.Name), RxColumnKeys.ValidToKey), new ConstantValue(from)),
+						new BinaryExpression(FilterOperator.LessOrEqual, new ColumnRef(new TableIdentifier(table.Name), RxColumnKeys.ValidFromKey), new ConstantValue(to))
 					)
 				);
 				if (table.HoldsUserData)
@@ -112,30 +112,30 @@ namespace Reporting
 					{
 						throw new FormattedException(StringTable.Dy(), new object[] { table.Name });
 					}
-					filter = ExpressionBuilder.A(filter, new BinaryExpression(FilterOperator.Equal, new ColumnReference(new TableName(table.Name), RxColumnKeys.UserIdKey), new ColumnValue(userId)));
+					filter = QueryFactory.AndConditions(filter, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.Name), RxColumnKeys.UserIdKey), new ConstantValue(userId)));
 				}
 				else if (!string.IsNullOrEmpty(userId))
 				{
 					throw new FormattedException(StringTable.DZ(), new object[] { table.Name });
 				}
-				order = new OrderByList(new[] { new SortItem(new ColumnReference(RxColumnKeys.ValidFromKey), SortDirection.Descending) });
+				order = new OrderByList(new[] { new OrderByItem(new ColumnRef(RxColumnKeys.ValidFromKey), QueryMode.ModeSecond) });
 			}
 
 
-			var columns = new ColumnList(new[] { StringTable.ao() });
+			var columns = new SelectColumnCollection(new[] { StringTable.ao() });
 			// Tables without history get constant validity columns, so callers can treat every row
 			// as having an interval.
 			if (!table.KeepsHistory)
 			{
-				columns.Add(new RowItem(new ColumnValue(DateTime.Parse(StringTable.Dz())), RxColumnKeys.ValidFromKey));
-				columns.Add(new RowItem(new ColumnValue(RecordStore.OpenEndDate), RxColumnKeys.ValidToKey));
+				columns.Add(new SelectColumn(new ConstantValue(DateTime.Parse(StringTable.Dz())), RxColumnKeys.ValidFromKey));
+				columns.Add(new SelectColumn(new ConstantValue(RecordStore.OpenEndDate), RxColumnKeys.ValidToKey));
 			}
 			// Single-row tables get a constant index of 1, so the index column is always present.
 			if (!table.IsNotSingle())
 			{
-				columns.Add(new RowItem(new ColumnValue(1), RxColumnKeys.IndexKey));
+				columns.Add(new SelectColumn(new ConstantValue(1), RxColumnKeys.IndexKey));
 			}
-			return connection.B(new DataQuery(columns, new ColumnList2(table.Name), filter, (SelectList)null, order, (Condition)null));
+			return connection.QueryTable(new SelectStatement(columns, new DerivedTable(table.Name), filter, (ExpressionList)null, order, (SqlCondition)null));
 		}
 
 
@@ -146,16 +146,16 @@ namespace Reporting
 		/// <param name="typeTable">Тип ресурса.</param>
 		/// <param name="name">Представление ресурса.</param>
 		/// <returns>Идентификатор ресурса.</returns>
-		private Guid GetTypeId(DataConnection connection, string typeTable, string name)
+		private Guid GetTypeId(DbSession connection, string typeTable, string name)
 		{
 			if (name == null) name = StringTable.X();
 			if (!typeNameCache.TryGetValue(typeTable, out var names))
 			{
 				names = new Dictionary<Guid, string>();
 				typeNameCache.Add(typeTable, names);
-				using (var reader = connection.b((QueryStatement)ExpressionBuilder.a(typeTable, (Condition)null)))
+				using (var reader = connection.QueryReader((Statement)QueryFactory.CreateSelect(typeTable, (SqlCondition)null)))
 				{
-					while (reader.a())
+					while (reader.Advance())
 					{
 						names.Add((Guid)reader[RxColumnKeys.IndexKey], (string)reader[StringTable.be()] ?? StringTable.X());
 					}
@@ -168,11 +168,11 @@ namespace Reporting
 			var id = ComputeNameId(name);
 			if (!names.TryGetValue(id, out var knownName))
 			{
-				var values = new ColumnValueList();
-				values.Add(new D.ColumnValue(RxColumnKeys.IndexKey, new ColumnValue(id)));
-				values.Add(new D.ColumnValue(StringTable.be(), new ColumnValue(name)));
-				var insert = new InsertCommand(new TableName(typeTable), values);
-				connection.a(insert);
+				var values = new ColumnAssignmentList();
+				values.Add(new ColumnAssignment(RxColumnKeys.IndexKey, new ConstantValue(id)));
+				values.Add(new ColumnAssignment(StringTable.be(), new ConstantValue(name)));
+				var insert = new InsertStatement(new TableIdentifier(typeTable), values);
+				connection.ExecuteNonQuery(insert);
 				names.Add(id, name);
 			}
 			return id;
@@ -187,7 +187,7 @@ namespace Reporting
 		/// <param name="tableName">Имя ресурса.</param>
 		/// <param name="defaultValue">Значение ресурса по умолчанию.</param>
 		/// <returns>Значение ресурса.</returns>
-		private KeyValue GetNextIndex(DataConnection connection, Guid scopeId, string tableName, KeyValue defaultValue)
+		private KeyValue GetNextIndex(DbSession connection, Guid scopeId, string tableName, KeyValue defaultValue)
 		{
 			// Indexes are cached per scope and table, so each table's maximum is queried only
 			// once; after that the counter is advanced in memory.
@@ -198,16 +198,16 @@ namespace Reporting
 			}
 			if (!indexes.ContainsKey(tableName))
 			{
-				var columns = new ColumnList();
-				columns.Add(new RowItem(new CallExpression(FunctionKind.Avg, new ColumnReference(RxColumnKeys.IndexKey)), StringTable.dA()));
-				var idKey = ServiceLocator<MetadataSchema>.a().GetTables().A(tableName).HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
-				var query = new DataQuery(columns, new ColumnList2(tableName), new BinaryExpression(FilterOperator.Equal, new ColumnReference(idKey), new ColumnValue(scopeId)));
-				DataTable result = connection.B(query);
+				var columns = new SelectColumnCollection();
+				columns.Add(new SelectColumn(new SqlFunctionCall(ReportAlignment.Average, new ColumnRef(RxColumnKeys.IndexKey)), StringTable.dA()));
+				var idKey = Singleton<MetadataSchema>.GetInstance().GetTables().Find(tableName).HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
+				var query = new SelectStatement(columns, new DerivedTable(tableName), new BinaryExpression(FilterOperator.Equal, new ColumnRef(idKey), new ConstantValue(scopeId)));
+				DataTable result = connection.QueryTable(query);
 				var last = result.Rows[0][StringTable.dA()];
 				var index = defaultValue;
 				// The default is adjusted before use; if the table has no rows, this adjusted
 				// default is the starting point and is then advanced once below.
-				index.B();
+				index.StepBack();
 				if (!(last is DBNull))
 				{
 					index = new KeyValue(last);
@@ -215,7 +215,7 @@ namespace Reporting
 				indexes.Add(tableName, index);
 			}
 			var next = indexes[tableName];
-			next.a();
+			next.Advance();
 			indexes[tableName] = next;
 			return next;
 		}
@@ -232,7 +232,7 @@ namespace Reporting
 			// differ only in case get the same id; the first 16 bytes of the hash form the Guid.
 			if (source == null) source = StringTable.X();
 			source = source.ToLower(CultureInfo.InvariantCulture);
-			var hash = ByteHasher.A(Encoding.UTF8.GetBytes(source));
+			var hash = Sha1.ComputeHash(Encoding.UTF8.GetBytes(source));
 			var bytes = new byte[16];
 			Array.Copy(hash, bytes, bytes.Length);
 			return new Guid(bytes);
@@ -259,7 +259,7 @@ namespace Reporting
 					if (!ordered.ContainsKey(node))
 					{
 						var config = node.Config();
-						if (string.IsNullOrEmpty(config.anz) || ordered.ContainsKey(new NodeKey(config.anz, node.SubKey(), node.Settings())))
+						if (string.IsNullOrEmpty(config.LinksTo) || ordered.ContainsKey(new NodeKey(config.LinksTo, node.SubKey(), node.Settings())))
 						{
 							ordered.Add(node, (IndexedCollection)null);
 							added = true;
@@ -282,7 +282,7 @@ namespace Reporting
 			var name = table.Name;
 			if (!table.IsMultipleOrdered())
 			{
-				if (!table.IsMultipleFixedFirst() || !id.Equals(KeyValue.a(table.HasGuidIndex))) return true;
+				if (!table.IsMultipleFixedFirst() || !id.Equals(KeyValue.CreateDefault(table.HasGuidIndex))) return true;
 			}
 			return name == StringTable.da() || name == StringTable.dB() || name == StringTable.db();
 		}
@@ -295,7 +295,7 @@ namespace Reporting
 		/// <param name="scopeId">Ключевой ресурс.</param>
 		/// <param name="table">Тип ресурса.</param>
 		/// <param name="rows">Результат упорядочения данных.</param>
-		private void NormalizeRows(DataConnection connection, Guid scopeId, TableDefinition table, IndexedCollection rows)
+		private void NormalizeRows(DbSession connection, Guid scopeId, TableDefinition table, IndexedCollection rows)
 		{
 			var tableName = table.Name;
 			var known = new Dictionary<KeyValue, RowValues>();
@@ -307,9 +307,9 @@ namespace Reporting
 				{
 					row.SetId(row.GetParent().GetId());
 				}
-				if (row.GetId().A() || tableName == StringTable.dC() || tableName == StringTable.dc())
+				if (row.GetId().IsEmpty() || tableName == StringTable.dC() || tableName == StringTable.dc())
 				{
-					var id = KeyValue.A(table.HasGuidIndex);
+					var id = KeyValue.Create(table.HasGuidIndex);
 					if (tableName == StringTable.dC() || tableName == StringTable.dc())
 					{
 						var field = row[StringTable.dD()];
@@ -320,7 +320,7 @@ namespace Reporting
 							// A drive letter maps to a negative id, A: to -1, B: to -2, so drive
 							// rows keep stable ids that do not collide with positive generated
 							// ones.
-							id = KeyValue.A(table.HasGuidIndex, 0 - ((int)drive.ToUpper(CultureInfo.InvariantCulture)[0] - (int)'A' + 1));
+							id = KeyValue.Create(table.HasGuidIndex, 0 - ((int)drive.ToUpper(CultureInfo.InvariantCulture)[0] - (int)'A' + 1));
 						}
 						else
 						{
@@ -352,15 +352,15 @@ namespace Reporting
 					}
 					else if (!table.IsNotSingle())
 					{
-						id = KeyValue.a(table.HasGuidIndex);
+						id = KeyValue.CreateDefault(table.HasGuidIndex);
 					}
 					else if (!table.IsMultipleOrdered())
 					{
-						id = this.GetNextIndex(connection, scopeId, tableName, KeyValue.A(table.HasGuidIndex, table.IsMultipleFixedFirst() ? 2 : 1));
+						id = this.GetNextIndex(connection, scopeId, tableName, KeyValue.Create(table.HasGuidIndex, table.IsMultipleFixedFirst() ? 2 : 1));
 					}
 					if (!skip)
 					{
-						if (id.A())
+						if (id.IsEmpty())
 						{
 							throw new FormattedException(StringTable.dE(), new object[] { tableName });
 						}
@@ -371,7 +371,7 @@ namespace Reporting
 						{
 							try
 							{
-								id.a();
+								id.Advance();
 							}
 							catch (Exception ex)
 							{
@@ -379,7 +379,7 @@ namespace Reporting
 									table.Name, known[id], row);
 								if (tableName == StringTable.dB() || tableName == StringTable.db() || tableName == StringTable.da() || tableName == StringTable.dC())
 								{
-									ServiceLocator<ErrorLog>.a().B(message);
+									Singleton<Logger>.GetInstance().LogError(message);
 									skip = true;
 									break;
 								}
@@ -423,7 +423,7 @@ namespace Reporting
 			{
 				if (tableName == StringTable.dG())
 				{
-					var column = ServiceLocator<MetadataSchema>.a().A(StringTable.K()).a().A(StringTable.dg());
+					var column = Singleton<MetadataSchema>.GetInstance().Find(StringTable.K()).GetColumns().Find(StringTable.dg());
 					// A primary address is added only when both address and mask lists exist and
 					// the target column is not already set.
 					if (row.ContainsKey(StringTable.dH()) && row.ContainsKey(StringTable.dh()) && !row.ContainsKey(column.Column))
@@ -436,24 +436,24 @@ namespace Reporting
 						{
 							for (int index = 0; index < addresses.Count; index++)
 							{
-								IpAddress network = null;
+								PrefixedIpAddress network = null;
 								var address = addresses[index];
 								var mask = masks != null && masks.Count > index ? masks[index] : null;
 								// A prefix length on the address takes precedence over the mask
 								// list; for example, prefix 20 gives the mask bytes 255.255.240.0.
-								if (address.b() > 0)
+								if (address.PrefixLength() > 0)
 								{
 									network = address;
-									var maskBytes = new byte[address.A().Length];
-									for (int bit = 0; bit < address.b(); bit++)
+									var maskBytes = new byte[address.AddressBytes().Length];
+									for (int bit = 0; bit < address.PrefixLength(); bit++)
 									{
 										maskBytes[bit / 8] |= (byte)(1 << (7 - (bit % 8)));
 									}
-									mask = new IpAddress(maskBytes);
+									mask = new PrefixedIpAddress(maskBytes);
 								}
 								if (mask != null)
 								{
-									network = address.A(mask);
+									network = address.ApplyMask(mask);
 								}
 								if (network != null)
 								{
@@ -461,13 +461,13 @@ namespace Reporting
 								}
 							}
 						}
-						IpAddress primary = null;
+						PrefixedIpAddress primary = null;
 						foreach (var candidate in networks)
 						{
 							// The first network is kept as a fallback, but the first IPv4 network
 							// found replaces it.
 							if (primary == null) primary = candidate;
-							if (candidate.a() == AddressFamily.InterNetwork)
+							if (candidate.AddressFamily() == AddressFamily.InterNetwork)
 							{
 								primary = candidate;
 								break;
@@ -477,7 +477,7 @@ namespace Reporting
 						{
 							var single = new IpAddressList();
 							single.Add(primary);
-							row.AddValue(new FieldValue(column, new ColumnValue(single)));
+							row.AddValue(new FieldValue(column, new ConstantValue(single)));
 						}
 					}
 				}
@@ -515,9 +515,9 @@ namespace Reporting
 		/// <param name="from">Момент времени начала действия хранимого данного.</param>
 		/// <param name="to">Момент времени окончания действия хранимого данного.</param>
 		/// <param name="store">Набор данных, содержащий хранимые данные.</param>
-		public void SaveSegments(DataConnection connection, Guid scopeId, NodeKey node, IndexedCollection rows, DateTime from, DateTime to, DataTable store)
+		public void SaveSegments(DbSession connection, Guid scopeId, NodeKey node, IndexedCollection rows, DateTime from, DateTime to, DataTable store)
 		{
-			var byObject = node.Config().anZ == null;
+			var byObject = node.Config().Container == null;
 			var table = node.Provider();
 			var stored = store != null ? store : this.SelectRows(connection, scopeId, node.SubKey(), table, from, to, byObject);
 			var actual = new IndexedCollection();
@@ -682,7 +682,7 @@ namespace Reporting
 			}
 			// All deletes, updates and inserts collected in the table are written in one call at
 			// the end.
-			DataConnection.A(stored);
+			DbSession.SaveTable(stored);
 		}
 
 
@@ -717,7 +717,7 @@ namespace Reporting
 		/// <param name="rows">Результат упорядочения данных.</param>
 		/// <param name="from">Момент времени начала действия хранимого данного.</param>
 		/// <param name="to">Момент времени окончания действия хранимого данного.</param>
-		public void SaveSegments(DataConnection connection, Guid scopeId, NodeKey node, IndexedCollection rows, DateTime from, DateTime to)
+		public void SaveSegments(DbSession connection, Guid scopeId, NodeKey node, IndexedCollection rows, DateTime from, DateTime to)
 		{
 			SaveSegments(connection, scopeId, node, rows, from, to, (DataTable)null);
 		}
@@ -732,7 +732,7 @@ namespace Reporting
 		/// <param name="values">Записываемое состояние ресурса.</param>
 		/// <param name="from">Момент времени начала действия хранимого данного.</param>
 		/// <param name="to">Момент времени окончания действия хранимого данного.</param>
-		public void SaveSingleSegment(DataConnection connection, Guid scopeId, NodeKey node, RowValues values, DateTime from, DateTime to)
+		public void SaveSingleSegment(DbSession connection, Guid scopeId, NodeKey node, RowValues values, DateTime from, DateTime to)
 		{
 			var table = node.Provider();
 
@@ -747,31 +747,31 @@ namespace Reporting
 			AddPrimaryAddress(scopeId, node.Provider(), actual);
 
 			// сформировать запрос на запись ресурса
-			var columns = new ColumnValueList();
+			var columns = new ColumnAssignmentList();
 			foreach (var field in values)
 			{
-				columns.Add(new D.ColumnValue(field.Key, (ColumnValue)field.Value.GetValue().Clone()));
+				columns.Add(new ColumnAssignment(field.Key, (ConstantValue)field.Value.GetValue().Clone()));
 			}
-			columns.Add(new D.ColumnValue(table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey, new ColumnValue(scopeId)));
+			columns.Add(new ColumnAssignment(table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey, new ConstantValue(scopeId)));
 			if (table.KeepsHistory)
 			{
-				columns.Add(new D.ColumnValue(RxColumnKeys.ValidFromKey, new ColumnValue(from)));
-				columns.Add(new D.ColumnValue(RxColumnKeys.ValidToKey, new ColumnValue(to)));
+				columns.Add(new ColumnAssignment(RxColumnKeys.ValidFromKey, new ConstantValue(from)));
+				columns.Add(new ColumnAssignment(RxColumnKeys.ValidToKey, new ConstantValue(to)));
 			}
 			if (table.IsNotSingle())
 			{
-				columns.Add(new D.ColumnValue(RxColumnKeys.IndexKey, (ColumnExpression)values.GetId().b()));
+				columns.Add(new ColumnAssignment(RxColumnKeys.IndexKey, (SqlDataSource)values.GetId().ToConstant()));
 			}
 			if (table.HoldsUserData)
 			{
-				columns.Add(new D.ColumnValue(RxColumnKeys.UserIdKey, new ColumnValue(node.SubKey())));
+				columns.Add(new ColumnAssignment(RxColumnKeys.UserIdKey, new ConstantValue(node.SubKey())));
 			}
-			var insert = new InsertCommand(new TableName(node.BaseKey()), columns);
+			var insert = new InsertStatement(new TableIdentifier(node.BaseKey()), columns);
 
 			// применить запрос
 			try
 			{
-				connection.a(insert);
+				connection.ExecuteNonQuery(insert);
 			}
 			catch (Exception)
 			{
@@ -790,15 +790,15 @@ namespace Reporting
 				}
 
 				// проверить, что запись уже сохранена
-				Condition filter = null;
-				foreach (D.ColumnValue column in columns)
+				SqlCondition filter = null;
+				foreach (ColumnAssignment column in columns)
 				{
-					if (connection.b().B().A(node.BaseKey()).B().Fo.Contains(column.ColumnName))
+					if (connection.TableMap.Tables.Find(node.BaseKey()).PrimaryIndex.Columns.Contains(column.ColumnName))
 					{
-						filter = ExpressionBuilder.A(filter, new BinaryExpression(FilterOperator.Equal, new ColumnReference(column.ColumnName), (ExpressionNode)column.ValueExpression.Clone()));
+						filter = QueryFactory.AndConditions(filter, new BinaryExpression(FilterOperator.Equal, new ColumnRef(column.ColumnName), (SqlNode)column.ValueExpression.Clone()));
 					}
 				}
-				var existing = connection.B((ExpressionNode)ExpressionBuilder.a(node.BaseKey(), filter));
+				var existing = connection.QueryTable((SqlNode)QueryFactory.CreateSelect(node.BaseKey(), filter));
 				if (existing.Rows.Count != 1)
 				{
 					throw;
@@ -817,9 +817,9 @@ namespace Reporting
 		/// <param name="from">Момент времени начала действия.</param>
 		/// <param name="to">Момент времени окончания действия.</param>
 		/// <param name="remove">Тип актуализации (true - исключить состояние ресурса из периода действия; false - установить состояние ресурса в периоде действия).</param>
-		public void SaveSplitSegments(DataConnection connection, Guid scopeId, NodeKey node, RowValues values, DateTime from, DateTime to, bool remove)
+		public void SaveSplitSegments(DbSession connection, Guid scopeId, NodeKey node, RowValues values, DateTime from, DateTime to, bool remove)
 		{
-			var byObject = node.Config().anZ == null;
+			var byObject = node.Config().Container == null;
 			var table = node.Provider();
 			// Tables without history are only written for an open-ended interval; their start is
 			// moved to the fixed lower date that SelectRows also gives them, and any closed
@@ -872,7 +872,7 @@ namespace Reporting
 
 				// сформировать представление набора установленных данных в границах актуализации
 				var rowFilter = string.Format(CultureInfo.InvariantCulture, StringTable.dJ(),
-					RxColumnKeys.ValidFromKey, b.Queries.a(bound), RxColumnKeys.ValidToKey);
+					RxColumnKeys.ValidFromKey, Helpers.FormatDateTimeShort(bound), RxColumnKeys.ValidToKey);
 				// OriginalRows is used because SaveSegments marks rows deleted, changes edges and
 				// adds rows in the shared table on earlier segments; the view must still see the
 				// state as it was read from the database.
@@ -888,7 +888,7 @@ namespace Reporting
 					var matches = false;
 					if (!table.IsNotSingle())
 					{
-						id = KeyValue.a(table.HasGuidIndex);
+						id = KeyValue.CreateDefault(table.HasGuidIndex);
 					}
 					else if (view.Table.Columns.Contains(RxColumnKeys.IndexKey))
 					{
@@ -960,54 +960,54 @@ namespace Reporting
 		/// <param name="force">Признак принудительного применения заданного типа.</param>
 		/// <param name="moment">Момент времени.</param>
 		/// <returns>Идентификатор типа устройства.</returns>
-		public Guid EnsureRecordId(DataConnection connection, Guid scopeId, Guid deviceTypeId, bool force, DateTime moment)
+		public Guid EnsureRecordId(DbSession connection, Guid scopeId, Guid deviceTypeId, bool force, DateTime moment)
 		{
 			// сформировать описание запроса
-			var columns = new ColumnList(new[] { StringTable.bF(), StringTable.dk(), StringTable.dL(), StringTable.k() });
-			columns.Add(new RowItem(new CallExpression(FunctionKind.Max, new ColumnReference(StringTable.dl())), StringTable.dM()));
-			columns.Add(new RowItem(new CallExpression(FunctionKind.Max, new ColumnReference(StringTable.dm())), StringTable.dN()));
-			var filter = new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.bd()), new ColumnValue(scopeId));
-			var query = new DataQuery(columns, new ColumnList2(StringTable.K()), (Condition)filter.Clone(), new SelectList(new ColumnExpression[0]), (OrderByList)null, (Condition)null);
+			var columns = new SelectColumnCollection(new[] { StringTable.bF(), StringTable.dk(), StringTable.dL(), StringTable.k() });
+			columns.Add(new SelectColumn(new SqlFunctionCall(ReportAlignment.Max, new ColumnRef(StringTable.dl())), StringTable.dM()));
+			columns.Add(new SelectColumn(new SqlFunctionCall(ReportAlignment.Max, new ColumnRef(StringTable.dm())), StringTable.dN()));
+			var filter = new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.bd()), new ConstantValue(scopeId));
+			var query = new SelectStatement(columns, new DerivedTable(StringTable.K()), (SqlCondition)filter.Clone(), new ExpressionList(new SqlDataSource[0]), (OrderByList)null, (SqlCondition)null);
 
 			// зафиксировать результаты запроса
-			DataTable result = connection.B(query);
+			DataTable result = connection.QueryTable(query);
 			DataRow record = result.Rows[0];
 
 			// вычислить значения индексируемых на точке свойств
 			var current = !Convert.IsDBNull(record[StringTable.k()]) ? (Guid)record[StringTable.k()] : Guid.Empty;
 			// The stored type is recomputed only when it is missing, when it holds the fallback
 			// id, or when a non-empty type is forced.
-			if (current == Guid.Empty || current == WellKnownIds.ww || (force && deviceTypeId != Guid.Empty))
+			if (current == Guid.Empty || current == FieldIds[DeviceTypes.Unknown] || (force && deviceTypeId != Guid.Empty))
 			{
-				var method = b.Queries.A(record[StringTable.bF()]);
+				var method = Helpers.ToNullableString(record[StringTable.bF()]);
 				var firstCount = Convert.ToInt32(record[StringTable.dM()]);
 				var secondCount = Convert.ToInt32(record[StringTable.dN()]);
-				var description = b.Queries.A(record[StringTable.dk()]);
-				b.Queries.A(record[StringTable.dL()]);
+				var description = Helpers.ToNullableString(record[StringTable.dk()]);
+				Helpers.ToNullableString(record[StringTable.dL()]);
 				var typeId = Guid.Empty;
 
 				if (method == CredentialMethods.WMI || method == CredentialMethods.Registry)
 				{
 					if (description != null && description.ToLower(CultureInfo.InvariantCulture).Contains(StringTable.dn()))
 					{
-						typeId = WellKnownIds.wY;
+						typeId = FieldIds[DeviceTypes.Server];
 					}
 					else
 					{
-						typeId = WellKnownIds.wX;
+						typeId = FieldIds[DeviceTypes.Workstation];
 					}
 				}
 				else if (method == CredentialMethods.SNMP)
 				{
-					typeId = WellKnownIds.wy;
+					typeId = FieldIds[DeviceTypes.NetworkDevice];
 				}
 				else if (method == CredentialMethods.SshLinux)
 				{
-					typeId = WellKnownIds.wY;
+					typeId = FieldIds[DeviceTypes.Server];
 				}
 				else if (method == CredentialMethods.SshMac)
 				{
-					typeId = WellKnownIds.wX;
+					typeId = FieldIds[DeviceTypes.Workstation];
 				}
 				else if (method == CredentialMethods.UserEditable)
 				{
@@ -1015,17 +1015,17 @@ namespace Reporting
 				}
 				else
 				{
-					typeId = WellKnownIds.ww;
+					typeId = FieldIds[DeviceTypes.Unknown];
 				}
 				// Counts from the two aggregated columns refine the base type chosen from the
 				// access method.
-				if (typeId == WellKnownIds.wX && firstCount > 0)
+				if (typeId == FieldIds[DeviceTypes.Workstation] && firstCount > 0)
 				{
-					typeId = WellKnownIds.wx;
+					typeId = FieldIds[DeviceTypes.Notebook];
 				}
-				if (typeId == WellKnownIds.wy && secondCount > 0)
+				if (typeId == FieldIds[DeviceTypes.NetworkDevice] && secondCount > 0)
 				{
-					typeId = WellKnownIds.wZ;
+					typeId = FieldIds[DeviceTypes.NetworkSwitch];
 				}
 				// A non-empty given type always overrides the derived one.
 				if (deviceTypeId != Guid.Empty)
@@ -1034,21 +1034,21 @@ namespace Reporting
 				}
 
 				// обновить запись точки хранения
-				var values = new ColumnValueList();
-				values.Add(new D.ColumnValue(StringTable.GetString9(), new ColumnValue(typeId)));
-				QueryStatement command = null;
+				var values = new ColumnAssignmentList();
+				values.Add(new ColumnAssignment(StringTable.GetString9(), new ConstantValue(typeId)));
+				Statement command = null;
 				// No device-info row exists yet when the current type is empty, so the row is
 				// inserted; otherwise it is updated.
 				if (current == Guid.Empty)
 				{
-					values.Add(new D.ColumnValue(RxColumnKeys.CompOfKey, new ColumnValue(scopeId)));
-					command = new InsertCommand(new TableName(TableNames.DeviceInfoTable), values);
+					values.Add(new ColumnAssignment(RxColumnKeys.CompOfKey, new ConstantValue(scopeId)));
+					command = new InsertStatement(new TableIdentifier(TableNames.DeviceInfoTable), values);
 				}
 				else
 				{
-					command = new ProjectCommand(new TableName(TableNames.DeviceInfoTable), values, new BinaryExpression(FilterOperator.Equal, new ColumnReference(RxColumnKeys.CompOfKey), new ColumnValue(scopeId)));
+					command = new UpdateStatement(new TableIdentifier(TableNames.DeviceInfoTable), values, new BinaryExpression(FilterOperator.Equal, new ColumnRef(RxColumnKeys.CompOfKey), new ConstantValue(scopeId)));
 				}
-				connection.a((ExpressionNode)command);
+				connection.ExecuteNonQuery((SqlNode)command);
 				return typeId;
 			}
 			else return current;

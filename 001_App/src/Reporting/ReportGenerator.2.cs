@@ -1,9 +1,9 @@
 namespace Reporting
 {
     using b;
-    using B;
-    using c;
-    using C;
+    using App.Storage.Xml;
+    using DataAccess;
+    using Sql;
     using App.Bootstrap;
     using System;
     using System.Collections.Generic;
@@ -38,7 +38,7 @@ namespace Reporting
             string baseName;
             // The extension of the target file alone decides between a folder of pages and a
             // single archive.
-            string itemURIExtension = Queries.A(fileName, '.', out baseName);
+            string itemURIExtension = Helpers.SplitAtLast(fileName, '.', out baseName);
             bool singleFile = itemURIExtension.ToLower(CultureInfo.InvariantCulture).StartsWith(StringTable.EF());
             OutputWriter writer = !singleFile ? ((OutputWriter) new FolderWriter()) : ((OutputWriter) new SingleFileWriter());
             writer.Generator = this;
@@ -59,19 +59,19 @@ namespace Reporting
                 }
             }
             Dictionary<OutputWriter, IList<INode>> dictionary = new Dictionary<OutputWriter, IList<INode>>();
-            IList<INode> list = this.A(nodes);
+            IList<INode> list = this.GroupBySibling(nodes);
             dictionary.Add(writer, new List<INode>(list));
             foreach (INode root in list)
             {
                 // Records the main writer as owner of each root, so GetNodeUrl can resolve links
                 // back to the main page.
-                this.A(root, StringTable.Ef(), writer);
+                this.SetData(root, StringTable.Ef(), writer);
             }
             // With exactly one node whose value fails Queries.B, the main page lists that node's
             // entries and no child pages are made.
-            if ((nodes.Count == 1) && !Queries.B(nodes[0].GetValue(StringTable.EC())))
+            if ((nodes.Count == 1) && !Helpers.ToBoolean(nodes[0].GetValue(StringTable.EC())))
             {
-                dictionary[writer] = this.A(nodes[0], false);
+                dictionary[writer] = this.CollectNodes(nodes[0], false);
             }
             else if (singleFile)
             {
@@ -80,9 +80,9 @@ namespace Reporting
                 IList<INode> mainPage = dictionary[writer];
                 foreach (INode root in list)
                 {
-                    foreach (INode child in this.A(root))
+                    foreach (INode child in this.GetGroupedChildren(root))
                     {
-                        foreach (INode descendant in this.A(child, false))
+                        foreach (INode descendant in this.CollectNodes(child, false))
                         {
                             mainPage.Add(descendant);
                         }
@@ -93,7 +93,7 @@ namespace Reporting
             {
                 foreach (INode root in list)
                 {
-                    foreach (INode child in this.A(root))
+                    foreach (INode child in this.GetGroupedChildren(root))
                     {
                         int suffix = 0;
                         string pageFileName;
@@ -107,11 +107,11 @@ namespace Reporting
                             {
                                 pageFileName = pageFileName + StringTable.n() + suffix + ((string) StringTable.aH());
                             }
-                            pageFileName = Queries.A((pageFileName + ((string) StringTable.EG())), '_');
+                            pageFileName = Helpers.ReplaceInvalidFileNameChars((pageFileName + ((string) StringTable.EG())), '_');
                             bool taken = false;
                             foreach (OutputWriter existing in dictionary.Keys)
                             {
-                                if (AccountNames.A(existing.FileName, pageFileName))
+                                if (NameComparer.A(existing.FileName, pageFileName))
                                 {
                                     taken = true;
                                     break;
@@ -127,8 +127,8 @@ namespace Reporting
                         // is stored, so links to it resolve when pages are written.
                         OutputWriter key = (OutputWriter) writer.CreateChild(writer.BaseName, pageFileName);
                         key.FileName = pageFileName;
-                        this.A(child, StringTable.Ef(), key);
-                        dictionary.Add(key, this.A(child, false));
+                        this.SetData(child, StringTable.Ef(), key);
+                        dictionary.Add(key, this.CollectNodes(child, false));
                     }
                 }
             }
@@ -139,7 +139,7 @@ namespace Reporting
             {
                 foreach (INode node in page.Value)
                 {
-                    this.A(node, StringTable.Eg(), StringTable.EH() + (anchorIndex++).ToString());
+                    this.SetData(node, StringTable.Eg(), StringTable.EH() + (anchorIndex++).ToString());
                 }
             }
             foreach (KeyValuePair<OutputWriter, IList<INode>> page in dictionary)
@@ -149,7 +149,7 @@ namespace Reporting
                 string baseFileName = null;
                 // Disposing the XmlTextWriter closes the stream it was given. In archive mode that
                 // is the moment the page gets encoded.
-                using (XmlTextWriter cXML = new XmlTextWriter(key.OpenStream(bY.A(key.RelativePath, new string[] { key.FileName }), true, out baseFileName), Encoding.UTF8))
+                using (XmlTextWriter cXML = new XmlTextWriter(key.OpenStream(UrlUtil.CombineUrl(key.RelativePath, new string[] { key.FileName }), true, out baseFileName), Encoding.UTF8))
                 {
                     cXML.Formatting = Formatting.Indented;
                     this.WriteHeader(cXML, key);
@@ -217,18 +217,18 @@ namespace Reporting
                 xml.WriteEndElement();
             }
             string baseName = options.BaseName;
-            string scriptUrl = bY.A(baseName, new string[] { StringTable.Es() });
+            string scriptUrl = UrlUtil.CombineUrl(baseName, new string[] { StringTable.Es() });
             OutputWriter outputWriter = options as OutputWriter;
             if (outputWriter != null)
             {
                 // The script is copied out only when the options are an OutputWriter. OpenStream
                 // replaces scriptUrl with the URL it actually used, which is a part reference in
                 // archives.
-                using (Stream source = ServiceLocator<DataStore>.a().A(Path.Combine(StringTable.ET(), StringTable.Es()), typeof(AppBootstrap).Assembly))
+                using (Stream source = Singleton<DataStore>.GetInstance().OpenResource(Path.Combine(StringTable.ET(), StringTable.Es()), typeof(AppBootstrap).Assembly))
                 {
                     using (Stream target = outputWriter.OpenStream(scriptUrl, true, out scriptUrl))
                     {
-                        Queries.A(source, target);
+                        Helpers.CopyStream(source, target);
                     }
                 }
             }
@@ -253,7 +253,7 @@ namespace Reporting
         private void WriteNode(XmlTextWriter xml, INode node, ReportOptions options)
         {
             this.StartElement(xml, StringTable.EV(), StringTable.Ev());
-            string anchor = (string) this.A(node, StringTable.Eg());
+            string anchor = (string) this.GetData(node, StringTable.Eg());
             if (!string.IsNullOrEmpty(anchor))
             {
                 xml.WriteAttributeString(StringTable.Bu(), anchor);
@@ -272,7 +272,7 @@ namespace Reporting
             // Column widths become integer percentages of their sum. For example, positions 2, 3
             // and 5 give 20, 30 and 50. Truncation can make the total fall short of 100.
             int totalWidth = 0;
-            foreach (SortColumn column in (Collection<SortColumn>) node.Icon().a())
+            foreach (SortColumn column in (Collection<SortColumn>) node.Icon().Fields)
             {
                 totalWidth += column.Position();
             }
@@ -280,7 +280,7 @@ namespace Reporting
             this.StartElement(xml, StringTable.EZ(), null);
             xml.WriteAttributeString(StringTable.BN(), StringTable.Ez());
             xml.WriteEndElement();
-            foreach (SortColumn column in (Collection<SortColumn>) node.Icon().a())
+            foreach (SortColumn column in (Collection<SortColumn>) node.Icon().Fields)
             {
                 this.StartElement(xml, StringTable.EZ(), null);
                 xml.WriteAttributeString(StringTable.BN(), ((column.Position() * 100) / totalWidth) + ((string) StringTable.eA()));
@@ -291,25 +291,25 @@ namespace Reporting
             xml.WriteAttributeString(StringTable.eB(), StringTable.eb());
             xml.WriteString(StringTable.X());
             xml.WriteEndElement();
-            foreach (SortColumn column in (Collection<SortColumn>) node.Icon().a())
+            foreach (SortColumn column in (Collection<SortColumn>) node.Icon().Fields)
             {
                 this.StartElement(xml, StringTable.ea(), null);
-                if (!(string.IsNullOrEmpty(column.Tooltip()) || AccountNames.A(column.Tooltip(), StringTable.eC())))
+                if (!(string.IsNullOrEmpty(column.Tooltip()) || NameComparer.A(column.Tooltip(), StringTable.eC())))
                 {
                     xml.WriteAttributeString(StringTable.eB(), StringTable.ec() + column.Tooltip());
                 }
                 this.StartElement(xml, StringTable.eD(), null);
-                string sortUrl = bY.A(options.GetNodeUrl(node), StringTable.ed(), column.Key());
+                string sortUrl = UrlUtil.AddQueryParameter(options.GetNodeUrl(node), StringTable.ed(), column.Key());
                 string sortMarker = StringTable.X();
                 // On the column that is already sorted ascending, the link gets an extra parameter
                 // pair so that the next click changes direction. The marker shows the current
                 // direction.
-                if (AccountNames.A(column.Key(), options.SortKey) && !options.SortDescending)
+                if (NameComparer.A(column.Key(), options.SortKey) && !options.SortDescending)
                 {
-                    sortUrl = bY.A(sortUrl, StringTable.BS(), StringTable.BR());
+                    sortUrl = UrlUtil.AddQueryParameter(sortUrl, StringTable.BS(), StringTable.BR());
                     sortMarker = StringTable.eE();
                 }
-                if (AccountNames.A(column.Key(), options.SortKey) && options.SortDescending)
+                if (NameComparer.A(column.Key(), options.SortKey) && options.SortDescending)
                 {
                     sortMarker = StringTable.ee();
                 }
@@ -319,7 +319,7 @@ namespace Reporting
                 xml.WriteEndElement();
             }
             xml.WriteEndElement();
-            IList<INode> source = this.A(node);
+            IList<INode> source = new List<INode>(this.GetGroupedChildren(node));
             if (!string.IsNullOrEmpty(options.SortKey))
             {
                 List<INode> collection = new List<INode>(source);
@@ -357,7 +357,7 @@ namespace Reporting
                 if (options.IncludeAll || !child.IsExpanded())
                 {
                     this.StartElement(xml, StringTable.EW(), ((rowNumber % 2) == 0) ? StringTable.ef() : StringTable.eF());
-                    string iconName = TemplateProcessor.a(child) ?? StringTable.eG();
+                    string iconName = TemplateProcessor.GetIconName(child) ?? StringTable.eG();
                     this.StartElement(xml, StringTable.Ew(), null);
                     this.StartElement(xml, StringTable.eg(), null);
                     xml.WriteAttributeString(StringTable.eH(), StringTable.eh());
@@ -365,7 +365,7 @@ namespace Reporting
                     xml.WriteEndElement();
                     xml.WriteEndElement();
                     int columnIndex = 0;
-                    foreach (SortColumn column in (Collection<SortColumn>) node.Icon().a())
+                    foreach (SortColumn column in (Collection<SortColumn>) node.Icon().Fields)
                     {
                         this.StartElement(xml, StringTable.Ew(), null);
                         string text = null;
@@ -380,11 +380,11 @@ namespace Reporting
                                 xml.WriteAttributeString(StringTable.ER(), text);
                             }
                         }
-                        if (!(string.IsNullOrEmpty(column.Tooltip()) || AccountNames.A(column.Tooltip(), StringTable.eC())))
+                        if (!(string.IsNullOrEmpty(column.Tooltip()) || NameComparer.A(column.Tooltip(), StringTable.eC())))
                         {
                             xml.WriteAttributeString(StringTable.eB(), StringTable.ec() + column.Tooltip());
                         }
-                        xml.WriteString(bV.A(TemplateProcessor.FormatValue(child.GetValue(column.Key()), StringTable.X())));
+                        xml.WriteString(XmlHelpers.SanitizeXmlString(TemplateProcessor.FormatValue(child.GetValue(column.Key()), StringTable.X())));
                         if (text != null)
                         {
                             xml.WriteEndElement();
@@ -439,7 +439,7 @@ namespace Reporting
             this.StartElement(xml, StringTable.eD(), null);
             xml.WriteAttributeString(StringTable.ER(), StringTable.eL());
             xml.WriteEndElement();
-            xml.WriteString(StringTable.Ea() + Queries.A(base.GetType().Assembly.GetName().Version, false) + StringTable.el());
+            xml.WriteString(StringTable.Ea() + Helpers.FormatVersion(base.GetType().Assembly.GetName().Version, false) + StringTable.el());
             xml.WriteEndElement();
             this.StartElement(xml, StringTable.Ew(), StringTable.eM());
             xml.WriteString(DateTime.Now.ToLongDateString());
@@ -499,23 +499,23 @@ namespace Reporting
                 OutputWriter child = (OutputWriter) base.CreateChild(relativePath, fileName);
                 // Each child level adds one segment to both UrlPrefix and RelativePath, so URLs
                 // built on a child page are relative to that page's folder.
-                child.UrlPrefix = bY.A(this.UrlPrefix, new string[] { StringTable.eQ() });
+                child.UrlPrefix = UrlUtil.CombineUrl(this.UrlPrefix, new string[] { StringTable.eQ() });
                 child.OutputDirectory = this.OutputDirectory;
                 child.FileName = fileName;
-                child.RelativePath = bY.A(this.RelativePath, new string[] { relativePath });
+                child.RelativePath = UrlUtil.CombineUrl(this.RelativePath, new string[] { relativePath });
                 return child;
             }
 
             protected string GetFullPath(string relativeName)
             {
                 // Resource names use '/', which is converted here to the platform separator.
-                return by.A(this.OutputDirectory, new string[] { relativeName.Replace('/', Path.DirectorySeparatorChar) });
+                return PathUtil.CombinePath(this.OutputDirectory, new string[] { relativeName.Replace('/', Path.DirectorySeparatorChar) });
             }
 
             public abstract System.IO.Stream OpenStream(string relativeName, bool isText, out string url);
             protected string GetUrl(string relativeName)
             {
-                return bY.A(this.UrlPrefix, new string[] { relativeName });
+                return UrlUtil.CombineUrl(this.UrlPrefix, new string[] { relativeName });
             }
 
             /// <summary>
@@ -527,7 +527,7 @@ namespace Reporting
             {
                 MemoryStream stream = new MemoryStream();
                 ReportOptions.WriteResource(resourceName, stream);
-                string extension = Queries.A(resourceName, '.', out resourceName).ToLower(CultureInfo.InvariantCulture);
+                string extension = Helpers.SplitAtLast(resourceName, '.', out resourceName).ToLower(CultureInfo.InvariantCulture);
                 // The stream is rewound before hashing and again before copying. Without the
                 // rewinds the hash would cover no bytes and the copy would be empty.
                 stream.Seek(0L, SeekOrigin.Begin);
@@ -539,19 +539,19 @@ namespace Reporting
                 }
                 // The resource folder sits under BaseName inside OutputDirectory and is created on
                 // first use.
-                string resourceDirectory = this.GetFullPath(bY.A(this.BaseName, new string[] { StringTable.eq() }));
+                string resourceDirectory = this.GetFullPath(UrlUtil.CombineUrl(this.BaseName, new string[] { StringTable.eq() }));
                 if (!Directory.Exists(resourceDirectory))
                 {
                     Directory.CreateDirectory(resourceDirectory);
                 }
-                string relativeEmbedFileName = bY.A(this.BaseName, new string[] { StringTable.eq(), hash + ((string) StringTable.ag()) + extension });
+                string relativeEmbedFileName = UrlUtil.CombineUrl(this.BaseName, new string[] { StringTable.eq(), hash + ((string) StringTable.ag()) + extension });
                 string path = this.GetFullPath(relativeEmbedFileName);
                 if (!File.Exists(path))
                 {
                     string streamUrl;
                     using (Stream target = this.OpenStream(relativeEmbedFileName, false, out streamUrl))
                     {
-                        Queries.A(stream, target);
+                        Helpers.CopyStream(stream, target);
                     }
                 }
                 return this.GetUrl(relativeEmbedFileName);
@@ -564,15 +564,15 @@ namespace Reporting
             /// </summary>
             public override string GetNodeUrl(INode node)
             {
-                string itemName = (string) this.Generator.A(node, StringTable.Eg());
+                string itemName = (string) this.Generator.GetData(node, StringTable.Eg());
                 for (INode iD = node; iD != null; iD = iD.NextSibling())
                 {
-                    OutputWriter owner = this.Generator.A(iD, StringTable.Ef()) as OutputWriter;
+                    OutputWriter owner = this.Generator.GetData(iD, StringTable.Ef()) as OutputWriter;
                     if (owner != null)
                     {
                         if (!string.IsNullOrEmpty(itemName) || (iD == node))
                         {
-                            return (this.GetUrl(bY.A(owner.RelativePath, new string[] { owner.FileName })) + ((string) StringTable.eR()) + itemName);
+                            return (this.GetUrl(UrlUtil.CombineUrl(owner.RelativePath, new string[] { owner.FileName })) + ((string) StringTable.eR()) + itemName);
                         }
                     }
                 }
@@ -619,18 +619,18 @@ namespace Reporting
             public static string WriteResource(string resourceName, Stream output)
             {
                 string iconName;
-                string extension = Queries.A(resourceName, '.', out iconName).ToLower(CultureInfo.InvariantCulture);
-                Condition icon = ServiceLocator<IconSource>.a().a(iconName);
+                string extension = Helpers.SplitAtLast(resourceName, '.', out iconName).ToLower(CultureInfo.InvariantCulture);
+                ImageSource icon = Singleton<ImageStore>.GetInstance().GetImage(iconName);
                 if (extension == StringTable.eO())
                 {
-                    icon.a(0x10, 0x10).Save(output, ImageFormat.Png);
+                    icon.ToBitmap2(0x10, 0x10).Save(output, ImageFormat.Png);
                     return (string) StringTable.eo();
                 }
                 if (extension != StringTable.eP())
                 {
                     throw new Exception(string.Format(((string) StringTable.ep()), extension));
                 }
-                icon.c().Save(output);
+                icon.ToIcon().Save(output);
                 return (string) StringTable.ES();
             }
 
@@ -711,7 +711,7 @@ namespace Reporting
 
             public override string GetNodeUrl(INode node)
             {
-                string itemName = (string) this.Generator.A(node, StringTable.Eg());
+                string itemName = (string) this.Generator.GetData(node, StringTable.Eg());
                 // In an archive, links are only anchors inside the one page. A node without an
                 // anchor gets no link, so the caller must handle null.
                 return (string.IsNullOrEmpty(itemName) ? null : (((string) StringTable.eR()) + itemName));
@@ -733,7 +733,7 @@ namespace Reporting
 
             private string GetContentType(string fileName)
             {
-                string extension = Queries.A(fileName, '.', out fileName).ToLower(CultureInfo.InvariantCulture);
+                string extension = Helpers.SplitAtLast(fileName, '.', out fileName).ToLower(CultureInfo.InvariantCulture);
                 // Two extension prefixes get one value and every other extension gets the other.
                 return ((extension.StartsWith(StringTable.eZ()) || extension.StartsWith(StringTable.EF())) ? StringTable.ez() : StringTable.FA());
             }

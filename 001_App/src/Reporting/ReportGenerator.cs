@@ -8,13 +8,13 @@ namespace Reporting
 	/// Base for report printers; keeps arbitrary per-node values keyed by node and string key,
 	/// created on first SetData.
 	/// </summary>
-	public abstract class ReportGenerator
+	public abstract class ff
 	{
 		private Dictionary<INode, Dictionary<string, object>> data = new Dictionary<INode, Dictionary<string, object>>();
 
 		public abstract void Print(IList<INode> items, string role, string alias);
 
-		protected ReportGenerator()
+		protected ff()
 		{
 		}
 
@@ -112,7 +112,7 @@ namespace Reporting
 			}
 			foreach (INode item in node)
 			{
-				if (!global::b.Queries.B(item.GetValue(StringTable.dZ())))
+				if (!global::App.Storage.Xml.Helpers.ToBoolean(item.GetValue(StringTable.dZ())))
 				{
 					Collect(item, list);
 				}

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using App.Import;
-using c;
+using Sql;
 
 namespace Reporting
 {
@@ -64,7 +64,7 @@ namespace Reporting
         /// <param name="rowSetName">Nom du fichier XML décrivant le type de l'objet métier (sans extension .XML).</param>
         /// <param name="propertyName">Nom de l'attribut.</param>
         /// <param name="value">Valeur de l'attribut.</param>
-        public void SetValue(string rowSetName, string propertyName, ColumnValue value)
+        public void SetValue(string rowSetName, string propertyName, ConstantValue value)
         {
             IndexedCollection rows;
             FieldValue field;

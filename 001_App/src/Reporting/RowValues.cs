@@ -4,8 +4,8 @@ using System.Data;
 using System.Text;
 using App.Catalog;
 using App.Import;
-using B;
-using c;
+using DataAccess;
+using Sql;
 
 namespace Reporting
 {
@@ -21,7 +21,7 @@ namespace Reporting
         private RowValues parent;
 
         public RowValues()
-            : base(KeyComparer.A())
+            : base(ComparerFactory.A())
         {
         }
 
@@ -44,14 +44,14 @@ namespace Reporting
             }
             else
             {
-                this.SetId(KeyValue.a(key.Provider().HasGuidIndex));
+                this.SetId(KeyValue.CreateDefault(key.Provider().HasGuidIndex));
             }
 
             ColumnDefinition column;
 
             foreach (DataColumn dataColumn in row.Table.Columns)
             {
-                if (source == null && AccountNames.A(dataColumn.ColumnName, RxColumnKeys.IndexKey))
+                if (source == null && NameComparer.A(dataColumn.ColumnName, RxColumnKeys.IndexKey))
                 {
                     this.SetId(new KeyValue(row[dataColumn]));
                 }
@@ -64,10 +64,10 @@ namespace Reporting
                     }
                     else
                     {
-                        column = key.Settings().a().A(key.BaseKey(), dataColumn.ColumnName);
+                        column = key.Settings().GetColumns().FindColumn(key.BaseKey(), dataColumn.ColumnName);
                         if (column != null)
                         {
-                            this.AddValue(new FieldValue(column, new ColumnValue(row[dataColumn], column.DataType)));
+                            this.AddValue(new FieldValue(column, new ConstantValue(row[dataColumn], column.DataType)));
                         }
                     }
                 }
@@ -80,7 +80,7 @@ namespace Reporting
         /// </summary>
         private static bool IsDataColumn(string name)
         {
-            if (AccountNames.A(name, RxColumnKeys.CompOfKey) || AccountNames.A(name, RxColumnKeys.IndexKey) || AccountNames.A(name, RxColumnKeys.ObjectIdKey) || AccountNames.A(name, RxColumnKeys.ValidFromKey) || AccountNames.A(name, RxColumnKeys.ValidToKey) || AccountNames.A(name, RxColumnKeys.UserIdKey))
+            if (NameComparer.A(name, RxColumnKeys.CompOfKey) || NameComparer.A(name, RxColumnKeys.IndexKey) || NameComparer.A(name, RxColumnKeys.ObjectIdKey) || NameComparer.A(name, RxColumnKeys.ValidFromKey) || NameComparer.A(name, RxColumnKeys.ValidToKey) || NameComparer.A(name, RxColumnKeys.UserIdKey))
             {
                 return false;
             }
@@ -131,7 +131,7 @@ namespace Reporting
 
             if (row.Table.Columns.Contains(RxColumnKeys.IndexKey))
             {
-                row[RxColumnKeys.IndexKey] = this.GetId().C();
+                row[RxColumnKeys.IndexKey] = this.GetId().GetValue();
             }
         }
 
@@ -201,7 +201,7 @@ namespace Reporting
                 }
                 else
                 {
-                    if (!match.GetValue().A((object)value.GetValue(), true))
+                    if (!match.GetValue().ValueEquals(value.GetValue(), true))
                     {
                         return false;
                     }

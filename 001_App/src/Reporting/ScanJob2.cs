@@ -1,17 +1,17 @@
 using System;
 using System.Globalization;
 using System.Xml;
-using b;
-using B;
-using D;
-using Repositories;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Mapping;
 
 namespace Reporting
 {
     /// <summary>
     /// Execution context entity.
     /// </summary>
-    public class ScanJob2 : EntityBase
+    public class ScanJob2 : ExpressionBase
     {
         /// <summary>
         /// Created and loaded lazily by GetScanRanges; stays null until the ranges are first asked
@@ -51,7 +51,7 @@ namespace Reporting
         /// <summary>
         /// Gets the id.
         /// </summary>
-        [ColumnAttribute( "ID", true )]
+        [ColumnMap( "ID", true )]
         public System.Guid Id
         {
             get
@@ -68,7 +68,7 @@ private set
         /// <summary>
         /// Gets the name.
         /// </summary>
-        [ColumnAttribute( "NAME" )]
+        [ColumnMap( "NAME" )]
         public string Name
         {
             get
@@ -85,7 +85,7 @@ set
         /// <summary>
         /// Gets the description.
         /// </summary>
-        [ColumnAttribute( "DESCRIPTION" )]
+        [ColumnMap( "DESCRIPTION" )]
         public string Description
         {
             get
@@ -102,7 +102,7 @@ set
         /// <summary>
         /// Gets/Sets arguments
         /// </summary>
-        [ColumnAttribute( "ARGUMENTS" )]
+        [ColumnMap( "ARGUMENTS" )]
         private string Arguments
         {
             get
@@ -206,7 +206,7 @@ set
                     {
                         // The job id entry is skipped because the setter always appends it again
                         // from Id; storing it would duplicate it.
-                        if( !AccountNames.AreEqual( option.name, StringTable.JobIdCredentialName() ) )
+                        if( !NameComparer.AreEqual( option.name, StringTable.JobIdCredentialName() ) )
                         {
                             XmlElement optionElement;
                             optionElement = (XmlElement)credentials.AppendChild( credentials.OwnerDocument.CreateElement( StringTable.CredentialElement() ) );
@@ -220,7 +220,7 @@ set
                                 optionElement.SetAttribute( StringTable.EnabledAttribute(), StringTable.TrueText() );
                             }
 
-                            optionElement.InnerText = option.value;
+                            optionElement.InnerText = option.description;
                         }
                     }
                 }
@@ -299,7 +299,7 @@ set
 
                     foreach(XmlElement sessionElement in document.SelectNodes(StringTable.SessionPath()))
                     {
-                        b.CloneableDictionary<System.Guid, SessionInfo> sessions;
+                        CloneableKeyedCollection<System.Guid, SessionInfo> sessions;
                         sessions = this.GetSettings().GetSessions();
 
                         SessionInfo session;
@@ -315,12 +315,12 @@ set
                         string optionName;
                         optionName = optionElement.GetAttribute(StringTable.CredentialNameAttribute());
 
-                        if(!AccountNames.AreEqual(optionName, StringTable.JobIdCredentialName()))
+                        if(!NameComparer.AreEqual(optionName, StringTable.JobIdCredentialName()))
                         {
                             bool enabled;
                             // The cast expects ToNullableBoolean to give a value; a null result
                             // would throw here.
-                            enabled = (bool)Queries.ToNullableBoolean( optionElement.GetAttribute(StringTable.EnabledAttribute()));
+                            enabled = (bool)Helpers.ParseBooleanString( optionElement.GetAttribute(StringTable.EnabledAttribute()));
 
                             this.GetSettings().GetTargets().Add(new CredentialOption(optionName, optionElement.InnerText, enabled));
                         }
@@ -331,7 +331,7 @@ set
 
                     if( enabledElement != null )
                     {
-                        this.GetSettings().SetEnabled( Queries.ToBoolean( enabledElement.GetAttribute( StringTable.ValueAttribute() ) ) );
+                        this.GetSettings().SetEnabled( Helpers.ToBoolean( enabledElement.GetAttribute( StringTable.ValueAttribute() ) ) );
                     }
 
                     XmlElement verboseElement;
@@ -339,7 +339,7 @@ set
 
                     if( verboseElement != null )
                     {
-                        this.GetSettings().SetVerbose( Queries.ToBoolean( verboseElement.GetAttribute( StringTable.ValueAttribute() ) ) );
+                        this.GetSettings().SetVerbose( Helpers.ToBoolean( verboseElement.GetAttribute( StringTable.ValueAttribute() ) ) );
                     }
                 }
 
@@ -377,13 +377,13 @@ set
             {
                 // Ranges come from the rows this entity was loaded with when there are any;
                 // otherwise they are queried by job id.
-                if( base.GetSourceRows() != null )
+                if( base.Tag() != null )
                 {
-                    scanRanges.Load( base.GetSourceRows(), base.GetSourceConnection(), base.GetSourceFilter() );
+                    scanRanges.LoadFrom( (System.Collections.IEnumerable)base.Tag(), base.NodeKind(), base.Alias() );
                 }
                 else
                 {
-                    scanRanges.Load( StringTable.ScanJobIdColumn(), this.Id, null );
+                    scanRanges.LoadWhere( StringTable.ScanJobIdColumn(), this.Id, null );
                 }
 
                 foreach( ScanRequest2 request in scanRanges )
@@ -412,7 +412,7 @@ set
         /// <summary>
         /// Invoked just after loading an entity
         /// </summary>
-        public override void Refresh()
+        public override void Initialize()
         {
             this.LoadScanRanges();
         }
@@ -420,7 +420,7 @@ set
         /// <summary>
         /// Invoked just before saving an entity
         /// </summary>
-        public override void Reset()
+        public override void Release()
         {
             // Every range is removed and committed before the job is saved, and both secrets are
             // dropped, so nothing is left behind under this id.
@@ -429,7 +429,7 @@ set
                 GetScanRanges().RemoveAt( 0 );
             }
 
-            GetScanRanges().Commit();
+            GetScanRanges().SaveChanges();
 
             ScanGroupSecret.DeleteSecret( this.Id, false );
             ScanGroupSecret.DeleteSecret( this.Id, true );

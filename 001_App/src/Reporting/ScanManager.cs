@@ -3,9 +3,9 @@ namespace Reporting
     using App.Bootstrap;
     using App.Catalog;
     using App.Import;
-    using B;
-    using b;
-    using c;
+    using App.Storage.Xml;
+    using DataAccess;
+    using Sql;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -20,22 +20,22 @@ namespace Reporting
     {
         private ScanScheduler scheduler;
         private IAsyncResult runResult;
-        private CloneableDictionary<Guid, ScanTracker> trackers;
+        private CloneableKeyedCollection<Guid, ScanTracker> trackers;
         private object syncRoot;
         private Queue<ScanResultItem> insertQueue;
         private IAsyncResult pendingInsert;
         private BindingSource bindings;
         private ChangedHandler changed;
-        private BindableList<ScanResultItem> items;
+        private FilterableBindingList<ScanResultItem> items;
         private DateTime? lastSync;
         private static AsyncCallback ignoreCompletionCallback;
 
-        public BindableList<ScanResultItem> GetItems()
+        public FilterableBindingList<ScanResultItem> GetItems()
         {
             return this.items;
         }
 
-        private void SetItems(BindableList<ScanResultItem> value)
+        private void SetItems(FilterableBindingList<ScanResultItem> value)
         {
             this.items = value;
         }
@@ -95,10 +95,10 @@ namespace Reporting
             Monitor.Enter(lockObject = this.syncRoot);
             try
             {
-                ScanGroupRegistry registry = ServiceLocator<ScanGroupRegistry>.a();
-                if (registry.a(id))
+                ScanGroupRegistry registry = Singleton<ScanGroupRegistry>.GetInstance();
+                if (registry.ContainsKey(id))
                 {
-                    ScanJob2 job = registry.A(id);
+                    ScanJob2 job = registry.GetItem(id);
                     ScanTracker item = new ScanTracker(job, headers);
                     ScanTracker existing = this.FindTracker(job);
                     if (existing != null)
@@ -121,11 +121,11 @@ namespace Reporting
                     catch (ScanException ex)
                     {
                         this.RefreshLastSync();
-                        DataScope scope = new DataScope(AppBootstrap.CurrentSession());
+                        ScopedHandle scope = new ScopedHandle(AppBootstrap.CurrentSession());
                         try
                         {
-                            ImportSession.A(scope.A(), DateTime.Now, SelectionMode.Additive, null, job.Id, Guid.Empty, null, ex.Message, ExceptionFormatter.A(ex));
-                            scope.a();
+                            ImportSession.LogEntry(scope.GetInner(), DateTime.Now, App.Import.SelectionMode.Additive, null, job.Id, Guid.Empty, null, ex.Message, ExceptionReport.BuildReport(ex));
+                            scope.Release();
                         }
                         finally
                         {
@@ -134,7 +134,7 @@ namespace Reporting
                                 ((IDisposable)scope).Dispose();
                             }
                         }
-                        ServiceLocator<ErrorLogger>.a().A(ex, AppBootstrap.FormatText(StringTable.fa(), new object[0]));
+                        Singleton<LoggerBase>.GetInstance().LogException(ex, AppBootstrap.FormatText(StringTable.fa(), new object[0]));
                     }
                     if (this.changed != null)
                     {
@@ -149,7 +149,7 @@ namespace Reporting
             }
         }
 
-        public void TrackAll(TrackingMap map)
+        public void TrackAll(Dictionary<Guid, Dictionary<Guid, IList<string>>> map)
         {
             foreach (KeyValuePair<Guid, Dictionary<Guid, IList<string>>> pair in map)
             {
@@ -229,7 +229,7 @@ namespace Reporting
             if (this.bindings == null)
             {
                 this.bindings = new BindingSource();
-                this.bindings.DataSource = ServiceLocator<ScriptRegistry>.a();
+                this.bindings.DataSource = Singleton<ScriptRegistry>.GetInstance();
             }
             return this.bindings;
         }
@@ -271,10 +271,10 @@ namespace Reporting
                 if (result != null)
                 {
                     ScanResultItem item = (ScanResultItem)result;
-                    ScanRunner runner = (ScanRunner)item.ScanRequest.b()[typeof(ScanRunner)];
+                    ScanRunner runner = (ScanRunner)item.ScanRequest.GetProperties()[typeof(ScanRunner)];
                     // Items still loading or applying, with no stage, or discarded, are not shown
                     // in the list.
-                    bool flag = ((item.ScanResultState == ProcessingStage.Applying) || (item.ScanResultState == ProcessingStage.Loading)) || ((item.ScanResultState == ProcessingStage.None) || (item.InsertState == InsertState.Discarded));
+                    bool flag = ((item.ScanResultState == ProcessingStage.Applying) || (item.ScanResultState == ProcessingStage.Loading)) || ((item.ScanResultState == ProcessingStage.Initial) || (item.InsertState == InsertState.Discarded));
                     if (this.GetItems().Contains(item))
                     {
                         if (flag)
@@ -340,7 +340,7 @@ namespace Reporting
                         {
                             ScanResultItem next = this.insertQueue.Dequeue();
                             next.InsertState = InsertState.Inserting;
-                            ImportSession inserter = ServiceLocator<ImportSession>.a();
+                            ImportSession inserter = Singleton<ImportSession>.GetInstance();
 
                             AsyncCallback callback = (asyncResult) =>
                             {
@@ -348,7 +348,7 @@ namespace Reporting
                                 Monitor.Enter(s = this.syncRoot);
                                 try
                                 {
-                                    next.InsertResult = inserter.A(asyncResult);
+                                    next.InsertResult = inserter.EndInsert(asyncResult);
                                     this.pendingInsert = null;
                                 }
                                 finally
@@ -358,7 +358,7 @@ namespace Reporting
                                 // Drops the data set once the insert has finished so it is not
                                 // held by the list.
                                 next.DataSet = null;
-                                if (next.ScanRequest.a())
+                                if (next.ScanRequest.IsRootedPath())
                                 {
                                     try
                                     {
@@ -366,13 +366,13 @@ namespace Reporting
                                         // ImportException or RejectedResult, are deleted; any
                                         // other failure renames the file with a suffix. File
                                         // errors are swallowed.
-                                        if (next.InsertResult.b() == null || next.InsertResult.b() is ImportException || next.InsertResult.b() is RejectedResult)
+                                        if (next.InsertResult.GetError() == null || next.InsertResult.GetError() is ImportException || next.InsertResult.GetError() is RejectedResult)
                                         {
-                                            System.IO.File.Delete(next.ScanRequest.A());
+                                            System.IO.File.Delete(next.ScanRequest.GetTarget());
                                         }
                                         else
                                         {
-                                            System.IO.File.Move(next.ScanRequest.A(), next.ScanRequest.A() + StringTable.gT());
+                                            System.IO.File.Move(next.ScanRequest.GetTarget(), next.ScanRequest.GetTarget() + StringTable.gT());
                                         }
                                     }
                                     catch
@@ -383,16 +383,16 @@ namespace Reporting
                                 // update the bound list.
                                 AppBootstrap.InvokeDelegate(new MethodInvoker(() =>
                                 {
-                                    if (next.InsertResult.b() != null)
+                                    if (next.InsertResult.GetError() != null)
                                     {
                                         // A license failure becomes Declined; failures matching
                                         // the item's own exception, FailedResult or
                                         // ImportException become Ignored; anything else Failed.
-                                        if (next.InsertResult.b() is LicenseException)
+                                        if (next.InsertResult.GetError() is App.Import.LicenseException)
                                         {
                                             next.InsertState = InsertState.Declined;
                                         }
-                                        else if (next.InsertResult.b() is FailedResult || next.InsertResult.b() is ImportException || next.InsertResult.b() == next.Exception)
+                                        else if (next.InsertResult.GetError() is FailedResult || next.InsertResult.GetError() is ImportException || next.InsertResult.GetError() == next.Exception)
                                         {
                                             next.InsertState = InsertState.Ignored;
                                         }
@@ -410,7 +410,7 @@ namespace Reporting
                                 }), new object[0]);
                             };
 
-                            this.pendingInsert = inserter.A(next, callback, null);
+                            this.pendingInsert = inserter.BeginInsert(next, callback, null);
                             // Refreshes the item so the list shows it as Inserting; the recursive
                             // call sees pendingInsert set and starts nothing more.
                             this.UpdateItem(next);
@@ -424,7 +424,7 @@ namespace Reporting
             }
             catch (Exception ex)
             {
-                ServiceLocator<ErrorLogger>.a().A(ex, true);
+                Singleton<LoggerBase>.GetInstance().LogExceptionFlag(ex, true);
             }
         }
 
@@ -439,12 +439,12 @@ namespace Reporting
             try
             {
                 ChangedHandler handler = new ChangedHandler(waiter.SignalIfIdle);
-                ServiceLocator<ScanManager>.a().AddChangedHandler(handler);
-                if (ServiceLocator<ScanManager>.a().AllTrackersIdle() == false)
+                Singleton<ScanManager>.GetInstance().AddChangedHandler(handler);
+                if (Singleton<ScanManager>.GetInstance().AllTrackersIdle() == false)
                 {
                     waiter.IdleEvent.WaitOne();
                 }
-                ServiceLocator<ScanManager>.a().RemoveChangedHandler(handler);
+                Singleton<ScanManager>.GetInstance().RemoveChangedHandler(handler);
             }
             finally
             {
@@ -518,7 +518,7 @@ namespace Reporting
 
             public void SignalIfIdle()
             {
-                if (ServiceLocator<ScanManager>.a().AllTrackersIdle())
+                if (Singleton<ScanManager>.GetInstance().AllTrackersIdle())
                 {
                     this.IdleEvent.Set();
                 }

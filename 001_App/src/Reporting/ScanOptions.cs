@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using App.Bootstrap;
-using b;
+using App.Storage.Xml;
 
 namespace Reporting
 {
@@ -126,23 +126,23 @@ namespace Reporting
 		/// Gets the GUID-keyed dictionary of <see cref="SessionInfo" />
 		/// items.
 		/// </summary>
-		public CloneableDictionary<Guid, SessionInfo> GetSessions() { return sessions; }
+		public CloneableKeyedCollection<Guid, SessionInfo> GetSessions() { return sessions; }
 
 		/// <summary>
 		/// Sets the GUID-keyed dictionary of <see cref="SessionInfo" />
 		/// items.
 		/// </summary>
-		private void SetSessions(CloneableDictionary<Guid, SessionInfo> val) { sessions = val; }
+		private void SetSessions(CloneableKeyedCollection<Guid, SessionInfo> val) { sessions = val; }
 
 		/// <summary>
 		/// Gets the named dictionary of <see cref="CredentialOption" /> items.
 		/// </summary>
-		public CloneableDictionary<string, CredentialOption> GetTargets() { return targets; }
+		public CloneableKeyedCollection<string, CredentialOption> GetTargets() { return targets; }
 
 		/// <summary>
 		/// Sets the named dictionary of <see cref="CredentialOption" /> items.
 		/// </summary>
-		public void SetTargets(CloneableDictionary<string, CredentialOption> value) { targets = value; }
+		public void SetTargets(CloneableKeyedCollection<string, CredentialOption> value) { targets = value; }
 
 		#endregion PROPERTIES
 
@@ -207,11 +207,11 @@ namespace Reporting
 			// The target and session dictionaries are cloned instead of shared, so edits to the
 			// clone's dictionaries do not reach this instance; whether the values inside are
 			// copied depends on CloneableDictionary.
-			clone.SetTargets((CloneableDictionary<string, CredentialOption>)this.GetTargets().Clone());
+			clone.SetTargets((CloneableKeyedCollection<string, CredentialOption>)this.GetTargets().Clone());
 			clone.SetProductKey(this.GetProductKey());
 			// The sessions setter is private, so Clone is the only shown place that replaces the
 			// sessions dictionary.
-			clone.SetSessions((CloneableDictionary<System.Guid, SessionInfo>)this.GetSessions().Clone());
+			clone.SetSessions((CloneableKeyedCollection<System.Guid, SessionInfo>)this.GetSessions().Clone());
 			// The tags get a new list, so adding to or removing from the clone's tags leaves this
 			// instance's list alone; the strings themselves are shared.
 			clone.SetTags(new List<string>(this.GetTags()));
@@ -238,7 +238,7 @@ namespace Reporting
 		/// targets, sessions and tags have been set.
 		/// </summary>
 		private IList<string> tags;
-		private CloneableDictionary<string, CredentialOption> targets;
+		private CloneableKeyedCollection<string, CredentialOption> targets;
 		/// <summary>
 		/// Timeout starts at zero, not DefaultTimeout, unless a caller sets it.
 		/// </summary>
@@ -247,7 +247,7 @@ namespace Reporting
 		private string productKey;
 		private string machineName;
 		private string installPath;
-		private CloneableDictionary<Guid, SessionInfo> sessions;
+		private CloneableKeyedCollection<Guid, SessionInfo> sessions;
 		private bool enabled;
 		private bool verbose;
 

@@ -1,10 +1,10 @@
 using System;
 using App.Bootstrap;
-using Repositories;
+using Mapping;
 
 namespace Reporting 
 {
-    public class ScanRangeCollection : KeyedRegistry<System.Guid, ScanRequest2 >
+    public class ScanRangeCollection : MappedCollection<System.Guid, ScanRequest2 >
     {
         /// <summary>
         /// Entries live in RS_SCANRANGES and are bound to the current session.

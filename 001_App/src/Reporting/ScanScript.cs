@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-using D;
+using Expressions;
 
 namespace Reporting
 {
@@ -30,7 +30,7 @@ namespace Reporting
         /// <summary>
         /// Gets the id.
         /// </summary>
-        [ColumnAttribute("ID", true)]
+        [ColumnMap("ID", true)]
         public System.Guid Id
         {
             get
@@ -46,7 +46,7 @@ namespace Reporting
         /// <summary>
         /// Gets the name.
         /// </summary>
-        [ColumnAttribute("NAME")]
+        [ColumnMap("NAME")]
         public string Name
         {
             get
@@ -62,7 +62,7 @@ namespace Reporting
         /// <summary>
         /// Gets the description.
         /// </summary>
-        [ColumnAttribute("DESCRIPTION")]
+        [ColumnMap("DESCRIPTION")]
         public string Description
         {
             get
@@ -78,7 +78,7 @@ namespace Reporting
         /// <summary>
         /// Maps the script text to the SCRIPT column, the same way the other properties map theirs.
         /// </summary>
-        [ColumnAttribute("SCRIPT")]
+        [ColumnMap("SCRIPT")]
         public string Script
         {
             get

@@ -163,7 +163,7 @@ namespace Reporting
             System.Threading.Monitor.Enter(obj_0 = this.stateCounts);
             try
             {
-                if (previous != InsertState.None)
+                if (previous != InsertState.NotSet)
                 {
                     this.stateCounts[previous] = (this.stateCounts[previous] - 1);
                 }

@@ -1,5 +1,5 @@
 using System;
-using D;
+using Expressions;
 namespace Reporting {
     /// <summary>
     /// One row of the node tree table; each property maps to the column named in its attribute, and
@@ -23,7 +23,7 @@ namespace Reporting {
         /// rewrites when creating, moving and copying nodes.
         /// </summary>
         public TreeNodeRecord() { }
-        [ColumnAttribute("NODEID", true)]
+        [ColumnMap("NODEID", true)]
         public Guid NodeId {
             get {
                 return nodeId;
@@ -32,7 +32,7 @@ namespace Reporting {
                 nodeId = value;
             }
         }
-        [ColumnAttribute("PARENTNODEID")]
+        [ColumnMap("PARENTNODEID")]
         public Guid ParentNodeId {
             get {
                 return parentNodeId;
@@ -41,7 +41,7 @@ namespace Reporting {
                 parentNodeId = value;
             }
         }
-        [ColumnAttribute("NODEORDER")]
+        [ColumnMap("NODEORDER")]
         public int NodeOrder {
             get {
                 return nodeOrder;
@@ -50,7 +50,7 @@ namespace Reporting {
                 nodeOrder = value;
             }
         }
-        [ColumnAttribute("DISPLAYNAME")]
+        [ColumnMap("DISPLAYNAME")]
         public string DisplayName {
             get {
                 return displayName;
@@ -59,7 +59,7 @@ namespace Reporting {
                 displayName = value;
             }
         }
-        [ColumnAttribute("DISPLAYIMAGE")]
+        [ColumnMap("DISPLAYIMAGE")]
         public string DisplayImage {
             get {
                 return displayImage;
@@ -68,7 +68,7 @@ namespace Reporting {
                 displayImage = value;
             }
         }
-        [ColumnAttribute("HASCHILDREN")]
+        [ColumnMap("HASCHILDREN")]
         public bool HasChildren {
             get {
                 return hasChildren;
@@ -77,7 +77,7 @@ namespace Reporting {
                 hasChildren = value;
             }
         }
-        [ColumnAttribute("VISIBLE")]
+        [ColumnMap("VISIBLE")]
         public bool Visible {
             get {
                 return visible;
@@ -86,7 +86,7 @@ namespace Reporting {
                 visible = value;
             }
         }
-        [ColumnAttribute("GENRULEID")]
+        [ColumnMap("GENRULEID")]
         public string GenRuleId {
             get {
                 return genRuleId;
@@ -95,7 +95,7 @@ namespace Reporting {
                 genRuleId = value;
             }
         }
-        [ColumnAttribute("DATARESTRICT")]
+        [ColumnMap("DATARESTRICT")]
         public string DataRestrict {
             get {
                 return dataRestrict;
@@ -104,7 +104,7 @@ namespace Reporting {
                 dataRestrict = value;
             }
         }
-        [ColumnAttribute("DATAANTIRESTRICT")]
+        [ColumnMap("DATAANTIRESTRICT")]
         public string DataAntiRestrict {
             get {
                 return dataAntiRestrict;
@@ -113,7 +113,7 @@ namespace Reporting {
                 dataAntiRestrict = value;
             }
         }
-        [ColumnAttribute("STRUCTRESTRICT")]
+        [ColumnMap("STRUCTRESTRICT")]
         public string StructRestrict {
             get {
                 return structRestrict;
@@ -122,7 +122,7 @@ namespace Reporting {
                 structRestrict = value;
             }
         }
-        [ColumnAttribute("ACTIONS")]
+        [ColumnMap("ACTIONS")]
         public string Actions {
             get {
                 return actions;

@@ -8,6 +8,14 @@ namespace Expressions
         {
         }
 
+        public ColumnAssignmentList(params ColumnAssignment[] assignments)
+        {
+            foreach (ColumnAssignment assignment in assignments)
+            {
+                Add(assignment);
+            }
+        }
+
         public override object Clone()
         {
             ColumnAssignmentList copy = new ColumnAssignmentList();

@@ -37,6 +37,26 @@ namespace Expressions
             return CreateFilteredSelect(tableName, condition);
         }
 
+        /// <summary>
+        /// SELECT * FROM table with the condition as WHERE and the given ORDER BY.
+        /// </summary>
+        public static SelectStatement CreateSelect(string tableName, SqlCondition condition, OrderByList order)
+        {
+            SelectStatement select = CreateFilteredSelect(tableName, condition);
+            select.OrderBy = order;
+            return select;
+        }
+
+        /// <summary>
+        /// SELECT COUNT(*) FROM table.
+        /// </summary>
+        public static SelectStatement CountAll(string tableName)
+        {
+            SelectColumnCollection columns = new SelectColumnCollection();
+            columns.Add(new SelectColumn(new SqlFunctionCall(ReportAlignment.Count, new ColumnRef(StringTable.GetText615()))));
+            return new SelectStatement(columns, new DerivedTable(new TableIdentifier(tableName)), null);
+        }
+
         public static SqlCondition AndConditions(SqlCondition left, SqlCondition right)
         {
             return Combine(SortOrder.And, left, right);

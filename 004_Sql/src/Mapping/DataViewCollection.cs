@@ -352,6 +352,14 @@ namespace Mapping
       return this.items.Contains(key);
     }
 
+    /// <summary>
+    /// Like FindByKey, but returns null for a key that is not there.
+    /// </summary>
+    public T1 Find(T0 key)
+    {
+      return this.items.Contains(key) ? this.items[key] : null;
+    }
+
     public void Add(T1 item)
     {
       // The row is registered and filled before being added to the table, so required columns

@@ -29,6 +29,7 @@ namespace Sql
         public object Value
         {
             get { return value; }
+            set { this.value = value; }
         }
 
         public ColumnDataType Type

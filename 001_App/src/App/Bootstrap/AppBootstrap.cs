@@ -5,11 +5,11 @@ using System.Text;
 using b;
 using App.Import;
 using Reporting;
-using D;
+using Expressions;
 using App.Catalog;
-using c;
-using C;
-using B;
+using Sql;
+using DataAccess;
+using App.Storage.Xml;
 using System.IO;
 using System.Xml;
 using System.Data;
@@ -23,61 +23,61 @@ namespace App.Bootstrap
 	{
 		private static CultureInfo defaultCulture = Thread.CurrentThread.CurrentCulture;
 
-		private static Action<ProjectContext> projectContextInitializer; private static Action<ScanGroupRegistry> scanGroupInitializer; private static Action<TemplateProcessor> templateInitializer;
+		private static Action<DatabaseManager> projectContextInitializer; private static Action<ScanGroupRegistry> scanGroupInitializer; private static Action<TemplateProcessor> templateInitializer;
 
-		private static RecordPredicate<string, byte[]> iconDataResolver;
+		private static App.Storage.Xml.Converter<string, byte[]> iconDataResolver;
 
-		public static DataConnection CurrentSession()
+		public static DbSession CurrentSession()
 		{
-			return ServiceLocator<ProjectContext>.a().b();
+			return Singleton<DatabaseManager>.GetInstance().Primary;
 		}
 
-		public static DataConnection OpenSession(string name)
+		public static DbSession OpenSession(string name)
 		{
-			return ServiceLocator<ProjectContext>.a().A(name);
+			return Singleton<DatabaseManager>.GetInstance().GetConnection(name);
 		}
 
 		public static string FormatText(string format, params object[] args)
 		{
-			return ServiceLocator<CultureContext>.a().A(format, args);
+			return Singleton<StringLocalizer>.GetInstance().Translate(format, args);
 		}
 
 		public static void InvokeDelegate(System.Delegate method, params object[] args)
 		{
-			ServiceLocator<ErrorLogger>.a().A(method, args);
+			Singleton<LoggerBase>.GetInstance().PostDelegate(method, args);
 		}
 
 		public static void ShutdownServices()
 		{
-			ServiceLocator<ErrorLogger>.a().B();
-			if (ServiceLocator<ScanManager>.A())
+			Singleton<LoggerBase>.GetInstance().Flush();
+			if (Singleton<ScanManager>.IsCreated)
 			{
-				ServiceLocator<ScanManager>.a().Shutdown();
-				ServiceLocator<ScanManager>.b();
+				Singleton<ScanManager>.GetInstance().Shutdown();
+				Singleton<ScanManager>.Reset();
 			}
-			if (ServiceLocator<ImportSession>.A())
+			if (Singleton<ImportSession>.IsCreated)
 			{
-				ServiceLocator<ImportSession>.b();
+				Singleton<ImportSession>.Reset();
 			}
 		}
 
 		public static void RegisterServices()
 		{
-			ServiceLocator<TemplateProcessor>.b();
-			ServiceLocator<NodeService>.b();
-			ServiceLocator<ScheduleRegistry>.b();
-			ServiceLocator<ScanManager>.b();
-			ServiceLocator<ImportSession>.b();
-			ServiceLocator<ScriptRegistry>.b();
-			ServiceLocator<ScanGroupRegistry>.b();
-			ServiceLocator<IconSource>.b();
+			Singleton<TemplateProcessor>.Reset();
+			Singleton<NodeService>.Reset();
+			Singleton<LicenseList>.Reset();
+			Singleton<ScanManager>.Reset();
+			Singleton<ImportSession>.Reset();
+			Singleton<ScriptRegistry>.Reset();
+			Singleton<ScanGroupRegistry>.Reset();
+			Singleton<ImageStore>.Reset();
 			RegisterCoreServices();
 		}
 
 		public static void RegisterCoreServices()
 		{
-			ServiceLocator<MetadataSchema>.b();
-			ServiceLocator<ProjectContext>.b();
+			Singleton<MetadataSchema>.Reset();
+			Singleton<DatabaseManager>.Reset();
 		}
 
 		public static void Start()
@@ -97,22 +97,22 @@ namespace App.Bootstrap
 		/// </summary>
 		private static void UpgradeDatabase()
 		{
-			using (DataScope scope = new DataScope(ServiceLocator<ProjectContext>.a().b()))
+			using (ScopedHandle scope = new ScopedHandle(Singleton<DatabaseManager>.GetInstance().Primary))
 			{
 				// The out version is 0.0 when there is no version table or it has no rows, so
 				// every version-gated step below runs on a new database.
-				if (!IsUpgradeRequired(scope.A(), out System.Version version))
+				if (!IsUpgradeRequired(scope.GetInner(), out System.Version version))
 				{
 					return;
 				}
 				// The schema model is read from the data store and applied before the XML stream
 				// and data updates, because those write to tables it creates.
-				using (Stream stream = ServiceLocator<DataStore>.a().b(StringTable.GetString1()))
+				using (Stream stream = Singleton<DataStore>.GetInstance().GetResourceStream(StringTable.GetString1()))
 				{
-					bD schema = bD.A(stream);
-					scope.A().b().A(schema);
+					DatabaseSchema schema = DatabaseSchema.LoadFromStream(stream);
+					scope.GetInner().TableMap.Merge(schema);
 				}
-				using (Stream stream = ServiceLocator<DataStore>.a().b(StringTable.GetString2()))
+				using (Stream stream = Singleton<DataStore>.GetInstance().GetResourceStream(StringTable.GetString2()))
 				{
 					XmlReaderSettings settings = new XmlReaderSettings
 					{
@@ -122,44 +122,44 @@ namespace App.Bootstrap
 					};
 					using (XmlReader xmlReader = XmlReader.Create(stream, settings))
 					{
-						Bx.A(xmlReader, scope.A(), StringTable.GetString3(), (IProgressSink)null);
+						XmlDataSerializer.ReadTable(xmlReader, scope.GetInner(), StringTable.GetString3(), (IExpressionNode)null);
 					}
 				}
-				if (version < new System.Version(3, 7, 6, 0) && scope.A().b().B().Contains(StringTable.GetString4()))
+				if (version < new System.Version(3, 7, 6, 0) && scope.GetInner().TableMap.Tables.Contains(StringTable.GetString4()))
 				{
-					DataConnection connection = scope.A();
-					TableName table = new TableName(StringTable.GetString4());
-					D.ColumnValue[] values = new D.ColumnValue[1] { new D.ColumnValue(StringTable.GetString5(), new c.ColumnValue(StringTable.GetString6())) };
-					connection.a(new ProjectCommand(table, new ColumnValueList(values), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.GetString5()), new c.ColumnValue(StringTable.GetString7()))));
+					DbSession connection = scope.GetInner();
+					TableIdentifier table = new TableIdentifier(StringTable.GetString4());
+					ColumnAssignment[] values = new ColumnAssignment[1] { new ColumnAssignment(StringTable.GetString5(), new ConstantValue(StringTable.GetString6())) };
+					connection.ExecuteNonQuery(new UpdateStatement(table, new ColumnAssignmentList(values), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.GetString5()), new ConstantValue(StringTable.GetString7()))));
 				}
 				// Runs only for databases stored before 3.7.31. It sets the type column to one
 				// well-known id on rows that match another id and whose key appears in the
 				// subquery result.
-				if (version < new System.Version(3, 7, 31) && scope.A().b().B().Contains(StringTable.GetString8()) && scope.A().b().B().Contains(StringTable.GetString8()))
+				if (version < new System.Version(3, 7, 31) && scope.GetInner().TableMap.Tables.Contains(StringTable.GetString8()) && scope.GetInner().TableMap.Tables.Contains(StringTable.GetString8()))
 				{
-					TableName table = new TableName(StringTable.GetString8());
-					D.ColumnValue[] values = new D.ColumnValue[1] { new D.ColumnValue(StringTable.GetString9(), new c.ColumnValue(WellKnownIds.wZ)) };
-					ColumnValueList valueList = new ColumnValueList(values);
-					CompositeOperator andOperator = CompositeOperator.And;
-					BinaryExpression typeCondition = new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.GetString9()), new c.ColumnValue(WellKnownIds.wy));
+					TableIdentifier table = new TableIdentifier(StringTable.GetString8());
+					ColumnAssignment[] values = new ColumnAssignment[1] { new ColumnAssignment(StringTable.GetString9(), new ConstantValue(RecordStore.FieldIds[DeviceTypes.NetworkSwitch])) };
+					ColumnAssignmentList valueList = new ColumnAssignmentList(values);
+					SortOrder andOperator = SortOrder.And;
+					BinaryExpression typeCondition = new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.GetString9()), new ConstantValue(RecordStore.FieldIds[DeviceTypes.NetworkDevice]));
 					FilterOperator inOperator = FilterOperator.In;
-					ColumnReference keyColumn = new ColumnReference(RxColumnKeys.CompOfKey);
+					ColumnRef keyColumn = new ColumnRef(RxColumnKeys.CompOfKey);
 					string[] keyNames = new string[1] { RxColumnKeys.CompOfKey };
-					ColumnList columnList = new ColumnList(keyNames);
-					cn source = new cn(new cN(new ColumnList2(StringTable.F())));
-					ColumnExpression[] selected = new ColumnExpression[1] { new ColumnReference(RxColumnKeys.CompOfKey) };
-					ProjectCommand command = new ProjectCommand(table, valueList, new CompositeFilter(andOperator, typeCondition, new BinaryExpression(inOperator, keyColumn, new DataQuery(columnList, source, null, new SelectList(selected), null, null))));
-					scope.A().a(command);
+					SelectColumnCollection columnList = new SelectColumnCollection(keyNames);
+					JoinTableCollection source = new JoinTableCollection(new JoinTable(new DerivedTable(StringTable.F())));
+					SqlDataSource[] selected = new SqlDataSource[1] { new ColumnRef(RxColumnKeys.CompOfKey) };
+					UpdateStatement command = new UpdateStatement(table, valueList, new BinaryCondition(andOperator, typeCondition, new BinaryExpression(inOperator, keyColumn, new SelectStatement(columnList, source, null, new ExpressionList(selected), null, null))));
+					scope.GetInner().ExecuteNonQuery(command);
 				}
-				WriteVersionInfo(scope.A(), new System.Version(3, 8, 12, 0));
+				WriteVersionInfo(scope.GetInner(), new System.Version(3, 8, 12, 0));
 				// Commits the scope. Everything above is discarded if an exception escapes before
 				// this line.
-				scope.a();
+				scope.Release();
 				// Drops any registered metadata schema so it is loaded again against the upgraded
 				// tables.
-				if (ServiceLocator<MetadataSchema>.A())
+				if (Singleton<MetadataSchema>.IsCreated)
 				{
-					ServiceLocator<MetadataSchema>.b();
+					Singleton<MetadataSchema>.Reset();
 				}
 			}
 		}
@@ -169,12 +169,12 @@ namespace App.Bootstrap
 		/// is newer than the stored version. Returns false when the versions are equal or the
 		/// database is newer but still within its recorded minimum.
 		/// </summary>
-		private static bool IsUpgradeRequired(DataConnection connection, out System.Version storedVersion)
+		private static bool IsUpgradeRequired(DbSession connection, out System.Version storedVersion)
 		{
 			storedVersion = new System.Version(0, 0);
-			if (connection.b().B().Contains(StringTable.f()))
+			if (connection.TableMap.Tables.Contains(StringTable.f()))
 			{
-				DataTable table = connection.B((ExpressionNode)ExpressionBuilder.a(StringTable.f(), null));
+				DataTable table = connection.QueryTable((SqlNode)QueryFactory.CreateSelect(StringTable.f(), null));
 				if (table.Rows.Count > 0)
 				{
 					System.Version version = typeof(AppBootstrap).Assembly.GetName().Version;
@@ -196,11 +196,11 @@ namespace App.Bootstrap
 						string format = StringTable.I();
 						object[] args = new object[3]
 						{
-							Queries.A(storedVersion, true),
-							Queries.A(version, true),
-							Queries.A(minimumVersion, true)
+							Helpers.FormatVersion(storedVersion, true),
+							Helpers.FormatVersion(version, true),
+							Helpers.FormatVersion(minimumVersion, true)
 						};
-						throw new eU(FormatText(format, args));
+						throw new InvariantFormatException(FormatText(format, args));
 					}
 					return false;
 				}
@@ -217,10 +217,10 @@ namespace App.Bootstrap
 		/// down: a newer stored version is kept, and a null or older one becomes the assembly
 		/// version.
 		/// </summary>
-		private static void WriteVersionInfo(DataConnection connection, System.Version minimumVersion)
+		private static void WriteVersionInfo(DbSession connection, System.Version minimumVersion)
 		{
 			System.Version version = typeof(AppBootstrap).Assembly.GetName().Version;
-			DataTable table = connection.B((ExpressionNode)ExpressionBuilder.a(StringTable.f(), null));
+			DataTable table = connection.QueryTable((SqlNode)QueryFactory.CreateSelect(StringTable.f(), null));
 			System.Version storedVersion = null;
 			if (table.Rows.Count > 0)
 			{
@@ -238,17 +238,17 @@ namespace App.Bootstrap
 			table.Rows.Add(dataRow);
 			// The rows are only marked deleted and added in memory, so nothing reaches the
 			// database until the table is saved here.
-			DataConnection.A(table);
+			DbSession.SaveTable(table);
 		}
 
 		/// <summary>
 		/// Applies the saved language to the thread's formatting culture. An empty setting restores
 		/// the culture captured at type load.
 		/// </summary>
-		private static CultureContext CreateCultureContext()
+		private static StringLocalizer CreateCultureContext()
 		{
 			CultureInfo cultureInfo = CultureInfo.CurrentUICulture;
-			string text = (string)ServiceLocator<DataStore>.a().A(StringTable.i(), typeof(string));
+			string text = (string)Singleton<DataStore>.GetInstance().GetSetting(StringTable.i(), typeof(string));
 			try
 			{
 				if (!string.IsNullOrEmpty(text))
@@ -264,29 +264,29 @@ namespace App.Bootstrap
 			catch (ArgumentException)
 			{
 			}
-			return new CultureContext(cultureInfo);
+			return new StringLocalizer(cultureInfo);
 		}
 
-		private static ProjectContext CreateProjectContext()
+		private static DatabaseManager CreateProjectContext()
 		{
-			Bw settings = (Bw)ServiceLocator<DataStore>.a().A(StringTable.J(), typeof(Bw));
+			ConnectionSettings settings = (ConnectionSettings)Singleton<DataStore>.GetInstance().GetSetting(StringTable.J(), typeof(ConnectionSettings));
 			bool isFirstTimeUse = false;
 			// For a local file project with no path set, a default data file path is filled in and
 			// saved. First-time use is flagged only when that file is missing.
-			if (settings.D() == cE.LocalFile && string.IsNullOrEmpty(settings.a()))
+			if (settings.ProviderType == DatabaseProvider.OleDbProvider && string.IsNullOrEmpty(settings.DataSource))
 			{
-				string text = ServiceLocator<DataStore>.a().A(DataStore.MessageKind.DataFile, StringTable.j());
+				string text = Singleton<DataStore>.GetInstance().GetPath(DataStore.MessageKind.DataFile, StringTable.j());
 				if (!File.Exists(text))
 				{
 					isFirstTimeUse = true;
 				}
-				settings.A(text);
-				ServiceLocator<DataStore>.a().A(StringTable.J(), settings);
+				settings.DataSource = text;
+				Singleton<DataStore>.GetInstance().SetSetting(StringTable.J(), settings);
 			}
-			return new ProjectContext(settings, true, isFirstTimeUse);
+			return new DatabaseManager(settings, true, isFirstTimeUse);
 		}
 
-		private static void InitializeProjectContext(ProjectContext context)
+		private static void InitializeProjectContext(DatabaseManager context)
 		{
 			UpgradeDatabase();
 		}
@@ -300,66 +300,66 @@ namespace App.Bootstrap
 		{
 			bool reportsMigrated = false;
 			MetadataSchema schema;
-			using (DataScope scope = new DataScope(ServiceLocator<ProjectContext>.a().b()))
+			using (ScopedHandle scope = new ScopedHandle(Singleton<DatabaseManager>.GetInstance().Primary))
 			{
-				schema = MetadataSchema.Load(scope.A());
-				if (schema.A(StringTable.K()).a().a(StringTable.k()) && scope.A().b().B()
+				schema = MetadataSchema.Load(scope.GetInner());
+				if (schema.Find(StringTable.K()).GetColumns().ContainsKey(StringTable.k()) && scope.GetInner().TableMap.Tables
 					.Contains(StringTable.GetString8()))
 				{
-					bd existingTable = scope.A().b().B().A(StringTable.GetString8());
-					if (existingTable.A().Contains(StringTable.L()))
+					TableSchema existingTable = scope.GetInner().TableMap.Tables.Find(StringTable.GetString8());
+					if (existingTable.Columns.Contains(StringTable.L()))
 					{
-						ReportDefinition.A(ServiceLocator<ProjectContext>.a().b(), true);
-						bD update = new bD();
-						bd table = schema.BuildSchemaModel().B().A(StringTable.GetString8());
-						table.A().Add(existingTable.A().A(StringTable.L()));
-						update.B().Add(table);
-						scope.A().b().A(update);
+						ReportDefinition.RefreshViews(Singleton<DatabaseManager>.GetInstance().Primary, true);
+						DatabaseSchema update = new DatabaseSchema();
+						TableSchema table = schema.BuildSchemaModel().Tables.Find(StringTable.GetString8());
+						table.Columns.Add(existingTable.Columns.Find(StringTable.L()));
+						update.Tables.Add(table);
+						scope.GetInner().TableMap.Merge(update);
 						foreach (KeyValuePair<string, Guid> item in RecordStore.FieldIds)
 						{
-							ColumnValueList values = new ColumnValueList();
-							values.Add(new D.ColumnValue(StringTable.GetString9(), new c.ColumnValue(item.Value)));
-							BinaryExpression condition = (!string.IsNullOrEmpty(item.Key)) ? new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.L()), new c.ColumnValue(item.Key)) : new BinaryExpression(FilterOperator.IsNull, new ColumnReference(StringTable.L()));
-							scope.A().a(new ProjectCommand(new TableName(StringTable.GetString8()), values, condition));
+							ColumnAssignmentList values = new ColumnAssignmentList();
+							values.Add(new ColumnAssignment(StringTable.GetString9(), new ConstantValue(item.Value)));
+							BinaryExpression condition = (!string.IsNullOrEmpty(item.Key)) ? new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.L()), new ConstantValue(item.Key)) : new BinaryExpression(FilterOperator.IsNull, new ColumnRef(StringTable.L()));
+							scope.GetInner().ExecuteNonQuery(new UpdateStatement(new TableIdentifier(StringTable.GetString8()), values, condition));
 						}
 						reportsMigrated = true;
 					}
 				}
-				schema.Apply(scope.A());
-				scope.a();
+				schema.Apply(scope.GetInner());
+				scope.Release();
 			}
 			// The row filter rewriter is installed after the commit, so it wraps the schema that
 			// was just applied.
-			ServiceLocator<ProjectContext>.a().A(new RowFilterRewriter(ServiceLocator<ProjectContext>.a().B(), schema));
+			Singleton<DatabaseManager>.GetInstance().DataSet = new RowFilterRewriter(Singleton<DatabaseManager>.GetInstance().Schema, schema);
 			// Switches report handling off again only when the migration above turned it on.
 			if (reportsMigrated)
 			{
-				ReportDefinition.A(ServiceLocator<ProjectContext>.a().b(), false);
+				ReportDefinition.RefreshViews(Singleton<DatabaseManager>.GetInstance().Primary, false);
 			}
 			return schema;
 		}
 
-		private static IconSource CreateIconSource()
+		private static ImageStore CreateIconSource()
 		{
-			IconSource iconSource = new IconSource();
-			using (Stream stream = ServiceLocator<DataStore>.a().b(StringTable.l()))
+			ImageStore iconSource = new ImageStore();
+			using (Stream stream = Singleton<DataStore>.GetInstance().GetResourceStream(StringTable.l()))
 			{
-				iconSource.A(stream);
+				iconSource.LoadTar(stream);
 			}
-			IconSource source = iconSource;
+			ImageStore source = iconSource;
 			// The resolver delegate is created once and reused on every later icon source.
 			if (iconDataResolver == null)
 			{
-				iconDataResolver = new RecordPredicate<string, byte[]>(LoadIconData);
+				iconDataResolver = new App.Storage.Xml.Converter<string, byte[]>(LoadIconData);
 			}
-			source.A(iconDataResolver);
+			source.AddResolver(iconDataResolver);
 			return iconSource;
 		}
 
 		private static ScanGroupRegistry CreateScanGroupRegistry()
 		{
 			ScanGroupRegistry registry = new ScanGroupRegistry();
-			registry.B();
+			registry.Reload();
 			return registry;
 		}
 
@@ -370,7 +370,7 @@ namespace App.Bootstrap
 		private static ScriptRegistry CreateScriptRegistry()
 		{
 			ScriptRegistry registry = new ScriptRegistry();
-			registry.B();
+			registry.Reload();
 			return registry;
 		}
 
@@ -388,10 +388,10 @@ namespace App.Bootstrap
 		/// Loads saved schedules. A row is skipped when its XML fails to parse or its embedded id
 		/// differs from the row's id column, so one bad row never stops start-up.
 		/// </summary>
-		private static ScheduleRegistry CreateScheduleRegistry()
+		private static LicenseList CreateScheduleRegistry()
 		{
-			ScheduleRegistry registry = new ScheduleRegistry();
-			DataTable table = CurrentSession().B((ExpressionNode)ExpressionBuilder.a(StringTable.M(), null));
+			LicenseList registry = new LicenseList();
+			DataTable table = CurrentSession().QueryTable((SqlNode)QueryFactory.CreateSelect(StringTable.M(), null));
 			foreach (DataRow row in table.Rows)
 			{
 				System.Guid guid = (System.Guid)row[StringTable.m()];
@@ -399,8 +399,8 @@ namespace App.Bootstrap
 				MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(value));
 				try
 				{
-					ScheduleEntry entry = new ScheduleEntry(memoryStream);
-					if (entry.A() == guid)
+					License entry = new License(memoryStream);
+					if (entry.GetUpgradeCode() == guid)
 					{
 						registry.Add(entry);
 					}
@@ -443,10 +443,10 @@ namespace App.Bootstrap
 			if (key.StartsWith(StringTable.n()))
 			{
 				System.Guid guid = new System.Guid(key);
-				DataQuery query = ExpressionBuilder.a(StringTable.O(), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.o()), new c.ColumnValue(guid)));
-				using (DataReader reader = ServiceLocator<ProjectContext>.a().b().b(query))
+				SelectStatement query = QueryFactory.CreateSelect(StringTable.O(), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.o()), new ConstantValue(guid)));
+				using (IRowValues reader = Singleton<DatabaseManager>.GetInstance().Primary.QueryReader(query))
 				{
-					while (reader.a())
+					while (reader.Advance())
 					{
 						return (byte[])((IDictionary<string, object>)reader)[StringTable.P()];
 					}
@@ -464,15 +464,15 @@ namespace App.Bootstrap
             public ServiceFactory()
             {
             }
-            public ErrorLogger CreateErrorLogger()
+            public LoggerBase CreateErrorLogger()
             {
                 if (IsOffline)
                 {
-                    return new bh();
+                    return new ExceptionLogger();
                 }
                 // In offline mode a local logger is used instead of the one built from the data
                 // store.
-                return (ErrorLogger)DataStore.A(StringTable.gF(), StringTable.gf(), StringTable.gG());
+                return (LoggerBase)DataStore.CreateInstance(StringTable.gF(), StringTable.gf(), StringTable.gG());
             }
 
             public DataStore CreateDataStore()
@@ -480,26 +480,26 @@ namespace App.Bootstrap
                 return new DataStore(StringTable.bb(), EndpointOverride ?? StringTable.gg());
             }
 
-            public ErrorLog CreateErrorLog()
+            public Logger CreateErrorLog()
             {
-                ErrorLog log = new ErrorLog();
-                log.A(true);
-                log.a(true);
+                Logger log = new Logger();
+                log.SetAutoFlush(true);
+                log.SetCloseAfterWrite(true);
                 // The offline and online modes write to separate log files.
-                log.A(ServiceLocator<DataStore>.a().A(DataStore.MessageKind.LogFile, IsOffline ? StringTable.gh() : StringTable.gH()));
+                log.Open(Singleton<DataStore>.GetInstance().GetPath(DataStore.MessageKind.LogFile, IsOffline ? StringTable.gh() : StringTable.gH()));
                 // The level defaults to Error. The first setting is tried, then the fallback, and
                 // a value that does not parse keeps the default.
-                log.A(Cg.Error);
+                log.SetLevel(LogLevel.Error);
                 try
                 {
-                    string text = (string)ServiceLocator<DataStore>.a().A(StringTable.gI(), typeof(string));
+                    string text = (string)Singleton<DataStore>.GetInstance().GetSetting(StringTable.gI(), typeof(string));
                     if (text == null)
                     {
-                        text = (string)ServiceLocator<DataStore>.a().A(StringTable.gi(), typeof(string));
+                        text = (string)Singleton<DataStore>.GetInstance().GetSetting(StringTable.gi(), typeof(string));
                     }
                     if (text != null && int.TryParse(text, out int result))
                     {
-                        log.A((Cg)result);
+                        log.SetLevel((LogLevel)result);
                     }
                 }
                 catch
@@ -514,24 +514,24 @@ namespace App.Bootstrap
                 // skipped completely.
                 if (!IsOffline)
                 {
-                    using (DataScope scope = new DataScope(ServiceLocator<ProjectContext>.a().b()))
+                    using (ScopedHandle scope = new ScopedHandle(Singleton<DatabaseManager>.GetInstance().Primary))
                     {
-                        DataConnection connection = scope.A();
-                        TableName table = new TableName(StringTable.ds());
-                        D.ColumnValue[] values = new D.ColumnValue[1]
+                        DbSession connection = scope.GetInner();
+                        TableIdentifier table = new TableIdentifier(StringTable.ds());
+                        ColumnAssignment[] values = new ColumnAssignment[1]
                         {
-                    new D.ColumnValue(StringTable.gJ(), new c.ColumnValue(true))
+                    new ColumnAssignment(StringTable.gJ(), new ConstantValue(true))
                         };
                         // Rows where the flag column is null are set to true. Rows that already
                         // have a value are left as they are.
-                        connection.a(new ProjectCommand(table, new ColumnValueList(values), new BinaryExpression(FilterOperator.IsNull, new ColumnReference(StringTable.gJ()))));
-                        scope.a();
+                        connection.ExecuteNonQuery(new UpdateStatement(table, new ColumnAssignmentList(values), new BinaryExpression(FilterOperator.IsNull, new ColumnRef(StringTable.gJ()))));
+                        scope.Release();
                     }
                     XmlDocument xmlDocument = new XmlDocument();
                     // With a null resolver, external entities and DTDs referenced by the XML are
                     // not fetched while it loads.
                     xmlDocument.XmlResolver = null;
-                    xmlDocument.Load(ServiceLocator<DataStore>.a().b(StringTable.gj()));
+                    xmlDocument.Load(Singleton<DataStore>.GetInstance().GetResourceStream(StringTable.gj()));
                     nodeService.ImportNodes(new System.Guid(StringTable.gK()), xmlDocument);
                 }
             }

@@ -8,11 +8,11 @@ namespace App.Bootstrap {
 	using System.Collections;
 	using System.Collections.Generic;
 
-	using c;
-	using b;
-	using B;
-	using D;
-	using C;
+	using Sql;
+	using App.Storage.Xml;
+	using DataAccess;
+	using Expressions;
+	using Reporting;
 	using App.Catalog;
 	using App.Import;
 
@@ -26,7 +26,7 @@ namespace App.Bootstrap {
 		/// <summary>
 		/// Stores generic user-data and named constants defined iin context 
 		/// </summary>
-		Dictionary<string, object> m_Fields = new Dictionary<string, object>(KeyComparer.A());
+		Dictionary<string, object> m_Fields = new Dictionary<string, object>(ComparerFactory.A());
 
 		/// <summary>
 		/// Stores reference to the section object, which defines this node's
@@ -62,7 +62,7 @@ namespace App.Bootstrap {
 		/// <summary>
 		/// Stores the columns returned by the queries of this node.
 		/// </summary>
-		ColumnCollection m_dataColumns;
+		ColumnDefinitionCollection m_dataColumns;
 
 		/// <summary>
 		/// Thread synchronization object
@@ -144,49 +144,49 @@ namespace App.Bootstrap {
 		/// passes repeat until one pass replaces nothing or the whole expression has been dropped
 		/// to null.
 		/// </summary>
-		public ExpressionNode ResolveTemplate(ExpressionNode row, FilterCriteria relation) {
-			ExpressionNode cl = (ExpressionNode)row.Clone();
+		public SqlNode ResolveTemplate(SqlNode row, FilterCriteria relation) {
+			SqlNode cl = (SqlNode)row.Clone();
 
 			bool more;
 			do {
 				more = false;
 
-				ExpressionNode[] identifiers = cl.A(typeof(NamedFilter), true, true);
-				foreach(ExpressionNode identifier in identifiers) {
-					object fieldvalue = GetValue(((NamedFilter)identifier).Name, relation);
+				SqlNode[] identifiers = cl.FindDescendants(typeof(SqlNamedExpression), true, true);
+				foreach(SqlNode identifier in identifiers) {
+					object fieldvalue = GetValue(((SqlNamedExpression)identifier).Name, relation);
 
-					ExpressionNode identifierNew = fieldvalue as ExpressionNode;
+					SqlNode identifierNew = fieldvalue as SqlNode;
 					if(identifierNew == null) {
 						if(fieldvalue != null) {
 							// A plain value becomes a literal typed from its runtime type. A null
 							// value becomes a null string literal, so the placeholder never stays
 							// in the tree.
-							identifierNew = new ColumnValue(fieldvalue, ColumnValue.A(fieldvalue.GetType()));
+							identifierNew = new ConstantValue(fieldvalue, ConstantValue.A(fieldvalue.GetType()));
 						}
 						else {
-							identifierNew = new ColumnValue((string)null);
+							identifierNew = new ConstantValue((string)null);
 						}
 					}
 
 					// When the placeholder is the root, there is no parent to splice into, so the
 					// root itself is replaced.
 					if(identifier != cl) {
-						identifier.ParentNode.A(identifier, (ExpressionNode)identifierNew.Clone());
+						identifier.ParentNode.ReplaceChild(identifier, (SqlNode)identifierNew.Clone());
 					}
 					else {
-						cl = (ExpressionNode)identifierNew.Clone();
+						cl = (SqlNode)identifierNew.Clone();
 					}
 
 					more = true;
 				}
 
-				ExpressionNode[] functions = cl.A(typeof(NamedNode), true, true);
-				foreach(ExpressionNode function in functions) {
-					object fieldvalue = GetValue(((NamedNode)function).Name, relation);
+				SqlNode[] functions = cl.FindDescendants(typeof(SqlIdentifier), true, true);
+				foreach(SqlNode function in functions) {
+					object fieldvalue = GetValue(((SqlIdentifier)function).Name, relation);
 
-					Condition fieldvalueNew = fieldvalue as Condition;
+					SqlCondition fieldvalueNew = fieldvalue as SqlCondition;
 					if(fieldvalueNew == null && fieldvalue is string) {
-						fieldvalueNew = ExpressionParser.B((string)fieldvalue);
+						fieldvalueNew = SqlStatementParser.CloneWhereClause((string)fieldvalue);
 					}
 
 					// A named condition with no value is removed from the expression instead of
@@ -195,15 +195,15 @@ namespace App.Bootstrap {
 					if(fieldvalueNew == null) {
 						if(function != cl) {
 							Exception exception;
-							if(typeof(DataQuery).IsAssignableFrom(cl.GetType())) {
-								exception = RowFilterRewriter.DetachCondition((Condition)function, true);
+							if(typeof(SelectStatement).IsAssignableFrom(cl.GetType())) {
+								exception = RowFilterRewriter.DetachCondition((SqlCondition)function, true);
 							}
 							else {
 								// The condition is wrapped in a temporary query so the detach has
 								// a Where to rewrite. The rewritten Where becomes the new root, or
 								// null if nothing is left of it.
-								DataQuery query = ExpressionBuilder.a(StringTable.R(), (Condition)cl);
-								exception = RowFilterRewriter.DetachCondition((Condition)function, true);
+								SelectStatement query = QueryFactory.CreateSelect(StringTable.R(), (SqlCondition)cl);
+								exception = RowFilterRewriter.DetachCondition((SqlCondition)function, true);
 								if(query.Where != null) {
 									cl = query.Where;
 									cl.ParentNode = null;
@@ -221,10 +221,10 @@ namespace App.Bootstrap {
 						}
 					}
 					else if(function.ParentNode == null) {
-						cl = (ExpressionNode)fieldvalueNew.Clone();
+						cl = (SqlNode)fieldvalueNew.Clone();
 					}
 					else {
-						function.ParentNode.A(function, (ExpressionNode)fieldvalueNew.Clone());
+						function.ParentNode.ReplaceChild(function, (SqlNode)fieldvalueNew.Clone());
 					}
 
 					more = true;
@@ -365,7 +365,7 @@ namespace App.Bootstrap {
 		/// </summary>
 		void LoadAsync() {
 			try {
-				DataConnection connection;
+				DbSession connection;
 				bool authenticationByIp;
 
 				// The lists are reset under the lock so concurrent readers see empty lists, never
@@ -383,15 +383,15 @@ namespace App.Bootstrap {
 					connection = AppBootstrap.OpenSession(StringTable.t());
 
 					try {
-						authenticationByIp = Queries.B(GetValue(StringTable.U()));
+						authenticationByIp = Helpers.ToBoolean(GetValue(StringTable.U()));
 
-						m_dataColumns = new ColumnCollection();
+						m_dataColumns = new ColumnDefinitionCollection();
 
 						// When the authentication flag is set, only GetIsAnd sections are queried.
-						foreach(FilterCriteria condition in this.Icon().Sections()) {
+						foreach(FilterCriteria condition in this.Icon().Sections) {
 							if(!authenticationByIp || condition.GetIsAnd()) {
 
-								DataQuery dataElementRecurse = (DataQuery)ResolveTemplate((ExpressionNode)condition.GetValueType(), condition);
+								SelectStatement dataElementRecurse = (SelectStatement)ResolveTemplate((SqlNode)condition.GetValueType(), condition);
 								// A transposed query cannot take the ordering in SQL. Its rows are
 								// sorted in memory once all sections are read.
 								if(!dataElementRecurse.Transpose) {
@@ -401,19 +401,19 @@ namespace App.Bootstrap {
 									m_bRebuildHierarchy = true;
 								}
 
-								ColumnCollection columns = null;
-								QueryStatement statement = connection.A((QueryStatement)dataElementRecurse, out columns);
-								statement = (QueryStatement)ResolveTemplate(statement, condition);
-								DataReader reader = connection.A(statement, columns);
+								ColumnDefinitionCollection columns = null;
+								Statement statement = connection.RewriteStatementWithFilter((Statement)dataElementRecurse, out columns);
+								statement = (Statement)ResolveTemplate(statement, condition);
+								IRowValues reader = connection.QueryReaderCore(statement, columns);
 
 								try {
-									foreach(Column column in reader.A()) {
+									foreach(Expressions.ColumnDefinition column in reader.GetColumns()) {
 										// Columns with the same name from different sections must
 										// have the same type. A mismatch aborts the whole load.
-										if(m_dataColumns.Contains(column.A())) {
-											Column existing = m_dataColumns[column.A()];
-											if(existing.c() != column.c()) {
-												throw new DataNodeException(StringTable.u(), new object[] { GetValue(StringTable.V()), column.A() });
+										if(m_dataColumns.Contains(column.Name)) {
+											Expressions.ColumnDefinition existing = m_dataColumns[column.Name];
+											if(existing.Table != column.Table) {
+												throw new DataNodeException(StringTable.u(), new object[] { GetValue(StringTable.V()), column.Name });
 											}
 										}
 										else {
@@ -425,7 +425,7 @@ namespace App.Bootstrap {
 									// are known, because it types its columns from m_dataColumns.
 									Predicate<INode> filter = CreatePredicate(GenerateContextClause(), false);
 
-									while(reader.a()) {
+									while(reader.Advance()) {
 										DataNode child = new DataNode();
 
 										AttachChild(child);
@@ -448,9 +448,9 @@ namespace App.Bootstrap {
 													child.SetValue(StringTable.W(), XmlData((string)field.Value));
 												}
 												else if(field.Key.Equals(StringTable.w()) && field.Value != null) {
-													foreach(BinaryExpression parameter in ExpressionParser.C((string)field.Value)) {
-														string parameterName = ((ColumnReference)parameter.LeftArgument).ColumnName;
-														child.SetValue(parameterName, new BindingParameter(parameterName, (ColumnExpression)parameter.RightArgument));
+													foreach(BinaryExpression parameter in SqlStatementParser.GetConditionList((string)field.Value)) {
+														string parameterName = ((ColumnRef)parameter.LeftArgument).ColumnName;
+														child.SetValue(parameterName, new BindingParameter(parameterName, (SqlDataSource)parameter.RightArgument));
 													}
 													continue;
 												}
@@ -468,7 +468,7 @@ namespace App.Bootstrap {
 										TemplateProcessor.FormatNode(child, StringTable.X());
 
 										bool passedFilterCriteria = false;
-										if(Queries.B(child.GetValue(StringTable.x()))) {
+										if(Helpers.ToBoolean(child.GetValue(StringTable.x()))) {
 											passedFilterCriteria = true;
 										}
 
@@ -585,10 +585,10 @@ namespace App.Bootstrap {
 			}
 
 			//Create Search condition on Login Name
-			DataQuery loginCondition = ExpressionBuilder.a(StringTable.Y(), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.y()), new ColumnValue(loginName)));
+			SelectStatement loginCondition = QueryFactory.CreateSelect(StringTable.Y(), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.y()), new ConstantValue(loginName)));
 
 			//Retrieve search condition
-			DataTable dtauser = AppBootstrap.CurrentSession().B(loginCondition);
+			DataTable dtauser = AppBootstrap.CurrentSession().QueryTable(loginCondition);
 
 			//Test for the loginName column more than 0 rows
 			if(dtauser.Rows.Count > 0) {
@@ -602,22 +602,22 @@ namespace App.Bootstrap {
 		/// Generate new search clause based on the sort columns of this node
 		/// </summary>
 		/// <returns>New search clause</returns>
-		Condition GenerateContextClause() {
-			Condition clause = null;
+		SqlCondition GenerateContextClause() {
+			SqlCondition clause = null;
 			foreach(SortColumn eo in Details()) {
 				if(!string.IsNullOrEmpty(eo.Label())) {
-					ColumnType dtype;
+					ColumnDataType dtype;
 					if(m_dataColumns.Contains(eo.Key())) {
-						dtype = m_dataColumns[eo.Key()].c();
+						dtype = m_dataColumns[eo.Key()].Table;
 					}
 					else {
-						dtype = ColumnType.String;
+						dtype = ColumnDataType.StringType;
 					}
 
-					ColumnReference value = new ColumnReference(eo.Key());
+					ColumnRef value = new ColumnRef(eo.Key());
 					value.Type = dtype;
 
-					clause = ExpressionBuilder.A(clause, ConditionFactory.A(value, eo.Label()));
+					clause = QueryFactory.AndConditions(clause, ColumnMappingTable.CreateFilter(value, eo.Label()));
 				}
 			}
 			return clause;
@@ -628,7 +628,7 @@ namespace App.Bootstrap {
 		/// the node's values. The table is cached per parent node, so siblings share one row and
 		/// the predicate is not safe to use from several threads at once.
 		/// </summary>
-		static Predicate<INode> CreatePredicate(Condition condition, bool includeUnmatched) {
+		static Predicate<INode> CreatePredicate(SqlCondition condition, bool includeUnmatched) {
 			if(condition == null) {
 				return AcceptAll;
 			}
@@ -640,20 +640,20 @@ namespace App.Bootstrap {
 				if(!rowCache.TryGetValue(parent, out row)) {
 					DataTable table = new DataTable();
 					row = table.NewRow();
-					foreach(ExpressionNode item in condition.A(typeof(ColumnReference))) {
-						ColumnReference reference = (ColumnReference)item;
-						ColumnType type;
+					foreach(SqlNode item in condition.FindDescendants(typeof(ColumnRef))) {
+						ColumnRef reference = (ColumnRef)item;
+						ColumnDataType type;
 						// Columns take the parent's query column type. A name the parent did not
 						// return defaults to String.
 						if(parent.m_dataColumns.Contains(reference.ColumnName)) {
-							type = parent.m_dataColumns[reference.ColumnName].c();
+							type = parent.m_dataColumns[reference.ColumnName].Table;
 						}
 						else {
-							type = ColumnType.String;
+							type = ColumnDataType.StringType;
 						}
 						if(!table.Columns.Contains(reference.ColumnName)) {
-							DataColumn column = table.Columns.Add(reference.ColumnName, ColumnValue.A(type));
-							column.ExtendedProperties[typeof(ColumnType)] = type;
+							DataColumn column = table.Columns.Add(reference.ColumnName, ConstantValue.A(type));
+							column.ExtendedProperties[typeof(ColumnDataType)] = type;
 						}
 					}
 					rowCache.Add(parent, row);
@@ -684,7 +684,7 @@ namespace App.Bootstrap {
 					}
 				} while(restart);
 
-				return condition.A(row);
+				return condition.Matches(row);
 			};
 		}
 
@@ -838,10 +838,10 @@ namespace App.Bootstrap {
 				// When this field is present, every section is removed, and a later load yields no
 				// children.
 				if(m_Fields.ContainsKey(StringTable.Z())) {
-					this.Icon().Sections().Clear();
+					this.Icon().Sections.Clear();
 				}
 
-				foreach(FilterCriteria conditionLoginName in this.Icon().Sections()) {
+				foreach(FilterCriteria conditionLoginName in this.Icon().Sections) {
 					if(!conditionLoginName.GetIsAnd()) {
 						SetIsVisible(true);
 
@@ -849,8 +849,8 @@ namespace App.Bootstrap {
 					}
 				}
 
-				foreach(BindingParameter ff in this.Icon().Elements()) {
-					SetValue(ff.A(), Expression(ff, null, null));
+				foreach(BindingParameter ff in this.Icon().Elements) {
+					SetValue(ff.Name, Expression(ff, null, null));
 				}
 			}
 			else {
@@ -886,7 +886,7 @@ namespace App.Bootstrap {
 		}
 
 		public SortableColumnList Details() {
-			return this.Icon().Fields();
+			return this.Icon().Fields;
 		}
 
 		/// <summary>
@@ -925,7 +925,7 @@ namespace App.Bootstrap {
 
 		public void Expand() {
 			Predicate<INode> filter = null;
-			Condition clause = GenerateContextClause();
+			SqlCondition clause = GenerateContextClause();
 			if(clause != null) {
 				filter = CreatePredicate(clause, false);
 			}
@@ -986,13 +986,13 @@ namespace App.Bootstrap {
 			}
 		}
 
-		public IList<INode> FindAllByCondition(Condition match, params Condition[] childConditions) {
+		public IList<INode> FindAllByCondition(SqlCondition match, params SqlCondition[] childConditions) {
 			Predicate<INode> condition = null;
 			if(match != null) {
 				condition = CreatePredicate(match, true);
 			}
 			List<Predicate<INode>> nextChilds = new List<Predicate<INode>>();
-			foreach(Condition childEO in childConditions) {
+			foreach(SqlCondition childEO in childConditions) {
 				nextChilds.Add(CreatePredicate(childEO, true));
 			}
 			return this.FindAll(condition, nextChilds.ToArray());
@@ -1024,16 +1024,16 @@ namespace App.Bootstrap {
 				objTarget = getExpression.Substring(0, dotIdx);
 				getExpression = getExpression.Substring(dotIdx + 1);
 
-				if(AccountNames.A(objTarget, StringTable.z())) {
+				if(NameComparer.A(objTarget, StringTable.z())) {
 					child = (DataNode)child.NextSibling();
 				}
 				else break;
 			}
 
-			if(AccountNames.A(objTarget, StringTable.aA()) || AccountNames.A(objTarget, StringTable.aa())) {
+			if(NameComparer.A(objTarget, StringTable.aA()) || NameComparer.A(objTarget, StringTable.aa())) {
 				while(child != null) {
 					DataNode tmp = child;
-					if(!ReferenceEquals(tmp, this) || AccountNames.A(objTarget, StringTable.aa())) {
+					if(!ReferenceEquals(tmp, this) || NameComparer.A(objTarget, StringTable.aa())) {
 						object result = tmp.EvaluateExpressionOrKey(getExpression, relation);
 						if(result != null) {
 							return result;
@@ -1048,15 +1048,15 @@ namespace App.Bootstrap {
 		}
 
 		object Expression(BindingParameter fe, FilterCriteria relation, object value) {
-			if(string.IsNullOrEmpty(fe.c())) {
-				value = GetValue(fe.C(), relation);
+			if(string.IsNullOrEmpty(fe.ValueKind)) {
+				value = GetValue(fe.ValueText, relation);
 			}
 			else {
-				value = fe.a();
+				value = fe.Value;
 			}
 
-			if((value is ColumnExpression) && fe.B()) {
-				value = ((ColumnExpression)this.ResolveTemplate((ExpressionNode)value, relation)).A((DataRow)null).Value;
+			if((value is SqlDataSource) && fe.Qualified) {
+				value = ((SqlDataSource)this.ResolveTemplate((SqlNode)value, relation)).Resolve((DataRow)null).Value;
 			}
 
 			return value;
@@ -1082,22 +1082,22 @@ namespace App.Bootstrap {
 			}
 			else if(keyLower == StringTable.W()) {
 				if(m_dataElement != null && !m_dataElement.GetIsAnd()) {
-					value = m_dataElement.GetGroup().LayoutXml();
+					value = m_dataElement.GetGroup().LayoutXml;
 				}
 				else {
 					value = null;
 				}
 			}
 			else if(keyLower == StringTable.aB()) {
-				Condition syntax = null;
+				SqlCondition syntax = null;
 				if(m_dataElement != null) {
 					foreach(BindingCondition fex in m_dataElement.GetChildren()) {
-						if(relation != null && fex.A() == relation.GetIsAnd() && !fex.B()) {
-							syntax = ExpressionBuilder.A(syntax, (Condition)((ExpressionNode)fex.a()).Clone());
+						if(relation != null && fex.Qualified == relation.GetIsAnd() && !fex.Distinct) {
+							syntax = QueryFactory.AndConditions(syntax, (SqlCondition)((SqlNode)fex.DistinctOn).Clone());
 						}
 					}
 					if(syntax != null) {
-						syntax = (Condition)this.ResolveTemplate(syntax, relation);
+						syntax = (SqlCondition)this.ResolveTemplate(syntax, relation);
 						if(syntax != null) {
 
 
@@ -1105,23 +1105,23 @@ namespace App.Bootstrap {
 							parentFilters.AddRange(relation.GetChildren());
 
 							foreach(BindingCondition ff in parentFilters) {
-								if(relation != null && ff.A() == relation.GetIsAnd() && ff.B()) {
-									Condition childClause = ff.a();
-									childClause = (Condition)ResolveTemplate(childClause, relation);
+								if(relation != null && ff.Qualified == relation.GetIsAnd() && ff.Distinct) {
+									SqlCondition childClause = ff.DistinctOn;
+									childClause = (SqlCondition)ResolveTemplate(childClause, relation);
 									if(childClause != null) {
-										DataQuery noFilter = ExpressionBuilder.a(StringTable.ab(), syntax);
+										SelectStatement noFilter = QueryFactory.CreateSelect(StringTable.ab(), syntax);
 										// The first subcondition whose name matches the child
 										// clause is detached, and the result is rebuilt from the
 										// temporary query's Where. An empty result stops the
 										// merge.
-										foreach(ExpressionNode cqNamed in syntax.A(typeof(Condition), true)) {
-											Condition cqNamedNext = (Condition)cqNamed;
-											if(AccountNames.A(cqNamedNext.A(NodeNames.A()), childClause.A(NodeNames.A()))) {
+										foreach(SqlNode cqNamed in syntax.FindDescendants(typeof(SqlCondition), true)) {
+											SqlCondition cqNamedNext = (SqlCondition)cqNamed;
+											if(NameComparer.A(cqNamedNext.ToSql(SqlOptions.CreateDefault()), childClause.ToSql(SqlOptions.CreateDefault()))) {
 												RowFilterRewriter.DetachCondition(cqNamedNext, false);
 												break;
 											}
 										}
-										syntax = (Condition)ExpressionBuilder.A(noFilter.Where);
+										syntax = (SqlCondition)QueryFactory.CloneOrNull(noFilter.Where);
 										if(syntax == null) {
 											break;
 										}
@@ -1170,13 +1170,13 @@ namespace App.Bootstrap {
 					if(pageVariables.Length > 0) {
 						pageVariables.Append(',');
 					}
-					pageVariables.Append('[').Append(ff.A()).Append(StringTable.aE());
+					pageVariables.Append('[').Append(ff.Name).Append(StringTable.aE());
 					object cvalue;
-					if(string.IsNullOrEmpty(ff.c())) {
-						cvalue = GetValue(ff.C(), relation);
+					if(string.IsNullOrEmpty(ff.ValueKind)) {
+						cvalue = GetValue(ff.ValueText, relation);
 					}
 					else {
-						cvalue = ff.b();
+						cvalue = ff.RawValue;
 					}
 					pageVariables.Append(this.PrimitiveValueToXmlString(cvalue));
 				}
@@ -1222,9 +1222,9 @@ namespace App.Bootstrap {
 			foreach(INode row in this) {
 				string text = TemplateProcessor.FormatValueWithOptions(row.GetValue(StringTable.s()), null, true);
 				if(text == null) {
-					text = TemplateProcessor.FormatValueWithOptions(row.GetValue(((DataNode)row).m_dataElement.GetGroup().Fields()[0].Key()), StringTable.ac(), true);
+					text = TemplateProcessor.FormatValueWithOptions(row.GetValue(((DataNode)row).m_dataElement.GetGroup().Fields[0].Key()), StringTable.ac(), true);
 				}
-				string baseName = Queries.A(text, '_');
+				string baseName = Helpers.ReplaceInvalidFileNameChars(text, '_');
 				if(baseName.EndsWith(StringTable.ag())) {
 					baseName = baseName.Substring(0, baseName.Length - 1) + '_';
 				}
@@ -1283,18 +1283,18 @@ namespace App.Bootstrap {
 		public void SetValue(string key, object value) {
 			if(m_Fields.ContainsKey(key) && m_dataElement != null) {
 				foreach(BindingParameter ff in m_dataElement.GetParameters()) {
-					if(string.IsNullOrEmpty(ff.c())) {
-						string fieldValueStr = ff.C();
+					if(string.IsNullOrEmpty(ff.ValueKind)) {
+						string fieldValueStr = ff.ValueText;
 						if(fieldValueStr != null && fieldValueStr.ToUpper(CultureInfo.InvariantCulture).Contains('$' + key.ToUpper(CultureInfo.InvariantCulture) + '$')) {
-							m_Fields.Remove(ff.A());
+							m_Fields.Remove(ff.Name);
 						}
 					}
 				}
 				foreach(BindingCondition filter in m_dataElement.GetChildren()) {
-					if(filter.A() == m_dataElement.GetIsAnd()) {
-						foreach(ExpressionNode namedSyntax in ((ExpressionNode)filter.a()).A(typeof(NamedNode))) {
-							NamedNode named = (NamedNode)namedSyntax;
-							if(AccountNames.A(named.Name, key)) {
+					if(filter.Qualified == m_dataElement.GetIsAnd()) {
+						foreach(SqlNode namedSyntax in ((SqlNode)filter.DistinctOn).FindDescendants(typeof(SqlIdentifier))) {
+							SqlIdentifier named = (SqlIdentifier)namedSyntax;
+							if(NameComparer.A(named.Name, key)) {
 								m_Fields.Remove(named.Name);
 							}
 						}

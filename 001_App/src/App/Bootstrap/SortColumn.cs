@@ -1,7 +1,7 @@
 using System;
-using B;
-using c;
-using D;
+using DataAccess;
+using Expressions;
+using Sql;
 using App.Catalog;
 
 namespace App.Bootstrap
@@ -48,20 +48,20 @@ namespace App.Bootstrap
 		public string DisplayText()
 		{
 			string text = this.Expression();
-			if (AccountNames.A(text, StringTable.p()))
+			if (NameComparer.A(text, StringTable.p()))
 			{
-				if (ServiceLocator<MetadataSchema>.a().A(StringTable.K()).a().a(Key()))
+				if (Singleton<MetadataSchema>.GetInstance().Find(StringTable.K()).GetColumns().ContainsKey(Key()))
 				{
-					text = ServiceLocator<MetadataSchema>.a().A(StringTable.K()).a().A(Key())
-						.aOE;
+					text = Singleton<MetadataSchema>.GetInstance().Find(StringTable.K()).GetColumns().Find(Key())
+						.DisplayName;
 				}
-				else if (ServiceLocator<MetadataSchema>.a().A(StringTable.Q()).a().a(Key()))
+				else if (Singleton<MetadataSchema>.GetInstance().Find(StringTable.Q()).GetColumns().ContainsKey(Key()))
 				{
-					text = ServiceLocator<MetadataSchema>.a().A(StringTable.Q()).a().A(Key())
-						.aOE;
+					text = Singleton<MetadataSchema>.GetInstance().Find(StringTable.Q()).GetColumns().Find(Key())
+						.DisplayName;
 				}
 			}
-			if (text.StartsWith(global::System.Convert.ToString(CultureContext.Lt)))
+			if (text.StartsWith(global::System.Convert.ToString(StringLocalizer.OpenMarker)))
 			{
 				text = AppBootstrap.FormatText(text);
 			}

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using b;
-using B;
-using c;
-using D;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Reporting;
+using Sql;
 
 namespace App.Bootstrap
 {
@@ -12,9 +13,15 @@ namespace App.Bootstrap
 	/// Column map keyed by SortColumn key, plus the ordered list of columns that currently sort the
 	/// query.
 	/// </summary>
-	public class SortableColumnList : CloneableDictionary<string, SortColumn>
+	public class SortableColumnList : CloneableKeyedCollection<string, SortColumn>
 	{
 		private List<SortColumn> sortedColumns;
+
+		public SortableColumnList()
+			: base(GetKey)
+		{
+			sortedColumns = new List<SortColumn>();
+		}
 
 		private static string GetKey(SortColumn column)
 		{
@@ -31,16 +38,16 @@ namespace App.Bootstrap
 		/// matches a resolved select alias. Existing entries move after them. The later pass
 		/// removes duplicate expressions and keeps the first one, so the UI order wins.
 		/// </summary>
-		public void ApplyOrdering(DataQuery query)
+		public void ApplyOrdering(SelectStatement query)
 		{
-			ColumnCollection columns;
-			DataQuery resolved = (DataQuery)AppBootstrap.CurrentSession().A((QueryStatement)query, out columns);
+			ColumnDefinitionCollection columns;
+			SelectStatement resolved = (SelectStatement)AppBootstrap.CurrentSession().RewriteStatementWithFilter((Statement)query, out columns);
 			int position = 0;
 			foreach (SortColumn item in this.Columns())
 			{
 				for (int i = 0; i < resolved.SelectColumnList.Count; i++)
 				{
-					if (AccountNames.A(resolved.SelectColumnList[i].Alias, item.Key()))
+					if (NameComparer.A(resolved.SelectColumnList[i].Alias, item.Key()))
 					{
 						if (query.OrderBy == null)
 						{
@@ -51,18 +58,18 @@ namespace App.Bootstrap
 						// With checked, a position overflow throws instead of wrapping to a
 						// negative index.
 						position = checked(index + 1);
-						orderBy.Insert(index, new SortItem(new ColumnReference(item.Key()), item.IsDescending() ? SortDirection.Descending : SortDirection.Ascending));
+						orderBy.Insert(index, new OrderByItem(new ColumnRef(item.Key()), item.IsDescending() ? QueryMode.ModeSecond : QueryMode.ModeFirst));
 					}
 				}
 			}
 			if (query.OrderBy != null)
 			{
-				NodeNames nodeNames = NodeNames.A();
+				SqlOptions nodeNames = SqlOptions.CreateDefault();
 				List<string> list = new List<string>();
 				// The loop runs over a copy because entries are removed from the live list.
-				foreach (SortItem sortItem in new List<SortItem>(query.OrderBy))
+				foreach (OrderByItem sortItem in new List<OrderByItem>(query.OrderBy))
 				{
-					string text = sortItem.Column.A(nodeNames);
+					string text = sortItem.Column.ToSql(nodeNames);
 					if (list.Contains(text))
 					{
 						query.OrderBy.Remove(sortItem);
@@ -79,36 +86,36 @@ namespace App.Bootstrap
 		/// Rebuilds the sort list from the query's ORDER BY. If the query cannot be resolved, the
 		/// list is left empty.
 		/// </summary>
-		public void RestoreSorting(DataQuery query)
+		public void RestoreSorting(SelectStatement query)
 		{
 			this.Columns().Clear();
-			DataQuery resolved;
+			SelectStatement resolved;
 			try
 			{
-				ColumnCollection columns;
-				resolved = (DataQuery)AppBootstrap.CurrentSession().A((QueryStatement)query, out columns);
+				ColumnDefinitionCollection columns;
+				resolved = (SelectStatement)AppBootstrap.CurrentSession().RewriteStatementWithFilter((Statement)query, out columns);
 			}
-			catch (bC)
+			catch (QueryException)
 			{
 				return;
 			}
 			if (query.OrderBy != null)
 			{
-				foreach (SortItem sortItem in query.OrderBy)
+				foreach (OrderByItem sortItem in query.OrderBy)
 				{
-					NodeNames nodeNames = NodeNames.A();
-					string text = sortItem.Column.A(nodeNames);
+					SqlOptions nodeNames = SqlOptions.CreateDefault();
+					string text = sortItem.Column.ToSql(nodeNames);
 					for (int i = 0; i < query.SelectColumnList.Count; i++)
 					{
-						RowItem item = query.SelectColumnList[i];
+						SelectColumn item = query.SelectColumnList[i];
 						// The resolved and original select lists are matched by index, so they
 						// must be the same length and order. Aliases with the reserved prefix are
 						// skipped.
-						RowItem resolvedItem = resolved.SelectColumnList[i];
-						if (!resolvedItem.Alias.StartsWith(StringTable.q()) && item.Node.A(nodeNames) == text)
+						SelectColumn resolvedItem = resolved.SelectColumnList[i];
+						if (!resolvedItem.Alias.StartsWith(StringTable.q()) && item.Node.ToSql(nodeNames) == text)
 						{
 							SortColumn column = this[resolvedItem.Alias];
-							column.SetDescending(sortItem.OrderDirection == SortDirection.Descending);
+							column.SetDescending(sortItem.OrderDirection == QueryMode.ModeSecond);
 							this.Columns().Add(column);
 						}
 					}

@@ -7,10 +7,10 @@ using System.Reflection;
 using System.Xml;
 using App.Import;
 using b;
-using B;
-using c;
-using C;
-using D;
+using App.Storage.Xml;
+using Sql;
+using DataAccess;
+using Expressions;
 using Reporting;
 
 namespace App.Bootstrap
@@ -22,9 +22,9 @@ namespace App.Bootstrap
     /// </summary>
     public class TemplateProcessor
     {
-        private CloneableDictionary<string, ProviderBase> providers;
+        private CloneableKeyedCollection<string, ProviderBase> providers;
 
-        private Condition condition;
+        private ImageSource condition;
 
         private INode root;
 
@@ -55,7 +55,7 @@ namespace App.Bootstrap
         /// </summary>
         public void Initialize()
         {
-            ServiceLocator<IconSource>.a().A(typeof(ProviderBase).Assembly, Res.ContextAssemblyName, Res.ContextCultureInfo);
+            Singleton<ImageStore>.GetInstance().LoadResources(typeof(ProviderBase).Assembly, Res.ContextAssemblyName, Res.ContextCultureInfo);
 
             DataNode container = new DataNode();
             container.SetValue(Res.ContextDirectoryPath, Res.DefaultString);
@@ -63,7 +63,7 @@ namespace App.Bootstrap
             INode node = container[0];
             node.AddChild(node);
 
-            this.SetOptions(ServiceLocator<ImportSession>.a().a().E());
+            this.SetOptions(Singleton<ImportSession>.GetInstance().GetRegistration().GetDueNotice());
 
             if (this.GetOptions() != null)
             {
@@ -86,7 +86,7 @@ namespace App.Bootstrap
         {
             string directory;
 
-            directory = DataStore.a(ServiceLocator<DataStore>.a().e(Res.InstallationDirectoryKeyName), Res.InstallationDirectoryValueName);
+            directory = DataStore.GetRegistryValue(Singleton<DataStore>.GetInstance().OpenRegistryKey(Res.InstallationDirectoryKeyName), Res.InstallationDirectoryValueName);
 
             if (directory != null)
             {
@@ -111,7 +111,7 @@ namespace App.Bootstrap
             foreach (FileInfo file in files)
             {
                 assembly = Assembly.LoadFrom(file.FullName);
-                ServiceLocator<IconSource>.a().A(assembly, assembly.GetName().Name.ToUpper(CultureInfo.InvariantCulture), StringTable.aL());
+                Singleton<ImageStore>.GetInstance().LoadResources(assembly, assembly.GetName().Name.ToUpper(CultureInfo.InvariantCulture), StringTable.aL());
 
                 if (!file.Name.Contains(Res.PluginScriptName))
                 {
@@ -178,12 +178,12 @@ namespace App.Bootstrap
                         }
 
                         group = new GroupNode(parent, groupName);
-                        group.IsExpanded(Queries.B(element.GetAttribute(Res.IsGroupDisplayed)));
+                        group.IsExpanded(Helpers.ToBoolean(element.GetAttribute(Res.IsGroupDisplayed)));
                         this.ParseNodes(element.ChildNodes, group, documents, complements, creationMode);
 
                         // When the group is marked as completed, it is kept only if at least one
                         // child has non-empty text; otherwise it is always kept.
-                        if (Queries.B(element.GetAttribute(Res.IsGroupCompleted)))
+                        if (Helpers.ToBoolean(element.GetAttribute(Res.IsGroupCompleted)))
                         {
                             hasContent = false;
                             foreach (LabelHolder item in group.GetText())
@@ -220,7 +220,7 @@ namespace App.Bootstrap
                             {
                                 ProviderBase provider = providers[providerName];
 
-                                provider.Process(element, parent, new RecordPredicate<string, RuleNode>(text => new RuleNode(providers[providerName], text, NodeFlags.Exclusive, null, null, condition, documents, element, null)));
+                                provider.Process(element, parent, new App.Storage.Xml.Converter<string, RuleNode>(text => new RuleNode(providers[providerName], text, NodeFlags.Exclusive, null, null, condition, documents, element, null)));
                             }
                             else
                             {
@@ -279,22 +279,22 @@ namespace App.Bootstrap
                                             throw new DataNodeException(Res.NameCannotBeNull, option);
                                         }
 
-                                        if (CultureContext.A(((LabelHolder)ruleNode).GetText()))
+                                        if (StringLocalizer.IsLocalizationKey(((LabelHolder)ruleNode).GetText()))
                                         {
                                             ((LabelHolder)ruleNode).SetText(AppBootstrap.FormatText(((LabelHolder)ruleNode).GetText()));
                                         }
 
-                                        if (CultureContext.A(ruleNode.Filter()))
+                                        if (StringLocalizer.IsLocalizationKey(ruleNode.Filter()))
                                         {
                                             ruleNode.Filter(AppBootstrap.FormatText(ruleNode.Filter()));
                                         }
 
-                                        if (CultureContext.A(ruleNode.Path()))
+                                        if (StringLocalizer.IsLocalizationKey(ruleNode.Path()))
                                         {
                                             ruleNode.Path(AppBootstrap.FormatText(ruleNode.Path()));
                                         }
 
-                                        if (Queries.B(element.GetAttribute(Res.HasColon)))
+                                        if (Helpers.ToBoolean(element.GetAttribute(Res.HasColon)))
                                         {
                                             ruleNode.IsActive(true);
                                         }
@@ -500,11 +500,11 @@ namespace App.Bootstrap
         /// Retourne la liste de toutes les actions définies sur le plugin.
         /// </summary>
         /// <returns></returns>
-        public IList<RecordPredicate<INode, ItemHolder>> GetProviderPairs()
+        public IList<App.Storage.Xml.Converter<INode, ItemHolder>> GetProviderPairs()
         {
-            List<RecordPredicate<INode, ItemHolder>> result = new List<RecordPredicate<INode, ItemHolder>>();
+            List<App.Storage.Xml.Converter<INode, ItemHolder>> result = new List<App.Storage.Xml.Converter<INode, ItemHolder>>();
 
-            IList<RecordPredicate<INode, ItemHolder>> pairs;
+            IList<App.Storage.Xml.Converter<INode, ItemHolder>> pairs;
 
             foreach (ProviderBase provider in providers)
             {
@@ -530,7 +530,7 @@ namespace App.Bootstrap
         {
             foreach (ProviderBase provider in providers)
             {
-                if (AccountNames.A(provider.GetName(), providerName))
+                if (NameComparer.A(provider.GetName(), providerName))
                 {
                     return provider.Invoke(view, method, arguments);
                 }
@@ -577,7 +577,7 @@ namespace App.Bootstrap
                 result = (bool)value ? Res.MsAccessBooleanTrue : Res.MsAccessBooleanFalse;
                 if (useCulture)
                 {
-                    result = CultureContext.a(result);
+                    result = StringLocalizer.StripMarkers(result);
                 }
                 else
                 {
@@ -611,7 +611,7 @@ namespace App.Bootstrap
             }
             else if (useCulture)
             {
-                result = CultureContext.a(value.ToString());
+                result = StringLocalizer.StripMarkers(value.ToString());
             }
             else
             {
@@ -693,7 +693,7 @@ namespace App.Bootstrap
                 {
                     key = (string)child.GetValue(Res.KeyColumnName);
 
-                    if (Queries.a(key, head))
+                    if (Helpers.MatchGlobPattern(key, head))
                     {
                         if (rest != null)
                         {
@@ -708,6 +708,14 @@ namespace App.Bootstrap
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The name of the node's icon: its display image value, or null when it has none.
+        /// </summary>
+        public static string GetIconName(INode node)
+        {
+            return node.GetValue(StringTable.gX()) as string;
         }
 
         private static string GetProviderKey(ProviderBase provider)
@@ -748,16 +756,16 @@ namespace App.Bootstrap
                 {
                     string expression = elem.InnerText.Trim();
 
-                    DataQuery query;
+                    SelectStatement query;
                     DataTable dt;
                     XmlDocument xd;
 
                     if (!cache.TryGetValue(expression, out xd))
                     {
                         // Load
-                        query = ExpressionParser.a(expression);
+                        query = SqlStatementParser.ParseAsNode(expression);
 
-                        dt = AppBootstrap.CurrentSession().B((ExpressionNode)query);
+                        dt = AppBootstrap.CurrentSession().QueryTable((SqlNode)query);
 
                         // Only a query returning exactly one row yields a document; otherwise null
                         // is cached, and the include element is simply removed.

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using App.Import;
-using c;
+using Sql;
 
 namespace App.Bootstrap
 {
@@ -11,18 +11,18 @@ namespace App.Bootstrap
     /// </summary>
     public interface INode : IEnumerable<INode>, ICollection<INode>, IList<INode>, IEnumerable, ICloneable
     {
-        bool HasChildren { get; }
-        int ChildCount { get; }
-        bool IsExpanded { get; }
-        bool IsVisible { get; }
-        bool IsLeaf { get; }
-        INode Parent { get; }
+        bool HasChildren();
+        int ChildCount();
+        bool IsExpanded();
+        bool IsVisible();
+        bool IsLeaf();
+        INode Parent();
         void AddChild(INode node);
-        INode NextSibling { get; }
+        INode NextSibling();
         void RemoveChild(INode node);
-        ReportDefinition Icon { get; }
-        SortableColumnList Details { get; }
-        IEnumerable<string> GetPropertyNames { get; }
+        ReportDefinition Icon();
+        SortableColumnList Details();
+        IEnumerable<string> GetPropertyNames();
         IEnumerator<INode> EnumerateDescendants(bool recursive);
         object GetValue(string name);
         void SetValue(string name, object value);
@@ -39,7 +39,7 @@ namespace App.Bootstrap
         /// </summary>
         IList<INode> FindAll(Predicate<INode> predicate, params Predicate<INode>[] childPredicates);
         INode FindFirst(Predicate<INode> predicate, params Predicate<INode>[] childPredicates);
-        IList<INode> FindAllByCondition(Condition condition, params Condition[] childConditions);
+        IList<INode> FindAllByCondition(SqlCondition condition, params SqlCondition[] childConditions);
     }
 
     /// <summary>

@@ -4,11 +4,11 @@ using System.Data;
 using System.Globalization;
 using System.Xml.Serialization;
 using App.Bootstrap;
-using B;
-using b;
-using c;
-using D;
-using d;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Mapping;
+using Sql;
 
 namespace App.Catalog
 {
@@ -23,25 +23,25 @@ namespace App.Catalog
         private bool m_bHasGuidIndex;
         private bool m_bKeepsHistory;
         private bool m_bHoldsUserData;
-        [Column("NAME", true)] public string Name { get { return m_sTable; } set { m_sTable = value; } }
-        [Column("HASOBJID")] public bool HasObjId { get { return m_bHasObjId; } set { m_bHasObjId = value; } }
+        [ColumnMap("NAME", true)] public string Name { get { return m_sTable; } set { m_sTable = value; } }
+        [ColumnMap("HASOBJID")] public bool HasObjId { get { return m_bHasObjId; } set { m_bHasObjId = value; } }
         /// <summary>
         /// Kept private; callers read the cardinality through the IsNotSingle and IsMultiple flags
         /// below.
         /// </summary>
-        [Column("TYPE")] private CardinalityKind Type { get { return m_nType; } set { m_nType = value; } }
+        [ColumnMap("TYPE")] private CardinalityKind Type { get { return m_nType; } set { m_nType = value; } }
         /// <summary>
         /// True for Multiple, MultipleOrdered and MultipleFixedFirst; a table with this flag gets
         /// an index column in BuildSchemaModel.
         /// </summary>
-        public bool IsNotSingle { get { return Type != CardinalityKind.Single; } }
-        public bool IsMultipleOrdered { get { return Type == CardinalityKind.MultipleOrdered; } }
-        public bool IsMultipleFixedFirst { get { return Type == CardinalityKind.MultipleFixedFirst; } }
-        [Column("HASGUIDINDEX")] public bool HasGuidIndex { get { return m_bHasGuidIndex; } set { m_bHasGuidIndex = value; } }
-        [Column("KEEPSHISTORY")] public bool KeepsHistory { get { return m_bKeepsHistory; } set { m_bKeepsHistory = value; } }
-        [Column("HOLDSUSERDATA")] public bool HoldsUserData { get { return m_bHoldsUserData; } set { m_bHoldsUserData = value; } }
+        public bool IsNotSingle() { return Type != CardinalityKind.Single; }
+        public bool IsMultipleOrdered() { return Type == CardinalityKind.MultipleOrdered; }
+        public bool IsMultipleFixedFirst() { return Type == CardinalityKind.MultipleFixedFirst; }
+        [ColumnMap("HASGUIDINDEX")] public bool HasGuidIndex { get { return m_bHasGuidIndex; } set { m_bHasGuidIndex = value; } }
+        [ColumnMap("KEEPSHISTORY")] public bool KeepsHistory { get { return m_bKeepsHistory; } set { m_bKeepsHistory = value; } }
+        [ColumnMap("HOLDSUSERDATA")] public bool HoldsUserData { get { return m_bHoldsUserData; } set { m_bHoldsUserData = value; } }
     }
-    public class TableView : DataViewRegistry<string, TableDefinition>
+    public class TableView : DataViewCollection<string, TableDefinition>
     {
         public TableView(DataView data) : base(data) { }
     }
@@ -56,7 +56,7 @@ namespace App.Catalog
         [XmlEnum(Name = "multipleordered")] MultipleOrdered = 2,
         [XmlEnum(Name = "multiplefixedfirst")] MultipleFixedFirst = 3
     }
-    public class ColumnView : DataViewRegistry<string, ColumnDefinition>
+    public class ColumnView : DataViewCollection<string, ColumnDefinition>
     {
         private Dictionary<string, ColumnDefinition> _Cache = new Dictionary<string, ColumnDefinition>();
         public ColumnView(DataView data) : base(data) { }
@@ -73,13 +73,13 @@ namespace App.Catalog
             {
                 // The cache hit counts only if the registry still maps the item's name to this
                 // same instance; a stale entry is dropped and the search runs again.
-                if (base.A(pItem.Name) == pItem) return pItem;
+                if (base.Find(pItem.Name) == pItem) return pItem;
                 _Cache.Remove(sKey);
             }
             // Linear scan over every row, so the cache is what keeps repeated lookups cheap.
             foreach (ColumnDefinition pScan in this)
             {
-                if (AccountNames.A(pScan.Table, Table) && AccountNames.A(pScan.Column, Column))
+                if (NameComparer.A(pScan.Table, Table) && NameComparer.A(pScan.Column, Column))
                 {
                     _Cache[sKey] = pScan;
                     return pScan;
@@ -95,45 +95,45 @@ namespace App.Catalog
         private string m_DisplayImage;
         private int m_Order;
         private string m_Group;
-        private ColumnType m_dType;
+        private ColumnDataType m_dType;
         private string m_Function;
         private string m_Table;
         private string m_Column;
         private bool m_IsIndexed;
         private string m_VTable;
         private string m_Default;
-        [Column("NAME", true)]
+        [ColumnMap("NAME", true)]
         public string Name { get { return m_Name; } set { m_Name = value; } }
-        [Column("VTABLE")]
+        [ColumnMap("VTABLE")]
         public string VTable { get { return m_VTable; } set { m_VTable = value; } }
-        [Column("DISPLAYNAME")]
+        [ColumnMap("DISPLAYNAME")]
         public string DisplayName { get { return m_DisplayName; } set { m_DisplayName = value; } }
-        [Column("DISPLAYIMAGE")]
+        [ColumnMap("DISPLAYIMAGE")]
         public string DisplayImage { get { return m_DisplayImage; } set { m_DisplayImage = value; } }
-        [Column("PROPERTYORDER")]
+        [ColumnMap("PROPERTYORDER")]
         public int PropertyOrder { get { return m_Order; } set { m_Order = value; } }
-        [Column("PROPERTYGROUP")]
+        [ColumnMap("PROPERTYGROUP")]
         public string PropertyGroup { get { return m_Group; } set { m_Group = value; } }
-        [Column("DATATYPE")]
-        public ColumnType DataType { get { return m_dType; } set { m_dType = value; } }
-        [Column("FUNCTION")]
+        [ColumnMap("DATATYPE")]
+        public ColumnDataType DataType { get { return m_dType; } set { m_dType = value; } }
+        [ColumnMap("FUNCTION")]
         public string Function { get { return m_Function; } set { m_Function = value; } }
-        [Column("TABLE")]
+        [ColumnMap("TABLE")]
         public string Table { get { return m_Table; } set { m_Table = value; } }
-        [Column("COLUMN")]
+        [ColumnMap("COLUMN")]
         public string Column { get { return m_Column; } set { m_Column = value; } }
-        [Column("ISINDEXED")]
+        [ColumnMap("ISINDEXED")]
         public bool IsIndexed { get { return m_IsIndexed; } set { m_IsIndexed = value; } }
-        [Column("DEFAULT")]
+        [ColumnMap("DEFAULT")]
         public string DefaultValue { get { return m_Default; } set { m_Default = value; } }
         /// <summary>
         /// The part of Name before the '_' separator; NameSuffix returns the part after it from the
         /// same split.
         /// </summary>
-        public string NamePrefix { get { string sSuffix; return Queries.a(Name, '_', out sSuffix); } }
-        public string NameSuffix { get { string sSuffix; Queries.a(Name, '_', out sSuffix); return sSuffix; } }
+        public string NamePrefix { get { string sSuffix; return Helpers.SplitAtFirst(Name, '_', out sSuffix); } }
+        public string NameSuffix { get { string sSuffix; Helpers.SplitAtFirst(Name, '_', out sSuffix); return sSuffix; } }
     }
-    public class GroupView : DataViewRegistry<string, GroupDefinition>
+    public class GroupView : DataViewCollection<string, GroupDefinition>
     {
         public GroupView(DataView data) : base(data) { }
     }
@@ -142,15 +142,15 @@ namespace App.Catalog
         private string m_Name;
         private string m_DisplayName;
         private string m_DisplayImage;
-        [Column("NAME", true)]
+        [ColumnMap("NAME", true)]
         public string Name { get { return m_Name; } set { m_Name = value; } }
-        [Column("DISPLAYNAME")]
+        [ColumnMap("DISPLAYNAME")]
         public string DisplayName { get { return m_DisplayName; } set { m_DisplayName = value; } }
-        [Column("DISPLAYIMAGE")]
+        [ColumnMap("DISPLAYIMAGE")]
         public string DisplayImage { get { return m_DisplayImage; } set { m_DisplayImage = value; } }
     }
     //------------------------------------
-    public class MetadataSchema : DataViewRegistry<string, ObjectType>
+    public class MetadataSchema : DataViewCollection<string, ObjectType>
     {
         private TableView _Tables;
         public DateTime LoadedAt = DateTime.Now;
@@ -160,46 +160,46 @@ namespace App.Catalog
         /// ObjectType can filter the other tables.
         /// </summary>
         private MetadataSchema(DataSet data)
-            : base(new DataView(data.Tables["RX_PROPERTIES"]), AppBootstrap.CurrentSession, new object[] { data })
+            : base(new DataView(data.Tables["RX_PROPERTIES"]), AppBootstrap.CurrentSession(), new object[] { data })
         {
             _Tables = new TableView(new DataView(data.Tables["RX_TABLES"]));
         }
-        public TableView GetTables { get { return _Tables; } }
+        public TableView GetTables() { return _Tables; }
         /// <summary>
         /// Reads the four catalog tables into one DataSet; a null source throws
         /// ArgumentNullException.
         /// </summary>
-        public static MetadataSchema Load(DataConnection pSource)
+        public static MetadataSchema Load(DbSession pSource)
         {
             if (pSource == null) throw new ArgumentNullException(StringTable.gA());
             DataSet data = new DataSet();
             // Invariant locale, so sorting and filter parsing do not depend on the user's culture.
             data.Locale = CultureInfo.InvariantCulture;
-            DataTable pRx_Properties = pSource.B(ExpressionBuilder.a(StringTable.ga(), (Condition)null));
+            DataTable pRx_Properties = pSource.QueryTable(QueryFactory.CreateSelect(StringTable.ga(), (SqlCondition)null));
             // Each table is renamed to the key that ObjectType and the constructor later use to
             // find it in the DataSet.
             pRx_Properties.TableName = StringTable.ga();
             data.Tables.Add(pRx_Properties);
-            DataTable pRx_Relations = pSource.B(ExpressionBuilder.a(StringTable.Gz(), (Condition)null));
+            DataTable pRx_Relations = pSource.QueryTable(QueryFactory.CreateSelect(StringTable.Gz(), (SqlCondition)null));
             pRx_Relations.TableName = StringTable.Gz();
             data.Tables.Add(pRx_Relations);
 
             DataTable pRx_Columns, pRx_Groups;
             // Column rows are fetched sorted by two keys, so the views built on them see a stable
             // order.
-            SortItem[] pColumnOrder = new SortItem[]
+            OrderByItem[] pColumnOrder = new OrderByItem[]
             {
-                new SortItem(new ColumnReference(StringTable.gB())),
-                new SortItem(new ColumnReference(StringTable.dS()))
+                new OrderByItem(new ColumnRef(StringTable.gB())),
+                new OrderByItem(new ColumnRef(StringTable.dS()))
             };
-            pRx_Columns = pSource.B(ExpressionBuilder.A(StringTable.GY(), (Condition)null, new OrderByList(pColumnOrder)));
+            pRx_Columns = pSource.QueryTable(QueryFactory.CreateSelect(StringTable.GY(), (SqlCondition)null, new OrderByList(pColumnOrder)));
             pRx_Columns.TableName = StringTable.GY();
             data.Tables.Add(pRx_Columns);
-            SortItem[] pGroupOrder = new SortItem[]
+            OrderByItem[] pGroupOrder = new OrderByItem[]
             {
-                new SortItem(new ColumnReference(StringTable.gb()))
+                new OrderByItem(new ColumnRef(StringTable.gb()))
             };
-            pRx_Groups = pSource.B(ExpressionBuilder.A(StringTable.GZ(), (Condition)null, new OrderByList(pGroupOrder)));
+            pRx_Groups = pSource.QueryTable(QueryFactory.CreateSelect(StringTable.GZ(), (SqlCondition)null, new OrderByList(pGroupOrder)));
             pRx_Groups.TableName = StringTable.GZ();
             data.Tables.Add(pRx_Groups);
             return new MetadataSchema(data);
@@ -208,10 +208,10 @@ namespace App.Catalog
         /// <summary>
         /// Builds the whole schema model and hands it to the output connection in a single call.
         /// </summary>
-        public void Apply(DataConnection output)
+        public void Apply(DbSession output)
         {
-            b.bD pPatch = BuildSchemaModel();
-            output.b().A(pPatch);
+            DatabaseSchema pPatch = BuildSchemaModel();
+            output.TableMap.Merge(pPatch);
         }
 
         /// <summary>
@@ -219,55 +219,55 @@ namespace App.Catalog
         /// property columns. The order matters because the second pass fails when a table is
         /// missing.
         /// </summary>
-        public b.bD BuildSchemaModel()
+        public DatabaseSchema BuildSchemaModel()
         {
             MetadataSchema pSchema = this;
-            b.bD pPatch = new b.bD();
-            foreach (TableDefinition pItem in pSchema.GetTables)
+            DatabaseSchema pPatch = new DatabaseSchema();
+            foreach (TableDefinition pItem in pSchema.GetTables())
             {
-                b.bd table = new b.bd(pItem.Name);
-                table.A(new be(string.Format(CultureInfo.InvariantCulture, StringTable.gC(), pItem.Name)));
+                TableSchema table = new TableSchema(pItem.Name);
+                table.PrimaryIndex = (new UniqueKey(string.Format(CultureInfo.InvariantCulture, StringTable.gC(), pItem.Name)));
                 // Whichever of ObjectId and CompOf is the key column is non-nullable; the other
                 // one stays nullable.
                 if (pItem.HasObjId)
                 {
-                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.ObjectIdKey));
-                    table.A().Add(new bE(RxColumnKeys.ObjectIdKey, ColumnType.Guid, false));
-                    table.A().Add(new bE(RxColumnKeys.CompOfKey, ColumnType.Guid, true));
+                    table.PrimaryIndex.Columns.Add(new IndexColumn(RxColumnKeys.ObjectIdKey));
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.ObjectIdKey, ColumnDataType.UniqueIdType, false));
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.CompOfKey, ColumnDataType.UniqueIdType, true));
                 }
                 else
                 {
-                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.CompOfKey));
-                    table.A().Add(new bE(RxColumnKeys.CompOfKey, ColumnType.Guid, false));
-                    table.A().Add(new bE(RxColumnKeys.ObjectIdKey, ColumnType.Guid, true));
+                    table.PrimaryIndex.Columns.Add(new IndexColumn(RxColumnKeys.CompOfKey));
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.CompOfKey, ColumnDataType.UniqueIdType, false));
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.ObjectIdKey, ColumnDataType.UniqueIdType, true));
                 }
                 // History tables put ValidFrom into the key, so one object can keep several dated
                 // rows.
                 if (pItem.KeepsHistory)
                 {
-                    table.A().Add(new bE(RxColumnKeys.ValidFromKey, ColumnType.DateTime, false));
-                    table.A().Add(new bE(RxColumnKeys.ValidToKey, ColumnType.DateTime, false));
-                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.ValidFromKey));
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.ValidFromKey, ColumnDataType.DateType, false));
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.ValidToKey, ColumnDataType.DateType, false));
+                    table.PrimaryIndex.Columns.Add(new IndexColumn(RxColumnKeys.ValidFromKey));
                 }
                 if (pItem.HoldsUserData)
                 {
-                    table.A().Add(new bE(RxColumnKeys.UserIdKey, ColumnType.Int, false));
-                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.UserIdKey));
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.UserIdKey, ColumnDataType.IntegerType, false));
+                    table.PrimaryIndex.Columns.Add(new IndexColumn(RxColumnKeys.UserIdKey));
                 }
                 // Multi-valued tables key on the index as well; it is a Guid when HasGuidIndex is
                 // set, otherwise a Long.
-                if (pItem.IsNotSingle)
+                if (pItem.IsNotSingle())
                 {
-                    table.A().Add(new bE(RxColumnKeys.IndexKey, pItem.HasGuidIndex ? ColumnType.Guid : ColumnType.Long, false));
-                    table.B().Fo.Add(new b.ColumnDefinition(RxColumnKeys.IndexKey));
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.IndexKey, pItem.HasGuidIndex ? ColumnDataType.UniqueIdType : ColumnDataType.IntegerType, false));
+                    table.PrimaryIndex.Columns.Add(new IndexColumn(RxColumnKeys.IndexKey));
                 }
-                pPatch.B().Add(table);
+                pPatch.Tables.Add(table);
             }
             foreach (ObjectType pType in pSchema)
             {
                 if (pType.ObjectKey == StringTable.K())
                 {
-                    foreach (ColumnDefinition pDefinition in pType.GetColumns)
+                    foreach (ColumnDefinition pDefinition in pType.GetColumns())
                     {
                         // Only columns stored directly are materialized; entries with a Function,
                         // or without both a Table and a Column, are skipped.
@@ -275,30 +275,30 @@ namespace App.Catalog
                         {
                             // A property that points at an undeclared table aborts the build, and
                             // the message names both the table and the property.
-                            if (!pPatch.B().Contains(pDefinition.Table))
+                            if (!pPatch.Tables.Contains(pDefinition.Table))
                             {
-                                throw new et(StringTable.gc(), new object[] { pDefinition.Table, pDefinition.Name });
+                                throw new SerializableException(StringTable.gc(), new object[] { pDefinition.Table, pDefinition.Name });
                             }
-                            b.bd pTable = pPatch.B().A(pDefinition.Table);
+                            TableSchema pTable = pPatch.Tables.Find(pDefinition.Table);
                             // When several properties share a physical column, the first one
                             // decides its type, default and index.
-                            if (!pTable.A().Contains(pDefinition.Column))
+                            if (!pTable.Columns.Contains(pDefinition.Column))
                             {
-                                ColumnType dDataType = pDefinition.DataType;
-                                bE pNewColumn = new bE(pDefinition.Column, dDataType, true);
+                                ColumnDataType dDataType = pDefinition.DataType;
+                                App.Storage.Xml.ColumnDefinition pNewColumn = new App.Storage.Xml.ColumnDefinition(pDefinition.Column, dDataType, true);
                                 // A default value makes the column non-nullable.
                                 if (!string.IsNullOrEmpty(pDefinition.DefaultValue))
                                 {
-                                    pNewColumn.FO = pDefinition.DefaultValue;
-                                    pNewColumn.Fn = false;
+                                    pNewColumn.DefaultValue = pDefinition.DefaultValue;
+                                    pNewColumn.IsNullable = false;
                                 }
-                                pTable.A().Add(pNewColumn);
+                                pTable.Columns.Add(pNewColumn);
                                 if (pDefinition.IsIndexed)
                                 {
                                     // Index name is a fixed prefix, then the table, a separator,
                                     // and the column.
                                     string sIndexName = StringTable.gD() + pDefinition.Table + StringTable.q() + pDefinition.Column;
-                                    pTable.a().Add(new be(sIndexName, new b.ColumnDefinition(pDefinition.Column)));
+                                    pTable.Indexes.Add(new UniqueKey(sIndexName, new IndexColumn(pDefinition.Column)));
                                 }
                             }
                         }
@@ -324,11 +324,10 @@ namespace App.Catalog
         {
             _Data = data;
         }
-        [Column("VTABLE", true)]
+        [ColumnMap("VTABLE", true)]
         public string ObjectKey { get { return m_ObjectKey; } set { m_ObjectKey = value; } }
-        public ColumnView GetColumns
+        public ColumnView GetColumns()
         {
-            get
             {
                 if (_Columns == null)
                 {
@@ -341,9 +340,8 @@ namespace App.Catalog
                 return _Columns;
             }
         }
-        public GroupView GetGroups
+        public GroupView GetGroups()
         {
-            get
             {
                 if (_Groups == null)
                 {
@@ -354,9 +352,8 @@ namespace App.Catalog
                 return _Groups;
             }
         }
-        public RelationView GetRelations
+        public RelationView GetRelations()
         {
-            get
             {
                 if (_Relations == null)
                 {

@@ -1,5 +1,5 @@
-using D;
-using d;
+using Expressions;
+using Mapping;
 using System.Data;
 
 namespace App.Catalog
@@ -13,13 +13,13 @@ namespace App.Catalog
         private string m_Name;
         private string m_Container;
         private string m_LinksTo;
-        [Column("VTABLE")]
+        [ColumnMap("VTABLE")]
         public string TableName { get { return m_TableName; } set { m_TableName = value; } }
-        [Column("NAME", true)]
+        [ColumnMap("NAME", true)]
         public string Name { get { return m_Name; } set { m_Name = value; } }
-        [Column("CONTAINER")]
+        [ColumnMap("CONTAINER")]
         public string Container { get { return m_Container; } set { m_Container = value; } }
-        [Column("LINKSTO")]
+        [ColumnMap("LINKSTO")]
         public string LinksTo { get { return m_LinksTo; } set { m_LinksTo = value; } }
     }
     /// <summary>
@@ -39,7 +39,7 @@ namespace App.Catalog
         public static readonly string UserDefinedTable = "RD_USERDEFINED";
         public static readonly string JournalTable = "RD_JOURNAL";
     }
-    public class RelationView : DataViewRegistry<string, RelationRow>
+    public class RelationView : DataViewCollection<string, RelationRow>
     {
         public RelationView(DataView c) : base(c) { }
     }

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App.Bootstrap;
-using B;
-using D;
+using DataAccess;
+using Expressions;
 using Reporting;
-using b;
-using c;
+using App.Storage.Xml;
+using Sql;
 namespace App.Catalog
 {
     /// <summary>
@@ -14,7 +14,7 @@ namespace App.Catalog
     /// physical tables, and the joins between those tables plus validity-period and row filters are
     /// spliced in around the original join.
     /// </summary>
-    public class RowFilterRewriter : Dt
+    public class RowFilterRewriter : QueryRewriter
     {
         private MetadataSchema schema;
         private static Comparison<ColumnDefinition> orderComparison;
@@ -22,13 +22,13 @@ namespace App.Catalog
         /// Keyed by ObjectKey with a custom comparer; one QueryTableCollection per object type in
         /// the query, filled lazily as columns of that object are resolved.
         /// </summary>
-        private Dictionary<string, QueryTableCollection> tablesByObject = new Dictionary<string, QueryTableCollection>(KeyComparer.A());
+        private Dictionary<string, QueryTableCollection> tablesByObject = new Dictionary<string, QueryTableCollection>(ComparerFactory.A());
         /// <summary>
         /// Remembers which virtual column a select item came from, so RewriteSelectColumn can
         /// attach its display name, image and name as parameters.
         /// </summary>
-        private Dictionary<RowItem, ColumnDefinition> columnSources = new Dictionary<RowItem, ColumnDefinition>();
-        public RowFilterRewriter(bD context, MetadataSchema metadata) : base(context)
+        private Dictionary<SelectColumn, ColumnDefinition> columnSources = new Dictionary<SelectColumn, ColumnDefinition>();
+        public RowFilterRewriter(DatabaseSchema context, MetadataSchema metadata) : base(context)
         {
             this.schema = metadata;
         }
@@ -38,9 +38,9 @@ namespace App.Catalog
             {
                 return null;
             }
-            if (this.schema.a(name))
+            if (this.schema.ContainsKey(name))
             {
-                return this.schema.A(name);
+                return this.schema.FindByKey(name);
             }
             return null;
         }
@@ -50,104 +50,104 @@ namespace App.Catalog
         /// parent table. Lookups may add tables to the collection while it is being walked; the
         /// loop reads Count on each pass, so added tables get their own join.
         /// </summary>
-        private cN BuildJoinChain(ObjectType objectType, QueryTableCollection tables, QueryTable driver, bool currentOnly, out Condition extraCondition)
+        private JoinTable BuildJoinChain(ObjectType objectType, QueryTableCollection tables, QueryTable driver, bool currentOnly, out SqlCondition extraCondition)
         {
             extraCondition = null;
-            List<cN> pending = new List<cN>();
+            List<JoinTable> pending = new List<JoinTable>();
             for (int index = 0; index < tables.Count; index = checked(index + 1))
             {
                 QueryTable table = tables[index];
-                cN join;
+                JoinTable join;
                 if (table.tableRef != null && table.tableRef.TableRef.Table != null)
                 {
-                    join = new cN(new ColumnList2((ExpressionNode)table.tableRef.TableRef.Table.Clone(), table.key));
+                    join = new JoinTable(new DerivedTable((SqlNode)table.tableRef.TableRef.Table.Clone(), table.key));
                 }
                 else
                 {
-                    join = new cN(new ColumnList2(table.TableName(), table.key));
+                    join = new JoinTable(new DerivedTable(table.TableName(), table.key));
                 }
-                Condition joinCondition = null;
+                SqlCondition joinCondition = null;
                 // The driver is the anchor of the chain and is never joined to itself.
                 if (driver != table)
                 {
-                    if (table.tableInfo != null && table.tableInfo.anY == StringTable.Q())
+                    if (table.tableInfo != null && table.tableInfo.TableName == StringTable.Q())
                     {
-                        joinCondition = ExpressionBuilder.A(joinCondition, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(table.key), StringTable.br()), new ColumnReference(new TableName(driver.key), StringTable.o())));
+                        joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.key), StringTable.br()), new ColumnRef(new TableIdentifier(driver.key), StringTable.o())));
                     }
-                    else if (table.tableInfo != null && table.tableInfo.anY == StringTable.K())
+                    else if (table.tableInfo != null && table.tableInfo.TableName == StringTable.K())
                     {
                         // A table with anZ set joins on the composite-owner key, otherwise on the
                         // object id. The driver side is chosen the same way, so the two sides can
                         // use different keys.
-                        string ownKey = (table.tableInfo.anZ != null) ? RxColumnKeys.CompOfKey : RxColumnKeys.ObjectIdKey;
-                        string driverKey = (driver.tableInfo != null && driver.tableInfo.anZ != null) ? RxColumnKeys.CompOfKey : RxColumnKeys.ObjectIdKey;
+                        string ownKey = (table.tableInfo.Container != null) ? RxColumnKeys.CompOfKey : RxColumnKeys.ObjectIdKey;
+                        string driverKey = (driver.tableInfo != null && driver.tableInfo.Container != null) ? RxColumnKeys.CompOfKey : RxColumnKeys.ObjectIdKey;
                         // Two composite tables with different owners have no shared key to join
                         // on, so this is rejected instead of producing an empty join.
-                        if (ownKey == RxColumnKeys.CompOfKey && driverKey == RxColumnKeys.CompOfKey && table.tableInfo.anZ != driver.tableInfo.anZ)
+                        if (ownKey == RxColumnKeys.CompOfKey && driverKey == RxColumnKeys.CompOfKey && table.tableInfo.Container != driver.tableInfo.Container)
                         {
-                            throw new PolicyException(StringTable.Gk(), new object[] {
+                            throw new QueryException(StringTable.Gk(), new object[] {
                                 table.TableName(),
-                                driver.tableInfo.any
+                                driver.tableInfo.Name
                             });
                         }
-                        joinCondition = ExpressionBuilder.A(joinCondition, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(table.key), ownKey), new ColumnReference(new TableName(driver.key), driverKey)));
+                        joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.key), ownKey), new ColumnRef(new TableIdentifier(driver.key), driverKey)));
                         // History tables hold several versions of a row. Without a period
                         // condition the join would multiply rows.
-                        if (this.schema.GetTables().A(table.TableName()).KeepsHistory)
+                        if (this.schema.GetTables().Find(table.TableName()).KeepsHistory)
                         {
                             if (!currentOnly)
                             {
                                 // The version in effect when the driver row became valid: from <=
                                 // driver.from and to > driver.from.
-                                BinaryExpression startsBefore = new BinaryExpression(FilterOperator.LESS_EQUAL_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.ValidFromKey), new ColumnReference(new TableName(driver.key), RxColumnKeys.ValidFromKey));
-                                BinaryExpression endsAfter = new BinaryExpression(FilterOperator.GREATER_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.ValidToKey), new ColumnReference(new TableName(driver.key), RxColumnKeys.ValidFromKey));
-                                joinCondition = ExpressionBuilder.A(joinCondition, new CompositeFilter(CompositeOperator.AND_OP, startsBefore, endsAfter));
+                                BinaryExpression startsBefore = new BinaryExpression(FilterOperator.LessOrEqual, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.ValidFromKey), new ColumnRef(new TableIdentifier(driver.key), RxColumnKeys.ValidFromKey));
+                                BinaryExpression endsAfter = new BinaryExpression(FilterOperator.Greater, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.ValidToKey), new ColumnRef(new TableIdentifier(driver.key), RxColumnKeys.ValidFromKey));
+                                joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryCondition(SortOrder.And, startsBefore, endsAfter));
                             }
                             else
                             {
                                 // Only the open-ended version, whose ValidTo equals
                                 // RecordStore.OpenEndDate.
-                                joinCondition = ExpressionBuilder.A(joinCondition, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.ValidToKey), new c.ColumnValue(RecordStore.OpenEndDate)));
+                                joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.ValidToKey), new ConstantValue(RecordStore.OpenEndDate)));
                             }
                         }
                         // The driver's parent table shares its index value with this table.
-                        if (driver.tableInfo != null && driver.tableInfo.anz == table.TableName())
+                        if (driver.tableInfo != null && driver.tableInfo.LinksTo == table.TableName())
                         {
-                            joinCondition = ExpressionBuilder.A(joinCondition, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.IndexKey), new ColumnReference(new TableName(driver.key), RxColumnKeys.IndexKey)));
+                            joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.IndexKey), new ColumnRef(new TableIdentifier(driver.key), RxColumnKeys.IndexKey)));
                         }
-                        if (!string.IsNullOrEmpty(table.tableInfo.anz))
+                        if (!string.IsNullOrEmpty(table.tableInfo.LinksTo))
                         {
                             // The parent table is added if it is not there yet; the loop reaches
                             // it later because Count is read on each pass.
-                            QueryTable parent = tables.GetOrAddByName(table.tableInfo.anz, null, objectType);
-                            joinCondition = ExpressionBuilder.A(joinCondition, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.IndexKey), new ColumnReference(new TableName(parent.key), RxColumnKeys.IndexKey)));
+                            QueryTable parent = tables.GetOrAddByName(table.tableInfo.LinksTo, null, objectType);
+                            joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.IndexKey), new ColumnRef(new TableIdentifier(parent.key), RxColumnKeys.IndexKey)));
                         }
-                        if (AccountNames.A(table.alias, StringTable.GL()))
+                        if (NameComparer.A(table.alias, StringTable.GL()))
                         {
                             // Goes into the WHERE clause, not the join: keeps rows whose index is
                             // 1 or null, so an outer join still returns rows that have no match.
-                            extraCondition = ExpressionBuilder.A(extraCondition, new CompositeFilter(CompositeOperator.OR_OP, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.IndexKey), new c.ColumnValue(1)), new BinaryExpression(FilterOperator.IS_NULL_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.IndexKey))));
+                            extraCondition = QueryFactory.AndConditions(extraCondition, new BinaryCondition(SortOrder.Or, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.IndexKey), new ConstantValue(1)), new BinaryExpression(FilterOperator.IsNull, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.IndexKey))));
                         }
-                        if (AccountNames.A(table.alias, StringTable.Gl()))
+                        if (NameComparer.A(table.alias, StringTable.Gl()))
                         {
                             // Looks up the object's user column by its fixed name; the shown code
                             // assumes that column exists.
-                            ColumnDefinition userColumn = objectType.GetColumns().A(StringTable.DM());
+                            ColumnDefinition userColumn = objectType.GetColumns().Find(StringTable.DM());
                             QueryTable userTable = tables.GetOrAddByName(userColumn.Table, null, objectType);
-                            joinCondition = ExpressionBuilder.A(joinCondition, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.UserIdKey), new ColumnReference(new TableName(userTable.key), userColumn.Column)));
+                            joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.UserIdKey), new ColumnRef(new TableIdentifier(userTable.key), userColumn.Column)));
                         }
-                        else if (this.schema.GetTables().A(table.TableName()).HoldsUserData)
+                        else if (this.schema.GetTables().Find(table.TableName()).HoldsUserData)
                         {
                             // When the driver is the user table itself, join to it directly rather
                             // than add a second copy.
-                            if (AccountNames.A(driver.TableName(), TableNames.UserTable))
+                            if (NameComparer.A(driver.TableName(), TableNames.UserTable))
                             {
-                                joinCondition = ExpressionBuilder.A(joinCondition, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(driver.key), RxColumnKeys.UserIdKey), new ColumnReference(new TableName(table.key), RxColumnKeys.UserIdKey)));
+                                joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(driver.key), RxColumnKeys.UserIdKey), new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.UserIdKey)));
                             }
-                            else if (!AccountNames.A(table.TableName(), TableNames.UserTable))
+                            else if (!NameComparer.A(table.TableName(), TableNames.UserTable))
                             {
                                 QueryTable users = tables.GetOrAddByName(TableNames.UserTable, null, objectType);
-                                joinCondition = ExpressionBuilder.A(joinCondition, new BinaryExpression(FilterOperator.EQUAL_OP, new ColumnReference(new TableName(table.key), RxColumnKeys.UserIdKey), new ColumnReference(new TableName(users.key), RxColumnKeys.UserIdKey)));
+                                joinCondition = QueryFactory.AndConditions(joinCondition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(table.key), RxColumnKeys.UserIdKey), new ColumnRef(new TableIdentifier(users.key), RxColumnKeys.UserIdKey)));
                             }
                         }
                     }
@@ -156,13 +156,13 @@ namespace App.Catalog
                 // joins taken from a sub-query function.
                 if (joinCondition == null && table.tableRef != null)
                 {
-                    joinCondition = (Condition)((ExpressionNode)table.tableRef.ConditionalExpression).Clone();
+                    joinCondition = (SqlCondition)((SqlNode)table.tableRef.ConditionalExpression).Clone();
                 }
                 if (joinCondition != null)
                 {
                     // Defaults to inner join, but a join taken from a parsed table reference keeps
                     // its own join type.
-                    join.JoinType = cO.INNER_JOIN;
+                    join.JoinType = XmlValueKind.Inner;
                     if (table.tableRef != null)
                     {
                         join.JoinType = table.tableRef.JoinType;
@@ -171,11 +171,11 @@ namespace App.Catalog
                 }
                 pending.Add(join);
             }
-            // Joins whose condition contains a DC function call cannot come first in the chain.
-            List<cN> functionJoins = new List<cN>();
-            foreach (cN join in pending)
+            // Joins whose condition contains a DateFunctionNode function call cannot come first in the chain.
+            List<JoinTable> functionJoins = new List<JoinTable>();
+            foreach (JoinTable join in pending)
             {
-                if (join.ConditionalExpression != null && ((ExpressionNode)join.ConditionalExpression).A(typeof(DC)).Length > 0)
+                if (join.ConditionalExpression != null && ((SqlNode)join.ConditionalExpression).FindDescendants(typeof(DateFunctionNode)).Length > 0)
                 {
                     functionJoins.Add(join);
                 }
@@ -183,23 +183,23 @@ namespace App.Catalog
             // Topological ordering: on each pass, take the first pending join whose condition
             // names no other pending alias, and push it onto the front of the chain. The table
             // picked last ends up at the head of the chain.
-            cN chain = null;
+            JoinTable chain = null;
             while (pending.Count > 0)
             {
                 int before = pending.Count;
-                foreach (cN candidate in pending)
+                foreach (JoinTable candidate in pending)
                 {
                     bool dependsOnPending = false;
                     if (candidate.ConditionalExpression != null)
                     {
-                        ExpressionNode[] references = ((ExpressionNode)candidate.ConditionalExpression).A(typeof(ColumnReference));
-                        foreach (cN other in pending)
+                        SqlNode[] references = ((SqlNode)candidate.ConditionalExpression).FindDescendants(typeof(ColumnRef));
+                        foreach (JoinTable other in pending)
                         {
                             if (other != candidate)
                             {
-                                foreach (ExpressionNode node in references)
+                                foreach (SqlNode node in references)
                                 {
-                                    if (AccountNames.A(((ColumnReference)node).TableRef.TableName, other.TableRef.Alias))
+                                    if (NameComparer.A(((ColumnRef)node).TableRef.TableName, other.TableRef.Alias))
                                     {
                                         dependsOnPending = true;
                                         break;
@@ -230,7 +230,7 @@ namespace App.Catalog
                 // would otherwise loop forever.
                 if (before == pending.Count)
                 {
-                    throw new PolicyException(StringTable.GM());
+                    throw new QueryException(StringTable.GM());
                 }
             }
             return chain;
@@ -239,34 +239,34 @@ namespace App.Catalog
         /// Maps a virtual column reference onto its physical table alias and column, or splices in
         /// the column's defining expression.
         /// </summary>
-        protected override void ResolveColumn(ColumnReference reference, bool useSelectAliases)
+        protected override void ResolveColumn(ColumnRef reference, bool useSelectAliases)
         {
             string tableName = null;
             if (reference.TableRef == null)
             {
                 // When useSelectAliases is set, a bare name that matches a select alias resolves
                 // to that select column.
-                if (useSelectAliases && this.B().Contains(reference.ColumnName))
+                if (useSelectAliases && this.GetResultColumns().Contains(reference.ColumnName))
                 {
-                    reference.ColumnName = this.B()[reference.ColumnName].A();
-                    reference.Type = this.B()[reference.ColumnName].c();
+                    reference.ColumnName = this.GetResultColumns()[reference.ColumnName].Name;
+                    reference.Type = this.GetResultColumns()[reference.ColumnName].Table;
                     return;
                 }
-                foreach (Ds source in this.a())
+                foreach (TypedParameter source in this.GetTableSources())
                 {
-                    if (source.B() != null)
+                    if (source.Value != null)
                     {
-                        ObjectType objectType = (ObjectType)source.B();
-                        if (objectType.GetColumns().a(reference.ColumnName))
+                        ObjectType objectType = (ObjectType)source.Value;
+                        if (objectType.GetColumns().ContainsKey(reference.ColumnName))
                         {
                             // The same bare column name on two object sources is ambiguous.
                             if (tableName != null)
                             {
-                                throw new PolicyException(StringTable.Gm(), new object[] {
+                                throw new QueryException(StringTable.Gm(), new object[] {
                                     reference.ColumnName
                                 });
                             }
-                            tableName = source.A();
+                            tableName = source.Name;
                         }
                     }
                 }
@@ -275,7 +275,7 @@ namespace App.Catalog
                     base.ResolveColumn(reference, useSelectAliases);
                     return;
                 }
-                reference.TableRef = new TableName(tableName);
+                reference.TableRef = new TableIdentifier(tableName);
             }
             else
             {
@@ -294,13 +294,13 @@ namespace App.Catalog
             ObjectType owner = null;
             // The part before '/' is looked up first; the full name is accepted only when it is a
             // plain, non-object source.
-            if (this.a().Contains(sourceName))
+            if (this.GetTableSources().Contains(sourceName))
             {
-                owner = this.a()[sourceName].B() as ObjectType;
+                owner = this.GetTableSources()[sourceName].Value as ObjectType;
             }
-            else if (!this.a().Contains(tableName))
+            else if (!this.GetTableSources().Contains(tableName))
             {
-                throw new PolicyException(StringTable.GN(), new object[] {
+                throw new QueryException(StringTable.GN(), new object[] {
                     tableName
                 });
             }
@@ -314,11 +314,11 @@ namespace App.Catalog
             // rewritten has none.
             if (!this.tablesByObject.TryGetValue(owner.ObjectKey, out tables))
             {
-                throw new PolicyException(StringTable.Gn(), new object[] {
+                throw new QueryException(StringTable.Gn(), new object[] {
                     owner.ObjectKey
                 });
             }
-            ColumnDefinition column = owner.GetColumns().A(reference.ColumnName);
+            ColumnDefinition column = owner.GetColumns().Find(reference.ColumnName);
             if (column.Function != null)
             {
                 string function = column.Function.Trim();
@@ -327,24 +327,24 @@ namespace App.Catalog
                 // first select expression replaces the reference.
                 if (function.StartsWith(StringTable.n()))
                 {
-                    DataQuery query = ExpressionParser.a(function.Substring(1, checked(function.Length - 2)));
-                    base.A((ExpressionNode)query.SelectTableList);
+                    SelectStatement query = SqlStatementParser.ParseAsNode(function.Substring(1, checked(function.Length - 2)));
+                    base.RewriteQueries((SqlNode)query.SelectTableList);
                     this.RegisterJoins(tables, query.SelectTableList[0]);
-                    ColumnExpression expression = query.SelectColumnList[0].Node;
-                    base.A((ExpressionNode)expression, false);
-                    ((ExpressionNode)reference).ParentNode.A((ExpressionNode)reference, (ExpressionNode)((ExpressionNode)expression).Clone());
+                    SqlDataSource expression = query.SelectColumnList[0].Node;
+                    base.ResolveColumns((SqlNode)expression, false);
+                    ((SqlNode)reference).ParentNode.ReplaceChild((SqlNode)reference, (SqlNode)((SqlNode)expression).Clone());
                     return;
                 }
                 // Any other function text is parsed as a plain expression and stands in for the
                 // column.
-                ColumnExpression parsed = ExpressionParser.b(column.Function);
-                ((ExpressionNode)reference).ParentNode.A((ExpressionNode)reference, (ExpressionNode)parsed);
-                base.A((ExpressionNode)parsed, false);
+                SqlDataSource parsed = SqlStatementParser.CloneRightArgument(column.Function);
+                ((SqlNode)reference).ParentNode.ReplaceChild((SqlNode)reference, (SqlNode)parsed);
+                base.ResolveColumns((SqlNode)parsed, false);
                 return;
             }
             if (string.IsNullOrEmpty(column.Table) || string.IsNullOrEmpty(column.Column))
             {
-                throw new PolicyException(StringTable.GO(), new object[] {
+                throw new QueryException(StringTable.GO(), new object[] {
                     reference.ColumnName
                 });
             }
@@ -352,15 +352,15 @@ namespace App.Catalog
             // columns from one table share one join.
             QueryTable target = tables.GetOrAddByName(column.Table, qualifier, owner);
             tableName = target.key;
-            ExpressionNode parent = ((ExpressionNode)reference).ParentNode;
+            SqlNode parent = ((SqlNode)reference).ParentNode;
             reference.ColumnName = column.Column;
-            reference.TableRef = new TableName(tableName);
+            reference.TableRef = new TableIdentifier(tableName);
             // Registers the physical alias as a source so the base resolver can find it.
-            if (!this.a().Contains(tableName))
+            if (!this.GetTableSources().Contains(tableName))
             {
-                this.a().Add(new Ds(tableName, (ExpressionNode)new TableName(column.Table)));
+                this.GetTableSources().Add(new TypedParameter(tableName, (SqlNode)new TableIdentifier(column.Table)));
             }
-            RowItem item = parent as RowItem;
+            SelectColumn item = parent as SelectColumn;
             if (item != null)
             {
                 // Throws if the same item is resolved twice, since Dictionary.Add rejects a
@@ -373,7 +373,7 @@ namespace App.Catalog
         /// Registers a parsed join chain innermost-first, which is the order the recursion walks
         /// it.
         /// </summary>
-        private void RegisterJoins(QueryTableCollection tables, cN join)
+        private void RegisterJoins(QueryTableCollection tables, JoinTable join)
         {
             // Recursion stops one step before the innermost node, so the innermost table is never
             // registered here.
@@ -382,15 +382,15 @@ namespace App.Catalog
                 this.RegisterJoins(tables, join.SelectTable);
             }
             QueryTable table = tables.GetOrAddByRef(join, null);
-            if (!this.a().Contains(table.key))
+            if (!this.GetTableSources().Contains(table.key))
             {
-                this.a().Add(new Ds(table.key, (ExpressionNode)join.TableRef.Table.Clone()));
+                this.GetTableSources().Add(new TypedParameter(table.key, (SqlNode)join.TableRef.Table.Clone()));
             }
-            base.A((ExpressionNode)table.tableRef.ConditionalExpression, false);
+            base.ResolveColumns((SqlNode)table.tableRef.ConditionalExpression, false);
         }
-        protected override void RewriteTableRef(cN join)
+        protected override void AddTableSource(JoinTable join)
         {
-            TableName table = join.TableRef.Table as TableName;
+            TableIdentifier table = join.TableRef.Table as TableIdentifier;
             if (table != null)
             {
                 ObjectType objectType = this.FindObjectType(table.TableName);
@@ -404,39 +404,39 @@ namespace App.Catalog
                     {
                         alias = table.TableName;
                     }
-                    if (this.a().Contains(alias))
+                    if (this.GetTableSources().Contains(alias))
                     {
-                        throw new PolicyException(StringTable.Go(), new object[] {
+                        throw new QueryException(StringTable.Go(), new object[] {
                             alias
                         });
                     }
                     join.TableRef.Alias = alias;
-                    this.a().Add(new Ds(alias, join.TableRef.Table, objectType));
+                    this.GetTableSources().Add(new TypedParameter(alias, join.TableRef.Table, objectType));
                     this.tablesByObject.Add(objectType.ObjectKey, new QueryTableCollection());
                     if (join.ConditionalExpression != null)
                     {
-                        base.A((ExpressionNode)join.ConditionalExpression, true);
+                        base.ResolveColumns((SqlNode)join.ConditionalExpression, true);
                     }
                     return;
                 }
             }
-            base.RewriteTableRef(join);
+            base.AddTableSource(join);
         }
         /// <summary>
         /// Expands * and ? patterns into the object's columns sorted by PropertyOrder. A pattern
         /// with neither character returns null.
         /// </summary>
-        protected override IList<RowItem> ExpandWildcard(Ds source, string pattern)
+        protected override IList<SelectColumn> ExpandWildcard(TypedParameter source, string pattern)
         {
-            if (source.B() == null)
+            if (source.Value == null)
             {
                 return base.ExpandWildcard(source, pattern);
             }
-            ObjectType objectType = (ObjectType)source.B();
-            IList<RowItem> items = null;
+            ObjectType objectType = (ObjectType)source.Value;
+            IList<SelectColumn> items = null;
             if (pattern.IndexOf('*') >= 0 || pattern.IndexOf('?') >= 0)
             {
-                items = new List<RowItem>();
+                items = new List<SelectColumn>();
                 List<ColumnDefinition> columns = new List<ColumnDefinition>((IEnumerable<ColumnDefinition>)objectType.GetColumns());
                 // The comparison delegate is created once and reused.
                 if (RowFilterRewriter.orderComparison == null)
@@ -446,9 +446,9 @@ namespace App.Catalog
                 columns.Sort(RowFilterRewriter.orderComparison);
                 foreach (ColumnDefinition column in columns)
                 {
-                    if (Queries.a(column.Name, pattern))
+                    if (Helpers.MatchGlobPattern(column.Name, pattern))
                     {
-                        TableName table = source.a() as TableName;
+                        TableIdentifier table = source.ParameterType as TableIdentifier;
                         string tableName;
                         if (table != null)
                         {
@@ -456,33 +456,33 @@ namespace App.Catalog
                         }
                         else
                         {
-                            tableName = source.A();
+                            tableName = source.Name;
                         }
-                        items.Add(new RowItem(new ColumnReference(new TableName(tableName), column.Name), null));
+                        items.Add(new SelectColumn(new ColumnRef(new TableIdentifier(tableName), column.Name), null));
                     }
                 }
             }
             return items;
         }
-        protected override void RewriteSelectColumn(RowItem item)
+        protected override void AssignColumnAlias(SelectColumn item)
         {
             ParameterBuilder builder = new ParameterBuilder();
             // Unaliased validity and user functions get fixed aliases, so the output columns have
             // stable names.
             if (item.Alias == null)
             {
-                DC function = item.Node as DC;
+                DateFunctionNode function = item.Node as DateFunctionNode;
                 if (function != null)
                 {
-                    if (function.Function == Db.CURRENT_DATE)
+                    if (function.Function == ExpressionKind.CurrentDate)
                     {
                         item.Alias = StringTable.GP();
                     }
-                    if (function.Function == Db.CURRENT_TIME)
+                    if (function.Function == ExpressionKind.CurrentTime)
                     {
                         item.Alias = StringTable.Gp();
                     }
-                    if (function.Function == Db.CURRENT_USER)
+                    if (function.Function == ExpressionKind.ColumnIndex)
                     {
                         item.Alias = StringTable.FN();
                     }
@@ -495,7 +495,7 @@ namespace App.Catalog
             {
                 item.Alias = null;
             }
-            base.RewriteSelectColumn(item);
+            base.AssignColumnAlias(item);
             ColumnDefinition source;
             if (this.columnSources.TryGetValue(item, out source))
             {
@@ -503,17 +503,17 @@ namespace App.Catalog
                 builder.groupName = source.DisplayImage;
                 builder.policyName = source.Name;
             }
-            Column column = this.B()[item.Alias];
+            Expressions.ColumnDefinition column = this.GetResultColumns()[item.Alias];
             int maxLength;
             // Alias length limits: PostgreSQL and MySQL allow 63 characters, Oracle 30, and
             // everything else falls back to 127.
-            switch (this.A().a().D())
+            switch (this.GetSchema().GetSource().ProviderKind)
             {
-                case ce.POSTGRESQL:
-                case ce.MYSQL:
+                case ProviderKind.PostgreSqlProvider:
+                case ProviderKind.MySqlProvider:
                     maxLength = 63;
                     break;
-                case ce.ORACLE:
+                case ProviderKind.OracleProvider:
                     maxLength = 30;
                     break;
                 default:
@@ -526,7 +526,7 @@ namespace App.Catalog
                 // rewrites give the same name.
                 if (item.SubstitutedAlias != null)
                 {
-                    column.a(item.SubstitutedAlias);
+                    column.Alias = item.SubstitutedAlias;
                 }
                 else
                 {
@@ -540,70 +540,70 @@ namespace App.Catalog
                     {
                         string suffix = (counter > 0) ? counter.ToString() : StringTable.X();
                         candidate = item.Alias.Substring(0, Math.Min(item.Alias.Length, checked(maxLength - suffix.Length))) + suffix;
-                        if (!this.B().B(candidate))
+                        if (!this.GetResultColumns().ContainsNameOrAlias(candidate))
                         {
                             break;
                         }
                         counter = checked(counter + 1);
                     }
                     item.SubstitutedAlias = candidate;
-                    column.a(item.SubstitutedAlias);
+                    column.Alias = item.SubstitutedAlias;
                 }
             }
-            column.A(new Column.DS(builder.BuildParameters));
+            column.ValueReader = new Expressions.ColumnDefinition.RowValueReader(builder.BuildParameters);
         }
         /// <summary>
         /// For an object-type join: picks the driver table, builds the time-period filter, replaces
         /// the join with the physical chain, and rewrites validity and user functions into real
         /// columns.
         /// </summary>
-        protected override void ApplyRowPolicies(cN join)
+        protected override void OnTableSourceAdded(JoinTable join)
         {
-            if (join.TableRef.Alias != null && this.a()[join.TableRef.Alias].B() != null)
+            if (join.TableRef.Alias != null && this.GetTableSources()[join.TableRef.Alias].Value != null)
             {
-                ObjectType objectType = (ObjectType)this.a()[join.TableRef.Alias].B();
-                DataQuery query = null;
+                ObjectType objectType = (ObjectType)this.GetTableSources()[join.TableRef.Alias].Value;
+                SelectStatement query = null;
                 // The containing query must exist; its Where is read without a null check.
-                for (ExpressionNode scan = join; scan != null; scan = scan.ParentNode)
+                for (SqlNode scan = join; scan != null; scan = scan.ParentNode)
                 {
-                    query = scan as DataQuery;
+                    query = scan as SelectStatement;
                     if (query != null)
                     {
                         break;
                     }
                 }
                 QueryTable driver = null;
-                Condition policyCondition = null;
-                Condition timeCondition = null;
-                ExpressionNode[] timeFilters = (query.Where != null) ? ((ExpressionNode)query.Where).A(typeof(cQ), true) : new ExpressionNode[0];
+                SqlCondition policyCondition = null;
+                SqlCondition timeCondition = null;
+                SqlNode[] timeFilters = (query.Where != null) ? ((SqlNode)query.Where).FindDescendants(typeof(SqlDateExpression), true) : new SqlNode[0];
                 // Without an explicit time filter, a SYSDAYS filter (the current moment) is
                 // assumed.
                 if (timeFilters.Length == 0)
                 {
-                    timeFilters = new ExpressionNode[] {
-                        new cQ(cp.SYSDAYS)
+                    timeFilters = new SqlNode[] {
+                        new SqlDateExpression(LineStyle.Thisday)
                     };
                 }
-                foreach (ExpressionNode filterNode in timeFilters)
+                foreach (SqlNode filterNode in timeFilters)
                 {
-                    cQ filter = (cQ)filterNode;
+                    SqlDateExpression filter = (SqlDateExpression)filterNode;
                     // The time filter is taken out of the WHERE clause; this only works when it
                     // sits under ANDs.
-                    if (((ExpressionNode)filter).ParentNode != null)
+                    if (((SqlNode)filter).ParentNode != null)
                     {
-                        System.Exception error = RowFilterRewriter.DetachCondition((Condition)filter, false);
+                        System.Exception error = RowFilterRewriter.DetachCondition((SqlCondition)filter, false);
                         if (error != null)
                         {
                             throw error;
                         }
                     }
-                    Condition period = null;
-                    if (filter.JZ == cp.SYSDAYS || filter.JZ == cp.STATEDAYS)
+                    SqlCondition period = null;
+                    if (filter.Function == LineStyle.Thisday || filter.Function == LineStyle.Today)
                     {
-                        ColumnExpression moment;
-                        if (filter.JZ == cp.SYSDAYS)
+                        SqlDataSource moment;
+                        if (filter.Function == LineStyle.Thisday)
                         {
-                            moment = new c.ColumnValue(System.DateTime.Now);
+                            moment = new ConstantValue(System.DateTime.Now);
                         }
                         else
                         {
@@ -611,26 +611,26 @@ namespace App.Catalog
                         }
                         // Validity test: CURRENT_DATE <= moment and CURRENT_TIME > moment. These
                         // functions are replaced further down by ValidFrom and ValidTo.
-                        period = new CompositeFilter(CompositeOperator.AND_OP, new BinaryExpression(FilterOperator.LESS_EQUAL_OP, new DC(Db.CURRENT_DATE), (ExpressionNode)((ExpressionNode)moment).Clone()), new BinaryExpression(FilterOperator.GREATER_OP, new DC(Db.CURRENT_TIME), (ExpressionNode)((ExpressionNode)moment).Clone()));
+                        period = new BinaryCondition(SortOrder.And, new BinaryExpression(FilterOperator.LessOrEqual, new DateFunctionNode(ExpressionKind.CurrentDate), (SqlNode)((SqlNode)moment).Clone()), new BinaryExpression(FilterOperator.Greater, new DateFunctionNode(ExpressionKind.CurrentTime), (SqlNode)((SqlNode)moment).Clone()));
                     }
-                    else if (filter.JZ == cp.SYSHOURS)
+                    else if (filter.Function == LineStyle.Column)
                     {
                         // SYSHOURS adds no period condition.
                         period = null;
                     }
-                    else if (filter.JZ == cp.YEARS)
+                    else if (filter.Function == LineStyle.Range)
                     {
-                        ColumnExpression rangeStart = this.ToPointInTime(filter.TimeExpression1);
-                        ColumnExpression rangeEnd = this.ToPointInTime(filter.TimeExpression2);
+                        SqlDataSource rangeStart = this.ToPointInTime(filter.TimeExpression1);
+                        SqlDataSource rangeEnd = this.ToPointInTime(filter.TimeExpression2);
                         // Overlap with the range: either the start or the end of validity falls
                         // within [start, end].
-                        period = new CompositeFilter(CompositeOperator.OR_OP, new CompositeFilter(CompositeOperator.AND_OP, new BinaryExpression(FilterOperator.GREATER_EQUAL_OP, new DC(Db.CURRENT_DATE), (ExpressionNode)((ExpressionNode)rangeStart).Clone()), new BinaryExpression(FilterOperator.LESS_EQUAL_OP, new DC(Db.CURRENT_DATE), (ExpressionNode)((ExpressionNode)rangeEnd).Clone())), new CompositeFilter(CompositeOperator.AND_OP, new BinaryExpression(FilterOperator.GREATER_EQUAL_OP, new DC(Db.CURRENT_TIME), (ExpressionNode)((ExpressionNode)rangeStart).Clone()), new BinaryExpression(FilterOperator.LESS_EQUAL_OP, new DC(Db.CURRENT_TIME), (ExpressionNode)((ExpressionNode)rangeEnd).Clone())));
+                        period = new BinaryCondition(SortOrder.Or, new BinaryCondition(SortOrder.And, new BinaryExpression(FilterOperator.GreaterOrEqual, new DateFunctionNode(ExpressionKind.CurrentDate), (SqlNode)((SqlNode)rangeStart).Clone()), new BinaryExpression(FilterOperator.LessOrEqual, new DateFunctionNode(ExpressionKind.CurrentDate), (SqlNode)((SqlNode)rangeEnd).Clone())), new BinaryCondition(SortOrder.And, new BinaryExpression(FilterOperator.GreaterOrEqual, new DateFunctionNode(ExpressionKind.CurrentTime), (SqlNode)((SqlNode)rangeStart).Clone()), new BinaryExpression(FilterOperator.LessOrEqual, new DateFunctionNode(ExpressionKind.CurrentTime), (SqlNode)((SqlNode)rangeEnd).Clone())));
                     }
                     else
                     {
                         throw new System.NotSupportedException();
                     }
-                    timeCondition = ExpressionBuilder.a(timeCondition, period);
+                    timeCondition = QueryFactory.OrConditions(timeCondition, period);
                     if (filter.ColRef != null)
                     {
                         this.ResolveColumn(filter.ColRef, false);
@@ -640,10 +640,10 @@ namespace App.Catalog
                         // another table that its condition references.
                         if (driver.tableRef != null && driver.tableInfo == null)
                         {
-                            foreach (ExpressionNode refNode in ((ExpressionNode)driver.tableRef).A(typeof(ColumnReference)))
+                            foreach (SqlNode refNode in ((SqlNode)driver.tableRef).FindDescendants(typeof(ColumnRef)))
                             {
-                                ColumnReference columnRef = (ColumnReference)refNode;
-                                if (!AccountNames.A(columnRef.TableRef.TableName, filter.ColRef.TableRef.TableName) && this.tablesByObject[objectType.ObjectKey].Contains(columnRef.TableRef.TableName))
+                                ColumnRef columnRef = (ColumnRef)refNode;
+                                if (!NameComparer.A(columnRef.TableRef.TableName, filter.ColRef.TableRef.TableName) && this.tablesByObject[objectType.ObjectKey].Contains(columnRef.TableRef.TableName))
                                 {
                                     driver = this.tablesByObject[objectType.ObjectKey][columnRef.TableRef.TableName];
                                     break;
@@ -663,7 +663,7 @@ namespace App.Catalog
                     {
                         foreach (QueryTable table in this.tablesByObject[objectType.ObjectKey])
                         {
-                            if (table.TableName() == objectType.GetColumns().A(StringTable.Gq()).Table)
+                            if (table.TableName() == objectType.GetColumns().Find(StringTable.Gq()).Table)
                             {
                                 driver = table;
                             }
@@ -685,25 +685,25 @@ namespace App.Catalog
                                 keyName = column.Name;
                             }
                         }
-                        ColumnReference keyColumn = new ColumnReference(keyName);
+                        ColumnRef keyColumn = new ColumnRef(keyName);
                         this.ResolveColumn(keyColumn, false);
                         driver = this.tablesByObject[objectType.ObjectKey][keyColumn.TableRef.TableName];
                     }
                 }
                 // A multi-table K object needs a history-keeping driver.
-                if (driver.tableInfo == null || !this.schema.GetTables().a(driver.tableInfo.any) || !this.schema.GetTables().A(driver.tableInfo.any).KeepsHistory)
+                if (driver.tableInfo == null || !this.schema.GetTables().ContainsKey(driver.tableInfo.Name) || !this.schema.GetTables().Find(driver.tableInfo.Name).KeepsHistory)
                 {
                     if (this.tablesByObject[objectType.ObjectKey].Count > 1 && objectType.ObjectKey == StringTable.K())
                     {
-                        throw new PolicyException(StringTable.Gr());
+                        throw new QueryException(StringTable.Gr());
                     }
                 }
-                if (driver.tableInfo != null && this.schema.GetTables().a(driver.tableInfo.any))
+                if (driver.tableInfo != null && this.schema.GetTables().ContainsKey(driver.tableInfo.Name))
                 {
-                    if (this.schema.GetTables().A(driver.tableInfo.any).KeepsHistory)
+                    if (this.schema.GetTables().Find(driver.tableInfo.Name).KeepsHistory)
                     {
                         // The time filter applies only when the driver keeps history.
-                        policyCondition = ExpressionBuilder.A(policyCondition, timeCondition);
+                        policyCondition = QueryFactory.AndConditions(policyCondition, timeCondition);
                     }
                     else
                     {
@@ -711,31 +711,31 @@ namespace App.Catalog
                         // versions would go unfiltered.
                         foreach (QueryTable table in this.tablesByObject[objectType.ObjectKey])
                         {
-                            if (table.tableInfo != null && this.schema.GetTables().A(table.tableInfo.any).KeepsHistory)
+                            if (table.tableInfo != null && this.schema.GetTables().Find(table.tableInfo.Name).KeepsHistory)
                             {
-                                throw new PolicyException(StringTable.Gr());
+                                throw new QueryException(StringTable.Gr());
                             }
                         }
                     }
                 }
-                Condition extraCondition;
-                cN chain = this.BuildJoinChain(objectType, this.tablesByObject[objectType.ObjectKey], driver, false, out extraCondition);
-                policyCondition = ExpressionBuilder.A(policyCondition, extraCondition);
+                SqlCondition extraCondition;
+                JoinTable chain = this.BuildJoinChain(objectType, this.tablesByObject[objectType.ObjectKey], driver, false, out extraCondition);
+                policyCondition = QueryFactory.AndConditions(policyCondition, extraCondition);
                 // The new chain is spliced in place of the original join node, because the parent
                 // still points to that node. The head's contents move into the join, and the
                 // chain's tail takes over the join's old links, condition and join type.
-                cN last = chain;
+                JoinTable last = chain;
                 while (last.SelectTable != null)
                 {
                     last = last.SelectTable;
                 }
-                cN previousSelect = join.SelectTable;
-                Condition previousCondition = join.ConditionalExpression;
-                cO previousJoinType = join.JoinType;
-                ColumnList2 chainRef = chain.TableRef;
-                cN chainSelect = chain.SelectTable;
-                Condition chainCondition = chain.ConditionalExpression;
-                cO chainJoinType = chain.JoinType;
+                JoinTable previousSelect = join.SelectTable;
+                SqlCondition previousCondition = join.ConditionalExpression;
+                XmlValueKind previousJoinType = join.JoinType;
+                DerivedTable chainRef = chain.TableRef;
+                JoinTable chainSelect = chain.SelectTable;
+                SqlCondition chainCondition = chain.ConditionalExpression;
+                XmlValueKind chainJoinType = chain.JoinType;
                 chain.TableRef = null;
                 chain.SelectTable = null;
                 chain.ConditionalExpression = null;
@@ -752,20 +752,20 @@ namespace App.Catalog
                 last.SelectTable = previousSelect;
                 last.ConditionalExpression = previousCondition;
                 last.JoinType = previousJoinType;
-                Condition originalWhere = query.Where;
+                SqlCondition originalWhere = query.Where;
                 // Where is cleared first so the old condition can be combined without keeping its
                 // old parent.
                 query.Where = null;
-                query.Where = ExpressionBuilder.A(originalWhere, policyCondition);
-                foreach (ExpressionNode functionNode in ((ExpressionNode)query).A(typeof(DC), true))
+                query.Where = QueryFactory.AndConditions(originalWhere, policyCondition);
+                foreach (SqlNode functionNode in ((SqlNode)query).FindDescendants(typeof(DateFunctionNode), true))
                 {
-                    DC function = (DC)functionNode;
-                    List<Db> replaced = new List<Db>();
-                    replaced.Add(Db.CURRENT_DATE);
-                    replaced.Add(Db.CURRENT_TIME);
-                    replaced.Add(Db.CURRENT_USER);
-                    replaced.Add(Db.DATABASE);
-                    replaced.Add(Db.USER);
+                    DateFunctionNode function = (DateFunctionNode)functionNode;
+                    List<ExpressionKind> replaced = new List<ExpressionKind>();
+                    replaced.Add(ExpressionKind.CurrentDate);
+                    replaced.Add(ExpressionKind.CurrentTime);
+                    replaced.Add(ExpressionKind.ColumnIndex);
+                    replaced.Add(ExpressionKind.NewId);
+                    replaced.Add(ExpressionKind.CurrentUser);
                     // These functions stand for columns of the physical row, by default on the
                     // driver.
                     if (replaced.Contains(function.Function))
@@ -773,28 +773,28 @@ namespace App.Catalog
                         string alias = driver.key;
                         if (function.Argument1 != null)
                         {
-                            ColumnReference argument = (ColumnReference)function.Argument1;
+                            ColumnRef argument = (ColumnRef)function.Argument1;
                             this.ResolveColumn(argument, false);
                             alias = argument.TableRef.TableName;
                         }
                         string columnName = null;
-                        ColumnType columnType = ColumnType.UNDEFINED_DBTYPE;
-                        if (function.Function == Db.CURRENT_DATE || function.Function == Db.CURRENT_TIME)
+                        ColumnDataType columnType = ColumnDataType.NoneType;
+                        if (function.Function == ExpressionKind.CurrentDate || function.Function == ExpressionKind.CurrentTime)
                         {
                             // CURRENT_TIME maps to ValidTo and CURRENT_DATE to ValidFrom.
-                            columnName = (function.Function == Db.CURRENT_TIME) ? RxColumnKeys.ValidToKey : RxColumnKeys.ValidFromKey;
-                            columnType = ColumnType.TIMESTAMP;
+                            columnName = (function.Function == ExpressionKind.CurrentTime) ? RxColumnKeys.ValidToKey : RxColumnKeys.ValidFromKey;
+                            columnType = ColumnDataType.DateType;
                         }
-                        else if (function.Function == Db.CURRENT_USER)
+                        else if (function.Function == ExpressionKind.ColumnIndex)
                         {
                             string tableName = this.tablesByObject[objectType.ObjectKey][alias].TableName();
-                            if (!this.schema.GetTables().a(tableName))
+                            if (!this.schema.GetTables().ContainsKey(tableName))
                             {
-                                throw new PolicyException(StringTable.GS(), new object[] {
+                                throw new QueryException(StringTable.GS(), new object[] {
                                     function.ToString()
                                 });
                             }
-                            TableDefinition definition = this.schema.GetTables().A(tableName);
+                            TableDefinition definition = this.schema.GetTables().Find(tableName);
                             // A single-row table has no index column, so the constant 1 is used
                             // instead; Gs() marks that case.
                             if (definition.IsNotSingle())
@@ -805,11 +805,11 @@ namespace App.Catalog
                             {
                                 columnName = StringTable.Gs();
                             }
-                            columnType = definition.HasGuidIndex ? ColumnType.UNIQUEIDENTIFIER : ColumnType.INTEGER;
+                            columnType = definition.HasGuidIndex ? ColumnDataType.UniqueIdType : ColumnDataType.IntegerType;
                         }
-                        else if (function.Function == Db.DATABASE)
+                        else if (function.Function == ExpressionKind.NewId)
                         {
-                            if (this.schema.GetTables().A(this.tablesByObject[objectType.ObjectKey][alias].TableName()).HasObjId)
+                            if (this.schema.GetTables().Find(this.tablesByObject[objectType.ObjectKey][alias].TableName()).HasObjId)
                             {
                                 columnName = RxColumnKeys.ObjectIdKey;
                             }
@@ -817,75 +817,75 @@ namespace App.Catalog
                             {
                                 columnName = RxColumnKeys.CompOfKey;
                             }
-                            columnType = ColumnType.UNIQUEIDENTIFIER;
+                            columnType = ColumnDataType.UniqueIdType;
                         }
-                        else if (function.Function == Db.USER)
+                        else if (function.Function == ExpressionKind.CurrentUser)
                         {
                             columnName = RxColumnKeys.UserIdKey;
-                            columnType = ColumnType.VARCHAR;
+                            columnType = ColumnDataType.StringType;
                         }
                         if (columnName != null)
                         {
                             if (columnName != StringTable.Gs())
                             {
-                                ColumnReference replacement = new ColumnReference(new TableName(alias), columnName);
+                                ColumnRef replacement = new ColumnRef(new TableIdentifier(alias), columnName);
                                 replacement.Type = columnType;
-                                ((ExpressionNode)function).ParentNode.A((ExpressionNode)function, (ExpressionNode)replacement);
+                                ((SqlNode)function).ParentNode.ReplaceChild((SqlNode)function, (SqlNode)replacement);
                             }
                             else
                             {
-                                ((ExpressionNode)function).ParentNode.A((ExpressionNode)function, (ExpressionNode)new c.ColumnValue(1));
+                                ((SqlNode)function).ParentNode.ReplaceChild((SqlNode)function, (SqlNode)new ConstantValue(1));
                             }
                         }
                     }
                 }
                 return;
             }
-            base.ApplyRowPolicies(join);
+            base.OnTableSourceAdded(join);
         }
         /// <summary>
         /// Values of the type tested by ExpressionBuilder.a get one SECOND subtracted; all other
         /// values pass through unchanged.
         /// </summary>
-        private ColumnExpression ToPointInTime(ColumnExpression expression)
+        private SqlDataSource ToPointInTime(SqlDataSource expression)
         {
-            if (ExpressionBuilder.a(((ExpressionNode)expression).DataType))
+            if (QueryFactory.IsNumericType(((SqlNode)expression).DataType))
             {
-                return new Dg(DG.MINUS, new DC(Db.SECOND), (ColumnExpression)((ExpressionNode)expression).Clone());
+                return new BinaryExpression2(ExportFormat.Subtract, new DateFunctionNode(ExpressionKind.Now), (SqlDataSource)((SqlNode)expression).Clone());
             }
             return expression;
         }
         /// <summary>
         /// Removes a condition from its query's WHERE clause. Returns an error, without changing
         /// anything, unless every ancestor up to the query is a composite of one operator: AND, or
-        /// with anyOperator set, the first operator found. The walk expects a DataQuery ancestor.
+        /// with anyOperator set, the first operator found. The walk expects a SelectStatement ancestor.
         /// </summary>
-        public static System.Exception DetachCondition(Condition condition, bool anyOperator)
+        public static System.Exception DetachCondition(SqlCondition condition, bool anyOperator)
         {
-            CompositeOperator? required = anyOperator ? (CompositeOperator?)null : CompositeOperator.AND_OP;
-            for (ExpressionNode node = ((ExpressionNode)condition).ParentNode; !(node is DataQuery); node = node.ParentNode)
+            SortOrder? required = anyOperator ? (SortOrder?)null : SortOrder.And;
+            for (SqlNode node = ((SqlNode)condition).ParentNode; !(node is SelectStatement); node = node.ParentNode)
             {
-                CompositeFilter composite = node as CompositeFilter;
+                BinaryCondition composite = node as BinaryCondition;
                 if (!required.HasValue && composite != null)
                 {
                     required = composite.OPType;
                 }
                 if (composite == null || composite.OPType != required.Value)
                 {
-                    return new System.Exception(string.Format(StringTable.GT(), condition.ToString(), required.HasValue ? ((required.Value == CompositeOperator.AND_OP) ? StringTable.Gu() : StringTable.GU()) : StringTable.Gt()));
+                    return new System.Exception(string.Format(StringTable.GT(), condition.ToString(), required.HasValue ? ((required.Value == SortOrder.And) ? StringTable.Gu() : StringTable.GU()) : StringTable.Gt()));
                 }
             }
-            CompositeFilter parent = ((ExpressionNode)condition).ParentNode as CompositeFilter;
+            BinaryCondition parent = ((SqlNode)condition).ParentNode as BinaryCondition;
             if (parent != null)
             {
                 // The parent composite is replaced by the remaining sibling.
-                Condition sibling = ((object)parent.LeftCondition == (object)condition) ? parent.RightCondition : parent.LeftCondition;
-                ((ExpressionNode)sibling).ParentNode = null;
-                ((ExpressionNode)parent).ParentNode.A((ExpressionNode)parent, (ExpressionNode)sibling);
+                SqlCondition sibling = ((object)parent.LeftCondition == (object)condition) ? parent.RightCondition : parent.LeftCondition;
+                ((SqlNode)sibling).ParentNode = null;
+                ((SqlNode)parent).ParentNode.ReplaceChild((SqlNode)parent, (SqlNode)sibling);
             }
             else
             {
-                ((DataQuery)((ExpressionNode)condition).ParentNode).Where = null;
+                ((SelectStatement)((SqlNode)condition).ParentNode).Where = null;
             }
             return null;
         }
@@ -894,7 +894,7 @@ namespace App.Catalog
         /// function on the left, and detaches them from the query. Either both are present or
         /// neither is. A null condition is accepted.
         /// </summary>
-        public static System.Exception ValidateEqualityPair(Condition condition, out BinaryExpression dateCondition, out BinaryExpression timeCondition)
+        public static System.Exception ValidateEqualityPair(SqlCondition condition, out BinaryExpression dateCondition, out BinaryExpression timeCondition)
         {
             dateCondition = null;
             timeCondition = null;
@@ -905,13 +905,13 @@ namespace App.Catalog
             bool dateSeen = false;
             bool timeSeen = false;
             // The node list is copied because detaching changes the tree during the loop.
-            foreach (ExpressionNode node in new List<ExpressionNode>(((ExpressionNode)condition).A(typeof(DC), true)))
+            foreach (SqlNode node in new List<SqlNode>(((SqlNode)condition).FindDescendants(typeof(DateFunctionNode), true)))
             {
-                DC function = (DC)node;
+                DateFunctionNode function = (DateFunctionNode)node;
                 bool isDate = false;
                 bool isTime = false;
-                BinaryExpression comparison = ((ExpressionNode)function).ParentNode as BinaryExpression;
-                if (function.Function == Db.CURRENT_DATE)
+                BinaryExpression comparison = ((SqlNode)function).ParentNode as BinaryExpression;
+                if (function.Function == ExpressionKind.CurrentDate)
                 {
                     if (dateSeen)
                     {
@@ -921,7 +921,7 @@ namespace App.Catalog
                     isDate = true;
                     dateCondition = comparison;
                 }
-                else if (function.Function == Db.CURRENT_TIME)
+                else if (function.Function == ExpressionKind.CurrentTime)
                 {
                     if (timeSeen)
                     {
@@ -937,11 +937,11 @@ namespace App.Catalog
                     {
                         return new System.Exception(StringTable.GW());
                     }
-                    if (isDate && comparison.Type != FilterOperator.LESS_EQUAL_OP)
+                    if (isDate && comparison.Type != FilterOperator.LessOrEqual)
                     {
                         return new System.Exception(StringTable.Gw());
                     }
-                    if (isTime && comparison.Type != FilterOperator.GREATER_OP)
+                    if (isTime && comparison.Type != FilterOperator.Greater)
                     {
                         return new System.Exception(StringTable.GX());
                     }
@@ -962,25 +962,25 @@ namespace App.Catalog
             }
             return null;
         }
-        public override ColumnCollection ProcessLiterals(QueryStatement statement)
+        public override ColumnDefinitionCollection Rewrite(Statement statement)
         {
-            ColumnCollection columns = base.ProcessLiterals(statement);
-            if (statement is DataQuery)
+            ColumnDefinitionCollection columns = base.Rewrite(statement);
+            if (statement is SelectStatement)
             {
-                foreach (ExpressionNode node in ((ExpressionNode)statement).A(typeof(c.ColumnValue), false))
+                foreach (SqlNode node in ((SqlNode)statement).FindDescendants(typeof(ConstantValue), false))
                 {
-                    c.ColumnValue literal = (c.ColumnValue)node;
-                    if (ExpressionBuilder.A(((ExpressionNode)literal).DataType))
+                    ConstantValue literal = (ConstantValue)node;
+                    if (QueryFactory.IsTextType(((SqlNode)literal).DataType))
                     {
                         string text = (string)literal.Value;
                         // A delimited text literal outside any condition is formatted; the same
                         // literal inside a condition stays as written.
-                        if (text != null && text.StartsWith(System.Convert.ToString(CultureContext.Lt)) && text.EndsWith(System.Convert.ToString(CultureContext.LU)))
+                        if (text != null && text.StartsWith(System.Convert.ToString(StringLocalizer.OpenMarker)) && text.EndsWith(System.Convert.ToString(StringLocalizer.CloseMarker)))
                         {
                             bool inCondition = false;
-                            for (ExpressionNode parent = literal; parent != null; parent = parent.ParentNode)
+                            for (SqlNode parent = literal; parent != null; parent = parent.ParentNode)
                             {
-                                if (parent is Condition)
+                                if (parent is SqlCondition)
                                 {
                                     inCondition = true;
                                 }
@@ -998,7 +998,7 @@ namespace App.Catalog
         public override object Clone()
         {
             // The clone shares the schema but starts with empty table and column maps.
-            return new RowFilterRewriter(base.A(), this.schema);
+            return new RowFilterRewriter(base.GetSchema(), this.schema);
         }
         private static int CompareByOrder(ColumnDefinition first, ColumnDefinition second)
         {
@@ -1015,21 +1015,21 @@ namespace App.Catalog
             /// encoded in the alias, evaluated against the row. A later value overwrites an earlier
             /// one with the same key.
             /// </summary>
-            public Dictionary<string, c.ColumnValue> BuildParameters(System.Data.DataRow row)
+            public Dictionary<string, ConstantValue> BuildParameters(System.Data.DataRow row)
             {
-                Dictionary<string, c.ColumnValue> parameters = new Dictionary<string, c.ColumnValue>();
+                Dictionary<string, ConstantValue> parameters = new Dictionary<string, ConstantValue>();
                 if (!string.IsNullOrEmpty(this.policyName))
                 {
-                    parameters.Add(StringTable.dS(), new c.ColumnValue(this.userId));
-                    parameters.Add(StringTable.gX(), new c.ColumnValue(this.groupName));
-                    parameters.Add(StringTable.be(), new c.ColumnValue(this.policyName));
+                    parameters.Add(StringTable.dS(), new ConstantValue(this.userId));
+                    parameters.Add(StringTable.gX(), new ConstantValue(this.groupName));
+                    parameters.Add(StringTable.be(), new ConstantValue(this.policyName));
                 }
                 if (row != null && this.alias != null && this.alias.StartsWith(StringTable.GQ()))
                 {
-                    ProjectCommand command = (ProjectCommand)ExpressionParser.a(StringTable.gx() + this.alias.Substring(1), false);
-                    foreach (D.ColumnValue value in command.ColumnValueCollection)
+                    UpdateStatement command = (UpdateStatement)SqlStatementParser.ParseFirstNode(StringTable.gx() + this.alias.Substring(1), false);
+                    foreach (ColumnAssignment value in command.ColumnValueCollection)
                     {
-                        parameters[value.ColumnName] = value.ValueExpression.A(row);
+                        parameters[value.ColumnName] = value.ValueExpression.Resolve(row);
                     }
                 }
                 return parameters;

@@ -11,11 +11,11 @@ namespace App.Catalog
         /// Sends to UDP port 9. The payload is 6 bytes of 0xFF followed by 16 copies of the 6-byte
         /// MAC, 102 bytes in total. Only the first 6 bytes of the MAC array are read.
         /// </summary>
-        public static void SendMagicPacket(d.IpAddress address, byte[] linkLayerAdress)
+        public static void SendMagicPacket(Mapping.PrefixedIpAddress address, byte[] linkLayerAdress)
         {
             using (UdpClient c = new UdpClient())
             {
-                c.Connect(new IPAddress(address.A()), 9);
+                c.Connect(new IPAddress(address.AddressBytes()), 9);
                 byte[] payload = new byte[16 * 6 + 6];
                 for (int i = 0; i < 6; i++) payload[i] = (byte)0xFF;
                 for (int i = 1; i <= 16; i++) for (int j = 0; j < 6; j++) payload[i * 6 + j] = linkLayerAdress[j];

@@ -1,4 +1,4 @@
-using b;
+using App.Storage.Xml;
 using System.Reflection;
 using System.Xml.Serialization;
 
@@ -17,8 +17,8 @@ namespace App.Catalog
         [XmlAttribute("password")]
         public string Password
         {
-            get { return Queries.B(EncryptedPassword ?? StringTable.X(), StringTable.ge()); }
-            set { EncryptedPassword = value != null ? Queries.b(value, StringTable.ge()) : null; if (string.IsNullOrEmpty(EncryptedPassword)) EncryptedPassword = null; }
+            get { return Helpers.DecryptText(EncryptedPassword ?? StringTable.X(), StringTable.ge()); }
+            set { EncryptedPassword = value != null ? Helpers.EncryptText(value, StringTable.ge()) : null; if (string.IsNullOrEmpty(EncryptedPassword)) EncryptedPassword = null; }
         }
         /// <summary>
         /// Left out of the XML directly; it is written only through the encrypted Password

@@ -3,20 +3,20 @@ namespace App.Catalog {
     
     
     public class ListGenRuleService {
-        public ColumnDefinition GetOrAddEntry(B.DataConnection connection, App.Import.SearchScope scope, string displayName) {
-            return this.GetOrAddEntry(connection, scope, displayName, default(D.ColumnType));
+        public ColumnDefinition GetOrAddEntry(DataAccess.DbSession connection, App.Import.SearchScope scope, string displayName) {
+            return this.GetOrAddEntry(connection, scope, displayName, default(Expressions.ColumnDataType));
         }
         
-        public ColumnDefinition GetOrAddEntry(B.DataConnection connection, App.Import.SearchScope scope, string displayName, D.ColumnType type) {
+        public ColumnDefinition GetOrAddEntry(DataAccess.DbSession connection, App.Import.SearchScope scope, string displayName, Expressions.ColumnDataType type) {
             bool created = false;
             ColumnDefinition result = this.GetOrAddEntryCore(connection, scope, displayName, type, out created);
             if (created) {
-                Services.ServiceLocator<MetadataSchema>.a().Apply(connection);
+                Sql.Singleton<MetadataSchema>.GetInstance().Apply(connection);
             }
             return result;
         }
         
-        public ColumnDefinition GetOrAddEntryCore(B.DataConnection connection, App.Import.SearchScope scope, string displayName, D.ColumnType type, out bool created) {
+        public ColumnDefinition GetOrAddEntryCore(DataAccess.DbSession connection, App.Import.SearchScope scope, string displayName, Expressions.ColumnDataType type, out bool created) {
             created = false;
             string group = null;
             string table = null;
@@ -44,9 +44,9 @@ namespace App.Catalog {
             int attempt = 0;
             for (; (attempt < 2); attempt = checked((attempt + 1))) {
                 foreach (ColumnDefinition existing in this.GetEntries(scope)) {
-                    if (B.AccountNames.A(existing.DisplayName, displayName)) {
+                    if (DataAccess.NameComparer.A(existing.DisplayName, displayName)) {
                         if (((existing.DataType != type) 
-                                    && (type != default(D.ColumnType)))) {
+                                    && (type != default(Expressions.ColumnDataType)))) {
                             throw new App.Import.FieldException(StringTable.Ge(), new object[] {
                                         displayName,
                                         group.ToLower(System.Globalization.CultureInfo.InvariantCulture)});
@@ -54,17 +54,17 @@ namespace App.Catalog {
                         return existing;
                     }
                 }
-                if (((System.DateTime.Now - Services.ServiceLocator<MetadataSchema>.a().LoadedAt).TotalSeconds < 10)) {
+                if (((System.DateTime.Now - Sql.Singleton<MetadataSchema>.GetInstance().LoadedAt).TotalSeconds < 10)) {
                     break;
                 }
                 if ((attempt == 0)) {
-                    Services.ServiceLocator<B.ProjectContext>.a().C();
-                    Services.ServiceLocator<MetadataSchema>.b();
+                    Sql.Singleton<DataAccess.DatabaseManager>.GetInstance().RefreshSchema();
+                    Sql.Singleton<MetadataSchema>.Reset();
                 }
             }
-            ObjectType objectType = Services.ServiceLocator<MetadataSchema>.a().A(StringTable.K());
+            ObjectType objectType = Sql.Singleton<MetadataSchema>.GetInstance().Find(StringTable.K());
             string name = (group + (StringTable.q() + displayName));
-            if ((type == default(D.ColumnType))) {
+            if ((type == default(Expressions.ColumnDataType))) {
                 return null;
             }
             string baseColumn = StringTable.bz();
@@ -96,7 +96,7 @@ namespace App.Catalog {
                     column = baseColumn;
                 }
                 foreach (ColumnDefinition existing in this.GetEntries(scope)) {
-                    if (B.AccountNames.A(existing.Column, column)) {
+                    if (DataAccess.NameComparer.A(existing.Column, column)) {
                         unique = false;
                     }
                 }
@@ -114,26 +114,26 @@ namespace App.Catalog {
             definition.PropertyGroup = group;
             definition.Table = table;
             objectType.GetColumns().Add(definition);
-            objectType.GetColumns().A(connection);
+            objectType.GetColumns().SaveTo(connection);
             created = true;
-            return Services.ServiceLocator<MetadataSchema>.a().A(StringTable.K()).GetColumns().A(name);
+            return Sql.Singleton<MetadataSchema>.GetInstance().Find(StringTable.K()).GetColumns().Find(name);
         }
         
-        public void SetEntryValue(B.DataConnection connection, System.Guid id, string displayName, D.ColumnType type, object value) {
+        public void SetEntryValue(DataAccess.DbSession connection, System.Guid id, string displayName, Expressions.ColumnDataType type, object value) {
             ColumnDefinition definition = this.GetOrAddEntry(connection, App.Import.SearchScope.Subtree, displayName, type);
             this.SetValue(connection, id, definition.Name, value);
         }
         
-        public bool RemoveEntry(B.DataConnection connection, App.Import.SearchScope scope, string displayName) {
+        public bool RemoveEntry(DataAccess.DbSession connection, App.Import.SearchScope scope, string displayName) {
             ColumnDefinition definition = this.GetOrAddEntry(connection, scope, displayName);
-            ObjectType objectType = Services.ServiceLocator<MetadataSchema>.a().A(StringTable.K());
+            ObjectType objectType = Sql.Singleton<MetadataSchema>.GetInstance().Find(StringTable.K());
             if ((definition == null)) {
                 return false;
             }
             else {
                 objectType.GetColumns().Remove(definition);
-                objectType.GetColumns().b();
-                Services.ServiceLocator<MetadataSchema>.a().Apply(connection);
+                objectType.GetColumns().Save();
+                Sql.Singleton<MetadataSchema>.GetInstance().Apply(connection);
                 return true;
             }
         }
@@ -151,27 +151,27 @@ namespace App.Catalog {
                     table = TableNames.UserDefinedTable;
                     break;
             }
-            ObjectType objectType = Services.ServiceLocator<MetadataSchema>.a().A(StringTable.K());
+            ObjectType objectType = Sql.Singleton<MetadataSchema>.GetInstance().Find(StringTable.K());
             System.Collections.Generic.List<ColumnDefinition> result = new System.Collections.Generic.List<ColumnDefinition>();
             foreach (ColumnDefinition definition in objectType.GetColumns()) {
-                if (B.AccountNames.A(definition.Table, table)) {
+                if (DataAccess.NameComparer.A(definition.Table, table)) {
                     result.Add(definition);
                 }
             }
             return result;
         }
         
-        private void SetValue(B.DataConnection connection, System.Guid id, string name, object value) {
-            B.DataConnection targetConnection = connection;
+        private void SetValue(DataAccess.DbSession connection, System.Guid id, string name, object value) {
+            DataAccess.DbSession targetConnection = connection;
             System.Guid targetId = id;
             System.Collections.Generic.Dictionary<string, object> values = new System.Collections.Generic.Dictionary<string, object>();
             values.Add(name, value);
             this.SetValues(targetConnection, targetId, values, false);
         }
         
-        private void SetValues(B.DataConnection connection, System.Guid id, System.Collections.Generic.IDictionary<string, object> values, bool split) {
-            using (B.DataScope scope = new B.DataScope(App.Bootstrap.AppBootstrap.CurrentSession())) {
-                ObjectType objectType = Services.ServiceLocator<MetadataSchema>.a().A(StringTable.K());
+        private void SetValues(DataAccess.DbSession connection, System.Guid id, System.Collections.Generic.IDictionary<string, object> values, bool split) {
+            using (DataAccess.ScopedHandle scope = new DataAccess.ScopedHandle(App.Bootstrap.AppBootstrap.CurrentSession())) {
+                ObjectType objectType = Sql.Singleton<MetadataSchema>.GetInstance().Find(StringTable.K());
                 Reporting.RecordStore store = new Reporting.RecordStore();
                 Reporting.RowValues row = new Reporting.RowValues();
                 string table = null;
@@ -180,13 +180,13 @@ namespace App.Catalog {
                         row.SetId(new App.Import.KeyValue(entry.Value));
                     }
                     else {
-                        ColumnDefinition definition = Services.ServiceLocator<MetadataSchema>.a().A(StringTable.K()).GetColumns().A(entry.Key);
-                        if (Services.ServiceLocator<MetadataSchema>.a().GetTables().A(definition.Table).aOC) {
+                        ColumnDefinition definition = Sql.Singleton<MetadataSchema>.GetInstance().Find(StringTable.K()).GetColumns().Find(entry.Key);
+                        if (Sql.Singleton<MetadataSchema>.GetInstance().GetTables().Find(definition.Table).HoldsUserData) {
                             throw new App.Import.FieldException(StringTable.GF());
                         }
                         if (string.IsNullOrEmpty(table)) {
                             if ((values.ContainsKey(RxColumnKeys.IndexKey) == false)) {
-                                row.SetId(App.Import.KeyValue.a(Services.ServiceLocator<MetadataSchema>.a().GetTables().A(definition.Table).aOb));
+                                row.SetId(App.Import.KeyValue.CreateDefault(Sql.Singleton<MetadataSchema>.GetInstance().GetTables().Find(definition.Table).HasGuidIndex));
                             }
                             table = definition.Table;
                         }
@@ -195,26 +195,26 @@ namespace App.Catalog {
                                 throw new App.Import.FieldException(StringTable.Gf());
                             }
                         }
-                        Reporting.FieldValue field = new Reporting.FieldValue(definition, new Services.ColumnValue(entry.Value, definition.DataType));
+                        Reporting.FieldValue field = new Reporting.FieldValue(definition, new Sql.ConstantValue(entry.Value, definition.DataType));
                         row.AddValue(field);
                     }
                 }
                 Reporting.NodeKey key = new Reporting.NodeKey(table, (string)null, objectType);
                 System.DateTime validFrom = System.DateTime.Parse(StringTable.Dz());
                 store.SaveSplitSegments(connection, id, key, row, validFrom, Reporting.RecordStore.OpenEndDate, split);
-                scope.a();
+                scope.Release();
             }
         }
         
-        public void SetEntryType(B.DataConnection connection, System.Guid id, System.Guid classId) {
+        public void SetEntryType(DataAccess.DbSession connection, System.Guid id, System.Guid classId) {
             this.SetValue(connection, id, StringTable.k(), ((object)(classId)));
         }
         
-        public void SaveListGenRule(B.DataConnection connection, System.Guid id, string listGenRuleId, string singularName, string pluralName, string singularImage, string pluralImage, System.Nullable<int> order) {
-            using (B.DataScope scope = new B.DataScope(connection)) {
-                DeviceClassRepository repository = new DeviceClassRepository(scope.A());
+        public void SaveListGenRule(DataAccess.DbSession connection, System.Guid id, string listGenRuleId, string singularName, string pluralName, string singularImage, string pluralImage, System.Nullable<int> order) {
+            using (DataAccess.ScopedHandle scope = new DataAccess.ScopedHandle(connection)) {
+                DeviceClassRepository repository = new DeviceClassRepository(scope.GetInner());
                 ClassOrderRecord record;
-                if ((repository.a(id) == false)) {
+                if ((repository.ContainsKey(id) == false)) {
                     int maxOrder = 0;
                     foreach (ClassOrderRecord existing in repository) {
                         maxOrder = System.Math.Max(maxOrder, existing.Order);
@@ -226,66 +226,66 @@ namespace App.Catalog {
                     repository.Add(record);
                 }
                 else {
-                    record = repository.A(id);
+                    record = repository.GetItem(id);
                     if ((singularImage.StartsWith(StringTable.Fg()) 
                                 && record.SingularImage.StartsWith(StringTable.n()))) {
-                        this.DeleteImage(scope.A(), new System.Guid(record.SingularImage));
+                        this.DeleteImage(scope.GetInner(), new System.Guid(record.SingularImage));
                     }
                     if ((pluralImage.StartsWith(StringTable.Fg()) 
                                 && record.PluralImage.StartsWith(StringTable.n()))) {
-                        this.DeleteImage(scope.A(), new System.Guid(record.PluralImage));
+                        this.DeleteImage(scope.GetInner(), new System.Guid(record.PluralImage));
                     }
                 }
                 record.ListGenRuleId = listGenRuleId;
                 record.SingularName = singularName;
                 record.PluralName = pluralName;
                 if (singularImage.StartsWith(StringTable.Fg())) {
-                    System.Guid imageId = this.SaveImage(scope.A(), System.Guid.NewGuid(), System.Convert.FromBase64CharArray(singularImage.ToCharArray(), 1, checked((singularImage.Length - 1))));
+                    System.Guid imageId = this.SaveImage(scope.GetInner(), System.Guid.NewGuid(), System.Convert.FromBase64CharArray(singularImage.ToCharArray(), 1, checked((singularImage.Length - 1))));
                     singularImage = imageId.ToString(StringTable.bo());
                 }
                 if (pluralImage.StartsWith(StringTable.Fg())) {
-                    pluralImage = this.SaveImage(scope.A(), System.Guid.NewGuid(), System.Convert.FromBase64CharArray(pluralImage.ToCharArray(), 1, checked((pluralImage.Length - 1)))).ToString(StringTable.bo());
+                    pluralImage = this.SaveImage(scope.GetInner(), System.Guid.NewGuid(), System.Convert.FromBase64CharArray(pluralImage.ToCharArray(), 1, checked((pluralImage.Length - 1)))).ToString(StringTable.bo());
                 }
                 record.SingularImage = singularImage;
                 record.PluralImage = pluralImage;
                 if (order.HasValue) {
                     record.Order = order.Value;
                 }
-                repository.b();
-                scope.a();
+                repository.SaveChanges();
+                scope.Release();
             }
         }
         
-        public void DeleteListGenRule(B.DataConnection connection, System.Guid id) {
-            using (B.DataScope scope = new B.DataScope(connection)) {
-                DeviceClassRepository repository = new DeviceClassRepository(scope.A());
-                if (repository.a(id)) {
-                    ClassOrderRecord record = repository.A(id);
+        public void DeleteListGenRule(DataAccess.DbSession connection, System.Guid id) {
+            using (DataAccess.ScopedHandle scope = new DataAccess.ScopedHandle(connection)) {
+                DeviceClassRepository repository = new DeviceClassRepository(scope.GetInner());
+                if (repository.ContainsKey(id)) {
+                    ClassOrderRecord record = repository.GetItem(id);
                     if (record.SingularImage.StartsWith(StringTable.n())) {
-                        this.DeleteImage(scope.A(), new System.Guid(record.SingularImage));
+                        this.DeleteImage(scope.GetInner(), new System.Guid(record.SingularImage));
                     }
                     if (record.PluralImage.StartsWith(StringTable.n())) {
-                        this.DeleteImage(scope.A(), new System.Guid(record.PluralImage));
+                        this.DeleteImage(scope.GetInner(), new System.Guid(record.PluralImage));
                     }
                     repository.Remove(record);
-                    B.DataConnection scopeConnection = scope.A();
-                    Services.TableName table = new Services.TableName(StringTable.E());
-                    D.ColumnValue[] values = new D.ColumnValue[] {
-                            new D.ColumnValue(StringTable.e(), new Services.ColumnValue(new System.Guid(StringTable.GG())))};
-                    scopeConnection.a(new D.ProjectCommand(table, new D.ColumnValueList(values), new D.BinaryExpression(D.FilterOperator.Equal, new Services.ColumnReference(StringTable.e()), new Services.ColumnValue(id))));
-                    repository.b();
+                    DataAccess.DbSession scopeConnection = scope.GetInner();
+                    Sql.TableIdentifier table = new Sql.TableIdentifier(StringTable.E());
+                    Expressions.ColumnAssignment[] values = new Expressions.ColumnAssignment[] {
+                            new Expressions.ColumnAssignment(StringTable.e(), new Sql.ConstantValue(new System.Guid(StringTable.GG())))};
+                    scopeConnection.ExecuteNonQuery(new Expressions.UpdateStatement(table, new Expressions.ColumnAssignmentList(values), new Expressions.BinaryExpression(Expressions.FilterOperator.Equal, new Sql.ColumnRef(StringTable.e()), new Sql.ConstantValue(id))));
+                    repository.SaveChanges();
                 }
-                scope.A().a(new D.UpdateCommand(new Services.TableName(StringTable.Y()), new D.BinaryExpression(D.FilterOperator.Equal, new Services.ColumnReference(StringTable.y()), new Services.ColumnValue(id.ToString(StringTable.bo())))));
-                scope.a();
+                scope.GetInner().ExecuteNonQuery(new Expressions.DeleteStatement(new Sql.TableIdentifier(StringTable.Y()), new Expressions.BinaryExpression(Expressions.FilterOperator.Equal, new Sql.ColumnRef(StringTable.y()), new Sql.ConstantValue(id.ToString(StringTable.bo())))));
+                scope.Release();
             }
         }
         
-        public void MoveClassOrder(B.DataConnection connection, System.Guid id, System.Guid afterId) {
+        public void MoveClassOrder(DataAccess.DbSession connection, System.Guid id, System.Guid afterId) {
             DeviceClassRepository repository = new DeviceClassRepository(connection);
-            if ((repository.a(id) == false)) {
+            if ((repository.ContainsKey(id) == false)) {
                 return;
             }
-            ClassOrderRecord moved = repository.A(id);
+            ClassOrderRecord moved = repository.GetItem(id);
             System.Collections.Generic.List<ClassOrderRecord> records = new System.Collections.Generic.List<ClassOrderRecord>(repository);
             records.Sort(ListGenRuleService.CompareByOrder);
             moved.Order = 0;
@@ -301,37 +301,37 @@ namespace App.Catalog {
             if ((moved.Order == 0)) {
                 moved.Order = order;
             }
-            repository.b();
+            repository.SaveChanges();
         }
         
-        public void SetModifiedDate(B.DataConnection connection, System.Guid id) {
+        public void SetModifiedDate(DataAccess.DbSession connection, System.Guid id) {
             this.SetValue(connection, id, StringTable.Gg(), System.DateTime.Now);
         }
         
-        public void ClearModifiedDate(B.DataConnection connection, System.Guid id) {
+        public void ClearModifiedDate(DataAccess.DbSession connection, System.Guid id) {
             this.SetValue(connection, id, StringTable.Gg(), null);
         }
         
-        public System.Guid SaveImage(B.DataConnection connection, System.Guid id, byte[] data) {
-            using (B.DataScope scope = new B.DataScope(connection)) {
-                Services.TableName table = new Services.TableName(StringTable.O());
-                D.ColumnValue[] values = new D.ColumnValue[] {
-                        new D.ColumnValue(StringTable.o(), new Services.ColumnValue(id)),
-                        new D.ColumnValue(StringTable.P(), new Services.ColumnValue(data))};
-                scope.A().a(new D.InsertCommand(table, new D.ColumnValueList(values)));
-                scope.a();
+        public System.Guid SaveImage(DataAccess.DbSession connection, System.Guid id, byte[] data) {
+            using (DataAccess.ScopedHandle scope = new DataAccess.ScopedHandle(connection)) {
+                Sql.TableIdentifier table = new Sql.TableIdentifier(StringTable.O());
+                Expressions.ColumnAssignment[] values = new Expressions.ColumnAssignment[] {
+                        new Expressions.ColumnAssignment(StringTable.o(), new Sql.ConstantValue(id)),
+                        new Expressions.ColumnAssignment(StringTable.P(), new Sql.ConstantValue(data))};
+                scope.GetInner().ExecuteNonQuery(new Expressions.InsertStatement(table, new Expressions.ColumnAssignmentList(values)));
+                scope.Release();
             }
             return id;
         }
         
-        public void DeleteImage(B.DataConnection connection, System.Guid id) {
-            using (B.DataScope scope = new B.DataScope(connection)) {
-                scope.A().a(new D.UpdateCommand(new Services.TableName(StringTable.O()), new D.BinaryExpression(D.FilterOperator.Equal, new Services.ColumnReference(StringTable.o()), new Services.ColumnValue(id))));
-                scope.a();
+        public void DeleteImage(DataAccess.DbSession connection, System.Guid id) {
+            using (DataAccess.ScopedHandle scope = new DataAccess.ScopedHandle(connection)) {
+                scope.GetInner().ExecuteNonQuery(new Expressions.DeleteStatement(new Sql.TableIdentifier(StringTable.O()), new Expressions.BinaryExpression(Expressions.FilterOperator.Equal, new Sql.ColumnRef(StringTable.o()), new Sql.ConstantValue(id))));
+                scope.Release();
             }
         }
         
-        public void SaveRecordHeader(B.DataConnection connection, System.Guid id, System.Guid index, System.DateTime timestamp, string comment, System.Nullable<System.DateTime> endDate) {
+        public void SaveRecordHeader(DataAccess.DbSession connection, System.Guid id, System.Guid index, System.DateTime timestamp, string comment, System.Nullable<System.DateTime> endDate) {
             System.Collections.Generic.Dictionary<string, object> values = new System.Collections.Generic.Dictionary<string, object>();
             values.Add(RxColumnKeys.IndexKey, index);
             values.Add(StringTable.DP(), timestamp);
@@ -342,12 +342,12 @@ namespace App.Catalog {
             else {
                 values.Add(StringTable.Gh(), null);
             }
-            values.Add(StringTable.GI(), Services.ServiceLocator<b.ErrorLogger>.a().C());
-            values.Add(StringTable.Gi(), Services.ServiceLocator<b.ErrorLogger>.a().c());
+            values.Add(StringTable.GI(), Sql.Singleton<App.Storage.Xml.LoggerBase>.GetInstance().GetName());
+            values.Add(StringTable.Gi(), Sql.Singleton<App.Storage.Xml.LoggerBase>.GetInstance().GetDescription());
             this.SetValues(connection, id, values, false);
         }
 
-        public void SetRecordIndex(B.DataConnection connection, System.Guid id, System.Guid index) {
+        public void SetRecordIndex(DataAccess.DbSession connection, System.Guid id, System.Guid index) {
             System.Collections.Generic.Dictionary<string, object> values = new System.Collections.Generic.Dictionary<string, object>();
             values.Add(RxColumnKeys.IndexKey, index);
             values.Add(StringTable.DP(), null);
@@ -361,7 +361,7 @@ namespace App.Catalog {
     }
     
     public class ClassOrderRecord {
-        [D.ColumnAttribute("ID", true)]
+        [Expressions.ColumnMap("ID", true)]
         public System.Guid Id;
         
         private string listGenRuleId;
@@ -380,7 +380,7 @@ namespace App.Catalog {
             Id = System.Guid.Empty;
         }
         
-        [D.ColumnAttribute("LISTGENRULEID")]
+        [Expressions.ColumnMap("LISTGENRULEID")]
         public string ListGenRuleId {
             get {
                 return this.listGenRuleId;
@@ -390,7 +390,7 @@ namespace App.Catalog {
             }
         }
         
-        [D.ColumnAttribute("NAMESINGULAR")]
+        [Expressions.ColumnMap("NAMESINGULAR")]
         public string SingularName {
             get {
                 return this.singularName;
@@ -400,7 +400,7 @@ namespace App.Catalog {
             }
         }
         
-        [D.ColumnAttribute("NAMEPLURAL")]
+        [Expressions.ColumnMap("NAMEPLURAL")]
         public string PluralName {
             get {
                 return this.pluralName;
@@ -410,7 +410,7 @@ namespace App.Catalog {
             }
         }
         
-        [D.ColumnAttribute("IMAGESINGULAR")]
+        [Expressions.ColumnMap("IMAGESINGULAR")]
         public string SingularImage {
             get {
                 return this.singularImage;
@@ -420,7 +420,7 @@ namespace App.Catalog {
             }
         }
         
-        [D.ColumnAttribute("IMAGEPLURAL")]
+        [Expressions.ColumnMap("IMAGEPLURAL")]
         public string PluralImage {
             get {
                 return this.pluralImage;
@@ -430,7 +430,7 @@ namespace App.Catalog {
             }
         }
         
-        [D.ColumnAttribute("CLASSORDER")]
+        [Expressions.ColumnMap("CLASSORDER")]
         public int Order {
             get {
                 return this.order;
@@ -444,7 +444,7 @@ namespace App.Catalog {
     internal class QueryTable {
         public RelationRow tableInfo;
         
-        public Services.cN tableRef;
+        public Sql.JoinTable tableRef;
         
         public string key;
         
@@ -456,13 +456,13 @@ namespace App.Catalog {
             if ((tableInfo != null)) {
                 return tableInfo.Name;
             }
-            return ((Services.TableName)(tableRef.TableRef.Table)).TableName;
+            return ((Sql.TableIdentifier)(tableRef.TableRef.Table)).TableName;
         }
     }
     
     internal class QueryTableCollection : System.Collections.ObjectModel.KeyedCollection<string, QueryTable> {
         public QueryTableCollection() : 
-                base(B.KeyComparer.A()) {
+                base(DataAccess.ComparerFactory.A()) {
         }
         
         public QueryTable GetOrAddByName(string name, string alias, ObjectType objectType) {
@@ -474,7 +474,7 @@ namespace App.Catalog {
                 return this[key];
             }
             QueryTable table = new QueryTable();
-            table.tableInfo = objectType.GetRelations().A(name);
+            table.tableInfo = objectType.GetRelations().Find(name);
             table.key = key;
             table.alias = alias;
             QueryTable result = table;
@@ -482,11 +482,11 @@ namespace App.Catalog {
             return result;
         }
         
-        public QueryTable GetOrAddByRef(Services.cN reference, ObjectType objectType) {
-            Services.TableName tableName = (reference.TableRef.Table as Services.TableName);
+        public QueryTable GetOrAddByRef(Sql.JoinTable reference, ObjectType objectType) {
+            Sql.TableIdentifier tableName = (reference.TableRef.Table as Sql.TableIdentifier);
             if (((objectType != null) 
-                        && (B.AccountNames.A(tableName.TableName, objectType.ObjectKey) == false))) {
-                throw new PolicyException(StringTable.GK(), new object[] {
+                        && (DataAccess.NameComparer.A(tableName.TableName, objectType.ObjectKey) == false))) {
+                throw new Reporting.QueryException(StringTable.GK(), new object[] {
                             objectType.ObjectKey,
                             tableName.TableName});
             }

@@ -8,12 +8,12 @@ using System.IO.Compression;
 using System.Xml;
 using App.Bootstrap;
 using App.Catalog;
-using B;
-using b;
-using Contracts;
-using D;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
 using Reporting;
-using Services;
+using Sql;
+using ColumnDefinition = App.Catalog.ColumnDefinition;
 
 namespace App.Import
 {
@@ -43,7 +43,7 @@ namespace App.Import
 
         #region Fields
 
-        private DataConnection connection;
+        private DbSession connection;
         private RecordStore recordStore;
         private ImportSession session;
         private System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, ColumnDefinition>> importedColumns;
@@ -64,20 +64,20 @@ namespace App.Import
         {
             if (progress != null)
             {
-                progress.A(FormatMainMessage);
-                progress.a(FormatDetailMessage);
+                progress.SetTopFormatter(FormatMainMessage);
+                progress.SetBottomFormatter(FormatDetailMessage);
             }
 
             // Collects the extra columns created while reading definitions, keyed by table name
             // and then column name. ImportRecordSet later merges these over the schema columns, so
             // this must be rebuilt for each call.
-            importedColumns = new Dictionary<string, Dictionary<string, ColumnDefinition>>(KeyComparer.A());
+            importedColumns = new Dictionary<string, Dictionary<string, ColumnDefinition>>(ComparerFactory.A());
 
             session = new ImportSession();
 
             try
             {
-                ScanCounters counters = session.a();
+                ScanCounters counters = session.GetRegistration();
 
                 // In the default mode the existing data is replaced, so counting starts from zero
                 // instead of adding to the stored totals.
@@ -89,7 +89,7 @@ namespace App.Import
                 connection = AppBootstrap.CurrentSession();
                 recordStore = new RecordStore();
 
-                System.IO.Stream stream = Queries.B(path);
+                System.IO.Stream stream = Helpers.OpenPossiblyCompressedFile(path);
 
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.CloseInput = true;
@@ -99,7 +99,7 @@ namespace App.Import
                 using (XmlReader reader = XmlReader.Create(stream, settings))
                 {
                     // Positions the reader on the root element before its attributes are read.
-                    bV.A(reader, false, new string[] { StringTable.bb() });
+                    XmlHelpers.ReadExpectedElement(reader, false, new string[] { StringTable.bb() });
 
                     if (reader.HasAttributes)
                     {
@@ -122,7 +122,7 @@ namespace App.Import
                     {
                         if (progress != null)
                         {
-                            progress.a(new ProgressEvent(0, 100, 100, StringTable.bD(), true));
+                            progress.ApplyStage(new ProgressStage(0, 100, 100, StringTable.bD(), true));
                         }
                         // Steps past the root element so that ImportCounters starts on the counter
                         // section. The sections that follow are read in file order, so the order
@@ -131,7 +131,7 @@ namespace App.Import
                         ImportCounters(reader, counters, mode);
                         if (progress != null)
                         {
-                            progress.a();
+                            progress.Root();
                         }
                     }
                     else
@@ -140,25 +140,25 @@ namespace App.Import
                         // Counters, definitions and the class tree share one scope, and scope.a()
                         // is only reached on success. Records are imported afterwards, outside
                         // this scope, one class at a time.
-                        using (DataScope scope = new DataScope(connection))
+                        using (ScopedHandle scope = new ScopedHandle(connection))
                         {
                             // Replace mode clears the existing data and restarts the bootstrap and
                             // schema. The session is then recreated so that it does not hold state
                             // from before the reset.
                             if (mode == default(LoadState))
                             {
-                                ImportSession.a(connection);
+                                ImportSession.ClearAll(connection);
 
                                 AppBootstrap.Start();
 
-                                ServiceLocator<MetadataSchema>.B();
+                                Singleton<MetadataSchema>.Resolve();
                                 session.Dispose();
                                 session = new ImportSession();
                             }
 
                             if (progress != null)
                             {
-                                progress.a(new ProgressEvent(0, 1, 100, StringTable.bD(), true));
+                                progress.ApplyStage(new ProgressStage(0, 1, 100, StringTable.bD(), true));
                             }
 
                             reader.Read();
@@ -166,26 +166,26 @@ namespace App.Import
 
                             if (progress != null)
                             {
-                                progress.a();
+                                progress.Root();
                             }
 
                             if (progress != null)
                             {
-                                progress.a(new ProgressEvent(2, 4, 100, StringTable.bH(), true));
+                                progress.ApplyStage(new ProgressStage(2, 4, 100, StringTable.bH(), true));
                             }
                             // The section read here comes between the counters and the
                             // definitions. It must be consumed so that the reader lands on the
                             // definitions element.
-                            new b.bD();
-                            b.bD.A(reader);
+                            new DatabaseSchema();
+                            DatabaseSchema.LoadFromReader(reader);
                             if (progress != null)
                             {
-                                progress.a();
+                                progress.Root();
                             }
 
                             if (progress != null)
                             {
-                                progress.a(new ProgressEvent(5, 9, 100, StringTable.bh(), true));
+                                progress.ApplyStage(new ProgressStage(5, 9, 100, StringTable.bh(), true));
                             }
                             ImportDefinitions(reader, scope, progress);
                             // The returned map translates each class id in the file into the id
@@ -197,20 +197,20 @@ namespace App.Import
                             SkipSection(reader);
                             if (progress != null)
                             {
-                                progress.a();
+                                progress.Root();
                             }
 
                             if (progress != null)
                             {
-                                progress.a(new ProgressEvent(10, 99, 100, StringTable.K(), true));
+                                progress.ApplyStage(new ProgressStage(10, 99, 100, StringTable.K(), true));
                             }
-                            scope.a();
+                            scope.Release();
                         }
 
-                        ImportRecords(reader, classMap, mode, (IProgressSink)progress);
+                        ImportRecords(reader, classMap, mode, (IExpressionNode)progress);
                         if (progress != null)
                         {
-                            progress.a();
+                            progress.Root();
                         }
                     }
                 }
@@ -223,19 +223,19 @@ namespace App.Import
             }
         }
 
-        private void DeleteClassRows(Guid? classId, DataScope scope)
+        private void DeleteClassRows(Guid? classId, ScopedHandle scope)
         {
             // Clears four related tables. A null classId gives no condition and so affects every
             // row. For a single class, one of the tables is filtered on a different key column
             // than the other three.
             foreach (string table in new string[] { StringTable.bs(), StringTable.bL(), StringTable.bk(), StringTable.bl() })
             {
-                Condition condition = null;
+                SqlCondition condition = null;
                 if (classId.HasValue)
                 {
-                    condition = new BinaryExpression(FilterOperator.Equal, new ColumnReference(table == StringTable.bk() ? StringTable.o() : StringTable.br()), new Services.ColumnValue(classId.Value));
+                    condition = new BinaryExpression(FilterOperator.Equal, new ColumnRef(table == StringTable.bk() ? StringTable.o() : StringTable.br()), new ConstantValue(classId.Value));
                 }
-                scope.A().a(new UpdateCommand(new TableName(table), condition));
+                scope.GetInner().ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table), condition));
             }
         }
 
@@ -243,24 +243,24 @@ namespace App.Import
         /// Inserts one row from string values. Each string is typed using the column definition for
         /// the table, so every key must be a column of that table.
         /// </summary>
-        private void InsertRow(DataScope scope, string table, IDictionary<String, String> values)
+        private void InsertRow(ScopedHandle scope, string table, IDictionary<String, String> values)
         {
-            ColumnValueList list = new ColumnValueList();
-            b.bd definition = scope.A().b().B().A(table);
+            ColumnAssignmentList list = new ColumnAssignmentList();
+            TableSchema definition = scope.GetInner().TableMap.Tables.Find(table);
             foreach (KeyValuePair<String, String> pair in values)
             {
                 string name = pair.Key;
                 string value = pair.Value;
-                list.Add(new D.ColumnValue(name, new Services.ColumnValue((object)value, definition.A().A(name).FN)));
+                list.Add(new ColumnAssignment(name, new ConstantValue((object)value, definition.Columns.Find(name).ColumnType)));
             }
-            scope.A().a(new InsertCommand(new TableName(table), list));
+            scope.GetInner().ExecuteNonQuery(new InsertStatement(new TableIdentifier(table), list));
         }
 
         private void SkipSection(XmlReader reader)
         {
             if (reader.Name == StringTable.bK())
             {
-                B.Bx.A(reader, StringTable.bK(), new B.Bx.Bz(SkipElementName), new B.Bx.bA(SkipAttributes), new B.Bx.ba(SkipAttribute), new B.Bx.bB(SkipFlush), new B.Bx.bb(SkipClear));
+                XmlDataSerializer.ReadRow(reader, StringTable.bK(), new XmlDataSerializer.ElementStartHandler(SkipElementName), new XmlDataSerializer.RowStartHandler(SkipAttributes), new XmlDataSerializer.ValueHandler(SkipAttribute), new XmlDataSerializer.RowEndHandler(SkipFlush), new XmlDataSerializer.ElementEndHandler(SkipClear));
             }
         }
 
@@ -269,7 +269,7 @@ namespace App.Import
         /// first and saved afterwards, and only those whose names were added to pendingNames by a
         /// list rule are saved. The key-pair table is written back once, at the end.
         /// </summary>
-        private void ImportDefinitions(XmlReader reader, DataScope scope, ProgressReporter progress)
+        private void ImportDefinitions(XmlReader reader, ScopedHandle scope, ProgressReporter progress)
         {
             DataSetContext context = new DataSetContext();
             context.target = scope;
@@ -280,13 +280,13 @@ namespace App.Import
 
             // Maps the three user-defined table names to the search scope used when their extra
             // columns are created.
-            Dictionary<string, SearchScope> optionMap = new Dictionary<string, SearchScope>(KeyComparer.A());
+            Dictionary<string, SearchScope> optionMap = new Dictionary<string, SearchScope>(ComparerFactory.A());
             optionMap.Add(TableNames.UserDefinedTable, SearchScope.Subtree);
             optionMap.Add(TableNames.ScriptedTable, SearchScope.Self);
             optionMap.Add(TableNames.ScriptedUserTable, SearchScope.Children);
             context.optionMap = optionMap;
 
-            context.dataTable = context.target.A().B(ExpressionBuilder.a(StringTable.Cc(), (Condition)null));
+            context.dataTable = context.target.GetInner().QueryTable(QueryFactory.CreateSelect(StringTable.Cc(), (SqlCondition)null));
             // Loads every existing key pair so that pairs repeated in the file are not added a
             // second time.
             context.rowKeys = new Dictionary<RowKey, bool>();
@@ -296,19 +296,19 @@ namespace App.Import
             }
 
             context.pendingItems = new List<ReportDefinition>();
-            context.pendingNames = new Dictionary<string, bool>(KeyComparer.A());
+            context.pendingNames = new Dictionary<string, bool>(ComparerFactory.A());
 
-            B.Bx.A(reader, StringTable.bJ(), new B.Bx.Bz(context.SetElementName), new B.Bx.bA(context.StartAttributes), new B.Bx.ba(context.AddAttribute), new B.Bx.bB(context.FlushElement), new B.Bx.bb(context.ClearElement));
+            XmlDataSerializer.ReadRow(reader, StringTable.bJ(), new XmlDataSerializer.ElementStartHandler(context.SetElementName), new XmlDataSerializer.RowStartHandler(context.StartAttributes), new XmlDataSerializer.ValueHandler(context.AddAttribute), new XmlDataSerializer.RowEndHandler(context.FlushElement), new XmlDataSerializer.ElementEndHandler(context.ClearElement));
 
             foreach (ReportDefinition report in context.pendingItems)
             {
-                if (context.pendingNames.ContainsKey(report.Name()))
+                if (context.pendingNames.ContainsKey(report.Name))
                 {
-                    report.SaveToDatabase(context.target.A());
+                    report.SaveToDatabase(context.target.GetInner());
                 }
             }
 
-            context.target.A().a(context.dataTable);
+            context.target.GetInner().SaveChanges(context.dataTable);
         }
 
         /// <summary>
@@ -319,21 +319,21 @@ namespace App.Import
         /// </summary>
         private void ImportCounters(XmlReader reader, ScanCounters counters, LoadState mode)
         {
-            RowItem[] items = new RowItem[2];
-            items[0] = new RowItem(new D.DC(D.Db.Id), StringTable.Cd());
-            items[1] = new RowItem(new ColumnReference(StringTable.bF()), StringTable.CE());
-            DataQuery query = new DataQuery(new ColumnList(items), new ColumnList2(StringTable.K()), (Condition)null);
+            SelectColumn[] items = new SelectColumn[2];
+            items[0] = new SelectColumn(new DateFunctionNode(ExpressionKind.NewId), StringTable.Cd());
+            items[1] = new SelectColumn(new ColumnRef(StringTable.bF()), StringTable.CE());
+            SelectStatement query = new SelectStatement(new SelectColumnCollection(items), new DerivedTable(StringTable.K()), (SqlCondition)null);
 
             Dictionary<Guid, string> existing = new Dictionary<Guid, string>();
-            using (DataReader rows = connection.b(query))
+            using (IRowValues rows = connection.QueryReader(query))
             {
-                while (rows.a())
+                while (rows.Advance())
                 {
                     existing.Add((Guid)((IDictionary<string, object>)rows)[StringTable.Cd()], (string)((IDictionary<string, object>)rows)[StringTable.CE()]);
                 }
             }
 
-            bV.A(reader, false, new string[] { StringTable.bN() });
+            XmlHelpers.ReadExpectedElement(reader, false, new string[] { StringTable.bN() });
 
             // An empty counter element has no children, so the reader only steps past it.
             if (reader.IsEmptyElement)
@@ -343,7 +343,7 @@ namespace App.Import
             }
 
             reader.Read();
-            while (bV.A(reader, true, new string[] { StringTable.bO() }) != null)
+            while (XmlHelpers.ReadExpectedElement(reader, true, new string[] { StringTable.bO() }) != null)
             {
                 string name = reader.GetAttribute(StringTable.bp());
                 Guid id = new Guid(reader.GetAttribute(StringTable.Bu()));
@@ -357,9 +357,9 @@ namespace App.Import
                     counters.AddCount(existing[id], -1, true);
                     counters.AddCount(name, 1, true);
                 }
-                bV.A(reader);
+                XmlHelpers.ReadElementText(reader);
             }
-            bV.A(reader);
+            XmlHelpers.ReadElementText(reader);
         }
 
         /// <summary>
@@ -368,25 +368,25 @@ namespace App.Import
         /// id, Loaded sets it to Guid.Empty so that its records are not saved, and Loading clears
         /// it through the session.
         /// </summary>
-        private void ImportRecords(XmlReader reader, IDictionary<Guid, Guid> classMap, LoadState mode, IProgressSink progress)
+        private void ImportRecords(XmlReader reader, IDictionary<Guid, Guid> classMap, LoadState mode, IExpressionNode progress)
         {
-            bV.A(reader, false, new string[] { StringTable.bQ() });
+            XmlHelpers.ReadExpectedElement(reader, false, new string[] { StringTable.bQ() });
             // The total is taken only from the count attribute and is used just for progress. If
             // the attribute is missing, Convert gives 0.
             int total = Convert.ToInt32(reader.GetAttribute(StringTable.bn()));
             int index = 0;
             reader.Read();
 
-            while (bV.A(reader, true, new string[] { StringTable.bO() }) != null)
+            while (XmlHelpers.ReadExpectedElement(reader, true, new string[] { StringTable.bO() }) != null)
             {
-                using (DataScope scope = new DataScope(connection))
+                using (ScopedHandle scope = new ScopedHandle(connection))
                 {
                     Guid classId = new Guid(reader.GetAttribute(StringTable.Bd()));
 
-                    RowItem[] items = new RowItem[1];
-                    items[0] = new RowItem(new D.DC(D.Db.Id));
-                    DataQuery query = new DataQuery(new ColumnList(items), new ColumnList2(StringTable.K()), new BinaryExpression(FilterOperator.Equal, new D.DC(D.Db.Id), new Services.ColumnValue(classId)));
-                    DataTable existing = connection.B(query);
+                    SelectColumn[] items = new SelectColumn[1];
+                    items[0] = new SelectColumn(new DateFunctionNode(ExpressionKind.NewId));
+                    SelectStatement query = new SelectStatement(new SelectColumnCollection(items), new DerivedTable(StringTable.K()), new BinaryExpression(FilterOperator.Equal, new DateFunctionNode(ExpressionKind.NewId), new ConstantValue(classId)));
+                    DataTable existing = connection.QueryTable(query);
                     if (existing.Rows.Count > 0)
                     {
                         if (mode == LoadState.Failed)
@@ -399,7 +399,7 @@ namespace App.Import
                         }
                         else if (mode == LoadState.Loading)
                         {
-                            session.A(connection, classId, false);
+                            session.ClearObject(connection, classId, false);
                         }
                     }
 
@@ -408,7 +408,7 @@ namespace App.Import
                     int setIndex = 0;
                     if (progress != null)
                     {
-                        progress.a(new ProgressEvent(index++, total, className, true));
+                        progress.ApplyStage(new ProgressStage(index++, total, className, true));
                     }
 
                     reader.Read();
@@ -416,9 +416,9 @@ namespace App.Import
                     {
                         if (!reader.IsEmptyElement)
                         {
-                            DataTable members = scope.A().B(ExpressionBuilder.a(StringTable.bs(), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.bT()), new Services.ColumnValue(classId))));
+                            DataTable members = scope.GetInner().QueryTable(QueryFactory.CreateSelect(StringTable.bs(), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.bT()), new ConstantValue(classId))));
                             reader.Read();
-                            while (bV.A(reader, true, new string[] { StringTable.bt() }) != null)
+                            while (XmlHelpers.ReadExpectedElement(reader, true, new string[] { StringTable.bt() }) != null)
                             {
                                 string parentText = reader.GetAttribute(StringTable.bU());
                                 reader.Read();
@@ -439,35 +439,35 @@ namespace App.Import
                                     }
                                     members.Rows.Add(row);
                                 }
-                                bV.A(reader);
+                                XmlHelpers.ReadElementText(reader);
                             }
-                            scope.A().a(members);
+                            scope.GetInner().SaveChanges(members);
                         }
                         reader.Read();
                     }
 
-                    while (bV.A(reader, true, new string[] { StringTable.Ce() }) != null)
+                    while (XmlHelpers.ReadExpectedElement(reader, true, new string[] { StringTable.Ce() }) != null)
                     {
                         string setName = reader.GetAttribute(StringTable.bq());
                         if (progress != null)
                         {
-                            progress.a(new ProgressEvent(setIndex++, setCount, setName, true));
+                            progress.ApplyStage(new ProgressStage(setIndex++, setCount, setName, true));
                         }
                         ImportRecordSet(reader, classId, progress);
                         if (progress != null)
                         {
-                            progress.a();
+                            progress.Root();
                         }
                     }
-                    bV.A(reader);
-                    scope.a();
+                    XmlHelpers.ReadElementText(reader);
+                    scope.Release();
                     if (progress != null)
                     {
-                        progress.a();
+                        progress.Root();
                     }
                 }
             }
-            bV.A(reader);
+            XmlHelpers.ReadElementText(reader);
         }
 
         /// <summary>
@@ -475,18 +475,18 @@ namespace App.Import
         /// come from the schema for the table, with the columns created during this import taking
         /// precedence when names clash. An element whose name matches no known column throws.
         /// </summary>
-        private void ImportRecordSet(XmlReader reader, Guid classId, IProgressSink progress)
+        private void ImportRecordSet(XmlReader reader, Guid classId, IExpressionNode progress)
         {
-            bV.A(reader, false, new string[] { StringTable.Ce() });
+            XmlHelpers.ReadExpectedElement(reader, false, new string[] { StringTable.Ce() });
             string tableName = reader.GetAttribute(StringTable.bq());
             int total = Convert.ToInt32(reader.GetAttribute(StringTable.CF()));
             int index = 0;
 
-            Dictionary<string, ColumnDefinition> columns = new Dictionary<string, ColumnDefinition>(KeyComparer.A());
-            ObjectType objectType = ServiceLocator<MetadataSchema>.a().A(StringTable.K());
+            Dictionary<string, ColumnDefinition> columns = new Dictionary<string, ColumnDefinition>(ComparerFactory.A());
+            ObjectType objectType = Singleton<MetadataSchema>.GetInstance().Find(StringTable.K());
             foreach (ColumnDefinition column in objectType.GetColumns())
             {
-                if (AccountNames.A(column.Table, tableName))
+                if (NameComparer.A(column.Table, tableName))
                 {
                     columns.Add(column.Column, column);
                 }
@@ -501,12 +501,12 @@ namespace App.Import
                 }
             }
 
-            TableDefinition table = ServiceLocator<MetadataSchema>.a().GetTables().A(tableName);
+            TableDefinition table = Singleton<MetadataSchema>.GetInstance().GetTables().Find(tableName);
 
             if (!reader.IsEmptyElement)
             {
                 reader.Read();
-                while (bV.A(reader, true, new string[] { StringTable.CG() }) != null)
+                while (XmlHelpers.ReadExpectedElement(reader, true, new string[] { StringTable.CG() }) != null)
                 {
                     RowValues values = new RowValues();
                     reader.Read();
@@ -517,42 +517,42 @@ namespace App.Import
 
                     while (true)
                     {
-                        string name = bV.A(reader, true, new string[0]);
+                        string name = XmlHelpers.ReadExpectedElement(reader, true, new string[0]);
                         if (name == null)
                         {
                             break;
                         }
-                        string value = bV.A(reader);
+                        string value = XmlHelpers.ReadElementText(reader);
                         // Every element sets objectId, so a row with no child elements keeps
                         // Guid.Empty and is not saved.
                         objectId = classId;
 
                         // Object-id and composite-of values from the file are ignored whenever
                         // they are non-empty; the class id takes their place.
-                        if ((AccountNames.A(name, RxColumnKeys.ObjectIdKey) || AccountNames.A(name, RxColumnKeys.CompOfKey)) && !string.IsNullOrEmpty(value))
+                        if ((NameComparer.A(name, RxColumnKeys.ObjectIdKey) || NameComparer.A(name, RxColumnKeys.CompOfKey)) && !string.IsNullOrEmpty(value))
                         {
                             continue;
                         }
 
-                        if (AccountNames.A(name, RxColumnKeys.IndexKey))
+                        if (NameComparer.A(name, RxColumnKeys.IndexKey))
                         {
                             values.SetId(new KeyValue(table.HasGuidIndex ? (object)new Guid(value) : int.Parse(value)));
                             // If the stored index cannot be used, a fresh key of the same kind,
                             // Guid or int, is generated instead.
                             if (RecordStore.NeedsRefresh(table, values.GetId()))
                             {
-                                values.SetId(KeyValue.A(table.HasGuidIndex));
+                                values.SetId(KeyValue.Create(table.HasGuidIndex));
                             }
                         }
-                        else if (AccountNames.A(name, RxColumnKeys.ValidFromKey))
+                        else if (NameComparer.A(name, RxColumnKeys.ValidFromKey))
                         {
                             validFrom = DateTime.Parse(value);
                         }
-                        else if (AccountNames.A(name, RxColumnKeys.ValidToKey))
+                        else if (NameComparer.A(name, RxColumnKeys.ValidToKey))
                         {
                             validTo = DateTime.Parse(value);
                         }
-                        else if (AccountNames.A(name, RxColumnKeys.UserIdKey))
+                        else if (NameComparer.A(name, RxColumnKeys.UserIdKey))
                         {
                             userId = value;
                         }
@@ -561,11 +561,11 @@ namespace App.Import
                             // In this table, this column stores a field name. It is replaced by
                             // the matching field id in string form and saved under a different
                             // column.
-                            if (AccountNames.A(tableName, StringTable.GetString8()) && AccountNames.A(name, StringTable.L()))
+                            if (NameComparer.A(tableName, StringTable.GetString8()) && NameComparer.A(name, StringTable.L()))
                             {
                                 foreach (KeyValuePair<string, Guid> field in RecordStore.FieldIds)
                                 {
-                                    if (AccountNames.A(field.Key, value))
+                                    if (NameComparer.A(field.Key, value))
                                     {
                                         value = field.Value.ToString(StringTable.bo());
                                     }
@@ -576,16 +576,16 @@ namespace App.Import
                             ColumnDefinition column;
                             if (!columns.TryGetValue(name, out column))
                             {
-                                throw new b.bC(StringTable.Cf(), new object[] { tableName, name });
+                                throw new QueryException(StringTable.Cf(), new object[] { tableName, name });
                             }
-                            values.AddValue(new FieldValue(column, new Services.ColumnValue((object)value, column.DataType)));
+                            values.AddValue(new FieldValue(column, new ConstantValue((object)value, column.DataType)));
                         }
                     }
 
-                    bV.A(reader);
+                    XmlHelpers.ReadElementText(reader);
                     if (progress != null)
                     {
-                        progress.A(new ProgressEvent(++index, total, (string)null));
+                        progress.ReportStage(new ProgressStage(++index, total, (string)null));
                     }
                     if (objectId != Guid.Empty)
                     {
@@ -593,32 +593,32 @@ namespace App.Import
                     }
                 }
             }
-            bV.A(reader);
+            XmlHelpers.ReadElementText(reader);
         }
 
         /// <summary>
         /// Builds the main progress line from the top-level stage. Unknown stages return the
         /// fallback text.
         /// </summary>
-        private static string FormatMainMessage(IProgressSource source)
+        private static string FormatMainMessage(ProgressStageList source)
         {
-            ProgressEvent current = source.a(0);
+            ProgressStage current = source.GetAt(0);
             if (current != null)
             {
-                if (current.b() == StringTable.bH())
+                if (current.GetLabel() == StringTable.bH())
                 {
                     return AppBootstrap.FormatText(StringTable.Cg(), new object[0]);
                 }
-                else if (current.b() == StringTable.bh())
+                else if (current.GetLabel() == StringTable.bh())
                 {
                     return AppBootstrap.FormatText(StringTable.CH(), new object[0]);
                 }
-                else if (current.b() == StringTable.K())
+                else if (current.GetLabel() == StringTable.K())
                 {
-                    ProgressEvent detail = source.a(1);
+                    ProgressStage detail = source.GetAt(1);
                     if (detail != null)
                     {
-                        return AppBootstrap.FormatText(StringTable.Ch(), new object[] { detail.b() });
+                        return AppBootstrap.FormatText(StringTable.Ch(), new object[] { detail.GetLabel() });
                     }
                     else
                     {
@@ -633,20 +633,20 @@ namespace App.Import
         /// For the records stage the detail sits two levels down, otherwise one level down. The
         /// count suffix is only added when the total is above zero.
         /// </summary>
-        private static string FormatDetailMessage(IProgressSource source)
+        private static string FormatDetailMessage(ProgressStageList source)
         {
-            ProgressEvent current = source.a(0);
+            ProgressStage current = source.GetAt(0);
             if (current != null)
             {
-                int level = (current.b() == StringTable.K()) ? 2 : 1;
-                ProgressEvent detail = source.a(level);
-                ProgressEvent count = source.a(level + 1);
+                int level = (current.GetLabel() == StringTable.K()) ? 2 : 1;
+                ProgressStage detail = source.GetAt(level);
+                ProgressStage count = source.GetAt(level + 1);
                 if (detail != null && count != null)
                 {
-                    string message = AppBootstrap.FormatText(StringTable.by(), new object[] { detail.b() });
-                    if (count.B() > 0)
+                    string message = AppBootstrap.FormatText(StringTable.by(), new object[] { detail.GetLabel() });
+                    if (count.GetWeight() > 0)
                     {
-                        message += String.Format(StringTable.bZ(), detail.b(), count.A(), count.B());
+                        message += String.Format(StringTable.bZ(), detail.GetLabel(), count.GetStart(), count.GetWeight());
                     }
                     return message;
                 }
@@ -677,7 +677,7 @@ namespace App.Import
 
             public void StartAttributes(int count, int depth, bool isEmpty)
             {
-                this.elementAttributes = new Dictionary<string, string>(KeyComparer.A());
+                this.elementAttributes = new Dictionary<string, string>(ComparerFactory.A());
             }
 
             public void AddAttribute(string name, string value, bool isDefault)
@@ -690,7 +690,7 @@ namespace App.Import
                 // Class rows: Loading deletes the existing rows of the class first, Loaded skips
                 // the class, and Failed gives it a new id. The mapping from the source id to the
                 // written id lets child rows find their parent.
-                if (AccountNames.A(this.currentElement, StringTable.bk()))
+                if (NameComparer.A(this.currentElement, StringTable.bk()))
                 {
                     Guid sourceId = new Guid(this.elementAttributes[StringTable.o()]);
                     if (this.owner.mode == LoadState.Loading)
@@ -713,7 +713,7 @@ namespace App.Import
                     this.owner.importer.InsertRow(this.owner.target, this.currentElement, this.elementAttributes);
                     this.owner.guidMap.Add(sourceId, new Guid(this.elementAttributes[StringTable.o()]));
                 }
-                else if (AccountNames.A(this.currentElement, StringTable.bL()))
+                else if (NameComparer.A(this.currentElement, StringTable.bL()))
                 {
                     Guid sourceId = new Guid(this.elementAttributes[StringTable.o()]);
                     Guid parentId = new Guid(this.elementAttributes[StringTable.br()]);
@@ -732,7 +732,7 @@ namespace App.Import
                         this.owner.guidMap.Add(sourceId, new Guid(this.elementAttributes[StringTable.o()]));
                     }
                 }
-                else if (AccountNames.A(this.currentElement, StringTable.bl()))
+                else if (NameComparer.A(this.currentElement, StringTable.bl()))
                 {
                     Guid parentId = new Guid(this.elementAttributes[StringTable.br()]);
                     Guid mappedParentId;
@@ -764,14 +764,14 @@ namespace App.Import
             public Dictionary<Guid, string> guidNames;
             public ConfigImporter importer;
             public LoadState mode;
-            public DataScope target;
+            public ScopedHandle target;
         }
 
         class DataSetContext
         {
             public string currentElement;
             public ConfigImporter importer;
-            public DataScope target;
+            public ScopedHandle target;
             public Dictionary<string, string> elementAttributes;
             public Dictionary<string, SearchScope> optionMap;
             public DataTable dataTable;
@@ -784,7 +784,7 @@ namespace App.Import
             {
                 if (this.progress != null)
                 {
-                    this.progress.a(new ProgressEvent(start, end, name, true));
+                    this.progress.ApplyStage(new ProgressStage(start, end, name, true));
                 }
 
                 this.currentElement = name;
@@ -792,7 +792,7 @@ namespace App.Import
 
             public void StartAttributes(int count, int depth, bool isEmpty)
             {
-                this.elementAttributes = new Dictionary<string, string>(KeyComparer.A());
+                this.elementAttributes = new Dictionary<string, string>(ComparerFactory.A());
             }
 
             public void AddAttribute(string name, string value, bool isDefault)
@@ -802,7 +802,7 @@ namespace App.Import
 
             public void FlushElement()
             {
-                if (AccountNames.A(this.currentElement, StringTable.GY()))
+                if (NameComparer.A(this.currentElement, StringTable.GY()))
                 {
                     if (this.elementAttributes.ContainsKey(StringTable.gm()))
                     {
@@ -814,12 +814,12 @@ namespace App.Import
                             string columnName = this.elementAttributes[StringTable.gN()];
                             // Converts the type name in the file to ColumnType by name. An unknown
                             // name throws.
-                            ColumnType type = (ColumnType)TypeDescriptor.GetConverter(typeof(ColumnType)).ConvertFrom(this.elementAttributes[StringTable.gn()]);
-                            ColumnDefinition column = this.importer.recordStore.Context().GetOrAddEntry(this.importer.connection, scope, entryName, type);
+                            ColumnDataType type = (ColumnDataType)TypeDescriptor.GetConverter(typeof(ColumnDataType)).ConvertFrom(this.elementAttributes[StringTable.gn()]);
+                            ColumnDefinition column = this.importer.recordStore.Context.GetOrAddEntry(this.importer.connection, scope, entryName, type);
                             Dictionary<string, ColumnDefinition> columns;
                             if (!this.importer.importedColumns.TryGetValue(tableName, out columns))
                             {
-                                columns = new Dictionary<string, ColumnDefinition>(KeyComparer.A());
+                                columns = new Dictionary<string, ColumnDefinition>(ComparerFactory.A());
                                 this.importer.importedColumns.Add(tableName, columns);
                             }
 
@@ -827,23 +827,23 @@ namespace App.Import
                         }
                     }
                 }
-                else if (AccountNames.A(this.currentElement, StringTable.O()))
+                else if (NameComparer.A(this.currentElement, StringTable.O()))
                 {
                     ListGenRuleService service = new ListGenRuleService();
                     Guid id = new Guid(this.elementAttributes[StringTable.o()]);
-                    byte[] image = (byte[])new Services.ColumnValue((object)this.elementAttributes[StringTable.P()], ColumnType.Binary).Value;
-                    service.DeleteImage(this.target.A(), id);
-                    service.SaveImage(this.target.A(), id, image);
+                    byte[] image = (byte[])new ConstantValue((object)this.elementAttributes[StringTable.P()], ColumnDataType.BinaryType).Value;
+                    service.DeleteImage(this.target.GetInner(), id);
+                    service.SaveImage(this.target.GetInner(), id, image);
                 }
-                else if (AccountNames.A(this.currentElement, StringTable.gO()))
+                else if (NameComparer.A(this.currentElement, StringTable.gO()))
                 {
                     ListGenRuleService service = new ListGenRuleService();
                     Guid id = new Guid(this.elementAttributes[StringTable.o()]);
-                    service.DeleteListGenRule(this.target.A(), id);
+                    service.DeleteListGenRule(this.target.GetInner(), id);
                     if (this.elementAttributes.ContainsKey(StringTable.go()))
                     {
                         string ruleName = this.elementAttributes[StringTable.go()];
-                        service.SaveListGenRule(this.target.A(), id, ruleName, this.elementAttributes[StringTable.gP()], this.elementAttributes[StringTable.gp()], this.elementAttributes[StringTable.gQ()], this.elementAttributes[StringTable.gq()], (int)new Services.ColumnValue((object)this.elementAttributes[StringTable.gR()], ColumnType.Int32).Value);
+                        service.SaveListGenRule(this.target.GetInner(), id, ruleName, this.elementAttributes[StringTable.gP()], this.elementAttributes[StringTable.gp()], this.elementAttributes[StringTable.gQ()], this.elementAttributes[StringTable.gq()], (int)new ConstantValue((object)this.elementAttributes[StringTable.gR()], ColumnDataType.IntegerType).Value);
                         // Only rule names with this prefix make a pending report eligible for
                         // saving.
                         if (ruleName.StartsWith(StringTable.n()))
@@ -852,7 +852,7 @@ namespace App.Import
                         }
                     }
                 }
-                else if (AccountNames.A(this.currentElement, StringTable.Cc()))
+                else if (NameComparer.A(this.currentElement, StringTable.Cc()))
                 {
                     Guid sourceId = new Guid(this.elementAttributes[StringTable.CC()]);
                     Guid targetId = new Guid(this.elementAttributes[StringTable.CD()]);
@@ -864,35 +864,35 @@ namespace App.Import
                         this.dataTable.Rows.Add(row);
                     }
                 }
-                else if (AccountNames.A(this.currentElement, StringTable.Y()))
+                else if (NameComparer.A(this.currentElement, StringTable.Y()))
                 {
-                    b.bd definition = AppBootstrap.CurrentSession().b().B().A(StringTable.Y());
+                    TableSchema definition = AppBootstrap.CurrentSession().TableMap.Tables.Find(StringTable.Y());
 
                     DataTable table = new DataTable();
-                    foreach (bE field in definition.A())
+                    foreach (App.Storage.Xml.ColumnDefinition field in definition.Columns)
                     {
-                        table.Columns.Add(field.FH);
+                        table.Columns.Add(field.Name);
                     }
 
                     DataRow row = table.NewRow();
-                    foreach (bE field in definition.A())
+                    foreach (App.Storage.Xml.ColumnDefinition field in definition.Columns)
                     {
-                        if (this.elementAttributes.ContainsKey(field.FH))
+                        if (this.elementAttributes.ContainsKey(field.Name))
                         {
-                            row[field.FH] = this.elementAttributes[field.FH];
+                            row[field.Name] = this.elementAttributes[field.Name];
                         }
                     }
 
                     ReportDefinition report = ReportDefinition.CreateFromRow(row);
                     this.pendingItems.Add(report);
                 }
-                else if (AccountNames.A(this.currentElement, StringTable.BY()))
+                else if (NameComparer.A(this.currentElement, StringTable.BY()))
                 {
                     DocumentRepository repository = new DocumentRepository(this.importer.connection);
                     // Clears the existing documents, keeping back only the data column.
-                    repository.A(StringTable.cR(), System.Guid.Empty, delegate(String name)
+                    repository.LoadWhere(StringTable.cR(), System.Guid.Empty, delegate(String name)
                     {
-                        return !AccountNames.A(name, StringTable.P());
+                        return !NameComparer.A(name, StringTable.P());
                     });
 
                     Document document = new Document();
@@ -906,15 +906,15 @@ namespace App.Import
                     {
                         document.Extension = this.elementAttributes[StringTable.gr()];
                     }
-                    document.IsLink = Queries.B((object)this.elementAttributes[StringTable.gS()]);
+                    document.IsLink = Helpers.ToBoolean((object)this.elementAttributes[StringTable.gS()]);
                     if (this.elementAttributes.ContainsKey(StringTable.gs()))
                     {
                         document.OriginalPath = this.elementAttributes[StringTable.gs()];
                     }
-                    document.Data = this.elementAttributes.ContainsKey(StringTable.P()) ? (byte[])new Services.ColumnValue((object)this.elementAttributes[StringTable.P()], ColumnType.Binary).Value : null;
+                    document.Data = this.elementAttributes.ContainsKey(StringTable.P()) ? (byte[])new ConstantValue((object)this.elementAttributes[StringTable.P()], ColumnDataType.BinaryType).Value : null;
 
                     repository.Add(document);
-                    repository.C();
+                    repository.SaveChanges();
                     document.ClearData();
                     // Documents can carry large binary data, so the bytes are released and a
                     // collection is forced after each one.
@@ -930,7 +930,7 @@ namespace App.Import
                 this.currentElement = null;
                 if (this.progress != null)
                 {
-                    this.progress.a();
+                    this.progress.Root();
                 }
             }
         }

@@ -9,11 +9,12 @@ using System.Windows.Forms;
 using System.Xml;
 using App.Bootstrap;
 using App.Catalog;
-using B;
-using b;
-using c;
-using C;
-using D;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Reporting;
+using Sql;
+using ColumnDefinition = App.Catalog.ColumnDefinition;
 using ICSharpCode.SharpZipLib;
 using ICSharpCode.SharpZipLib.BZip2;
 namespace App.Import
@@ -24,9 +25,9 @@ namespace App.Import
 	/// </summary>
 	public class DatabaseExporter
 	{
-		private DataConnection connection;
-		private static ProgressHandler stageTextHandler;
-		private static ProgressHandler detailTextHandler;
+		private DbSession connection;
+		private static Formatter stageTextHandler;
+		private static Formatter detailTextHandler;
 		private static Predicate<string> schemaFilter;
 		private static Predicate<string> dataFilter;
 		private static Predicate<string> extraFilter;
@@ -45,14 +46,14 @@ namespace App.Import
 			// hands the reporter the same delegate instances.
 			if (((stageTextHandler == null)))
 			{
-				stageTextHandler = new ProgressHandler(GetStageText);
+				stageTextHandler = new Formatter(GetStageText);
 			}
-			reporter.A(stageTextHandler);
+			reporter.SetTopFormatter(stageTextHandler);
 			if (((detailTextHandler == null)))
 			{
-				detailTextHandler = new ProgressHandler(GetDetailText);
+				detailTextHandler = new Formatter(GetDetailText);
 			}
-			reporter.a(detailTextHandler);
+			reporter.SetBottomFormatter(detailTextHandler);
 			var session = AppBootstrap.OpenSession(StringTable.ba());
 			try
 			{
@@ -66,7 +67,7 @@ namespace App.Import
 					worker.settings = settings;
 					// The XML writer fills this 1 MiB pipe while the worker thread drains it into
 					// the file, so producing and compressing run at the same time.
-					worker.pipe = new DU(1024 * 1024);
+					worker.pipe = new BufferedPipeStream(1024 * 1024);
 					try
 					{
 						var thread = new Thread(worker.CompressAndCopy);
@@ -88,81 +89,81 @@ namespace App.Import
 									// The timestamp and the assembly version are stored as root
 									// attributes so the file records when and by which build it
 									// was made.
-									writer.WriteAttributeString(StringTable.bC(), Queries.A(Convert.ToDateTime(DateTime.Now, CultureInfo.InvariantCulture)));
+									writer.WriteAttributeString(StringTable.bC(), Helpers.FormatDateTimeLong(Convert.ToDateTime(DateTime.Now, CultureInfo.InvariantCulture)));
 									writer.WriteAttributeString(StringTable.bc(), typeof(AppBootstrap).Assembly.GetName().Version.ToString());
 									if (((reporter != null)))
 									{
-										reporter.a(new ProgressEvent(0, 1, 100, StringTable.bD(), true));
+										reporter.ApplyStage(new ProgressStage(0, 1, 100, StringTable.bD(), true));
 									}
-									var columns = new ColumnList();
-									columns.Add(new RowItem(new ColumnReference(StringTable.bd()), StringTable.o()));
-									columns.Add(new RowItem(new ColumnReference(StringTable.bE()), StringTable.be()));
-									columns.Add(new RowItem(new ColumnReference(StringTable.bF()), StringTable.bf()));
-									columns.Add(new RowItem(new ColumnReference(StringTable.bG()), StringTable.bg()));
+									var columns = new SelectColumnCollection();
+									columns.Add(new SelectColumn(new ColumnRef(StringTable.bd()), StringTable.o()));
+									columns.Add(new SelectColumn(new ColumnRef(StringTable.bE()), StringTable.be()));
+									columns.Add(new SelectColumn(new ColumnRef(StringTable.bF()), StringTable.bf()));
+									columns.Add(new SelectColumn(new ColumnRef(StringTable.bG()), StringTable.bg()));
 									var order = new OrderByList();
-									order.Add(new SortItem(new ColumnReference(StringTable.be())));
-									var query = new DataQuery(columns, new ColumnList2(StringTable.K()), null, null, order, null);
-									DataTable objects = connection.B(query);
+									order.Add(new OrderByItem(new ColumnRef(StringTable.be())));
+									var query = new SelectStatement(columns, new DerivedTable(StringTable.K()), null, null, order, null);
+									DataTable objects = connection.QueryTable(query);
 									if (((reporter != null)))
 									{
-										reporter.a();
+										reporter.Root();
 									}
 									WriteObjectList(writer, objects);
 									if (((reporter != null)))
 									{
-										reporter.a(new ProgressEvent(2, 4, 100, StringTable.bH(), true));
+										reporter.ApplyStage(new ProgressStage(2, 4, 100, StringTable.bH(), true));
 									}
 									// The schema filter is applied to upper-cased table names.
 									// IsSchemaTable's prefixes must therefore be written in upper
 									// case.
-									b.bD schema = session.b();
+									DatabaseSchema schema = session.TableMap;
 									XmlWriter schemaWriter = writer;
 									if (((schemaFilter == null)))
 									{
 										schemaFilter = new Predicate<string>(IsSchemaTable);
 									}
-									schema.A(schemaWriter, schemaFilter);
+									schema.WriteXml(schemaWriter, schemaFilter);
 									if (((reporter != null)))
 									{
-										reporter.a();
+										reporter.Root();
 									}
 									if (((reporter != null)))
 									{
-										reporter.a(new ProgressEvent(5, 7, 100, StringTable.bh(), true));
+										reporter.ApplyStage(new ProgressStage(5, 7, 100, StringTable.bh(), true));
 									}
 									WriteDataTables(writer, reporter);
 									if (((reporter != null)))
 									{
-										reporter.a();
+										reporter.Root();
 									}
 									if (((reporter != null)))
 									{
-										reporter.a(new ProgressEvent(8, 9, 100, StringTable.bI(), true));
+										reporter.ApplyStage(new ProgressStage(8, 9, 100, StringTable.bI(), true));
 									}
 									WriteSystemTables(writer, reporter);
 									if (((reporter != null)))
 									{
-										reporter.a();
+										reporter.Root();
 									}
 									if (((reporter != null)))
 									{
 										// This stage reuses the 8..9 progress range of the
 										// system-table stage.
-										reporter.a(new ProgressEvent(8, 9, 100, StringTable.bi(), true));
+										reporter.ApplyStage(new ProgressStage(8, 9, 100, StringTable.bi(), true));
 									}
 									WriteExtraTables(writer, reporter);
 									if (((reporter != null)))
 									{
-										reporter.a();
+										reporter.Root();
 									}
 									if (((reporter != null)))
 									{
-										reporter.a(new ProgressEvent(10, 99, 100, StringTable.K(), true));
+										reporter.ApplyStage(new ProgressStage(10, 99, 100, StringTable.K(), true));
 									}
 									WriteObjectData(writer, objects, reporter);
 									if (((reporter != null)))
 									{
-										reporter.a();
+										reporter.Root();
 									}
 									writer.WriteEndElement();
 								}
@@ -177,7 +178,7 @@ namespace App.Import
 						{
 							// The pipe must be closed before Join, or the worker keeps waiting for
 							// more input and Join never returns.
-							worker.pipe.A(true);
+							worker.pipe.CloseWriting(true);
 							thread.Join();
 							// Deleting the temp file is best effort. An error here is swallowed so
 							// it cannot hide the original exception.
@@ -225,102 +226,102 @@ namespace App.Import
 		/// A null filter selects every table. The filter sees the name upper-cased with invariant
 		/// culture.
 		/// </summary>
-		private IList<bd> SelectTables(Predicate<string> filter)
+		private IList<TableSchema> SelectTables(Predicate<string> filter)
 		{
-			var tables = new List<bd>();
-			foreach (bd table in connection.b().B())
+			var tables = new List<TableSchema>();
+			foreach (TableSchema table in connection.TableMap.Tables)
 			{
-				if ((((filter == null)) || filter(table.FH.ToUpper(CultureInfo.InvariantCulture))))
+				if ((((filter == null)) || filter(table.Name.ToUpper(CultureInfo.InvariantCulture))))
 				{
 					tables.Add(table);
 				}
 			}
 			return tables;
 		}
-		private void WriteDataTables(XmlWriter writer, IProgressSink sink)
+		private void WriteDataTables(XmlWriter writer, IExpressionNode sink)
 		{
 			if (((dataFilter == null)))
 			{
 				dataFilter = new Predicate<string>(IsDataTable);
 			}
-			IList<bd> tables = SelectTables(dataFilter);
+			IList<TableSchema> tables = SelectTables(dataFilter);
 			writer.WriteStartElement(StringTable.bJ());
 			writer.WriteAttributeString(StringTable.bj(), Convert.ToString(tables.Count, CultureInfo.InvariantCulture));
 			int index = 0;
-			foreach (bd table in tables)
+			foreach (TableSchema table in tables)
 			{
 				if (((sink != null)))
 				{
 					// The index only advances when a sink exists, because nothing else reads it.
-					sink.a(new ProgressEvent(index, tables.Count, table.FH, true));
+					sink.ApplyStage(new ProgressStage(index, tables.Count, table.Name, true));
 					index = index + 1;
 				}
-				Bx.A(writer, connection, table, null, sink);
+				XmlDataSerializer.WriteTable(writer, connection, table, null, sink);
 				if (((sink != null)))
 				{
-					sink.a();
+					sink.Root();
 				}
 			}
 			writer.WriteEndElement();
 		}
-		private void WriteExtraTables(XmlWriter writer, IProgressSink sink)
+		private void WriteExtraTables(XmlWriter writer, IExpressionNode sink)
 		{
 			if (((extraFilter == null)))
 			{
 				extraFilter = new Predicate<string>(IsExtraTable);
 			}
-			IList<bd> tables = SelectTables(extraFilter);
+			IList<TableSchema> tables = SelectTables(extraFilter);
 			writer.WriteStartElement(StringTable.bK());
 			writer.WriteAttributeString(StringTable.bj(), Convert.ToString(tables.Count, CultureInfo.InvariantCulture));
 			int index = 0;
-			foreach (bd table in tables)
+			foreach (TableSchema table in tables)
 			{
 				if (((sink != null)))
 				{
-					sink.a(new ProgressEvent(index, tables.Count, table.FH, true));
+					sink.ApplyStage(new ProgressStage(index, tables.Count, table.Name, true));
 					index = index + 1;
 				}
-				Bx.A(writer, connection, table, null, sink);
+				XmlDataSerializer.WriteTable(writer, connection, table, null, sink);
 				if (((sink != null)))
 				{
-					sink.a();
+					sink.Root();
 				}
 			}
 			writer.WriteEndElement();
 		}
-		private void WriteSystemTables(XmlWriter writer, IProgressSink sink)
+		private void WriteSystemTables(XmlWriter writer, IExpressionNode sink)
 		{
-			IList<bd> tables = new List<bd>();
+			IList<TableSchema> tables = new List<TableSchema>();
 			// These three tables are looked up by name. One of them is read through a separate
 			// query instead of the generic table dump, and it gets the system-table name so its
 			// XML element matches.
 			foreach (string name in new string[] {StringTable.bk(), StringTable.bL(), StringTable.bl()})
 			{
-				tables.Add(connection.b().B().A(name));
+				tables.Add(connection.TableMap.Tables.Find(name));
 			}
 			writer.WriteStartElement(StringTable.bM());
 			writer.WriteAttributeString(StringTable.bj(), Convert.ToString(tables.Count, CultureInfo.InvariantCulture));
 			int index = 0;
-			foreach (bd table in tables)
+			foreach (TableSchema table in tables)
 			{
 				if (((sink != null)))
 				{
-					sink.a(new ProgressEvent(index, tables.Count, table.FH, true));
+					sink.ApplyStage(new ProgressStage(index, tables.Count, table.Name, true));
 					index = index + 1;
 				}
-				if (AccountNames.A(table.FH, StringTable.bl()))
+				if (NameComparer.A(table.Name, StringTable.bl()))
 				{
-					DataTable data = connection.C(StringTable.bm());
+					DataTable data = connection.QueryTable(StringTable.bm());
 					data.TableName = StringTable.bl();
-					Bx.A(writer, data, (Predicate<DataRow>)null, sink);
+					XmlDataSerializer.WriteRows(writer, data, (Predicate<DataRow>)null, sink);
 				}
 				else
 				{
-					Bx.A(writer, connection, table, null, sink);
+					XmlDataSerializer.WriteTable(writer, connection, table, null, sink);
 				}
 				if (((sink != null)))
 				{
-					sink.a();
+					sink.Root();
 				}
 			}
 			writer.WriteEndElement();
@@ -335,9 +336,9 @@ namespace App.Import
 				// The format used for Guids here is also used for the ids in the object-data
 				// section, so the two sections can be cross-referenced.
 				writer.WriteAttributeString(StringTable.Bu(), ((Guid)row[StringTable.o()]).ToString(StringTable.bo()));
-				writer.WriteAttributeString(StringTable.bP(), Queries.A(Convert.ToDateTime(row[StringTable.bg()], CultureInfo.InvariantCulture)));
+				writer.WriteAttributeString(StringTable.bP(), Helpers.FormatDateTimeLong(Convert.ToDateTime(row[StringTable.bg()], CultureInfo.InvariantCulture)));
 				writer.WriteAttributeString(StringTable.bp(), Convert.ToString(row[StringTable.bf()], CultureInfo.InvariantCulture));
-				writer.WriteString(Queries.A(row[StringTable.be()]));
+				writer.WriteString(Helpers.ToNullableString(row[StringTable.be()]));
 				writer.WriteEndElement();
 			}
 			writer.WriteEndElement();
@@ -348,11 +349,11 @@ namespace App.Import
 		/// objects starting at the current row. The result is cached in a DataSet and reused until
 		/// a row outside the cached ids appears.
 		/// </summary>
-		private void WriteObjectData(XmlWriter writer, DataTable objects, IProgressSink sink)
+		private void WriteObjectData(XmlWriter writer, DataTable objects, IExpressionNode sink)
 		{
 			IList<string> tableNames = new List<string>();
 			string tableName;
-			foreach (ColumnDefinition column in ServiceLocator<MetadataSchema>.a().A(StringTable.K()).a())
+			foreach (ColumnDefinition column in Singleton<MetadataSchema>.GetInstance().Find(StringTable.K()).GetColumns())
 			{
 				if (!string.IsNullOrEmpty(column.Table))
 				{
@@ -367,13 +368,13 @@ namespace App.Import
 			writer.WriteAttributeString(StringTable.bn(), objects.Rows.Count.ToString());
 			DataSet cache = new DataSet();
 			List<Guid> cachedIds = new List<Guid>();
-			ProgressEvent progress = null;
+			ProgressStage progress = null;
 			for (int rowIndex = 0; rowIndex < objects.Rows.Count; rowIndex++)
 			{
 				var matcher = new RowMatcher();
 				DataRow row = objects.Rows[rowIndex];
 				matcher.RowId = (Guid)row[StringTable.o()];
-				string objectName = Queries.A(row[StringTable.be()]);
+				string objectName = Helpers.ToNullableString(row[StringTable.be()]);
 				// An id outside the cached batch starts a fresh cache, so the next table lookup
 				// issues a new batched query.
 				if (!cachedIds.Contains(matcher.RowId))
@@ -385,7 +386,7 @@ namespace App.Import
 				writer.WriteAttributeString(StringTable.Bd(), Convert.ToString(matcher.RowId.ToString(StringTable.bo()), CultureInfo.InvariantCulture));
 				writer.WriteAttributeString(StringTable.bq(), Convert.ToString(objectName, CultureInfo.InvariantCulture));
 				writer.WriteStartElement(StringTable.bR());
-				DataTable links = connection.B(new DataQuery(new ColumnList(new string[]{StringTable.br(), StringTable.bS()}), new ColumnList2(StringTable.bs()), new BinaryExpression(FilterOperator.Eq, new ColumnReference(StringTable.bT()), new ColumnValue(matcher.RowId))));
+				DataTable links = connection.QueryTable(new SelectStatement(new SelectColumnCollection(new string[]{StringTable.br(), StringTable.bS()}), new DerivedTable(StringTable.bs()), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.bT()), new ConstantValue(matcher.RowId))));
 				foreach (DataRow link in links.Rows)
 				{
 					writer.WriteStartElement(StringTable.bt());
@@ -401,16 +402,16 @@ namespace App.Import
 				foreach (string name in tableNames)
 				{
 					// The return value is discarded.
-					connection.b().B().A(name);
+					connection.TableMap.Tables.Find(name);
 					if (!cache.Tables.Contains(name))
 					{
 						ColumnDefinition keyColumn = null;
-						ColumnList columns = new ColumnList();
-						foreach (ColumnDefinition definition in ServiceLocator<MetadataSchema>.a().A(StringTable.K()).a())
+						SelectColumnCollection columns = new SelectColumnCollection();
+						foreach (ColumnDefinition definition in Singleton<MetadataSchema>.GetInstance().Find(StringTable.K()).GetColumns())
 						{
 							if ((((definition.Table == name)) && ((definition.Name != StringTable.bu()))))
 							{
-								columns.Add(new RowItem(new ColumnReference(definition.Name), definition.Column));
+								columns.Add(new SelectColumn(new ColumnRef(definition.Name), definition.Column));
 								// The key column is the first column of the table without a
 								// Function, and it feeds the ordering expressions below. If a
 								// table has no such column, keyColumn stays null and the lookup
@@ -421,55 +422,55 @@ namespace App.Import
 								}
 							}
 						}
-						TableDefinition table = ServiceLocator<MetadataSchema>.a().GetTables().A(keyColumn.Table);
+						TableDefinition table = Singleton<MetadataSchema>.GetInstance().GetTables().Find(keyColumn.Table);
 						OrderByList order = new OrderByList();
-						ColumnExpression expression;
+						SqlDataSource expression;
 						// Each Insert(0) pushes earlier columns right. The last insert ends up
 						// first, so the final order is the two id columns, then history columns,
 						// then index and user id, then data.
 						if (table.HoldsUserData)
 						{
-							expression = new DC(Db.wy, new ColumnReference(keyColumn.Name));
-							columns.Insert(0, new RowItem((ColumnExpression)expression.Clone(), RxColumnKeys.UserIdKey));
-							order.Insert(0, new SortItem((ColumnExpression)expression.Clone()));
+							expression = new DateFunctionNode(ExpressionKind.CurrentUser, new ColumnRef(keyColumn.Name));
+							columns.Insert(0, new SelectColumn((SqlDataSource)expression.Clone(), RxColumnKeys.UserIdKey));
+							order.Insert(0, new OrderByItem((SqlDataSource)expression.Clone()));
 						}
 						if (table.IsNotSingle())
 						{
-							expression = new DC(Db.wm, new ColumnReference(keyColumn.Name));
-							columns.Insert(0, new RowItem((ColumnExpression)expression.Clone(), RxColumnKeys.IndexKey));
-							order.Insert(0, new SortItem((ColumnExpression)expression.Clone()));
+							expression = new DateFunctionNode(ExpressionKind.ColumnIndex, new ColumnRef(keyColumn.Name));
+							columns.Insert(0, new SelectColumn((SqlDataSource)expression.Clone(), RxColumnKeys.IndexKey));
+							order.Insert(0, new OrderByItem((SqlDataSource)expression.Clone()));
 						}
 						if (table.KeepsHistory)
 						{
-							expression = new DC(Db.wK);
-							columns.Insert(0, new RowItem(expression, RxColumnKeys.ValidToKey));
+							expression = new DateFunctionNode(ExpressionKind.CurrentTime);
+							columns.Insert(0, new SelectColumn(expression, RxColumnKeys.ValidToKey));
 						}
 						if (table.KeepsHistory)
 						{
-							expression = new DC(Db.wJ);
-							columns.Insert(0, new RowItem(expression, RxColumnKeys.ValidFromKey));
-							order.Insert(0, new SortItem((ColumnExpression)expression.Clone()));
+							expression = new DateFunctionNode(ExpressionKind.CurrentDate);
+							columns.Insert(0, new SelectColumn(expression, RxColumnKeys.ValidFromKey));
+							order.Insert(0, new OrderByItem((SqlDataSource)expression.Clone()));
 						}
 						// These two inserts fill the object-id and component-of keys in opposite
 						// ways depending on HasObjId. One gets the real id column and the other
 						// gets a typed null. RowMatcher checks both keys, so either layout
 						// matches.
-						columns.Insert(0, new RowItem(new DC(Db.wL), table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey));
-						columns.Insert(0, new RowItem(new ColumnValue(null, ColumnType.wz), table.HasObjId ? RxColumnKeys.CompOfKey : RxColumnKeys.ObjectIdKey));
-						Condition filter = null;
+						columns.Insert(0, new SelectColumn(new DateFunctionNode(ExpressionKind.NewId), table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey));
+						columns.Insert(0, new SelectColumn(new ConstantValue(null, ColumnDataType.UniqueIdType), table.HasObjId ? RxColumnKeys.CompOfKey : RxColumnKeys.ObjectIdKey));
+						SqlCondition filter = null;
 						// Example: with 3 tables and rowIndex 10 of 12 rows, the batch covers rows
 						// 10 and 11. The Rows.Count bound stops it there.
 						for (int batchIndex = rowIndex; (((batchIndex - rowIndex) < tableNames.Count) && (batchIndex < objects.Rows.Count)); batchIndex++)
 						{
 							Guid id = (Guid)objects.Rows[batchIndex][StringTable.o()];
-							Condition match = new BinaryExpression(FilterOperator.Eq, new DC(Db.wL), new ColumnValue(id));
+							SqlCondition match = new BinaryExpression(FilterOperator.Equal, new DateFunctionNode(ExpressionKind.NewId), new ConstantValue(id));
 							if (((filter == null)))
 							{
 								filter = match;
 							}
 							else
 							{
-								filter = new CompositeFilter(CompositeOperator.Ex, filter, match);
+								filter = new BinaryCondition(Expressions.SortOrder.Or, filter, match);
 							}
 							// Ids are recorded only while the cache is empty, that is, during the
 							// first table query of a batch, so they are not added again for each
@@ -488,28 +489,28 @@ namespace App.Import
 							{
 								current = objects.Rows.Count - 1;
 							}
-							progress = new ProgressEvent(current, objects.Rows.Count, Queries.A(objects.Rows[current][StringTable.be()]), true);
-							sink.A(progress);
+							progress = new ProgressStage(current, objects.Rows.Count, Helpers.ToNullableString(objects.Rows[current][StringTable.be()]), true);
+							sink.ReportStage(progress);
 						}
 						if (table.KeepsHistory)
 						{
-							filter = ExpressionBuilder.A(filter, new cQ(cp.Eo, new ColumnReference(keyColumn.Name), null, null));
+							filter = QueryFactory.AndConditions(filter, new SqlDateExpression(LineStyle.Column, new ColumnRef(keyColumn.Name), null, null));
 						}
-						DataQuery query = new DataQuery(columns, new ColumnList2(StringTable.K()), filter, null, order, null);
-						DataTable data = connection.B(query);
+						SelectStatement query = new SelectStatement(columns, new DerivedTable(StringTable.K()), filter, null, order, null);
+						DataTable data = connection.QueryTable(query);
 						data.TableName = name;
 						cache.Tables.Add(data);
 					}
 					if (((sink != null)))
 					{
-						sink.a(progress);
+						sink.ApplyStage(progress);
 					}
 					// The cached table holds rows for the whole batch. The predicate keeps only
 					// this object's rows.
-					Bx.A(writer, cache.Tables[name], new Predicate<DataRow>(matcher.MatchesRow), null);
+					XmlDataSerializer.WriteRows(writer, cache.Tables[name], new Predicate<DataRow>(matcher.MatchesRow), null);
 					if (((sink != null)))
 					{
-						sink.a();
+						sink.Root();
 					}
 					position = position + 1;
 				}
@@ -521,59 +522,59 @@ namespace App.Import
 		/// Maps the top-level stage key to display text. During the object-data stage it adds the
 		/// current and total counts from the level-1 event.
 		/// </summary>
-		private static string GetStageText(IProgressSource source)
+		private static string GetStageText(ProgressStageList source)
 		{
-			ProgressEvent stage = source.a(0);
+			ProgressStage stage = source.GetAt(0);
 			if (((stage != null)))
 			{
-				if ((stage.b() == StringTable.bD()))
+				if ((stage.GetLabel() == StringTable.bD()))
 				{
 					return AppBootstrap.FormatText(StringTable.bV(), new object[0]);
 				}
-				if ((stage.b() == StringTable.bH()))
+				if ((stage.GetLabel() == StringTable.bH()))
 				{
 					return AppBootstrap.FormatText(StringTable.bv(), new object[0]);
 				}
-				if ((stage.b() == StringTable.bh()))
+				if ((stage.GetLabel() == StringTable.bh()))
 				{
 					return AppBootstrap.FormatText(StringTable.bW(), new object[0]);
 				}
-				if ((stage.b() == StringTable.bI()))
+				if ((stage.GetLabel() == StringTable.bI()))
 				{
 					return AppBootstrap.FormatText(StringTable.bw(), new object[0]);
 				}
-				if ((stage.b() == StringTable.bi()))
+				if ((stage.GetLabel() == StringTable.bi()))
 				{
 					return AppBootstrap.FormatText(StringTable.bX(), new object[0]);
 				}
-				if ((stage.b() == StringTable.K()))
+				if ((stage.GetLabel() == StringTable.K()))
 				{
-					ProgressEvent step = source.a(1);
+					ProgressStage step = source.GetAt(1);
 					if (((step != null)))
 					{
-						return AppBootstrap.FormatText(StringTable.bx(), new object[] { step.A(), step.B() });
+						return AppBootstrap.FormatText(StringTable.bx(), new object[] { step.GetStart(), step.GetWeight() });
 					}
 					return AppBootstrap.FormatText(StringTable.bY(), new object[0]);
 				}
 			}
 			return StringTable.X();
 		}
-		private static string GetDetailText(IProgressSource source)
+		private static string GetDetailText(ProgressStageList source)
 		{
-			ProgressEvent stage = source.a(0);
+			ProgressStage stage = source.GetAt(0);
 			if (((stage != null)))
 			{
 				// The object-data stage nests one level deeper, so the item and step events are
 				// read from levels 2 and 3 instead of 1 and 2.
-				int level = ((stage.b() == StringTable.K())) ? 2 : 1;
-				ProgressEvent item = source.a(level);
-				ProgressEvent step = source.a(level + 1);
+				int level = ((stage.GetLabel() == StringTable.K())) ? 2 : 1;
+				ProgressStage item = source.GetAt(level);
+				ProgressStage step = source.GetAt(level + 1);
 				if (((item != null)))
 				{
-					string text = AppBootstrap.FormatText(StringTable.by(), new object[] { item.b() });
-					if ((((step != null)) && (step.B() > 0)))
+					string text = AppBootstrap.FormatText(StringTable.by(), new object[] { item.GetLabel() });
+					if ((((step != null)) && (step.GetWeight() > 0)))
 					{
-						text = text + String.Format(StringTable.bZ(), item.b(), step.A(), step.B());
+						text = text + String.Format(StringTable.bZ(), item.GetLabel(), step.GetStart(), step.GetWeight());
 					}
 					return text;
 				}
@@ -615,7 +616,7 @@ namespace App.Import
 		{
 			public OutputFileHolder holder;
 			public CompressionSettings settings;
-			public DU pipe;
+			public BufferedPipeStream pipe;
 			public void CompressAndCopy()
 			{
 				try
@@ -627,12 +628,12 @@ namespace App.Import
 						// largest block size.
 						using (var output = new BZip2OutputStream(holder.Stream, 9))
 						{
-							Queries.A(pipe, output);
+							Helpers.CopyStream(pipe, output);
 						}
 					}
 					else
 					{
-						Queries.A(pipe, holder.Stream);
+						Helpers.CopyStream(pipe, holder.Stream);
 					}
 				}
 				catch (Exception error)
@@ -640,7 +641,7 @@ namespace App.Import
 					// The error is handed to the pipe instead of escaping the thread. This keeps
 					// an unhandled exception from ending the process and leaves the writer side to
 					// see the failure.
-					pipe.A(error);
+					pipe.SetError(error);
 				}
 			}
 		}

@@ -8,12 +8,13 @@ using ICSharpCode.SharpZipLib.BZip2;
 using App.Bootstrap;
 using App.Catalog;
 using b;
-using B;
-using Contracts;
-using D;
-using Repositories;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Mapping;
 using Reporting;
-using Services;
+using Sql;
+using ColumnDefinition = App.Catalog.ColumnDefinition;
 
 namespace App.Import
 {
@@ -38,7 +39,7 @@ namespace App.Import
         /// <summary>
         /// the database connection
         /// </summary>
-        private DataConnection connection;
+        private DbSession connection;
 
         /// <summary>
         /// the record store
@@ -49,7 +50,7 @@ namespace App.Import
         /// Initializes a new instance of the <see cref="DatabaseImporter"/> class.
         /// </summary>
         /// <param name="dbconnection">The DB connection.</param>
-        public DatabaseImporter(DataConnection dbconnection)
+        public DatabaseImporter(DbSession dbconnection)
         {
             if (dbconnection == null)
             {
@@ -57,11 +58,11 @@ namespace App.Import
             }
 
             XmlSerializer serializer;
-            serializer = DataStore.CreateSerializer( typeof( ListPropertyMapping ) );
+            serializer = DataStore.GetSerializer( typeof( ListPropertyMapping ) );
 
             StreamReader reader;
             // The resource stream only gets closed if Deserialize does not throw.
-            reader = new StreamReader( ServiceLocator<DataStore>.Get().OpenResource( "LISchema.xml", typeof( DatabaseImporter ).Assembly ) );
+            reader = new StreamReader( Singleton<DataStore>.GetInstance().OpenResource( "LISchema.xml", typeof( DatabaseImporter ).Assembly ) );
 
             this.schema = (ListPropertyMapping)serializer.Deserialize( reader );
 
@@ -118,7 +119,7 @@ namespace App.Import
         /// </summary>
         /// <param name="dataConnection"></param>
         /// <param name="rules"></param>
-        private void RegisterColumns( DataConnection dataConnection, RecordSet rules )
+        private void RegisterColumns( DbSession dataConnection, RecordSet rules )
         {
             bool changed;
             changed = false;
@@ -139,10 +140,10 @@ namespace App.Import
 
                 // A property whose table matches both scope names would get two mappings; the
                 // later one wins only if the mapping list allows it.
-                if( AccountNames.AreEqual( property.TableName, StringTable.SelfScopeTable() ) )
+                if( NameComparer.AreEqual( property.TableName, StringTable.SelfScopeTable() ) )
                 {
                     ColumnDefinition selfColumn;
-                    selfColumn = this.recordStore.Context().EnsureColumn(dataConnection, SearchScope.Self, columnName, ColumnType.String, out created);
+                    selfColumn = this.recordStore.Context.GetOrAddEntryCore(dataConnection, SearchScope.Self, columnName, ColumnDataType.StringType, out created);
 
                     ListItemMapping selfMapping;
                     selfMapping = new ListItemMapping();
@@ -152,10 +153,10 @@ namespace App.Import
                     this.schema.ListProperty.Add(selfMapping);
                 }
 
-                if(AccountNames.AreEqual(property.TableName, StringTable.SubtreeScopeTable()))
+                if(NameComparer.AreEqual(property.TableName, StringTable.SubtreeScopeTable()))
                 {
                     ColumnDefinition subtreeColumn;
-                    subtreeColumn = this.recordStore.Context().EnsureColumn(dataConnection, SearchScope.Subtree, columnName, ColumnType.String, out created);
+                    subtreeColumn = this.recordStore.Context.GetOrAddEntryCore(dataConnection, SearchScope.Subtree, columnName, ColumnDataType.StringType, out created);
 
                     ListItemMapping subtreeMapping;
                     subtreeMapping = new ListItemMapping();
@@ -174,7 +175,7 @@ namespace App.Import
             // The metadata schema is applied once, and only when some column was newly created.
             if (changed)
             {
-                ServiceLocator<MetadataSchema>.Get().Apply(dataConnection);
+                Singleton<MetadataSchema>.GetInstance().Apply(dataConnection);
             }
         }
 
@@ -187,21 +188,21 @@ namespace App.Import
         /// <param name="rules"></param>
         /// <param name="activeRules"></param>
         /// <param name="progress"></param>
-        private void ImportRows( DataReader reader, string tableName, int rowCount, RecordSet rules, Dictionary<int, bool> activeRules, IProgressSink progress )
+        private void ImportRows( IRowValues reader, string tableName, int rowCount, RecordSet rules, Dictionary<int, bool> activeRules, IExpressionNode progress )
         {
             ObjectType objectType;
-            objectType = ServiceLocator<MetadataSchema>.Get().GetObjectType( StringTable.ImportObjectType() );
+            objectType = Singleton<MetadataSchema>.GetInstance().Find( StringTable.ImportObjectType() );
 
             Dictionary<NodeKey, List<KeyValuePair<string, ColumnDefinition>>> columnsByNode;
             columnsByNode = new Dictionary<NodeKey, List<KeyValuePair<string, ColumnDefinition>>>();
 
-            foreach( Column column in reader.Columns() )
+            foreach( Expressions.ColumnDefinition column in reader.GetColumns() )
             {
                 foreach( PropertyDefinition property in rules )
                 {
                     // Only properties with a schema mapping, from this table and matching a reader
                     // column, take part.
-                    if( this.schema.ListProperty.Contains( property.PropertyName ) && property.TableName != null && AccountNames.AreEqual( property.TableName, tableName ) && AccountNames.AreEqual( property.ColumnName, column.GetName() ) )
+                    if( this.schema.ListProperty.Contains( property.PropertyName ) && property.TableName != null && NameComparer.AreEqual( property.TableName, tableName ) && NameComparer.AreEqual( property.ColumnName, column.Name ) )
                     {
                         string targetNames;
                         targetNames = this.schema.ListProperty[ property.PropertyName ].RxName;
@@ -230,7 +231,7 @@ namespace App.Import
                                 columnsByNode.Add( node, entries );
                             }
 
-                            entries.Add( new KeyValuePair<string, ColumnDefinition>( column.GetName(), target ) );
+                            entries.Add( new KeyValuePair<string, ColumnDefinition>( column.Name, target ) );
                         }
                     }
                 }
@@ -243,10 +244,10 @@ namespace App.Import
             rowIndex = 0;
 
             // while there are info to get
-            while( reader.ReadRow() )
+            while( reader.Advance() )
             {
                 // Progress is reported for every row read, even rows skipped later.
-                progress.Report( new ProgressEvent( rowIndex = rowIndex + 1, rowCount, string.Format(StringTable.RowProgressFormat(), rowIndex, rowCount ) ) );
+                progress.ReportStage( new ProgressStage( rowIndex = rowIndex + 1, rowCount, string.Format(StringTable.RowProgressFormat(), rowIndex, rowCount ) ) );
 
                 if( columnsByNode.Count > 0 )
                 {
@@ -310,14 +311,14 @@ namespace App.Import
                                     ColumnDefinition target;
                                     target = entry.Value;
 
-                                    Column sourceColumn;
-                                    sourceColumn = reader.Columns()[ sourceName ];
+                                    Expressions.ColumnDefinition sourceColumn;
+                                    sourceColumn = reader.GetColumns()[ sourceName ];
 
                                     object value;
-                                    value = reader[ sourceColumn.GetName() ];
+                                    value = reader[ sourceColumn.Name ];
 
                                     // adjust the data to the stored format
-                                    if( AccountNames.AreEqual( target.Name, StringTable.ScanLevelColumn() ) )
+                                    if( NameComparer.AreEqual( target.Name, StringTable.ScanLevelColumn() ) )
                                     {
                                         int level;
                                         level = Convert.ToInt32( value, CultureInfo.InvariantCulture );
@@ -337,7 +338,7 @@ namespace App.Import
                                                 break;
                                         }
                                     }
-                                    else if( AccountNames.AreEqual( target.Name, StringTable.CredentialMethodColumn() ) )
+                                    else if( NameComparer.AreEqual( target.Name, StringTable.CredentialMethodColumn() ) )
                                     {
                                         int method;
                                         method = Convert.ToInt32( value, CultureInfo.InvariantCulture );
@@ -363,11 +364,11 @@ namespace App.Import
                                                 break;
                                         }
                                     }
-                                    else if( AccountNames.AreEqual( target.Name, StringTable.PrefixedValueColumn() ) )
+                                    else if( NameComparer.AreEqual( target.Name, StringTable.PrefixedValueColumn() ) )
                                     {
                                         value = StringTable.ValuePrefix() + Convert.ToString( value, CultureInfo.InvariantCulture );
                                     }
-                                    else if( AccountNames.AreEqual( target.Name, StringTable.PercentageColumn() ) )
+                                    else if( NameComparer.AreEqual( target.Name, StringTable.PercentageColumn() ) )
                                     {
                                         try
                                         {
@@ -399,7 +400,7 @@ namespace App.Import
                                             value = null;
                                         }
                                     }
-                                    else if( AccountNames.AreEqual( target.Name, StringTable.DateValueColumn() ) )
+                                    else if( NameComparer.AreEqual( target.Name, StringTable.DateValueColumn() ) )
                                     {
                                         DateTime parsed;
                                         // The fixed import format is tried first, then the current
@@ -417,10 +418,10 @@ namespace App.Import
                                             value = null;
                                         }
                                     }
-                                    else if( AccountNames.AreEqual( target.Name, StringTable.QualifiedNameColumn() ) )
+                                    else if( NameComparer.AreEqual( target.Name, StringTable.QualifiedNameColumn() ) )
                                     {
                                         string domain;
-                                        domain = Queries.AsString( reader[ rules.Find( StringTable.DomainProperty() ).ColumnName ] );
+                                        domain = Helpers.ToNullableString( reader[ rules.Find( StringTable.DomainProperty() ).ColumnName ] );
 
                                         if( !String.IsNullOrEmpty( domain ) )
                                         {
@@ -429,7 +430,7 @@ namespace App.Import
                                             value = domain + StringTable.DomainSeparator() + value;
                                         }
                                     }
-                                    else if( AccountNames.AreEqual( target.Name, StringTable.MajorVersionColumn() ) || AccountNames.AreEqual( target.Name, StringTable.MinorVersionColumn() ) || AccountNames.AreEqual( target.Name, StringTable.BuildVersionColumn() ) )
+                                    else if( NameComparer.AreEqual( target.Name, StringTable.MajorVersionColumn() ) || NameComparer.AreEqual( target.Name, StringTable.MinorVersionColumn() ) || NameComparer.AreEqual( target.Name, StringTable.BuildVersionColumn() ) )
                                     {
                                         string[] parts;
                                         parts = ((string)value).Split( StringTable.VersionSeparators().ToCharArray() );
@@ -444,15 +445,15 @@ namespace App.Import
                                             string part;
                                             part = null;
 
-                                            if( AccountNames.AreEqual( target.Name, StringTable.MajorVersionColumn() ) )
+                                            if( NameComparer.AreEqual( target.Name, StringTable.MajorVersionColumn() ) )
                                             {
                                                 part = parts[ 0 ];
                                             }
-                                            else if( AccountNames.AreEqual( target.Name, StringTable.MinorVersionColumn() ) )
+                                            else if( NameComparer.AreEqual( target.Name, StringTable.MinorVersionColumn() ) )
                                             {
                                                 part = parts[ 1 ];
                                             }
-                                            else if( AccountNames.AreEqual( target.Name, StringTable.BuildVersionColumn() ) )
+                                            else if( NameComparer.AreEqual( target.Name, StringTable.BuildVersionColumn() ) )
                                             {
                                                 part = parts[ 2 ];
                                             }
@@ -464,7 +465,7 @@ namespace App.Import
                                             }
                                         }
                                     }
-                                    else if( AccountNames.AreEqual( target.Name, StringTable.RangeTimeColumn() ) )
+                                    else if( NameComparer.AreEqual( target.Name, StringTable.RangeTimeColumn() ) )
                                     {
                                         // use the range time for this table
                                         value = start;
@@ -477,42 +478,42 @@ namespace App.Import
                                     }
 
                                     IpAddressList addresses;
-                                    if( target.DataType == ColumnType.IpAddress && value != null && !IpAddressList.TryParse( (string)value, out addresses ) )
+                                    if( target.DataType == ColumnDataType.IpAddressType && value != null && !IpAddressList.TryParse( (string)value, out addresses ) )
                                     {
                                         value = addresses.ToString();
                                     }
 
                                     FieldValue field;
-                                    field = new FieldValue( target, new ColumnValue( value, target.DataType ) );
+                                    field = new FieldValue( target, new ConstantValue( value, target.DataType ) );
                                     values.AddValue( field );
                                 }
 
                                 // A record key from the source overrides any id set above.
-                                if (reader.Columns().Contains(StringTable.RecordKeyColumn()))
+                                if (reader.GetColumns().Contains(StringTable.RecordKeyColumn()))
                                 {
-                                    values.SetId(KeyValue.Create(node.Provider().KeyColumn, (int)reader[StringTable.RecordKeyColumn()]));
+                                    values.SetId(KeyValue.Create(node.Provider().HasGuidIndex, (int)reader[StringTable.RecordKeyColumn()]));
                                 }
 
                                 // Range rows and single-valued tables fall back to the default key
                                 // when no id was given.
-                                if (AccountNames.AreEqual(tableName, StringTable.RangesTable()) || !rules.GetTableCache().GetTable(tableName).IsMulti)
+                                if (NameComparer.AreEqual(tableName, StringTable.RangesTable()) || !rules.GetTableCache().GetTable(tableName).IsMulti)
                                 {
                                     // default to integrated for the collection time
                                     if (values.GetId().IsEmpty())
                                     {
-                                        values.SetId(KeyValue.CreateDefault(node.Provider().KeyColumn));
+                                        values.SetId(KeyValue.CreateDefault(node.Provider().HasGuidIndex));
                                     }
                                 }
 
                                 if( RecordStore.NeedsRefresh( node.Provider(), values.GetId() ) )
                                 {
-                                    values.SetId(KeyValue.Create(node.Provider().KeyColumn));
+                                    values.SetId(KeyValue.Create(node.Provider().HasGuidIndex));
                                 }
 
                                 valuesByNode.Add(node, values);
 
                                 string parentName;
-                                parentName = node.Config().ParentName;
+                                parentName = node.Config().LinksTo;
 
                                 if (isMulti && !String.IsNullOrEmpty(parentName))
                                 {
@@ -522,14 +523,14 @@ namespace App.Import
                                 }
 
                                 FieldValue timeField;
-                                timeField = null;
+                                timeField = default(FieldValue);
 
                                 if (values.ContainsKey(StringTable.CollectionTimeField()))
                                 {
                                     timeField = values[StringTable.CollectionTimeField()];
                                     // The collection time is always overwritten with the possibly
                                     // clipped week start.
-                                    timeField.SetValue(new ColumnValue(start, ColumnType.DateTime));
+                                    timeField.SetValue(new ConstantValue(start, ColumnDataType.DateType));
                                     values[StringTable.CollectionTimeField()] = timeField;
                                 }
 
@@ -538,22 +539,22 @@ namespace App.Import
 
                                 // Single segments are only used for multi tables whose provider
                                 // asks for them.
-                                singleSegment = node.Provider().IsSingleSegment() ? isMulti : false;
+                                singleSegment = !node.Provider().KeepsHistory ? isMulti : false;
 
                                 bool store;
                                 store = true;
 
                                 string account;
                                 account = null;
-                                if (AccountNames.AreEqual(node.BaseKey(), StringTable.AccountObjectType()))
+                                if (NameComparer.AreEqual(node.BaseKey(), StringTable.AccountObjectType()))
                                 {
                                     string userName;
-                                    userName = Queries.AsString(reader[StringTable.UserNameColumn()]);
+                                    userName = Helpers.ToNullableString(reader[StringTable.UserNameColumn()]);
 
                                     if (!string.IsNullOrEmpty(userName))
                                     {
                                         string userDomain;
-                                        userDomain = Queries.AsString(reader[StringTable.UserDomainColumn()]);
+                                        userDomain = Helpers.ToNullableString(reader[StringTable.UserDomainColumn()]);
 
                                         account = userName;
                                         if (!string.IsNullOrEmpty(userDomain))
@@ -593,10 +594,10 @@ namespace App.Import
         /// Updates the record store with the rule and range data of the master database.
         /// </summary>
         /// <param name="progress">the progress sink</param>
-        public void ImportAll( IProgressSink progress )
+        public void ImportAll( IExpressionNode progress )
         {
             // sync to Master's Data Table now
-            using( DataConnection session = AppBootstrap.OpenSession( StringTable.MasterSessionName() ) )
+            using( DbSession session = AppBootstrap.OpenSession( StringTable.MasterSessionName() ) )
             {
                 DataSet data;
                 data = new DataSet();
@@ -606,7 +607,7 @@ namespace App.Import
                 foreach( string tableName in new string[] { StringTable.RulesTable(), StringTable.LookupTable() } )
                 {
                     DataTable table;
-                    table = session.GetTable( ExpressionBuilder.SelectAll( tableName, null ) );
+                    table = session.QueryTable( QueryFactory.CreateSelect( tableName, null ) );
                     table.TableName = tableName;
 
                     data.Tables.Add( table );
@@ -618,7 +619,7 @@ namespace App.Import
                 DataTable openRanges;
                 // Rules with a range still open count as active; all others are ignored by
                 // ImportRows.
-                openRanges = session.GetTable(new DataQuery(new ColumnList(new String[] { StringTable.RuleIdColumn() }), new ColumnList2(StringTable.RangesTable()), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.RangeEndColumn()), new ColumnValue(RecordStore.OpenEndDate))));
+                openRanges = session.QueryTable(new SelectStatement(new SelectColumnCollection(new String[] { StringTable.RuleIdColumn() }), new DerivedTable(StringTable.RangesTable()), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.RangeEndColumn()), new ConstantValue(RecordStore.OpenEndDate))));
 
                 foreach (DataRow row in openRanges.Rows)
                 {
@@ -651,14 +652,14 @@ namespace App.Import
                 foreach( string tableName in tableNames )
                 {
                     int rowCount;
-                    rowCount = Convert.ToInt32( session.GetScalar( ExpressionBuilder.CountAll( tableName ) ), CultureInfo.InvariantCulture );
+                    rowCount = Convert.ToInt32( session.ExecuteScalar2( QueryFactory.CountAll( tableName ) ), CultureInfo.InvariantCulture );
 
-                    DataReader reader;
-                    reader = session.GetReader( ExpressionBuilder.SelectAll( tableName, null ) );
+                    IRowValues reader;
+                    reader = session.QueryReader( QueryFactory.CreateSelect( tableName, null ) );
 
                     try
                     {
-                        progress.BeginStep(new ProgressEvent(step, stepCount, tableName, true));
+                        progress.ApplyStage(new ProgressStage(step, stepCount, tableName, true));
 
                         // The table name is compared in upper case against the list of importable
                         // tables.
@@ -667,7 +668,7 @@ namespace App.Import
                             ImportRows( reader, tableName, rowCount, rules, activeRules, progress );
                         }
 
-                        progress.EndStep();
+                        progress.Root();
 
                         step++;
                     }
@@ -690,7 +691,7 @@ namespace App.Import
         /// </summary>
         /// <param name="fileName">the file to process</param>
         /// <param name="progress">the progress sink</param>
-        public void ImportFile( String fileName, IProgressSink progress )
+        public void ImportFile( String fileName, IExpressionNode progress )
         {
             DataSet data;
             data = new DataSet();
@@ -719,7 +720,7 @@ namespace App.Import
                 // returns, so the header is not checked as it stands.
                 if (fields.Length < 1 && fields[0] != StringTable.FileHeader())
                 {
-                    throw new ParseFailureException(StringTable.InvalidFileMessage());
+                    throw new FormattedException2(StringTable.InvalidFileMessage());
                 }
 
                 int tableCount;
@@ -733,7 +734,7 @@ namespace App.Import
                 int tableIndex;
                 tableIndex = 0;
 
-                progress.Report(new ProgressEvent(0, 0, StringTable.EmptyText(), true));
+                progress.ReportStage(new ProgressStage(0, 0, StringTable.EmptyText(), true));
 
                 while (!file.EndOfStream)
                 {
@@ -759,25 +760,25 @@ namespace App.Import
                         }
 
                         // notify the callee
-                        progress.BeginStep(new ProgressEvent(tableIndex, tableCount, tableName, true));
+                        progress.ApplyStage(new ProgressStage(tableIndex, tableCount, tableName, true));
 
                         TsvRecordReader tableReader;
                         tableReader = new TsvRecordReader(file);
 
                         if( pass == 1 )
                         {
-                            if( AccountNames.AreEqual( tableName, StringTable.RulesTable() ) || AccountNames.AreEqual( tableName, StringTable.LookupTable() ) )
+                            if( NameComparer.AreEqual( tableName, StringTable.RulesTable() ) || NameComparer.AreEqual( tableName, StringTable.LookupTable() ) )
                             {
                                 DataTable table;
-                                table = DataConnection.ToDataTable( tableReader, null );
+                                table = DbSession.ReadDataTable( tableReader, null );
                                 table.TableName = tableName;
 
                                 data.Tables.Add( table );
                             }
-                            else if( AccountNames.AreEqual( tableName, StringTable.RangesTable() ) )
+                            else if( NameComparer.AreEqual( tableName, StringTable.RangesTable() ) )
                             {
                                 DataTable ranges;
-                                ranges = DataConnection.ToDataTable( tableReader, null );
+                                ranges = DbSession.ReadDataTable( tableReader, null );
 
                                 foreach( DataRow row in ranges.Rows )
                                 {
@@ -804,7 +805,7 @@ namespace App.Import
                             }
                         }
 
-                        progress.EndStep();
+                        progress.Root();
                     }
                 }
 
@@ -853,7 +854,7 @@ namespace App.Import
     /// <summary>
     /// Rule definitions loaded from a data set, with a cache of their tables
     /// </summary>
-    public class RecordSet : DataViewRegistry< string, PropertyDefinition >
+    public class RecordSet : DataViewCollection< string, PropertyDefinition >
     {
         private ListAttributeCollection tableCache;
 

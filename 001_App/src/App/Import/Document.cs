@@ -7,10 +7,10 @@ namespace App.Import
     using System.IO;
     using System.Threading;
     using App.Bootstrap;
-    using b;
-    using B;
-    using D;
-    using Services;
+    using App.Storage.Xml;
+    using DataAccess;
+    using Expressions;
+    using Sql;
 
     /// <summary>
     /// Documento.
@@ -42,7 +42,7 @@ namespace App.Import
         /// <summary>
         /// Id do documento.
         /// </summary>
-        [Column("ID", true)]
+        [ColumnMap("ID", true)]
         public Guid Id
         {
             get { return this.id; }
@@ -52,7 +52,7 @@ namespace App.Import
         /// <summary>
         /// ID do elemento a que está associado.
         /// </summary>
-        [Column("ASSOCIATEDID")]
+        [ColumnMap("ASSOCIATEDID")]
         public Guid AssociatedId
         {
             get { return this.idAssociado; }
@@ -62,7 +62,7 @@ namespace App.Import
         /// <summary>
         /// Nome.
         /// </summary>
-        [Column("NAME")]
+        [ColumnMap("NAME")]
         public string Name
         {
             get { return this.nomeDocumento; }
@@ -72,7 +72,7 @@ namespace App.Import
         /// <summary>
         /// Extensão.
         /// </summary>
-        [Column("EXTENSION")]
+        [ColumnMap("EXTENSION")]
         public string Extension
         {
             get { return this.extensao; }
@@ -82,7 +82,7 @@ namespace App.Import
         /// <summary>
         /// É link.
         /// </summary>
-        [Column("ISLINK")]
+        [ColumnMap("ISLINK")]
         public bool IsLink
         {
             get { return this.isLink; }
@@ -92,14 +92,14 @@ namespace App.Import
         /// <summary>
         /// Caminho fonte.
         /// </summary>
-        [Column("ORIGINALPATH")]
+        [ColumnMap("ORIGINALPATH")]
         public string OriginalPath
         {
             get { return this.caminhoFonte; }
             set { this.caminhoFonte = value; }
         }
 
-        [Column("DATA")]
+        [ColumnMap("DATA")]
         public byte[] Data
         {
             get
@@ -121,15 +121,15 @@ namespace App.Import
             }
         }
 
-        public void LoadData(DataConnection da)
+        public void LoadData(DbSession da)
         {
-            BinaryExpression operators = new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.o()), new ColumnValue(this.Id));
-            using (DataReader reader =
-                da.b(ExpressionBuilder.a(
+            BinaryExpression operators = new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.o()), new ConstantValue(this.Id));
+            using (IRowValues reader =
+                da.QueryReader(QueryFactory.CreateSelect(
                     StringTable.BY(),
                     operators)))
             {
-                reader.a();
+                reader.Advance();
                 // Assumes the reader's first row exists; LoadData marks the data loaded even when
                 // the column is null.
                 this.data = (byte[])((IDictionary<string, object>)reader)[StringTable.P()];
@@ -151,7 +151,7 @@ namespace App.Import
             bool isLink,
             Guid parentId)
         {
-            using (ServiceLocator<ErrorLogger>.a().a())
+            using (Singleton<LoggerBase>.GetInstance().BeginScope())
             {
                 Document document = new Document();
                 document.Id = Guid.NewGuid();
@@ -174,12 +174,12 @@ namespace App.Import
                         // Files over 100 MB (104,857,600 bytes) need the user's confirmation;
                         // answering no returns null with nothing read.
                         if (new FileInfo(path).Length > 100 * 1024 * 1024 &&
-                            ServiceLocator<ErrorLogger>.a().A(
+                            Singleton<LoggerBase>.GetInstance().OpenSession(
                                 AppBootstrap.FormatText(StringTable.By(), new object[0]),
                                 AppBootstrap.FormatText(StringTable.BZ(), new object[0]),
-                                bk.YesNo,
-                                bL.Question)
-                                != bK.Yes)
+                                ShareMode.Delete,
+                                LoadPriority.Low)
+                                != ProcessState.Completed)
                         {
                             return null;
                         }
@@ -188,11 +188,11 @@ namespace App.Import
                     }
                     catch (Exception ex)
                     {
-                        ServiceLocator<ErrorLogger>.a().A(
+                        Singleton<LoggerBase>.GetInstance().OpenSession(
                             AppBootstrap.FormatText(StringTable.Bz(), new object[] { ex.Message, path }),
                             AppBootstrap.FormatText(StringTable.bA(), new object[0]),
-                            bk.OK,
-                            bL.Warning);
+                            ShareMode.None,
+                            LoadPriority.Normal);
                         return null;
                     }
                 }
@@ -213,11 +213,11 @@ namespace App.Import
                 }
                 catch (Exception ex)
                 {
-                    ServiceLocator<ErrorLogger>.a().A(
+                    Singleton<LoggerBase>.GetInstance().OpenSession(
                         AppBootstrap.FormatText(StringTable.Bz(), new object[] { ex.Message, this.OriginalPath }),
                         AppBootstrap.FormatText(StringTable.bA(), new object[0]),
-                        bk.OK,
-                        bL.Warning);
+                        ShareMode.None,
+                        LoadPriority.Normal);
                 }
 
                 return;
@@ -225,7 +225,7 @@ namespace App.Import
 
             Document that = this;
             string temporarydocumentPath;
-            IDisposable safeItem = ServiceLocator<ErrorLogger>.a().a();
+            IDisposable safeItem = Singleton<LoggerBase>.GetInstance().BeginScope();
             try
             {
                 // Carrega os dados do documento.
@@ -300,36 +300,36 @@ namespace App.Import
                             {
                                 if ((File.GetLastWriteTime(temporarydocumentPath) - lastWrited).TotalSeconds >= 1)
                                 {
-                                    if (ServiceLocator<ErrorLogger>.a()
-                                        .A(
+                                    if (Singleton<LoggerBase>.GetInstance()
+                                        .OpenSession(
                                         AppBootstrap.FormatText(
                                             StringTable.gL(),
                                             new object[] { that.Name, temporarydocumentPath }),
                                         AppBootstrap.FormatText(StringTable.bA(), new object[0]),
-                                        bk.YesNo,
-                                        bL.Question)
-                                        == bK.Yes)
+                                        ShareMode.Delete,
+                                        LoadPriority.Low)
+                                        == ProcessState.Completed)
                                     {
-                                        IDisposable processArea = ServiceLocator<ErrorLogger>.a().a();
+                                        IDisposable processArea = Singleton<LoggerBase>.GetInstance().BeginScope();
                                         try
                                         {
-                                            using (DataScope dataScope = new DataScope(AppBootstrap.CurrentSession()))
+                                            using (ScopedHandle dataScope = new ScopedHandle(AppBootstrap.CurrentSession()))
                                             {
-                                                DocumentRepository repository = new DocumentRepository(dataScope.A());
+                                                DocumentRepository repository = new DocumentRepository(dataScope.GetInner());
 
                                                 // Loads the documents associated with the same
                                                 // parent before fetching this one by Id to replace
                                                 // its data.
-                                                repository.A(StringTable.cR(), this.AssociatedId, (Predicate<string>)null);
-                                                Document loadedDocument = repository.A(this.Id);
+                                                repository.LoadWhere(StringTable.cR(), this.AssociatedId, (Predicate<string>)null);
+                                                Document loadedDocument = repository.GetItem(this.Id);
                                                 loadedDocument.Data = File.ReadAllBytes(temporarydocumentPath);
-                                                repository.a(loadedDocument);
-                                                repository.C();
+                                                repository.MarkModified(loadedDocument);
+                                                repository.SaveChanges();
                                                 // Drops the blob from memory after saving so it is
                                                 // not held on.
                                                 loadedDocument.ClearData();
 
-                                                dataScope.a();
+                                                dataScope.Release();
                                             }
                                         }
                                         finally
@@ -372,13 +372,13 @@ namespace App.Import
             }
             catch (Exception ex)
             {
-                ServiceLocator<ErrorLogger>.a().A(
+                Singleton<LoggerBase>.GetInstance().OpenSession(
                             AppBootstrap.FormatText(
                                 StringTable.Bz(),
                                 new object[] { ex.Message, temporarydocumentPath }),
                             AppBootstrap.FormatText(StringTable.bA(), new object[0]),
-                            bk.OK,
-                            bL.Warning);
+                            ShareMode.None,
+                            LoadPriority.Normal);
             }
 
             // Grava o caminho do temporário.

@@ -1,18 +1,18 @@
 namespace App.Import
 {
     using System;
-    using B;
-    using Repositories;
+    using DataAccess;
+    using Mapping;
 
     /// <summary>
     /// Repositório de documentos.
     /// </summary>
-    public class DocumentRepository : KeyedRegistry<Guid, Document>
+    public class DocumentRepository : MappedCollection<Guid, Document>
     {
         /// <summary>
         /// Documents are keyed by Guid and stored in the RX_DOCUMENTS table.
         /// </summary>
-        public DocumentRepository(DataConnection connection)
+        public DocumentRepository(DbSession connection)
             : base(connection, "RX_DOCUMENTS")
         {
         }

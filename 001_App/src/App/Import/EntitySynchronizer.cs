@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using App.Bootstrap;
-using b;
-using c;
+using App.Storage.Xml;
+using Sql;
 
 namespace App.Import
 {
@@ -14,7 +14,7 @@ namespace App.Import
     {
         public static void Synchronize<TKey>(IEnumerable<INode> nodes, string keyName, ITreeView view)
         {
-            using (IDisposable scope = ServiceLocator<ErrorLogger>.a().a())
+            using (IDisposable scope = Singleton<LoggerBase>.GetInstance().BeginScope())
             {
                 Dictionary<INode, IList<INode>> groups = new Dictionary<INode, IList<INode>>();
                 INode owner;

@@ -1,6 +1,6 @@
 using App.Bootstrap;
-using D;
-using Services;
+using Expressions;
+using Sql;
 using System;
 
 namespace App.Import
@@ -9,7 +9,7 @@ namespace App.Import
 	{
 		private bool qualified;
 
-		private Condition distinctOn;
+		private SqlCondition distinctOn;
 
 		private bool distinct;
 
@@ -25,7 +25,7 @@ namespace App.Import
 			}
 		}
 
-		public Condition DistinctOn
+		public SqlCondition DistinctOn
 		{
 			get
 			{
@@ -53,7 +53,7 @@ namespace App.Import
 		/// Distinct is written through the field, the others through private setters; both end in
 		/// the same backing fields.
 		/// </summary>
-		public BindingCondition(bool qualified, bool distinct, Condition distinctOn)
+		public BindingCondition(bool qualified, bool distinct, SqlCondition distinctOn)
 			: this()
 		{
 			this.Qualified = qualified;
@@ -65,7 +65,7 @@ namespace App.Import
 	{
 		private string name;
 
-		private ExpressionNode value;
+		private SqlNode value;
 
 		private bool qualified;
 
@@ -81,7 +81,7 @@ namespace App.Import
 			}
 		}
 
-		public ExpressionNode Value
+		public SqlNode Value
 		{
 			get
 			{
@@ -109,7 +109,7 @@ namespace App.Import
 		{
 			get
 			{
-				ColumnValue columnValue = this.Value as ColumnValue;
+				ConstantValue columnValue = this.Value as ConstantValue;
 				if (columnValue != null)
 				{
 					return columnValue.Value;
@@ -129,9 +129,9 @@ namespace App.Import
 				// An empty kind means a plain ColumnValue, so the cast is expected to hold here.
 				if (string.IsNullOrEmpty(this.ValueKind))
 				{
-					return (string)((ColumnValue)this.Value).Value;
+					return (string)((ConstantValue)this.Value).Value;
 				}
-				return this.Value.A(NodeNames.A());
+				return this.Value.ToSql(SqlOptions.CreateDefault());
 			}
 		}
 
@@ -143,22 +143,22 @@ namespace App.Import
 				{
 					return null;
 				}
-				ColumnValue columnValue = this.Value as ColumnValue;
+				ConstantValue columnValue = this.Value as ConstantValue;
 				if (columnValue != null)
 				{
-					if (columnValue.DataType == ColumnType.DbString)
+					if (columnValue.DataType == ColumnDataType.BooleanType)
 					{
 						return StringTable.Bc();
 					}
-					if (columnValue.DataType == ColumnType.DbStringPacked)
+					if (columnValue.DataType == ColumnDataType.IntegerType)
 					{
 						return StringTable.BD();
 					}
-					if (columnValue.DataType == ColumnType.DbDateTime)
+					if (columnValue.DataType == ColumnDataType.UniqueIdType)
 					{
 						return StringTable.Bd();
 					}
-					if (ExpressionBuilder.A(columnValue.DataType))
+					if (QueryFactory.IsTextType(columnValue.DataType))
 					{
 						return null;
 					}
@@ -166,7 +166,7 @@ namespace App.Import
 					// rather than return a kind.
 					throw new NotImplementedException(columnValue.DataType.ToString());
 				}
-				if (this.Value is ColumnExpression)
+				if (this.Value is SqlDataSource)
 				{
 					if (!this.Qualified)
 					{
@@ -174,7 +174,7 @@ namespace App.Import
 					}
 					return StringTable.Be();
 				}
-				if (this.Value is Condition)
+				if (this.Value is SqlCondition)
 				{
 					return StringTable.BF();
 				}
@@ -192,19 +192,19 @@ namespace App.Import
 			this.Name = name;
 			if (string.IsNullOrEmpty(type))
 			{
-				this.Value = new ColumnValue(value);
+				this.Value = new ConstantValue(value);
 			}
 			else if (type == "bool")
 			{
-				this.Value = new ColumnValue(b.Queries.B(value));
+				this.Value = new ConstantValue(App.Storage.Xml.Helpers.ToBoolean(value));
 			}
 			else if (type == "int")
 			{
-				this.Value = new ColumnValue(Convert.ToInt32(value));
+				this.Value = new ConstantValue(Convert.ToInt32(value));
 			}
 			else if (type == "guid")
 			{
-				this.Value = new ColumnValue(new Guid(value));
+				this.Value = new ConstantValue(new Guid(value));
 			}
 			else
 			{
@@ -216,17 +216,17 @@ namespace App.Import
 					{
 						// Conditions return before the qualified flag is touched, so they keep the
 						// default of true.
-						this.Value = ExpressionParser.B(value);
+						this.Value = SqlStatementParser.CloneWhereClause(value);
 						return;
 					}
 					throw new DataNodeException("Unsupported type attribute \"{0}\"", type);
 				}
-				this.Value = ExpressionParser.b(value);
+				this.Value = SqlStatementParser.CloneRightArgument(value);
 				this.Qualified = (type == "sql");
 			}
 		}
 
-		public BindingParameter(string name, ColumnExpression value)
+		public BindingParameter(string name, SqlDataSource value)
 		{
 			this.Name = name;
 			this.Value = value;

@@ -2,8 +2,9 @@ namespace App.Import
 {
     using System.Collections.Generic;
     using System.Xml;
-    using b;
-    using Services;
+    using App.Storage.Xml;
+    using Expressions;
+    using Sql;
 
     public class FilterCriteria
     {
@@ -25,17 +26,51 @@ namespace App.Import
         /// <summary>
         /// Condição.
         /// </summary>
-        private DataQuery condicao;
+        private SelectStatement condicao;
 
         /// <summary>
         /// Parâmetros.
         /// </summary>
-        private CloneableDictionary<string, BindingParameter> parametros;
+        private CloneableKeyedCollection<string, BindingParameter> parametros;
 
         /// <summary>
         /// Ações.
         /// </summary>
         private IList<BindingCondition> acoes;
+
+        /// <summary>
+        /// Reads a section as WriteXml writes it: the text alone, or the condition, the
+        /// parameters and the child conditions.
+        /// </summary>
+        public FilterCriteria(ReportDefinition group, XmlElement xml)
+        {
+            this.SetGroup(group);
+            this.SetIsAnd(xml.GetAttribute(StringTable.Bg()) == StringTable.Bh());
+            this.SetText(xml.GetAttribute(StringTable.BI()));
+            this.SetParameters(new CloneableKeyedCollection<string, BindingParameter>(GetParameterKey));
+            this.SetChildren(new List<BindingCondition>());
+            if (!string.IsNullOrEmpty(this.GetText()))
+            {
+                return;
+            }
+            this.SetValueType(SqlStatementParser.ParseAsNode(xml.SelectSingleNode(StringTable.Bi()).InnerText));
+            foreach (XmlNode node in xml.SelectSingleNode(StringTable.BJ()).ChildNodes)
+            {
+                XmlElement element = node as XmlElement;
+                if (element == null)
+                {
+                    continue;
+                }
+                if (element.Name == StringTable.BK() || element.Name == StringTable.aB())
+                {
+                    this.GetChildren().Add(new BindingCondition(element.GetAttribute(StringTable.Bg()) == StringTable.Bh(), element.Name == StringTable.BK(), SqlStatementParser.CloneWhereClause(element.InnerText)));
+                }
+                else
+                {
+                    this.GetParameters().Add(new BindingParameter(element.Name, element.GetAttribute(StringTable.Bj()), element.GetAttribute(StringTable.Bg())));
+                }
+            }
+        }
 
         /// <summary>
         /// Plain accessors; the setters for group, IsAnd, parameters and children are private, so
@@ -71,22 +106,22 @@ namespace App.Import
             this.negar = value;
         }
 
-        public DataQuery GetValueType()
+        public SelectStatement GetValueType()
         {
             return this.condicao;
         }
 
-        public void SetValueType(DataQuery value)
+        public void SetValueType(SelectStatement value)
         {
             this.condicao = value;
         }
 
-        public CloneableDictionary<string, BindingParameter> GetParameters()
+        public CloneableKeyedCollection<string, BindingParameter> GetParameters()
         {
             return this.parametros;
         }
 
-        private void SetParameters(CloneableDictionary<string, BindingParameter> value)
+        private void SetParameters(CloneableKeyedCollection<string, BindingParameter> value)
         {
             this.parametros = value;
         }
@@ -124,7 +159,7 @@ namespace App.Import
             // or the call below throws.
             XmlElement xmlConditional = (XmlElement)xmlContext.AppendChild(
                 xmlContext.OwnerDocument.CreateElement(StringTable.Bi()));
-            xmlConditional.InnerText = this.GetValueType().A(NodeNames.A());
+            xmlConditional.InnerText = this.GetValueType().ToSql(SqlOptions.CreateDefault());
             XmlElement xmlParameters = (XmlElement)xmlContext.AppendChild(
                 xmlContext.OwnerDocument.CreateElement(StringTable.BJ()));
             // Each parameter's element is named after the parameter itself, so that value has to
@@ -132,13 +167,13 @@ namespace App.Import
             foreach (BindingParameter parameter in this.GetParameters())
             {
                 XmlElement xmlParameter = (XmlElement)xmlParameters.AppendChild(
-                    xmlParameters.OwnerDocument.CreateElement(parameter.A()));
-                xmlParameter.SetAttribute(StringTable.Bj(), parameter.C());
+                    xmlParameters.OwnerDocument.CreateElement(parameter.Name));
+                xmlParameter.SetAttribute(StringTable.Bj(), parameter.ValueText);
                 // The optional attribute is written only when it has content, so readers must
                 // treat its absence as empty.
-                if (!string.IsNullOrEmpty(parameter.c()))
+                if (!string.IsNullOrEmpty(parameter.ValueKind))
                 {
-                    xmlParameter.SetAttribute(StringTable.Bg(), parameter.c());
+                    xmlParameter.SetAttribute(StringTable.Bg(), parameter.ValueKind);
                 }
             }
 
@@ -147,15 +182,15 @@ namespace App.Import
             foreach (BindingCondition action in this.GetChildren())
             {
                 XmlElement xmlAction = (XmlElement)xmlParameters.AppendChild(
-                    xmlParameters.OwnerDocument.CreateElement(action.B() ? StringTable.BK() : StringTable.aB()));
-                xmlAction.InnerText = action.a().A(NodeNames.A());
-                xmlAction.SetAttribute(StringTable.Bg(), action.A() ? StringTable.Bh() : StringTable.BH());
+                    xmlParameters.OwnerDocument.CreateElement(action.Distinct ? StringTable.BK() : StringTable.aB()));
+                xmlAction.InnerText = action.DistinctOn.ToSql(SqlOptions.CreateDefault());
+                xmlAction.SetAttribute(StringTable.Bg(), action.Qualified ? StringTable.Bh() : StringTable.BH());
             }
         }
 
         private static string GetParameterKey(BindingParameter parameter)
         {
-            return parameter.A();
+            return parameter.Name;
         }
     }
 }

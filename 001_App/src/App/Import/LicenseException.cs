@@ -3,7 +3,7 @@ using System.Data;
 using System.Runtime.Serialization;
 
 using App.Import;
-using D;
+using Expressions;
 using Reporting;
 
 namespace App.Import
@@ -104,7 +104,7 @@ namespace App.Import
 			string dateFormatString = IsExpired() ? StringTable.CJ() : StringTable.Ci();
 			// Both format arguments are strings in the order device identifier then licence limit;
 			// the format strings must use their placeholders in that order.
-			return CultureContext.A(dateFormatString, new string[] { GetDeviceId().ToString(), GetMaxLicenses().ToString() });
+			return StringLocalizer.BuildKey(dateFormatString, new string[] { GetDeviceId().ToString(), GetMaxLicenses().ToString() });
 		}
 
 		/// <summary>

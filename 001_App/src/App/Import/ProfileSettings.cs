@@ -3,9 +3,9 @@ namespace App.Import
     using System;
     using System.Data;
     using App.Bootstrap;
-    using D;
-    using Repositories;
-    using Services;
+    using Expressions;
+    using Mapping;
+    using Sql;
 
     /// <summary>
     /// Configurações de um contexto.
@@ -27,7 +27,7 @@ namespace App.Import
             // in-memory view.
             DataTable loadedSettings =
                 AppBootstrap.CurrentSession()
-                .B(ExpressionBuilder.a(idSpots, (Condition)null));
+                .QueryTable(QueryFactory.CreateSelect(idSpots, (SqlCondition)null));
 
             this.ContextSetting = new SettingTable(new DataView(loadedSettings));
         }
@@ -43,9 +43,9 @@ namespace App.Import
 
             // Updates the existing entry when the property is present, otherwise adds a new one
             // keyed by the property name.
-            if (ContextSetting.a(property))
+            if (ContextSetting.ContainsKey(property))
             {
-                loadedSetting = ContextSetting.A(property);
+                loadedSetting = ContextSetting.FindByKey(property);
             }
             else
             {
@@ -57,7 +57,7 @@ namespace App.Import
 
             loadedSetting.value = value;
             // Persists after every single change, so each call does its own write.
-            ContextSetting.b();
+            ContextSetting.Save();
         }
 
         public void SetFlag(string property, bool value, bool defaultValue)
@@ -98,17 +98,17 @@ namespace App.Import
 
         public string GetValue(string property, string defaultValue)
         {
-            if (!ContextSetting.a(property))
+            if (!ContextSetting.ContainsKey(property))
             {
                 return defaultValue;
             }
 
-            return ContextSetting.A(property).value;
+            return ContextSetting.FindByKey(property).value;
         }
 
         public bool GetFlag(string property, bool defaultValue)
         {
-            if (!ContextSetting.a(property))
+            if (!ContextSetting.ContainsKey(property))
             {
                 return defaultValue;
             }
@@ -120,7 +120,7 @@ namespace App.Import
 
         public int? GetOptionalInt(string property, int? defaultValue)
         {
-            if (!ContextSetting.a(property))
+            if (!ContextSetting.ContainsKey(property))
             {
                 return defaultValue;
             }
@@ -141,20 +141,20 @@ namespace App.Import
         /// <param name="property">Propriedade.</param>
         public void Remove(string property)
         {
-            if (ContextSetting.a(property))
+            if (ContextSetting.ContainsKey(property))
             {
-                ContextSetting.Remove(ContextSetting.A(property));
+                ContextSetting.Remove(ContextSetting.FindByKey(property));
             }
 
             // Persists even when nothing was removed.
-            ContextSetting.b();
+            ContextSetting.Save();
         }
 
         /// <summary>
         /// Entidade.
         /// </summary>
         private class SettingTable :
-            DataViewRegistry<string, SettingEntry>
+            DataViewCollection<string, SettingEntry>
         {
             public SettingTable(DataView view)
                 : base(view)
@@ -170,13 +170,13 @@ namespace App.Import
             /// <summary>
             /// Propriedade.
             /// </summary>
-            [Column("PROPERTY", true)]
+            [ColumnMap("PROPERTY", true)]
             public string propertyName;
 
             /// <summary>
             /// Valor.
             /// </summary>
-            [Column("VALUE")]
+            [ColumnMap("VALUE")]
             public string value;
         }
     }

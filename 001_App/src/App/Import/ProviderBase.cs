@@ -3,7 +3,7 @@ namespace App.Import
     using System.Collections.Generic;
     using System.Xml;
     using App.Bootstrap;
-    using b;
+    using App.Storage.Xml;
 
     /// <summary>
     /// Base type for plugin providers. A concrete provider needs a public parameterless constructor
@@ -32,12 +32,12 @@ namespace App.Import
         /// <summary>
         /// Returns null when the provider has no actions; callers skip null.
         /// </summary>
-        public virtual IList<RecordPredicate<INode, ItemHolder>> GetPairs()
+        public virtual IList<Converter<INode, ItemHolder>> GetPairs()
         {
             return null;
         }
 
-        public virtual void Process(XmlElement element, GroupNode group, RecordPredicate<string, RuleNode> factory)
+        public virtual void Process(XmlElement element, GroupNode group, Converter<string, RuleNode> factory)
         {
         }
 

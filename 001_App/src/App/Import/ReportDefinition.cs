@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using App.Bootstrap;
-using c;
-using B;
+using Sql;
+using DataAccess;
 using b;
-using D;
+using Expressions;
+using App.Storage.Xml;
 
 namespace App.Import
 {
@@ -72,9 +73,9 @@ namespace App.Import
             set { this.settings = value; }
         }
 
-        private CloneableDictionary<string, BindingParameter> elements;
+        private CloneableKeyedCollection<string, BindingParameter> elements;
 
-        public CloneableDictionary<string, BindingParameter> Elements
+        public CloneableKeyedCollection<string, BindingParameter> Elements
         {
             get { return this.elements; }
             private set { this.elements = value; }
@@ -83,7 +84,7 @@ namespace App.Import
         /// <summary>
         /// Loads the report with this name from the database; throws when no row matches.
         /// </summary>
-        public static ReportDefinition Create(string name, DataConnection connection)
+        public static ReportDefinition Create(string name, DbSession connection)
         {
             ReportDefinition report = new ReportDefinition();
             report.name = name;
@@ -107,10 +108,10 @@ namespace App.Import
         /// </summary>
         private void EnsureSelectColumns()
         {
-            Dictionary<string, bool> names = new Dictionary<string, bool>(KeyComparer.A());
+            Dictionary<string, bool> names = new Dictionary<string, bool>(ComparerFactory.A());
             foreach (BindingParameter parameter in this.GetMainSection().GetParameters())
             {
-                ColumnValue value = parameter.a() as ColumnValue;
+                ConstantValue value = parameter.Value as ConstantValue;
                 if (value != null)
                 {
                     string text = value.Value as string;
@@ -148,7 +149,7 @@ namespace App.Import
             {
                 names[column.Key()] = true;
             }
-            foreach (RowItem item in this.GetMainSection().GetValueType().SelectColumnList)
+            foreach (SelectColumn item in this.GetMainSection().GetValueType().SelectColumnList)
             {
                 string columnName = null;
                 // The alias takes precedence over the column name when matching entries that are
@@ -157,9 +158,9 @@ namespace App.Import
                 {
                     columnName = item.Alias;
                 }
-                else if (item.Node is ColumnReference)
+                else if (item.Node is ColumnRef)
                 {
-                    columnName = (item.Node as ColumnReference).ColumnName;
+                    columnName = (item.Node as ColumnRef).ColumnName;
                 }
                 if (columnName != null)
                 {
@@ -168,15 +169,15 @@ namespace App.Import
             }
             foreach (KeyValuePair<string, bool> pair in names)
             {
-                this.GetMainSection().GetValueType().SelectColumnList.Add(new RowItem(new ColumnReference(pair.Key)));
+                this.GetMainSection().GetValueType().SelectColumnList.Add(new SelectColumn(new ColumnRef(pair.Key)));
             }
         }
 
-        public static IList<ReportDefinition> LoadAll(DataConnection connection)
+        public static IList<ReportDefinition> LoadAll(DbSession connection)
         {
             IList<ReportDefinition> reports = new List<ReportDefinition>();
-            DataQuery query = ExpressionBuilder.a(StringTable.Y(), (Condition)null);
-            DataTable table = connection.B(query);
+            SelectStatement query = QueryFactory.CreateSelect(StringTable.Y(), (SqlCondition)null);
+            DataTable table = connection.QueryTable(query);
             foreach (DataRow row in table.Rows)
             {
                 ReportDefinition report = new ReportDefinition();
@@ -191,7 +192,7 @@ namespace App.Import
         /// For each report that has a view, either drops the existing database view or saves the
         /// report again, which recreates the view.
         /// </summary>
-        public static void RefreshViews(DataConnection connection, bool dropOnly)
+        public static void RefreshViews(DbSession connection, bool dropOnly)
         {
             foreach (ReportDefinition report in ReportDefinition.LoadAll(connection))
             {
@@ -203,9 +204,9 @@ namespace App.Import
                     report.Settings.SqlViewText = viewName;
                     if (dropOnly)
                     {
-                        if (connection.b().b().Contains(viewName))
+                        if (connection.TableMap.GetExcludedNames().Contains(viewName))
                         {
-                            connection.a(new cv(viewName));
+                            connection.ExecuteNonQuery(new ViewReference(viewName));
                         }
                     }
                     else
@@ -220,7 +221,7 @@ namespace App.Import
         /// Loads the stored definition under one name, then carries it under another, so saving it
         /// writes a new row.
         /// </summary>
-        public static ReportDefinition CreateNamed(string defaultFilterGroup, string name, DataConnection connection)
+        public static ReportDefinition CreateNamed(string defaultFilterGroup, string name, DbSession connection)
         {
             ReportDefinition report = ReportDefinition.Create(defaultFilterGroup, connection);
             report.name = name;
@@ -245,7 +246,7 @@ namespace App.Import
             System.Xml.XmlElement settingsElement = (System.Xml.XmlElement)config.SelectSingleNode(StringTable.Bl());
             if (settingsElement != null)
             {
-                System.Xml.Serialization.XmlSerializer serializer = DataStore.A(typeof(QueryDesigner));
+                System.Xml.Serialization.XmlSerializer serializer = DataStore.GetSerializer(typeof(QueryDesigner));
                 report.Settings = (QueryDesigner)serializer.Deserialize(new System.IO.StringReader(settingsElement.OuterXml));
             }
             else
@@ -262,12 +263,12 @@ namespace App.Import
             WriteColumns(root, false);
             foreach (BindingParameter parameter in this.Elements)
             {
-                System.Xml.XmlElement element = (System.Xml.XmlElement)root.AppendChild(root.OwnerDocument.CreateElement(parameter.A()));
+                System.Xml.XmlElement element = (System.Xml.XmlElement)root.AppendChild(root.OwnerDocument.CreateElement(parameter.Name));
 
-                element.SetAttribute(StringTable.Bj(), parameter.C());
-                if (!string.IsNullOrEmpty(parameter.c()))
+                element.SetAttribute(StringTable.Bj(), parameter.ValueText);
+                if (!string.IsNullOrEmpty(parameter.ValueKind))
                 {
-                    element.SetAttribute(StringTable.Bg(), parameter.c());
+                    element.SetAttribute(StringTable.Bg(), parameter.ValueKind);
                 }
             }
             foreach (FilterCriteria section in this.Sections)
@@ -330,7 +331,7 @@ namespace App.Import
                         }
                         if (attributeName == StringTable.Bn())
                         {
-                            column.SetHidden(Queries.B(attribute.Value));
+                            column.SetHidden(Helpers.ToBoolean(attribute.Value));
                             continue;
                         }
                         if (attributeName == StringTable.BO())
@@ -413,10 +414,10 @@ namespace App.Import
             element.AppendChild(element.OwnerDocument.ImportNode(ToXml().DocumentElement, true));
         }
 
-        public bool LoadFromDatabase(DataConnection connection)
+        public bool LoadFromDatabase(DbSession connection)
         {
-            DataQuery query = ExpressionBuilder.a(StringTable.Y(), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.y()), new ColumnValue(this.name)));
-            DataTable table = connection.B(query);
+            SelectStatement query = QueryFactory.CreateSelect(StringTable.Y(), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.y()), new ConstantValue(this.name)));
+            DataTable table = connection.QueryTable(query);
             if (table.Rows.Count == 0)
             {
                 throw new Exception(string.Format(StringTable.Bs(), this.name));
@@ -459,7 +460,7 @@ namespace App.Import
             }
             if (!Convert.IsDBNull(row[StringTable.BT()]))
             {
-                System.Xml.Serialization.XmlSerializer serializer = DataStore.A(typeof(QueryDesigner));
+                System.Xml.Serialization.XmlSerializer serializer = DataStore.GetSerializer(typeof(QueryDesigner));
                 this.Settings = (QueryDesigner)serializer.Deserialize(new System.IO.StringReader((string)row[StringTable.BT()]));
             }
             else
@@ -492,7 +493,7 @@ namespace App.Import
 
         public void OpenDesigner()
         {
-            ServiceLocator<DataStore>.a().a(StringTable.BU(), StringTable.Bu(), this.name);
+            Singleton<DataStore>.GetInstance().ResetLayout(StringTable.BU(), StringTable.Bu(), this.name);
         }
 
         /// <summary>
@@ -512,7 +513,7 @@ namespace App.Import
                 this.Sections.Add(new FilterCriteria(this, sectionElement));
             }
             ReadColumns(element, false);
-            System.Xml.XmlElement savedLayout = ServiceLocator<DataStore>.a().A(StringTable.BU(), StringTable.Bu(), this.name);
+            System.Xml.XmlElement savedLayout = Singleton<DataStore>.GetInstance().GetLayout(StringTable.BU(), StringTable.Bu(), this.name);
             if (savedLayout != null)
             {
                 ReadColumns(savedLayout, true);
@@ -526,17 +527,17 @@ namespace App.Import
             WriteColumns(document.DocumentElement, true);
             // The save key here is built with string.Format, while the load in ReadContentXml
             // passes the same text unformatted.
-            ServiceLocator<DataStore>.a().A(string.Format(StringTable.BU(), this.name), StringTable.Bu(), this.name, document.DocumentElement);            
+            Singleton<DataStore>.GetInstance().SetLayout(string.Format(StringTable.BU(), this.name), StringTable.Bu(), this.name, document.DocumentElement);            
         }
 
         /// <summary>
         /// Writes the layout to the row, which is inserted if it does not exist. A failure during
         /// the view rebuild is logged and does not stop the row from being saved.
         /// </summary>
-        public void SaveToDatabase(DataConnection connection)
+        public void SaveToDatabase(DbSession connection)
         {
-            DataQuery query = ExpressionBuilder.a(StringTable.Y(), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.y()), new ColumnValue(this.name)));
-            DataTable table = connection.B(query);
+            SelectStatement query = QueryFactory.CreateSelect(StringTable.Y(), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.y()), new ConstantValue(this.name)));
+            DataTable table = connection.QueryTable(query);
             DataRow row;
             if (table.Rows.Count == 0)
             {
@@ -560,65 +561,65 @@ namespace App.Import
             
             try
             {
-                using (DataScope scope = new DataScope(connection))
+                using (ScopedHandle scope = new ScopedHandle(connection))
                 {
                     // For this connection kind the view is cleared, so no view is created.
-                    if (scope.A().D() == ce.A)
+                    if (scope.GetInner().ProviderKind == ProviderKind.RenlazaProvider)
                     {
                         this.Settings.SqlView = null;
                     }
                     if (!string.IsNullOrEmpty(this.Settings.SqlViewText))
                     {
-                        if (scope.A().b().b().Contains(this.Settings.SqlViewText))
+                        if (scope.GetInner().TableMap.GetExcludedNames().Contains(this.Settings.SqlViewText))
                         {
-                            scope.A().a(new cv(this.Settings.SqlViewText));
+                            scope.GetInner().ExecuteNonQuery(new ViewReference(this.Settings.SqlViewText));
                         }
                     }
                     if (!string.IsNullOrEmpty(this.Settings.SqlView))
                     {
-                        DataQuery viewQuery = (DataQuery)((DataNode)ServiceLocator<TemplateProcessor>.a().GetRoot()).ResolveTemplate(this.GetMainSection().GetValueType(), this.GetMainSection());
+                        SelectStatement viewQuery = (SelectStatement)((DataNode)Singleton<TemplateProcessor>.GetInstance().GetRoot()).ResolveTemplate(this.GetMainSection().GetValueType(), this.GetMainSection());
                         // Date constants that fall within two seconds of the time the query was
                         // resolved are taken to be "now" and are replaced with an expression
                         // evaluated at query time, so the view does not freeze the moment it was
                         // saved.
                         DateTime start = DateTime.Now;
-                        viewQuery = (DataQuery)scope.A().C(viewQuery);
-                        foreach (ExpressionNode node in viewQuery.A(typeof(ColumnValue), false, true))
+                        viewQuery = (SelectStatement)scope.GetInner().RewriteStatement(viewQuery);
+                        foreach (SqlNode node in viewQuery.FindDescendants(typeof(ConstantValue), false, true))
                         {
-                            ColumnValue value = (ColumnValue)node;
-                            if (value.DataType == ColumnType.DateTime && value.Value != null)
+                            ConstantValue value = (ConstantValue)node;
+                            if (value.DataType == ColumnDataType.DateType && value.Value != null)
                             {
                                 DateTime now = DateTime.Now;
                                 DateTime date = (DateTime)value.Value;
                                 if (date >= start - new TimeSpan(0, 0, 2) && now + new TimeSpan(0, 0, 2) >= date)
                                 {
-                                    value.ParentNode.A(value, new DC(Db.B));
+                                    value.ParentNode.ReplaceChild(value, new DateFunctionNode(ExpressionKind.Now));
                                 }
                             }
                         }
-                        viewQuery = (DataQuery)((DataNode)ServiceLocator<TemplateProcessor>.a().GetRoot()).ResolveTemplate(viewQuery, this.GetMainSection());
-                        cu view = new cu(this.Settings.SqlView, viewQuery);
+                        viewQuery = (SelectStatement)((DataNode)Singleton<TemplateProcessor>.GetInstance().GetRoot()).ResolveTemplate(viewQuery, this.GetMainSection());
+                        CreateViewStatement view = new CreateViewStatement(this.Settings.SqlView, viewQuery);
                         // For these two database kinds any ORDER BY is removed before the view is
                         // created.
-                        if (scope.A().c() == cE.A || scope.A().c() == cE.a)
+                        if (scope.GetInner().Dialect == DatabaseProvider.MsSqlCeProvider || scope.GetInner().Dialect == DatabaseProvider.MsSqlCompactProvider)
                         {
                             if (view.SelectStatement.OrderBy != null)
                             {
                                 view.SelectStatement.OrderBy.Clear();
                             }
                         }
-                        scope.A().a(view);
+                        scope.GetInner().ExecuteNonQuery(view);
                     }
 
-                    scope.a();
+                    scope.Release();
                 }
             }
             catch (Exception ex)
             {
-                ServiceLocator<ErrorLogger>.a().A(ex, AppBootstrap.FormatText(StringTable.BW()));
+                Singleton<LoggerBase>.GetInstance().LogException(ex, AppBootstrap.FormatText(StringTable.BW()));
             }
 
-            System.Xml.Serialization.XmlSerializer serializer = DataStore.A(typeof(QueryDesigner));
+            System.Xml.Serialization.XmlSerializer serializer = DataStore.GetSerializer(typeof(QueryDesigner));
             System.IO.StringWriter writer = new System.IO.StringWriter();
             serializer.Serialize(writer, this.Settings, null);
             System.Xml.XmlDocument settingsXml = new System.Xml.XmlDocument();
@@ -635,12 +636,12 @@ namespace App.Import
             }
             settingsXml.DocumentElement.Attributes.RemoveAll();
             row[StringTable.BT()] = settingsXml.SelectNodes(StringTable.Bw()).Count > 0 ? settingsXml.OuterXml : null;
-            DataConnection.A(table);
+            DbSession.SaveTable(table);
         }
 
         private static string GetKey(BindingParameter parameter)
         {
-            return parameter.A();
+            return parameter.Name;
         }
 
     }

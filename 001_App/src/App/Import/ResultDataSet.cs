@@ -1,9 +1,9 @@
 namespace App.Import
 {
-    using b;
-    using c;
-    using D;
-    using B;
+    using App.Storage.Xml;
+    using Sql;
+    using Expressions;
+    using DataAccess;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -11,6 +11,7 @@ namespace App.Import
     using System.Globalization;
     using App.Bootstrap;
     using App.Catalog;
+    using ColumnDefinition = App.Catalog.ColumnDefinition;
 
     public class ResultDataSet : DataSet
     {
@@ -26,7 +27,7 @@ namespace App.Import
             while (list.Count > 0)
             {
                 TableDefinition gp = null;
-                ColumnList columnList = new ColumnList();
+                SelectColumnCollection columnList = new SelectColumnCollection();
                 // Iterates a snapshot because matching columns are removed from the working list
                 // inside the loop.
                 foreach (ColumnDefinition column in new List<ColumnDefinition>(list))
@@ -34,19 +35,19 @@ namespace App.Import
                     // The first column's table becomes the group anchor; a column joins the pass
                     // if it shares that table name, or if the anchor is single and this table is
                     // not single.
-                    TableDefinition gp2 = ServiceLocator<MetadataSchema>.a().GetTables().A(column.Table);
+                    TableDefinition gp2 = Singleton<MetadataSchema>.GetInstance().GetTables().Find(column.Table);
                     if (gp == null)
                     {
                         gp = gp2;
                     }
                     // With an empty columns list no query is issued and no table is written.
-                    if ((!gp.IsNotSingle() && gp2.IsNotSingle()) || AccountNames.A(gp.Name, gp2.Name))
+                    if ((!gp.IsNotSingle() && gp2.IsNotSingle()) || NameComparer.A(gp.Name, gp2.Name))
                     {
-                        columnList.Add(new RowItem(new ColumnReference(column.Name)));
+                        columnList.Add(new SelectColumn(new ColumnRef(column.Name)));
                         list.Remove(column);
                     }
                 }
-                DataTable table = AppBootstrap.CurrentSession().B(new DataQuery(columnList, new ColumnList2(StringTable.K()), new BinaryExpression(FilterOperator.Equal, new ColumnReference(StringTable.bd()), new ColumnValue(recordId))));
+                DataTable table = AppBootstrap.CurrentSession().QueryTable(new SelectStatement(columnList, new DerivedTable(StringTable.K()), new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.bd()), new ConstantValue(recordId))));
                 // Row numbers are 1-based and follow the order of the returned rows, so the second
                 // row is written as row 2.
                 int num = 1;
@@ -58,7 +59,7 @@ namespace App.Import
                         // The column name is split on '_'; the part returned through the out
                         // parameter is used as the table name, the returned part as the column
                         // name.
-                        string str2 = Queries.a(column.ColumnName, '_', out str);
+                        string str2 = Helpers.SplitAtFirst(column.ColumnName, '_', out str);
                         WriteCell(str, str2, num, Convert.ToString(row[column], (IFormatProvider)CultureInfo.InvariantCulture));
                     }
                     num++;
@@ -88,7 +89,7 @@ namespace App.Import
                 }
                 return null;
             }
-            str = Queries.A(Tables[tableName].Rows[0][columnName]);
+            str = Helpers.ToNullableString(Tables[tableName].Rows[0][columnName]);
             // Removing the column lets a caller consume a value once so it is not read again.
             if (remove)
             {

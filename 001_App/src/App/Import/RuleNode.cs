@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using App.Bootstrap;
-using b;
-using D;
-using Services;
+using App.Storage.Xml;
+using Expressions;
+using Reporting;
+using Sql;
 namespace App.Import {
     /// <summary>
     /// A tree entry built from an XML rule element; Evaluate runs its handler, and FindFirstMatch
@@ -16,7 +17,7 @@ namespace App.Import {
         private string filter;
         private NodeFlags evaluator;
         private string path;
-        private Contracts.Condition condition;
+        private ImageSource condition;
         private IList<INode> items;
         private IList<INode> filteredItems;
         private bool isRequired;
@@ -24,7 +25,7 @@ namespace App.Import {
         private RuleHandler handler;
         private TreeIconKind flags;
         private bool isActive;
-        internal RuleNode(ProviderBase ruleProvider, string ruleName, NodeFlags ruleEvaluator, string text, string rulePath, Contracts.Condition ruleCondition, IList<INode> ruleItems, XmlElement ruleElement, RuleHandler ruleHandler) {
+        internal RuleNode(ProviderBase ruleProvider, string ruleName, NodeFlags ruleEvaluator, string text, string rulePath, ImageSource ruleCondition, IList<INode> ruleItems, XmlElement ruleElement, RuleHandler ruleHandler) {
             SetProvider(ruleProvider);
             SetName(ruleName);
             Evaluator(ruleEvaluator);
@@ -77,11 +78,11 @@ namespace App.Import {
             path = value;
         }
         [System.Runtime.CompilerServices.SpecialName]
-        public Contracts.Condition Condition() {
+        public ImageSource Condition() {
             return condition;
         }
         [System.Runtime.CompilerServices.SpecialName]
-        private void SetCondition(Contracts.Condition value) {
+        private void SetCondition(ImageSource value) {
             condition = value;
         }
         [System.Runtime.CompilerServices.SpecialName]
@@ -146,7 +147,7 @@ namespace App.Import {
         /// </summary>
         public bool Evaluate(ITreeView view) {
             bool result;
-            using(ServiceLocator<ErrorLogger>.a().a()) {
+            using(Singleton<LoggerBase>.GetInstance().BeginScope()) {
                 result = Handler().Invoke(this, view);
             }
             return (result);
@@ -160,7 +161,7 @@ namespace App.Import {
             if (!string.IsNullOrEmpty(subKey)) {
                 fullKey = (fullKey + '|' + subKey);
             }
-            Flags(ServiceLocator<Contracts.IconSource>.a().a(fullKey));
+            SetCondition(Singleton<ImageStore>.GetInstance().GetImage(fullKey));
         }
         public delegate bool RuleHandler(RuleNode node, ITreeView view);
         /// <summary>
@@ -175,26 +176,26 @@ namespace App.Import {
                 if (string.IsNullOrEmpty(conditionText)) {
                     return (null);
                 }
-                Services.Condition scope = null;
+                SqlCondition scope = null;
                 if (!string.IsNullOrEmpty(scopeText)) {
                     // Only the first condition parsed from the scope text is used.
-                    scope = ((ConditionList<Services.Condition>) ExpressionParser.C(scopeText))[0];
+                    scope = SqlStatementParser.GetConditionList(scopeText)[0];
                     if (Items().Count > 0) {
                         // When items exist, the scope is resolved against the first item as a
                         // template.
-                        scope = (Services.Condition)((DataNode)Items()[0]).ResolveTemplate(scope, null);
+                        scope = (SqlCondition)((DataNode)Items()[0]).ResolveTemplate(scope, null);
                     }
                 }
-                List<Services.Condition> conditions = new List<Services.Condition>();
-                foreach(Services.Condition current in (ConditionList<Services.Condition>) ExpressionParser.C(conditionText)) {
+                List<SqlCondition> conditions = new List<SqlCondition>();
+                foreach(SqlCondition current in SqlStatementParser.GetConditionList(conditionText)) {
                     if (Items().Count > 0) {
                         DataNode first = (DataNode)Items()[0];
                         bool resolvable = true;
                         // A condition that refers to a named value the first item lacks makes the
                         // whole rule unusable: the collected conditions are discarded and the rule
                         // is skipped.
-                        foreach(ExpressionNode node in ((ExpressionNode) current).A(typeof(NamedFilter))) {
-                            NamedFilter namedFilter = (NamedFilter) node;
+                        foreach(SqlNode node in ((SqlNode) current).FindDescendants(typeof(SqlNamedExpression))) {
+                            SqlNamedExpression namedFilter = (SqlNamedExpression) node;
                             if (first.GetValue(namedFilter.Name) == null) {
                                 resolvable = false;
                                 break;
@@ -204,7 +205,7 @@ namespace App.Import {
                             conditions.Clear();
                             break;
                         }
-                        conditions.Add((Services.Condition) first.ResolveTemplate(current, null));
+                        conditions.Add((SqlCondition) first.ResolveTemplate(current, null));
                     } else {
                         conditions.Add(current);
                     }

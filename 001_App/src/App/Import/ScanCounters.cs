@@ -1,8 +1,8 @@
 namespace App.Import
 {
     using b;
-    using c;
-    using B;
+    using DataAccess;
+    using Sql;
     using Reporting;
     using System;
     using System.Collections.Generic;
@@ -166,12 +166,12 @@ namespace App.Import
         {
             int limit = 0;
             bool flag = false;
-            foreach (ScheduleEntry entry in ServiceLocator<ScheduleRegistry>.a())
+            foreach (License entry in Singleton<LicenseList>.GetInstance())
             {
-                if (AccountNames.A(entry.c(), StringTable.bb()))
+                if (NameComparer.A(entry.GetProductCode(), StringTable.bb()))
                 {
                     DateTime now = DateTime.Now;
-                    DateTime? e = entry.E();
+                    DateTime? e = entry.GetExpirationDate();
                     // One day of grace: an entry ending at midnight counts as expired only after
                     // the following midnight.
                     DateTime? expiry = (e.HasValue) ? new DateTime?(e.GetValueOrDefault() + new TimeSpan(24, 0, 0)) : null;
@@ -179,11 +179,11 @@ namespace App.Import
                     {
                         flag = true;
                     }
-                    if (entry.d().StartsWith(StringTable.cz()))
+                    if (entry.GetKind().StartsWith(StringTable.cz()))
                     {
                         // Limits from every matching entry are added together; the first five
                         // characters are skipped before parsing.
-                        limit += int.Parse(entry.d().Substring(5));
+                        limit += int.Parse(entry.GetKind().Substring(5));
                     }
                 }
             }
@@ -191,7 +191,7 @@ namespace App.Import
             // positive insert count exceeds it.
             if (limit == 0)
             {
-                limit = (ServiceLocator<DataStore>.a().a()) ? -1 : (int.Parse(StringTable.DA()) + int.Parse(StringTable.Da()));
+                limit = (Singleton<DataStore>.GetInstance().IsSystemMode()) ? -1 : (int.Parse(StringTable.DA()) + int.Parse(StringTable.Da()));
             }
             if (flag || (this.GetInsertCount() > limit))
             {

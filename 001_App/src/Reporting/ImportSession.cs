@@ -1,0 +1,115 @@
+using System;
+using App.Bootstrap;
+using App.Catalog;
+using App.Import;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Sql;
+
+namespace Reporting
+{
+    /// <summary>
+    /// The import service: it holds the licence counters of the stored objects, empties the
+    /// database or one object before a restore, and inserts scan results one at a time in the
+    /// background. The conversion of a scan result into stored records is not in the recovered
+    /// code, so that part is a stand-in: every insert ends with the result's own error, or with
+    /// NotSupportedException.
+    /// </summary>
+    public class ImportSession : IDisposable
+    {
+        private ScanCounters counters;
+        private Func<ScanResultItem, ScanCompletion> insert;
+
+        public ImportSession()
+        {
+            insert = Insert;
+        }
+
+        /// <summary>
+        /// The counters start from the stored objects, one count per object under its collection
+        /// method.
+        /// </summary>
+        public ScanCounters GetRegistration()
+        {
+            if (counters == null)
+            {
+                ScanCounters loaded = new ScanCounters();
+                SelectStatement query = new SelectStatement(new SelectColumnCollection(new SelectColumn(new ColumnRef(StringTable.bF()), StringTable.CE())), new DerivedTable(StringTable.K()), null);
+                using (IRowValues rows = AppBootstrap.CurrentSession().QueryReader(query))
+                {
+                    while (rows.Advance())
+                    {
+                        loaded.AddCount((string)rows[StringTable.CE()], 1, false);
+                    }
+                }
+                counters = loaded;
+            }
+            return counters;
+        }
+
+        /// <summary>
+        /// Deletes the rows of every table except the licence table, so that the bootstrap builds
+        /// the database again.
+        /// </summary>
+        public static void ClearAll(DbSession connection)
+        {
+            foreach (TableSchema table in connection.TableMap.Tables)
+            {
+                if (!NameComparer.A(table.Name, StringTable.M()))
+                {
+                    connection.ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table.Name), null));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Deletes the stored records of one object from every catalog table; with historyOnly,
+        /// only from the tables that keep history.
+        /// </summary>
+        public void ClearObject(DbSession connection, Guid objectId, bool historyOnly)
+        {
+            foreach (TableDefinition table in Singleton<MetadataSchema>.GetInstance().GetTables())
+            {
+                if (!historyOnly || table.KeepsHistory)
+                {
+                    string keyColumn = table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
+                    connection.ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table.Name), new BinaryExpression(FilterOperator.Equal, new ColumnRef(keyColumn), new ConstantValue(objectId))));
+                }
+            }
+        }
+
+        public IAsyncResult BeginInsert(ScanResultItem item, AsyncCallback callback, object state)
+        {
+            return insert.BeginInvoke(item, callback, state);
+        }
+
+        public ScanCompletion EndInsert(IAsyncResult result)
+        {
+            return insert.EndInvoke(result);
+        }
+
+        /// <summary>
+        /// The journal table of the scans is not known from the recovered code, so the entry goes
+        /// to the log.
+        /// </summary>
+        public static void LogEntry(DbSession connection, DateTime time, SelectionMode mode, string target, Guid scanGroupId, Guid requestId, string source, string message, string details)
+        {
+            if (Singleton<Logger>.IsCreated)
+            {
+                Singleton<Logger>.GetInstance().LogError(message + Environment.NewLine + details);
+            }
+        }
+
+        public void Dispose()
+        {
+            counters = null;
+        }
+
+        private ScanCompletion Insert(ScanResultItem item)
+        {
+            Guid scanGroupId = item.ScanGroupInfo != null ? item.ScanGroupInfo.ScanRequest().Id : Guid.Empty;
+            return new ScanCompletion(scanGroupId, false, Guid.Empty, item.Exception ?? new NotSupportedException(), item);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+
+namespace Reporting
+{
+    /// <summary>
+    /// Stand-in for the scan runner of one scan group. The scanning engine that collects the
+    /// inventory of the targets (WMI, registry, SNMP and SSH) is not in the recovered code, so a
+    /// runner scans nothing: it is done as soon as it is created, and cancelled once the scheduler
+    /// releases it.
+    /// </summary>
+    public class ScanRunner
+    {
+        private ScanJob2 scanRequest;
+        private bool cancelled;
+
+        public ScanRunner(ScanJob2 scanRequest, Dictionary<Guid, IList<string>> idMap)
+        {
+            this.scanRequest = scanRequest;
+        }
+
+        public ScanJob2 ScanRequest()
+        {
+            return scanRequest;
+        }
+
+        public bool IsCancelled()
+        {
+            return cancelled;
+        }
+
+        public bool IsDone()
+        {
+            return true;
+        }
+
+        public void Cancel()
+        {
+            cancelled = true;
+        }
+    }
+}

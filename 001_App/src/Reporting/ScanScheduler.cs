@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Threading;
+
+namespace Reporting
+{
+    /// <summary>
+    /// Keeps the scan runners that are scheduled. A runner counts as running until it is done or
+    /// cancelled.
+    /// </summary>
+    public class ScanScheduler
+    {
+        private List<ScanRunner> tasks = new List<ScanRunner>();
+
+        public void AddTask(ScanRunner task)
+        {
+            lock (tasks)
+            {
+                tasks.Add(task);
+            }
+        }
+
+        public void RemoveTask(ScanRunner task)
+        {
+            lock (tasks)
+            {
+                tasks.Remove(task);
+            }
+        }
+
+        /// <summary>
+        /// Cancels the runner and takes it off the schedule.
+        /// </summary>
+        public void ReleaseTask(ScanRunner task)
+        {
+            task.Cancel();
+            RemoveTask(task);
+        }
+
+        public int RunningCount()
+        {
+            lock (tasks)
+            {
+                int count = 0;
+                foreach (ScanRunner task in tasks)
+                {
+                    if (!task.IsDone() && !task.IsCancelled())
+                    {
+                        count++;
+                    }
+                }
+                return count;
+            }
+        }
+
+        /// <summary>
+        /// Waits up to the given time for the running runners to end; false when some still run.
+        /// </summary>
+        public bool WaitForWorkers(int milliseconds)
+        {
+            int waited = 0;
+            while (RunningCount() > 0)
+            {
+                if (waited >= milliseconds)
+                {
+                    return false;
+                }
+                Thread.Sleep(100);
+                waited += 100;
+            }
+            return true;
+        }
+    }
+}
