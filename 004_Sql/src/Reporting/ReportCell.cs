@@ -26,6 +26,7 @@ namespace Reporting
                 ReportShape column = Row.Table.Columns[index];
                 Element2 cell = (Element2)template.Clone();
                 ((IReportSink)cell).SetText(Row.Cells[index]);
+                cell.HorizontalAlignment = column.Alignment;
                 cell.Measure(context, column.ActualWidth - cell.Margin.Left - cell.Margin.Right, -1, null);
                 cell.Offset = new XPoint(column.Left + cell.Margin.Left, Padding.Top + cell.Margin.Top);
                 rowHeight = Math.Max(rowHeight, cell.Margin.Top + cell.Size.Height + cell.Margin.Bottom);

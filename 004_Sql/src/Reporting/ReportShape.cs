@@ -13,6 +13,10 @@ namespace Reporting
         public double Left { get; set; }
 
         public double ActualWidth { get; set; }
+        /// <summary>
+        /// The horizontal alignment of the column's cells.
+        /// </summary>
+        public GroupingMode Alignment { get; set; }
 
         public void Serialize(XmlObjectWriter writer)
         {
