@@ -273,7 +273,8 @@ namespace Reporting
                     ScanResultItem item = (ScanResultItem)result;
                     ScanRunner runner = (ScanRunner)item.ScanRequest.GetProperties()[typeof(ScanRunner)];
                     // Items still loading or applying, with no stage, or discarded, are not shown
-                    // in the list.
+                    // in the list. (Mended: "no stage" was read as ProcessingStage.None; the enum
+                    // names it Initial.)
                     bool flag = ((item.ScanResultState == ProcessingStage.Applying) || (item.ScanResultState == ProcessingStage.Loading)) || ((item.ScanResultState == ProcessingStage.Initial) || (item.InsertState == InsertState.Discarded));
                     if (this.GetItems().Contains(item))
                     {

@@ -159,6 +159,7 @@ namespace App.Catalog
         /// The registry is keyed over RX_PROPERTIES, and the whole DataSet is passed along so each
         /// ObjectType can filter the other tables.
         /// </summary>
+        /// <remarks>Mended: the session was passed as the method group CurrentSession, not its result.</remarks>
         private MetadataSchema(DataSet data)
             : base(new DataView(data.Tables["RX_PROPERTIES"]), AppBootstrap.CurrentSession(), new object[] { data })
         {
@@ -251,7 +252,9 @@ namespace App.Catalog
                 }
                 if (pItem.HoldsUserData)
                 {
-                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.UserIdKey, ColumnDataType.IntegerType, false));
+                    // The user id holds account names (domain and user), as the record store writes them,
+                    // so the column is text.
+                    table.Columns.Add(new App.Storage.Xml.ColumnDefinition(RxColumnKeys.UserIdKey, ColumnDataType.StringType, false));
                     table.PrimaryIndex.Columns.Add(new IndexColumn(RxColumnKeys.UserIdKey));
                 }
                 // Multi-valued tables key on the index as well; it is a Guid when HasGuidIndex is

@@ -523,6 +523,7 @@ namespace App.Import
                                 }
 
                                 FieldValue timeField;
+                                // Mended: FieldValue is a struct, so it starts as its default, not null.
                                 timeField = default(FieldValue);
 
                                 if (values.ContainsKey(StringTable.CollectionTimeField()))
