@@ -67,7 +67,7 @@ namespace Reporting
                 // back to the main page.
                 this.SetData(root, StringTable.Ef(), writer);
             }
-            // With exactly one node whose value fails Queries.B, the main page lists that node's
+            // With exactly one node whose value fails Helpers.ToBoolean, the main page lists that node's
             // entries and no child pages are made.
             if ((nodes.Count == 1) && !Helpers.ToBoolean(nodes[0].GetValue(StringTable.EC())))
             {
@@ -98,7 +98,7 @@ namespace Reporting
                         int suffix = 0;
                         string pageFileName;
                         // Tries the plain name first, then adds suffix 1, 2, … until no existing
-                        // page's FileName matches under AccountNames.A. For example, a second
+                        // page's FileName matches under NameComparer.A. For example, a second
                         // child with the same name gets suffix 1.
                         while (true)
                         {

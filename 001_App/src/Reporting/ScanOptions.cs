@@ -206,7 +206,7 @@ namespace Reporting
 			clone.SetTimeout(this.GetTimeout());
 			// The target and session dictionaries are cloned instead of shared, so edits to the
 			// clone's dictionaries do not reach this instance; whether the values inside are
-			// copied depends on CloneableDictionary.
+			// copied depends on CloneableKeyedCollection.
 			clone.SetTargets((CloneableKeyedCollection<string, CredentialOption>)this.GetTargets().Clone());
 			clone.SetProductKey(this.GetProductKey());
 			// The sessions setter is private, so Clone is the only shown place that replaces the

@@ -844,7 +844,7 @@ namespace App.Catalog
             base.OnTableSourceAdded(join);
         }
         /// <summary>
-        /// Values of the type tested by ExpressionBuilder.a get one SECOND subtracted; all other
+        /// Values of the type tested by QueryFactory.IsNumericType are subtracted from now; all other
         /// values pass through unchanged.
         /// </summary>
         private SqlDataSource ToPointInTime(SqlDataSource expression)

@@ -137,7 +137,7 @@ namespace App.Import
                     else
                     {
                         System.Collections.Generic.IDictionary<System.Guid, System.Guid> classMap;
-                        // Counters, definitions and the class tree share one scope, and scope.a()
+                        // Counters, definitions and the class tree share one scope, and scope.Release()
                         // is only reached on success. Records are imported afterwards, outside
                         // this scope, one class at a time.
                         using (ScopedHandle scope = new ScopedHandle(connection))

@@ -126,7 +126,7 @@ namespace App.Import
 				{
 					return null;
 				}
-				// An empty kind means a plain ColumnValue, so the cast is expected to hold here.
+				// An empty kind means a plain ConstantValue, so the cast is expected to hold here.
 				if (string.IsNullOrEmpty(this.ValueKind))
 				{
 					return (string)((ConstantValue)this.Value).Value;
