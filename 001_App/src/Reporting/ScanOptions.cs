@@ -13,6 +13,16 @@ namespace Reporting
 	/// </summary>
 	public class ScanOptions : ICloneable
 	{
+		/// <summary>
+		/// Mended: nothing created the lists of a new instance; the GetKey helpers key them.
+		/// </summary>
+		public ScanOptions()
+		{
+			SetTags(new List<string>());
+			SetTargets(new CloneableKeyedCollection<string, CredentialOption>(GetKey));
+			SetSessions(new CloneableKeyedCollection<Guid, SessionInfo>(GetKey));
+		}
+
 		#region SPECIAL VALUES
 
 		/// <summary>

@@ -24,6 +24,14 @@ namespace App.Bootstrap
     {
         private CloneableKeyedCollection<string, ProviderBase> providers;
 
+        /// <summary>
+        /// Mended: nothing created the provider collection; GetProviderKey keys it.
+        /// </summary>
+        public TemplateProcessor()
+        {
+            providers = new CloneableKeyedCollection<string, ProviderBase>(GetProviderKey);
+        }
+
         private ImageSource condition;
 
         private INode root;

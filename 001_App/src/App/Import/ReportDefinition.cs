@@ -19,6 +19,17 @@ namespace App.Import
     {
         private string name;
 
+        /// <summary>
+        /// Mended: nothing created the three collections, so every load failed on them; the
+        /// parameters are keyed by GetKey.
+        /// </summary>
+        public ReportDefinition()
+        {
+            this.Fields = new SortableColumnList();
+            this.Sections = new List<FilterCriteria>();
+            this.Elements = new CloneableKeyedCollection<string, BindingParameter>(GetKey);
+        }
+
         public string Name
         {
             get { return this.name; }
