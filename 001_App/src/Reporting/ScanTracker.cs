@@ -163,7 +163,8 @@ namespace Reporting
             System.Threading.Monitor.Enter(obj_0 = this.stateCounts);
             try
             {
-                if (previous != InsertState.None)
+                // Mended: read as InsertState.None, which the enum names NotSet.
+                if (previous != InsertState.NotSet)
                 {
                     this.stateCounts[previous] = (this.stateCounts[previous] - 1);
                 }
