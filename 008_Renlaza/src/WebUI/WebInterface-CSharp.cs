@@ -1812,31 +1812,34 @@ namespace WebUI
     using System.Text;
     using System.Web;
     using System.Xml;
+    using App.Bootstrap;
+    using App.Catalog;
+    using App.Import;
+    using App.Storage.Xml;
     using b;
-    using c;
-    using D;
-    using e;
-    using F;
-    using G;
+    using DataAccess;
+    using Expressions;
+    using Reporting;
+    using Sql;
     
-    public class UrlResolver : f.fg.fH
+    public class UrlResolver : ReportGenerator.ReportOptions
     {
-        public eV RootNode;
+        public INode RootNode;
 
         public string BasePath;
 
-        private e.eY.eZ documentHandler = new e.eY.eZ();
+        private TemplateProcessor.IncludeResolver documentHandler = new TemplateProcessor.IncludeResolver();
 
         public UrlResolver()
         {
         }
 
-        public override f.fg.fH ResolveUrlPair(string b, string c)
+        public override ReportGenerator.ReportOptions CreateChild(string b, string c)
         {
             throw new NotSupportedException();
         }
 
-        public override string ResolveUrl(string b)
+        public override string GetResourceUrl(string b)
         {
             string c = global::System.Web.HttpUtility.UrlEncode(b).Replace(StringTable.Fragment7(), StringTable.Fragment6());
             string d;
@@ -1845,12 +1848,12 @@ namespace WebUI
                 c = (StringTable.Fragment62() + c.Substring(1));
             }
             d = this.BasePath;
-            return global::b.bY.A(d, new string[2] {
+            return UrlUtil.CombineUrl(d, new string[2] {
                     StringTable.Fragment63(),
                     c});
         }
 
-        public override string ResolveNodeUrl(eV b)
+        public override string GetNodeUrl(INode b)
         {
             XmlDocument c;
             XmlNodeList d;
@@ -1858,30 +1861,30 @@ namespace WebUI
             string f;
             string g;
             string i;
-            if ((null != b.A(StringTable.Fragment64())))
+            if ((null != b.GetValue(StringTable.Fragment64())))
             {
-                return global::b.bY.A(this.BasePath, new string[1] {
+                return UrlUtil.CombineUrl(this.BasePath, new string[1] {
                         this.BuildNodePath(b)});
             }
-            c = b.A(StringTable.Fragment65()) as XmlDocument;
-            this.documentHandler.A(c);
+            c = b.GetValue(StringTable.Fragment65()) as XmlDocument;
+            this.documentHandler.ResolveIncludes(c);
             if ((c != null))
             {
                 d = c.SelectNodes(StringTable.Fragment66());
                 if ((0 < d.Count))
                 {
-                    e = global::b.bY.A(this.BasePath, new string[1] {
+                    e = UrlUtil.CombineUrl(this.BasePath, new string[1] {
                                 this.BuildNodePath(b)});
-                    e = global::b.bY.A(e, StringTable.Fragment34(), StringTable.Fragment67());
-                    e = global::b.bY.A(e, StringTable.Fragment33(), StringTable.Fragment68());
+                    e = UrlUtil.AddQueryParameter(e, StringTable.Fragment34(), StringTable.Fragment67());
+                    e = UrlUtil.AddQueryParameter(e, StringTable.Fragment33(), StringTable.Fragment68());
                     return e;
                 }
                 d = c.SelectNodes(StringTable.Fragment69());
                 if ((0 < d.Count))
                 {
-                    if ((bool)(b.A(StringTable.Fragment70())))
+                    if ((bool)(b.GetValue(StringTable.Fragment70())))
                     {
-                        g = ((string)(b.A(StringTable.Fragment71())));
+                        g = ((string)(b.GetValue(StringTable.Fragment71())));
                         if ((((2 < g.Length) 
                                     && (g[1] == ':')) 
                                     || g.StartsWith(StringTable.Fragment72())))
@@ -1894,38 +1897,38 @@ namespace WebUI
                         }
                         return f;
                     }
-                    i = global::b.bY.A(this.BasePath, new string[2] {
+                    i = UrlUtil.CombineUrl(this.BasePath, new string[2] {
                                 StringTable.Fragment74(),
-                                HttpUtility.UrlEncode(((string)(b.A(StringTable.Fragment75()))))});
-                    i = global::b.bY.A(i, StringTable.Fragment11(), ((global::System.Guid)(b.A(StringTable.Fragment12()))).ToString(StringTable.Fragment76()));
+                                HttpUtility.UrlEncode(((string)(b.GetValue(StringTable.Fragment75()))))});
+                    i = UrlUtil.AddQueryParameter(i, StringTable.Fragment11(), ((global::System.Guid)(b.GetValue(StringTable.Fragment12()))).ToString(StringTable.Fragment76()));
                     return i;
                 }
             }
             return null;
         }
 
-        private string BuildNodePath(eV b)
+        private string BuildNodePath(INode b)
         {
             StringBuilder c = new StringBuilder();
-            eV d;
-            for (d = b; ((d.D() != null) 
-                        && (d != this.RootNode)); d = d.D())
+            INode d;
+            for (d = b; ((d.NextSibling() != null) 
+                        && (d != this.RootNode)); d = d.NextSibling())
             {
                 string e;
-                e = ((string)(d.A(StringTable.Fragment77())));
+                e = ((string)(d.GetValue(StringTable.Fragment77())));
                 c.Insert(0, e).Insert(0, "/");
             }
             return c.ToString();
         }
 
-        public override string GetCurrentUserName()
+        public override string GetUserName()
         {
             string b;
             string c;
             b = HttpContext.Current.User.Identity.Name;
             if (string.IsNullOrEmpty(b))
             {
-                b = global::b.bu.A(WindowsIdentity.GetCurrent().Name, '\\', out c);
+                b = Helpers.SplitAtLast(WindowsIdentity.GetCurrent().Name, '\\', out c);
             }
             return b;
         }
@@ -1945,7 +1948,7 @@ namespace WebUI
             string e;
             string f;
             XmlElement g;
-            G.Gt i;
+            WebServerSettings i;
             string j;
             XmlElement k;
             c = new XmlNamespaceManager(b.NameTable);
@@ -1955,24 +1958,24 @@ namespace WebUI
             {
                 if ((null != node.InnerText))
                 {
-                    node.InnerText = global::c.cB<Dy>.a().A(node.InnerText, new object[0]);
+                    node.InnerText = Singleton<StringLocalizer>.GetInstance().Translate(node.InnerText, new object[0]);
                 }
             }
             e = a.Request.QueryString.Get(StringTable.Fragment81());
             f = a.Request.QueryString.Get(StringTable.Fragment82());
             g = ((XmlElement)(b.SelectSingleNode(StringTable.Fragment83(), c)));
-            g.Attributes[StringTable.Fragment84()].Value = global::b.bY.A(a.Request.CurrentExecutionFilePath, StringTable.Fragment81(), e);
+            g.Attributes[StringTable.Fragment84()].Value = UrlUtil.AddQueryParameter(a.Request.CurrentExecutionFilePath, StringTable.Fragment81(), e);
             if ((a.Request.HttpMethod == StringTable.Fragment85()))
             {
-                i = ((G.Gt)(global::c.cB<B.Br>.a().A(StringTable.Fragment86(), typeof(G.Gt))));
+                i = ((WebServerSettings)(Singleton<DataStore>.GetInstance().GetSetting(StringTable.Fragment86(), typeof(WebServerSettings))));
                 j = a.Request.Form.Get(StringTable.Fragment87());
-                if ((j == i.aAW))
+                if ((j == i.Password))
                 {
                     a.Response.Cookies.Add(CsrfGuard.CreateCookie(j));
                     a.Response.Redirect(IsLocalUrl(e) ? e : a.Request.ApplicationPath, false);
                     return false;
                 }
-                f = global::e.eu.A(StringTable.Fragment88(), new object[0]);
+                f = AppBootstrap.FormatText(StringTable.Fragment88(), new object[0]);
             }
             if ((false == string.IsNullOrEmpty(f)))
             {
@@ -2003,7 +2006,7 @@ namespace WebUI
         }
     }
     
-    public class NavigationView : F.Fe
+    public class NavigationView : ITreeView
     {
         private XmlTextWriter writer;
 
@@ -2018,7 +2021,7 @@ namespace WebUI
             this.writer = a;
         }
 
-        public void UpdateToolbar(IList<eV> a)
+        public void UpdateToolbar(IList<INode> a)
         {
             throw new NotSupportedException();
         }
@@ -2028,16 +2031,16 @@ namespace WebUI
             throw new NotSupportedException();
         }
 
-        public eV Select(eV a)
+        public INode Select(INode a)
         {
             string b;
-            b = this.urlResolver.ResolveNodeUrl(a);
+            b = this.urlResolver.GetNodeUrl(a);
             this.context.Response.Status = StringTable.Fragment31();
             this.context.Response.RedirectLocation = b;
             return a;
         }
         
-        public void SelectResultViewNode(eV a, bool b)
+        public void SelectResultViewNode(INode a, bool b)
         {
             throw new NotSupportedException();
         }
@@ -2047,17 +2050,17 @@ namespace WebUI
             throw new NotSupportedException();
         }
 
-        public void Refresh(eV a)
+        public void Refresh(INode a)
         {
             throw new NotSupportedException();
         }
 
-        public void Refresh(eV a, F.FE b)
+        public void Refresh(INode a, RefreshOptions b)
         {
             throw new NotSupportedException();
         }
 
-        public bool IsExpandedOnce(eV a)
+        public bool IsExpandedOnce(INode a)
         {
             throw new NotSupportedException();
         }
@@ -2083,23 +2086,23 @@ namespace WebUI
         {
             if ((false == initialized))
             {
-                B.Br.b();
-                global::e.eu.A(true, true, Path.Combine(HttpContext.Current.Request.PhysicalApplicationPath, StringTable.Fragment90()));
+                // Pointed: B.Br.b() registered the settings store; RunWithMode below registers it.
+                AppBootstrap.RunWithMode(true, true, Path.Combine(HttpContext.Current.Request.PhysicalApplicationPath, StringTable.Fragment90()));
                 initialized = true;
             }
-            global::c.cB<G.Gs>.B();
+            Singleton<DatabaseManager>.Reset();
         }
 
         public static bool ValidateRequest(HttpContext a)
         {
             string b;
             b = a.Request.QueryString.Get(StringTable.Fragment87());
-            G.Gt c;
+            WebServerSettings c;
             if ((false == string.IsNullOrEmpty(b)))
             {
-                c = ((G.Gt)(global::c.cB<B.Br>.a().A(StringTable.Fragment86(), typeof(G.Gt))));
-                if ((string.IsNullOrEmpty(c.aAW) 
-                            || (b == c.aAW)))
+                c = ((WebServerSettings)(Singleton<DataStore>.GetInstance().GetSetting(StringTable.Fragment86(), typeof(WebServerSettings))));
+                if ((string.IsNullOrEmpty(c.Password) 
+                            || (b == c.Password)))
                 {
                     return true;
                 }
@@ -2110,11 +2113,11 @@ namespace WebUI
             e = null;
             if ((null == d))
             {
-                G.Gt f;
-                f = ((G.Gt)(global::c.cB<B.Br>.a().A(StringTable.Fragment86(), typeof(G.Gt))));
-                if ((false == string.IsNullOrEmpty(f.aAW)))
+                WebServerSettings f;
+                f = ((WebServerSettings)(Singleton<DataStore>.GetInstance().GetSetting(StringTable.Fragment86(), typeof(WebServerSettings))));
+                if ((false == string.IsNullOrEmpty(f.Password)))
                 {
-                    e = global::e.eu.A(StringTable.Fragment92(), new object[0]);
+                    e = AppBootstrap.FormatText(StringTable.Fragment92(), new object[0]);
                 }
                 else
                 {
@@ -2129,14 +2132,14 @@ namespace WebUI
                 i = null;
                 if ((false == signatureCache.TryGetValue(g, out i)))
                 {
-                    G.Gt j;
-                    j = ((G.Gt)(global::c.cB<B.Br>.a().A(StringTable.Fragment86(), typeof(G.Gt))));
-                    if ((false == string.IsNullOrEmpty(j.aAW)))
+                    WebServerSettings j;
+                    j = ((WebServerSettings)(Singleton<DataStore>.GetInstance().GetSetting(StringTable.Fragment86(), typeof(WebServerSettings))));
+                    if ((false == string.IsNullOrEmpty(j.Password)))
                     {
-                        if ((g == ComputeSignature(d, j.aAW)))
+                        if ((g == ComputeSignature(d, j.Password)))
                         {
-                            signatureCache.Add(g, j.aAW);
-                            i = j.aAW;
+                            signatureCache.Add(g, j.Password);
+                            i = j.Password;
                         }
                         else
                         {
@@ -2155,7 +2158,7 @@ namespace WebUI
                     {
                         if ((k < System.DateTime.Now))
                         {
-                            e = global::e.eu.A(StringTable.Fragment95(), new object[0]);
+                            e = AppBootstrap.FormatText(StringTable.Fragment95(), new object[0]);
                         }
                         else
                         {
@@ -2166,7 +2169,7 @@ namespace WebUI
                 }
                 else
                 {
-                    e = global::e.eu.A(StringTable.Fragment96(), new object[0]);
+                    e = AppBootstrap.FormatText(StringTable.Fragment96(), new object[0]);
                 }
             }
             if ((e != null))
@@ -2179,8 +2182,8 @@ namespace WebUI
                 m = new string[2] {
                         StringTable.Fragment97(),
                         StringTable.Fragment98()};
-                l = global::b.bY.A(global::b.bY.A(n, m), StringTable.Fragment81(), a.Request.RawUrl);
-                l = global::b.bY.A(l, StringTable.Fragment82(), e);
+                l = UrlUtil.AddQueryParameter(UrlUtil.CombineUrl(n, m), StringTable.Fragment81(), a.Request.RawUrl);
+                l = UrlUtil.AddQueryParameter(l, StringTable.Fragment82(), e);
                 o = a.Response;
                 o.Redirect(l);
                 return false;
@@ -2190,10 +2193,10 @@ namespace WebUI
 
         public static HttpCookie CreateCookie(string a)
         {
-            G.Gt b;
+            WebServerSettings b;
             HttpCookie c;
-            b = ((G.Gt)(global::c.cB<B.Br>.a().A(StringTable.Fragment86(), typeof(G.Gt))));
-            if ((a != b.aAW))
+            b = ((WebServerSettings)(Singleton<DataStore>.GetInstance().GetSetting(StringTable.Fragment86(), typeof(WebServerSettings))));
+            if ((a != b.Password))
             {
                 return null;
             }
@@ -2208,7 +2211,7 @@ namespace WebUI
             string c;
             c = ((string)(a.Values.Get(StringTable.Fragment94())));
             c = (c + (StringTable.Fragment100() + b));
-            return global::System.Convert.ToBase64String(global::c.ca.A(global::System.Text.Encoding.UTF8.GetBytes(c)));
+            return global::System.Convert.ToBase64String(Sha1.ComputeHash(global::System.Text.Encoding.UTF8.GetBytes(c)));
         }
     }
 }

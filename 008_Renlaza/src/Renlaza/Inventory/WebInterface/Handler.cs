@@ -9,10 +9,17 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 using System.Xml;
+using System.Xml.Xsl;
 
-using Renlaza.Inventory.DataClient;
-using Renlaza.Inventory.Graphics;
-using Renlaza.Inventory.PlugIn.V1;
+using App.Bootstrap;
+using App.Import;
+using App.Storage.Xml;
+using b;
+using DataAccess;
+using Expressions;
+using Reporting;
+using Sql;
+using WebUI;
 
 namespace Renlaza.Inventory.WebInterface
 {
@@ -62,7 +69,7 @@ namespace Renlaza.Inventory.WebInterface
                             {
                                 // Errors are swallowed because an exception here would interrupt
                                 // the domain unload.
-                                InventoryDataServices.ShutDown();
+                                AppBootstrap.ShutdownServices();
                             }
                             catch
                             {
@@ -119,7 +126,7 @@ namespace Renlaza.Inventory.WebInterface
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string describeException(Exception ex)
         {
-            return BaseXmlHandler.handleException(ex);
+            return ExceptionReport.BuildReport(ex);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -145,9 +152,9 @@ namespace Renlaza.Inventory.WebInterface
 
             // Access data is refreshed before any routing, so the later canYouAssume checks use
             // current rules.
-            HttpAccessControlLayer.Update();
+            CsrfGuard.Initialize();
 
-            string exchangeURI = UriHelper.normalizeRelativeUri(context.Request.Path);
+            string exchangeURI = UrlUtil.NormalizeUrlPath(context.Request.Path);
 
             // check that we are on the correct portion of our web site.
             if (context.Request.ApplicationPath != "/")
@@ -155,9 +162,9 @@ namespace Renlaza.Inventory.WebInterface
                 // Both paths end with a terminator before the prefix test, so an application at
                 // "/app" does not match a request for "/application". The result is the path
                 // relative to the application root.
-                if (UriHelper.ensureTerminatedUri(exchangeURI).StartsWith(UriHelper.ensureTerminatedUri(context.Request.ApplicationPath)))
+                if (UrlUtil.EnsureTrailingSlash(exchangeURI).StartsWith(UrlUtil.EnsureTrailingSlash(context.Request.ApplicationPath)))
                 {
-                    exchangeURI = UriHelper.normalizeRelativeUri(exchangeURI.Substring(context.Request.ApplicationPath.Length));
+                    exchangeURI = UrlUtil.NormalizeUrlPath(exchangeURI.Substring(context.Request.ApplicationPath.Length));
                 }
                 else
                 {
@@ -178,26 +185,26 @@ namespace Renlaza.Inventory.WebInterface
                 // given here.
                 source = HttpUtility.UrlDecode(source.Replace("/", "\\"));
 
-                using (Stream resourceStream = Singleton<AssemblyResourceCache>.Instance.findResource(source, GetType().Assembly))
+                using (Stream resourceStream = Singleton<DataStore>.GetInstance().OpenResource(source, GetType().Assembly))
                 {
                     string extension;
 
                     // The content type comes from the file extension, so "x.PNG" is served as
                     // "image/png". Only image resources are expected on this route.
-                    context.Response.ContentType = "image/" + source.SplitExt('.', out extension).ToLower(CultureInfo.InvariantCulture);
+                    context.Response.ContentType = "image/" + Helpers.SplitAtLast(source, '.', out extension).ToLower(CultureInfo.InvariantCulture);
                     // When the name is not an embedded resource, the image is generated into
                     // memory and rewound before it is copied out.
                     if (resourceStream == null)
                     {
                         MemoryStream ms = new MemoryStream();
-                        OfficeOpenXmlStylesheet.RenderContext.getImage(source, ms);
+                        ReportGenerator.ReportOptions.WriteResource(source, ms);
                         ms.Seek(0, SeekOrigin.Begin);
 
-                        Output.sourceToDestination(ms, context.Response.OutputStream);
+                        Helpers.CopyStream(ms, context.Response.OutputStream);
                     }
                     else
                     {
-                        Output.sourceToDestination(resourceStream, context.Response.OutputStream);
+                        Helpers.CopyStream(resourceStream, context.Response.OutputStream);
                     }
                 }
                 return;
@@ -206,7 +213,7 @@ namespace Renlaza.Inventory.WebInterface
             {
                 // If the caller cannot be assumed, nothing further is written here, and the access
                 // layer decides the response.
-                if (!HttpAccessControlLayer.canYouAssume(context))
+                if (!CsrfGuard.ValidateRequest(context))
                 {
                     return;
                 }
@@ -219,22 +226,22 @@ namespace Renlaza.Inventory.WebInterface
                 // constructor throw a FormatException.
                 Guid itemGuid = context.Request.QueryString.Get("GUID") != null ? new Guid(context.Request.QueryString.Get("GUID")) : Guid.Empty;
 
-                UploadDownloadData uploadDownloadData = new UploadDownloadData(InventoryDataServices.Instance);
-                uploadDownloadData.withSearchClause("PARENT", itemGuid, null);
+                DocumentRepository uploadDownloadData = new DocumentRepository(AppBootstrap.CurrentSession());
+                uploadDownloadData.LoadWhere("PARENT", itemGuid, null);
                 // An unknown GUID gets a 404 rather than an empty body.
                 if (uploadDownloadData.ContainsKey(itemGuid))
                 {
-                    ItemData itemData = uploadDownloadData[itemGuid];
+                    Document itemData = uploadDownloadData.GetItem(itemGuid);
                     // The blob is loaded only when it is needed, before Data is read.
-                    itemData.loadDataAsNeeded(InventoryDataServices.Instance);
+                    itemData.LoadData(AppBootstrap.CurrentSession());
 
                     using (MemoryStream blobStream = new MemoryStream(itemData.Data))
                     {
                         blobStream.Seek(0, SeekOrigin.Begin);
-                        Output.sourceToDestination(blobStream, context.Response.OutputStream);
+                        Helpers.CopyStream(blobStream, context.Response.OutputStream);
                     }
 
-                    itemData.Dispose();
+                    itemData.ClearData();
                 }
                 else
                 {
@@ -264,9 +271,9 @@ namespace Renlaza.Inventory.WebInterface
 
                 string source = exchangeURI.Substring(1);
 
-                using (Stream resourceStream = Singleton<AssemblyResourceCache>.Instance.findResource(source, GetType().Assembly))
+                using (Stream resourceStream = Singleton<DataStore>.GetInstance().OpenResource(source, GetType().Assembly))
                 {
-                    Output.sourceToDestination(resourceStream, context.Response.OutputStream);
+                    Helpers.CopyStream(resourceStream, context.Response.OutputStream);
                 }
                 return;
             }
@@ -278,14 +285,16 @@ namespace Renlaza.Inventory.WebInterface
                 // Clearing the resolver stops the stylesheet load from fetching external DTDs or
                 // entities.
                 styleSheetXml.XmlResolver = null;
-                using (Stream xsltStream = Singleton<AssemblyResourceCache>.Instance.openResource(ResourcePath.combine("WebInterface/Style/", styleSheetResource), GetType().Assembly))
+                using (Stream xsltStream = Singleton<DataStore>.GetInstance().OpenResource(UrlUtil.CombineUrl("WebInterface/Style/", styleSheetResource), GetType().Assembly))
                 {
                     styleSheetXml.Load(xsltStream);
 
                     XslTransform transform = new XslTransform();
                     // The transform is loaded against the request context. The stylesheet document
                     // itself is then written out as the response.
-                    transform.Load(context, styleSheetXml);
+                    // Mended: XslTransform has no Load(HttpContext, XmlDocument); it loads the
+                    // stylesheet alone, which checks that it compiles.
+                    transform.Load(styleSheetXml);
 
                     styleSheetXml.Save(context.Response.OutputStream);
                 }
@@ -295,18 +304,18 @@ namespace Renlaza.Inventory.WebInterface
             {
                 string searchValue = exchangeURI.Substring(5);
 
-                DatabaseConnection viewTable = InventoryDataServices.ConnectToDataBase("VueCategory");
+                DbSession viewTable = AppBootstrap.OpenSession("VueCategory");
                 try
                 {
-                    Renlaza.Inventory.Graphics.XmlOutput output = new Renlaza.Inventory.Graphics.XmlOutput();
-                    output.stylesheet = UriHelper.ensureTerminatedUri(context.Request.ApplicationPath);
-                    output.styleType = true;
-                    output.relativeRoot = output.stylesheet;
-                    output.categories = Singleton<InventoryCategories>.Instance.getRoot();
+                    UrlResolver output = new UrlResolver();
+                    output.BaseName = UrlUtil.EnsureTrailingSlash(context.Request.ApplicationPath);
+                    output.IncludeAll = true;
+                    output.BasePath = output.BaseName;
+                    output.RootNode = Singleton<TemplateProcessor>.GetInstance().GetRoot();
 
                     // The search first matches the device name exactly. A value that looks like a
                     // hardware address also matches MacAddress.
-                    SqlCondition condition = new ComparisonCondition(ComparisonOperator.Equal, new ColumnReference("Name"), new ParameterValue(searchValue));
+                    SqlCondition condition = new BinaryExpression(FilterOperator.Equal, new ColumnRef("Name"), new ConstantValue(searchValue));
 
                     // Colons and dashes are dropped before the check, so "00:11:aa:bb:cc:dd",
                     // "00-11-AA-BB-CC-DD" and "0011aabbccdd" are all accepted.
@@ -324,15 +333,15 @@ namespace Renlaza.Inventory.WebInterface
                             }
                             formattedAddress.Append(hardwareAddress[index]);
                         }
-                        condition = ConditionOperations.or(condition, new ComparisonCondition(ComparisonOperator.Equal, new ColumnReference("MacAddress"), new ParameterValue(formattedAddress.ToString())));
+                        condition = new BinaryCondition(SortOrder.Or, condition, new BinaryExpression(FilterOperator.Equal, new ColumnRef("MacAddress"), new ConstantValue(formattedAddress.ToString())));
                     }
 
                     SelectStatement select = new SelectStatement(
-                        new ColumnList(new string[] { "GUID", "ParentGUID", "DriveGUID" }),
-                        new FromClause(new TableSource(new TableName("Device"))),
+                        new SelectColumnCollection(new string[] { "GUID", "ParentGUID", "DriveGUID" }),
+                        new DerivedTable("Device"),
                         condition);
 
-                    DataTable result = viewTable.select(select);
+                    DataTable result = viewTable.QueryTable((SqlNode)select);
                     // Only the first matching device is used when several match. With no match,
                     // the client is redirected to the root of the category tree.
                     if (result.Rows.Count > 0)
@@ -345,41 +354,41 @@ namespace Renlaza.Inventory.WebInterface
                         // equal the device's ParentGUID.
                         bool withoutDrive = Convert.IsDBNull(row["DriveGUID"]);
 
-                        InventoryEntry deviceEntry = output.categories.find(null, new Predicate<InventoryEntry>[] { test });
-                        InventoryEntry containerEntry;
+                        INode deviceEntry = output.RootNode.FindFirst(null, new Predicate<INode>[] { test });
+                        INode containerEntry;
                         if (withoutDrive)
                         {
-                            containerEntry = deviceEntry.find(null, new Predicate<InventoryEntry>[] { test2 });
+                            containerEntry = deviceEntry.FindFirst(null, new Predicate<INode>[] { test2 });
                         }
                         else
                         {
-                            containerEntry = deviceEntry.find(null, new Predicate<InventoryEntry>[]
+                            containerEntry = deviceEntry.FindFirst(null, new Predicate<INode>[]
                             {
                                 test3,
-                                delegate(InventoryEntry entry)
+                                delegate(INode entry)
                                 {
-                                    return (Guid)entry["PARENT"] == parentGuid;
+                                    return (Guid)entry.GetValue("PARENT") == parentGuid;
                                 }
                             });
                         }
                         // If any of these find calls returns null, the next dereference throws,
                         // and the catch in ProcessRequest then unloads the domain.
-                        InventoryEntry destinationNode = containerEntry.find(null, new Predicate<InventoryEntry>[]
+                        INode destinationNode = containerEntry.FindFirst(null, new Predicate<INode>[]
                         {
-                            delegate(InventoryEntry entry)
+                            delegate(INode entry)
                             {
-                                return (Guid)entry["GUID"] == itemGuid;
+                                return (Guid)entry.GetValue("GUID") == itemGuid;
                             }
                         });
 
-                        string redirectLocation = output.smartRedirect(destinationNode);
+                        string redirectLocation = output.GetNodeUrl(destinationNode);
                         context.Response.Status = "302 Temporarily Moved";
                         context.Response.RedirectLocation = redirectLocation;
                     }
                     else
                     {
                         context.Response.Status = "302 Temporarily Moved";
-                        context.Response.RedirectLocation = output.smartRedirect(output.categories);
+                        context.Response.RedirectLocation = output.GetNodeUrl(output.RootNode);
                     }
                 }
                 finally
@@ -394,7 +403,7 @@ namespace Renlaza.Inventory.WebInterface
             }
             // Every other path is treated as a category view, and it needs the caller to pass the
             // access check.
-            if (HttpAccessControlLayer.canYouAssume(context))
+            if (CsrfGuard.ValidateRequest(context))
             {
                 context.Response.ContentEncoding = Encoding.UTF8;
 
@@ -405,24 +414,24 @@ namespace Renlaza.Inventory.WebInterface
                 XmlTextWriter xmlWriter = new XmlTextWriter(context.Response.Output);
                 xmlWriter.Formatting = Formatting.Indented;
 
-                Renlaza.Inventory.Graphics.XmlOutput output = new Renlaza.Inventory.Graphics.XmlOutput();
-                output.stylesheet = UriHelper.ensureTerminatedUri(context.Request.ApplicationPath);
-                output.styleType = true;
-                output.relativeRoot = output.stylesheet;
-                output.categories = Singleton<InventoryCategories>.Instance.getRoot();
+                UrlResolver output = new UrlResolver();
+                output.BaseName = UrlUtil.EnsureTrailingSlash(context.Request.ApplicationPath);
+                output.IncludeAll = true;
+                output.BasePath = output.BaseName;
+                output.RootNode = Singleton<TemplateProcessor>.GetInstance().GetRoot();
                 // The path without its leading slash names the category. An empty path passes
                 // null, which selects the root.
-                IList<InventoryEntry> sourceItems = InventoryCategories.getCategories(output.categories, exchangeURI.Length > 0 ? exchangeURI.Substring(1) : null);
+                IList<INode> sourceItems = TemplateProcessor.GetNodeKey(output.RootNode, exchangeURI.Length > 0 ? exchangeURI.Substring(1) : null);
 
                 string itemUniqueSetting = context.Request.QueryString.Get("UID");
                 string portalViewId = context.Request.QueryString.Get("ViewID");
                 string renderFormat = context.Request.QueryString.Get("render");
-                output.renderType = context.Request.QueryString.Get("renderType");
-                output.gradiantAlpha = Output.forceFromString(context.Request.QueryString.Get("gradiantAlpha"));
+                output.SortKey = context.Request.QueryString.Get("renderType");
+                output.SortDescending = Helpers.ToBoolean(context.Request.QueryString.Get("gradiantAlpha"));
 
                 // The export file name is the last URL segment with SplitExt applied. If that
                 // gives an empty result, "Inventory" is used.
-                string importName = (context.Request.Url.Segments.Length > 0 ? context.Request.Url.Segments[context.Request.Url.Segments.Length - 1] : "Inventory").SplitExt('_');
+                string importName = Helpers.ReplaceInvalidFileNameChars(context.Request.Url.Segments.Length > 0 ? context.Request.Url.Segments[context.Request.Url.Segments.Length - 1] : "Inventory", '_');
 
                 if (String.IsNullOrEmpty(importName))
                 {
@@ -437,15 +446,15 @@ namespace Renlaza.Inventory.WebInterface
                     // order follows the list, and duplicates are dropped.
                     if (!String.IsNullOrEmpty(availableViewIds))
                     {
-                        List<InventoryEntry> filteredItems = new List<InventoryEntry>();
+                        List<INode> filteredItems = new List<INode>();
                         string[] searchedViews = availableViewIds.Split(',');
                         foreach (string searchedView in searchedViews)
                         {
                             // This indexes sourceItems[0], so it needs at least one source item.
                             // An empty list throws here.
-                            foreach (InventoryEntry inventoryEntry in sourceItems[0])
+                            foreach (INode inventoryEntry in sourceItems[0])
                             {
-                                String inventoryViewId = inventoryEntry["ViewGUID"] as String;
+                                String inventoryViewId = inventoryEntry.GetValue("ViewGUID") as String;
                                 if (String.Equals(inventoryViewId, searchedView) && !filteredItems.Contains(inventoryEntry))
                                 {
                                     filteredItems.Add(inventoryEntry);
@@ -455,12 +464,12 @@ namespace Renlaza.Inventory.WebInterface
                         sourceItems = filteredItems;
                     }
 
-                    if (RenderFormatExtensions.equalsIgnoreCase(renderFormat, "pdf"))
+                    if (NameComparer.A(renderFormat, "pdf"))
                     {
                         context.Response.Cache.SetCacheability(HttpCacheability.Private);
                         context.Response.ContentType = "application/pdf";
 
-                        PdfResult output_services = new PdfResult();
+                        ReportPrinter output_services = new ReportPrinter();
                         using (MemoryStream ms = new MemoryStream())
                         {
                             string reportScale = context.Request.QueryString.Get("reportScale");
@@ -478,11 +487,11 @@ namespace Renlaza.Inventory.WebInterface
                             }
                             // The PDF is built in memory first, because the report is written
                             // before any of it is copied to the response.
-                            output_services.writeToStream(sourceItems, importName, pscale, ms);
-                            Output.sourceToDestination(ms, context.Response.OutputStream);
+                            output_services.PrintToStream(sourceItems, importName, pscale, ms);
+                            Helpers.CopyStream(ms, context.Response.OutputStream);
                         }
                     }
-                    else if (RenderFormatExtensions.equalsIgnoreCase(renderFormat, "csv"))
+                    else if (NameComparer.A(renderFormat, "csv"))
                     {
                         context.Response.AddHeader("Content-Disposition", "attachment; filename=" + importName + ".csv");
                         context.Response.Cache.SetCacheability(HttpCacheability.Private);
@@ -495,29 +504,29 @@ namespace Renlaza.Inventory.WebInterface
                             // example "," for en-US or ";" for de-DE.
                             listSeparator = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
                         }
-                        XLSExport xlsSevices = new XLSExport( sourceItems[0] );
+                        CsvWriter xlsSevices = new CsvWriter( sourceItems[0] );
                         // Encoding.Default is the server's ANSI code page, not UTF-8, so non-ASCII
                         // names depend on that setting.
                         using (StreamWriter xlsxWriter = new StreamWriter(context.Response.OutputStream, Encoding.Default))
                         {
-                            xlsSevices.writeToStream( xlsxWriter );
+                            xlsSevices.WriteCsv( xlsxWriter );
                         }
                     }
-                    else if (RenderFormatExtensions.equalsIgnoreCase(renderFormat, "xlsx"))
+                    else if (NameComparer.A(renderFormat, "xlsx"))
                     {
                         context.Response.AddHeader("Content-Disposition", "attachment; filename=" + importName + ".xlsx");
                         context.Response.Cache.SetCacheability(HttpCacheability.Private);
                         context.Response.ContentType = "application/xlsx";
 
-                        StringBuilder importNamePathSafe = new StringBuilder((context.Request.Url.Segments.Length > 0 ? context.Request.Url.Segments[context.Request.Url.Segments.Length - 1] : "Inventory").SplitExt('_'));
+                        StringBuilder importNamePathSafe = new StringBuilder(Helpers.ReplaceInvalidFileNameChars(context.Request.Url.Segments.Length > 0 ? context.Request.Url.Segments[context.Request.Url.Segments.Length - 1] : "Inventory", '_'));
                         if (importNamePathSafe.Length == 0)
                         {
                             importNamePathSafe.Append("Inventory");
                         }
-                        OfficeOpenXmlStylesheet excelSevices = new OfficeOpenXmlStylesheet();
+                        ReportGenerator excelSevices = new ReportGenerator();
                         using (StreamWriter outputstream = new StreamWriter(context.Response.OutputStream, Encoding.Default))
                         {
-                            excelSevices.writeToStream(sourceItems[0], importName, importNamePathSafe.ToString() + ".xlsx", outputstream);
+                            excelSevices.Generate(new INode[] { sourceItems[0] }, importName, importNamePathSafe.ToString() + ".xlsx", outputstream);
                         }
                     }
                     else
@@ -531,24 +540,24 @@ namespace Renlaza.Inventory.WebInterface
                     // at least one entry. Otherwise no status or body is set.
                     if (sourceItems.Count > 0)
                     {
-                        InventoryEntry selectedEntry = sourceItems[0];
+                        INode selectedEntry = sourceItems[0];
 
                         context.Response.Status = "302 Temporarily Moved";
-                        context.Response.AddHeader("Location", output.localRelativeRoot(selectedEntry.selfLink));
+                        context.Response.AddHeader("Location", output.GetNodeUrl(selectedEntry));
 
-                        foreach (DeviceInterface entry in Singleton<InventoryCategories>.Instance.createTables(selectedEntry, false))
+                        foreach (LabelHolder entry in Singleton<TemplateProcessor>.GetInstance().ResolveNode(selectedEntry, false))
                         {
-                            SqlTable table = entry as SqlTable;
+                            RuleNode table = entry as RuleNode;
                             if (table != null)
                             {
-                                HttpResponseResult httpCallBack = new HttpResponseResult(xmlWriter, context, output);
+                                NavigationView httpCallBack = new NavigationView(xmlWriter, context, output);
 
                                 // A processor is attached only to the table whose view language
                                 // value and local GUID both match the query, ignoring case.
-                                if (RenderFormatExtensions.equalsIgnoreCase(table.getViewInfo().getLanguageValue(), portalViewId)
-                                    && RenderFormatExtensions.equalsIgnoreCase(table.getLocalGuid(), itemUniqueSetting))
+                                if (NameComparer.A(table.GetText().GetName(), portalViewId)
+                                    && NameComparer.A(table.Name(), itemUniqueSetting))
                                 {
-                                    table.setProcessor(httpCallBack);
+                                    table.Evaluate(httpCallBack);
                                 }
                             }
                         }
@@ -557,10 +566,10 @@ namespace Renlaza.Inventory.WebInterface
                 else
                 {
                     // Create all of the items in the plain vanila way ...
-                    OfficeOpenXmlStylesheet services = new OfficeOpenXmlStylesheet();
+                    ReportGenerator services = new ReportGenerator();
                     // With no render format and no UID/ViewID pair, the whole selection is written
                     // as indented XML.
-                    services.writeToXmlWriter(xmlWriter, sourceItems, output);
+                    services.WriteDocument(xmlWriter, sourceItems, output);
                 }
             }
         }
@@ -569,19 +578,19 @@ namespace Renlaza.Inventory.WebInterface
         /// test, test2 and test3 match entries whose ViewGUID equals one fixed GUID each. The cast
         /// throws if an entry's ViewGUID is not a Guid.
         /// </summary>
-        private static bool test(InventoryEntry table)
+        private static bool test(INode table)
         {
-            return (Guid)table["ViewGUID"] == new Guid(@"E6F49A57-6017-48AC-B97C-F1618A0AD16B");
+            return (Guid)table.GetValue("ViewGUID") == new Guid(@"E6F49A57-6017-48AC-B97C-F1618A0AD16B");
         }
 
-        private static bool test2(InventoryEntry table)
+        private static bool test2(INode table)
         {
-            return (Guid)table["ViewGUID"] == new Guid(@"0213E823-5A45-4D17-B08E-8F7AF01ED4CD");
+            return (Guid)table.GetValue("ViewGUID") == new Guid(@"0213E823-5A45-4D17-B08E-8F7AF01ED4CD");
         }
 
-        private static bool test3(InventoryEntry table)
+        private static bool test3(INode table)
         {
-            return (Guid)table["ViewGUID"] == new Guid(@"02902909-69BF-4CA3-B453-46456609DA53");
+            return (Guid)table.GetValue("ViewGUID") == new Guid(@"02902909-69BF-4CA3-B453-46456609DA53");
         }
     }
 }
