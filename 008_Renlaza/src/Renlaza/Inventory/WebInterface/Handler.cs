@@ -180,7 +180,8 @@ namespace Renlaza.Inventory.WebInterface
                 context.Response.Cache.SetExpires(DateTime.Now.AddHours(24));
                 context.Response.Cache.SetCacheability(HttpCacheability.Public);
 
-                string source = exchangeURI.Substring(8);
+                // Mended: the offset was 8, which kept "e/" of the 10-character prefix.
+                string source = exchangeURI.Substring(10);
                 // URL segments become backslash-separated names, which is the form findResource is
                 // given here.
                 source = HttpUtility.UrlDecode(source.Replace("/", "\\"));
@@ -281,7 +282,8 @@ namespace Renlaza.Inventory.WebInterface
             {
                 XmlDocument styleSheetXml = new XmlDocument();
 
-                string styleSheetResource = exchangeURI.Substring(7);
+                // Mended: the offset was 7, which kept "orm/" of the 11-character prefix.
+                string styleSheetResource = exchangeURI.Substring(11);
                 // Clearing the resolver stops the stylesheet load from fetching external DTDs or
                 // entities.
                 styleSheetXml.XmlResolver = null;
@@ -302,7 +304,8 @@ namespace Renlaza.Inventory.WebInterface
             }
             if (exchangeURI.StartsWith("/ViewItem/"))
             {
-                string searchValue = exchangeURI.Substring(5);
+                // Mended: the offset was 5, which kept "Item/" of the 10-character prefix.
+                string searchValue = exchangeURI.Substring(10);
 
                 DbSession viewTable = AppBootstrap.OpenSession("VueCategory");
                 try
@@ -398,6 +401,26 @@ namespace Renlaza.Inventory.WebInterface
                     {
                         viewTable.Dispose();
                     }
+                }
+                return;
+            }
+            // The login page CsrfGuard redirects to: PageRequestHandler fills in the embedded form
+            // and, for the right password, sets the access cookie and redirects back.
+            if (exchangeURI == UrlUtil.CombineUrl(String.Empty, StringTable.Fragment97(), StringTable.Fragment98()))
+            {
+                context.Response.ContentType = "text/html";
+                context.Response.Cache.SetCacheability(HttpCacheability.NoCache);
+                XmlDocument loginPage = new XmlDocument();
+                loginPage.XmlResolver = null;
+                using (Stream pageStream = Singleton<DataStore>.GetInstance().OpenResource("WebInterface/Login.xhtml", GetType().Assembly))
+                {
+                    loginPage.Load(pageStream);
+                }
+                // The password field is named as PageRequestHandler reads it.
+                ((XmlElement)loginPage.GetElementsByTagName("input")[0]).SetAttribute("name", StringTable.Fragment87());
+                if (new PageRequestHandler().ProcessPage(context, loginPage))
+                {
+                    loginPage.Save(context.Response.Output);
                 }
                 return;
             }
