@@ -39,6 +39,10 @@ namespace Inventory.Tests
             NpgsqlConnection connection = new NpgsqlConnection(Server + ";Database=" + name);
             connection.Open();
             Manager = Open(connection);
+            // A second connection for the sessions the program opens by name (OpenSession).
+            NpgsqlConnection idle = new NpgsqlConnection(Server + ";Database=" + name);
+            idle.Open();
+            Manager.AddIdleConnection(idle);
             Session.ExecuteNonQuery(new TextStatement("CREATE TABLE \"Device\" (\"Id\" integer PRIMARY KEY, \"Name\" varchar(255))"));
         }
 
@@ -55,6 +59,16 @@ namespace Inventory.Tests
         public static DatabaseSchema LoadSchema()
         {
             return DatabaseSchema.LoadFromStream(new MemoryStream(Encoding.UTF8.GetBytes(Schema)));
+        }
+
+        /// <summary>
+        /// Adds tables to the schema the program sees (not to the server), as &lt;table&gt; elements.
+        /// </summary>
+        public void AddTables(string tables)
+        {
+            DatabaseSchema schema = DatabaseSchema.LoadFromStream(new MemoryStream(Encoding.UTF8.GetBytes("<dbschema><tables>" + tables + "</tables></dbschema>")));
+            foreach (TableSchema table in schema.Tables)
+                Manager.Schema.Tables.Add(table);
         }
 
         public object Scalar(string sql)

@@ -34,14 +34,15 @@ namespace b
         }
 
         /// <summary>
-        /// Returns null when the setting was never stored.
+        /// A text setting never stored is null; any other reads as a new instance of its type, as
+        /// the first start's connection settings must (CreateProjectContext fills them in).
         /// </summary>
         public object GetSetting(string key, Type type)
         {
             string file = GetSettingFile(key);
             if (!File.Exists(file))
             {
-                return null;
+                return type == typeof(string) ? null : Activator.CreateInstance(type);
             }
             using (XmlReader reader = XmlReader.Create(file))
             {

@@ -72,6 +72,18 @@ namespace DataAccess
             Schema = new DatabaseSchema(primaryConnection, parLoadedSchema);
             DataSet = new QueryRewriter(Schema);
         }
+
+        /// <summary>
+        /// Adds a connection opened outside as a closed session, which GetConnection hands out
+        /// again under the name it is asked for.
+        /// </summary>
+        internal void AddIdleConnection(IDbConnection parOpenConnection)
+        {
+            DbSession idle = new DbSession("Idle", parOpenConnection, this, false);
+            idle.Dispose();
+            lock (connections)
+                connections.Add(idle);
+        }
         #endregion
 
         #region Özellikler

@@ -4,6 +4,8 @@ using App.Storage.Xml;
 using b;
 using DataAccess;
 using Expressions;
+using PdfSharp.Drawing;
+using Renlaza.FXWF;
 using Reporting;
 using Sql;
 
@@ -14,10 +16,14 @@ namespace App.Bootstrap
 		/// <summary>
 		/// Registers the factories of every service. The services are created on first use. With
 		/// initialize set, the project database is upgraded when the project context is created,
-		/// and the scan groups and templates are set up when they are created.
+		/// and the scan groups and templates are set up when they are created. The UI service is
+		/// made here, so this runs on the UI thread; the PDF font resolver goes in before the first
+		/// XFont.
 		/// </summary>
 		public static void RunWithMode(bool offline, bool initialize, string endpointOverride)
 		{
+			GuiAbstractionWF.Register();
+			DejaVuFontResolver.Install();
 			ServiceFactory factory = new ServiceFactory();
 			factory.IsOffline = offline;
 			factory.EndpointOverride = endpointOverride;

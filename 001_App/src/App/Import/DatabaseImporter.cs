@@ -717,9 +717,9 @@ namespace App.Import
                 String[] fields;
                 fields = line.Split('\t');
 
-                // This check only fires when there are no fields at all, which Split never
-                // returns, so the header is not checked as it stands.
-                if (fields.Length < 1 && fields[0] != StringTable.FileHeader())
+                // Mended: the two tests were joined with &&, so a file with another header was
+                // never refused.
+                if (fields.Length < 1 || fields[0] != StringTable.FileHeader())
                 {
                     throw new FormattedException2(StringTable.InvalidFileMessage());
                 }

@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Text;
+using App.Import;
+using App.Storage.Xml;
+using ICSharpCode.SharpZipLib.BZip2;
+using Npgsql;
+using Reporting;
+using Xunit;
+
+namespace Inventory.Tests
+{
+    /// <summary>
+    /// Backup export and import, and the rule import. The tables they read first (the object list,
+    /// the master database's rules) have hidden names, so they are not in the schema; the rewriter
+    /// then refreshes the schema from the server through a hidden query, which the server rejects.
+    /// </summary>
+    [Collection("App services")]
+    public class ExportImportTests
+    {
+        private static ProgressReporter Progress()
+        {
+            return new ProgressReporter((percent, top, bottom) => false);
+        }
+
+        private static void AssertStopsAtTheSchemaRefresh(Action job)
+        {
+            SchemaException error = Assert.Throws<SchemaException>(job);
+            Assert.Equal("GetText230", Assert.IsType<PostgresException>(error.InnerException).Statement.SQL);
+        }
+
+        /// <summary>
+        /// The export opens a session of its own, starts the BZip2 writer thread on a file beside
+        /// the target and stops at its first query; the partial file is removed and the old backup
+        /// is left as it was.
+        /// </summary>
+        [Fact]
+        public void Export_LeavesTheOldBackupWhenItStops()
+        {
+            using (TestDatabase db = new TestDatabase())
+            {
+                AppServices.Start(db.Manager);
+                string path = Path.Combine(AppServices.Folder, "backup.xml.bz2");
+                File.WriteAllText(path, "old");
+                AssertStopsAtTheSchemaRefresh(() => new DatabaseExporter().Export(path, true, Progress()));
+                Assert.Equal("old", File.ReadAllText(path));
+                Assert.False(File.Exists(path + "bB"));
+            }
+        }
+
+        /// <summary>
+        /// The import counts the stored objects before it opens the file, so it stops before the
+        /// file is read, and the refusal of a file from a newer build is not reached.
+        /// </summary>
+        [Fact]
+        public void Import_StopsAtTheStoredObjectCountBeforeReadingTheFile()
+        {
+            using (TestDatabase db = new TestDatabase())
+            {
+                AppServices.Start(db.Manager);
+                AssertStopsAtTheSchemaRefresh(() => new ConfigImporter().Import(Path.Combine(AppServices.Folder, "none.xml"), default(LoadState), null, true));
+            }
+        }
+
+        /// <summary>
+        /// The file's tables start at lines opening with a two-character marker, a hidden string that
+        /// the stand-in (its own name) cannot match, so the file is read through both passes and no
+        /// table is found. A file with another header is refused.
+        /// </summary>
+        [Fact]
+        public void ImportFile_ReadsTheBZip2FileAndRefusesAnotherHeader()
+        {
+            using (TestDatabase db = new TestDatabase())
+            {
+                AppServices.Start(db.Manager);
+                DatabaseImporter importer = new DatabaseImporter(db.Session);
+                importer.ImportFile(Compressed("FileHeader\t1\nTableMarker\t0\nPROPERTYNAME\n\n"), Progress());
+
+                Assert.Equal("InvalidFileMessage", Assert.Throws<FormattedException2>(() => importer.ImportFile(Compressed("RULES\t1\n"), Progress())).Message);
+                AssertStopsAtTheSchemaRefresh(() => importer.ImportAll(Progress()));
+            }
+        }
+
+        private static string Compressed(string text)
+        {
+            string path = Path.Combine(AppServices.Folder, Guid.NewGuid().ToString("N") + ".bz2");
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            using (Stream file = new BZip2OutputStream(File.Create(path)))
+                file.Write(bytes, 0, bytes.Length);
+            return path;
+        }
+    }
+}
