@@ -48,8 +48,8 @@ namespace Inventory.Tests
         /// <summary>
         /// The plugin folder is read from the registry under hidden key names, its files are found
         /// by a hidden pattern, and their icons go to the icon store, whose own icons are a hidden
-        /// resource: it is registered empty here. Initialize, which builds the root node from a
-        /// report, stops there.
+        /// resource: it is registered empty here. Initialize finds no root node: the root's report
+        /// name is set under one hidden key and read under another.
         /// </summary>
         [Fact]
         public void Templates_BecomeRuleTreesThroughThePluginProviders()
@@ -70,6 +70,7 @@ namespace Inventory.Tests
             Assert.Equal(new[] { TreeIconKind.Unknown, TreeIconKind.User }, rules.Select(rule => rule.Flags()).ToArray());
 
             Assert.Throws<TemplateProcessor.ProcessingException>(() => processor.ResolveNode(Record("<OptionDetail OptionsAttributeName='serial'/>"), false));
+            Assert.Throws<ArgumentOutOfRangeException>(() => processor.Initialize());
         }
 
         private static DataNode Record(string options)
