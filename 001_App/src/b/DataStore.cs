@@ -34,8 +34,9 @@ namespace b
         }
 
         /// <summary>
-        /// A text setting never stored is null; any other reads as a new instance of its type, as
-        /// the first start's connection settings must (CreateProjectContext fills them in).
+        /// A text setting never stored is null; any other reads as a new instance of its type.
+        /// Mended: all were null, and the first start's connection settings are used at once by
+        /// CreateProjectContext, which fills them in.
         /// </summary>
         public object GetSetting(string key, Type type)
         {
