@@ -1,5 +1,5 @@
 using System;
-using b;
+using App.Storage.Xml;
 
 namespace App.Devices
 {
@@ -20,7 +20,7 @@ namespace App.Devices
         /// <summary>
         /// The column name must match the query result exactly as written here.
         /// </summary>
-        [BoundName("SOFTWAREINDEX")]
+        [MemberKey("SOFTWAREINDEX")]
         public Guid SoftwareIndex
         {
             get { return _softwareIndex; }
@@ -28,14 +28,14 @@ namespace App.Devices
         }
 
 
-        [BoundName("Name")]
+        [MemberKey("Name")]
         public string Name
         {
             get { return _name; }
             set { _name = value; }
         }
 
-        [BoundName("DeviceCount")]
+        [MemberKey("DeviceCount")]
         public int DeviceCount
         {
             get { return _deviceCount; }

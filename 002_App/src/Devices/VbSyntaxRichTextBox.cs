@@ -210,10 +210,10 @@ namespace App.Devices
             // and return at the guard above.
             isHighlighting = true;
 
-            using (global::Services.ServiceLocator<b.GuiHost>.Resolve().BeginUpdate())
+            using (Sql.Singleton<b.ErrorReporter>.GetInstance().CreateBusyCursor())
             {
                 long startTicks = System.DateTime.Now.Ticks;
-                E.WindowNative.SendMessage(this.Handle, 11, 0, 0);
+                App.Grid.NativeMethods.SendMessage(this.Handle, 11, 0, 0);
                 int savedSelectionStart = base.SelectionStart;
                 base.SelectionStart = start;
                 base.SelectionLength = end - start;
@@ -323,7 +323,7 @@ namespace App.Devices
                 base.SelectionStart = savedSelectionStart;
                 base.SelectionLength = 0;
                 base.SelectionColor = System.Drawing.Color.Black;
-                E.WindowNative.SendMessage(this.Handle, 11, 1, 0);
+                App.Grid.NativeMethods.SendMessage(this.Handle, 11, 1, 0);
             }
 
             isHighlighting = false;

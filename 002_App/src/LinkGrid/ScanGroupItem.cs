@@ -1,17 +1,17 @@
 namespace App.LinkGrid {
-    using b;
+    using App.Storage.Xml;
 
     internal class ScanGroupItem {
-        public ScanGroups.ScanGroup ScanGroup;
+        public Reporting.ScanJob2 ScanGroup;
 
-        [BoundName("Enabled")]
+        [MemberKey("Enabled")]
         public bool Enabled { get; set; }
 
-        [BoundName("Name")]
+        [MemberKey("Name")]
         public string Name {
             get {
                 // ScanGroup must be assigned before binding reads Name, or this throws.
-                return this.ScanGroup.d();
+                return this.ScanGroup.Name;
             }
         }
     }

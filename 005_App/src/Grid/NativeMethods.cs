@@ -88,6 +88,17 @@ namespace App.Grid
         }
 
         /// <summary>
+        /// SendMessage; the one message sent is WM_SETREDRAW (11), which has no managed
+        /// counterpart, so elsewhere than on Windows the control keeps drawing.
+        /// </summary>
+        public static IntPtr SendMessage(IntPtr hwnd, int message, int wParam, int lParam)
+        {
+            if (!IsWindows)
+                return IntPtr.Zero;
+            return SendMessageW(hwnd, message, (IntPtr)wParam, (IntPtr)lParam);
+        }
+
+        /// <summary>
         /// The product (tc) or company (tD) name from the program's version resource.
         /// </summary>
         public static string A(ResourceKey key)
@@ -100,6 +111,9 @@ namespace App.Grid
 
         [DllImport("user32.dll")]
         private static extern bool EndPaint(IntPtr hwnd, ref EY paint);
+
+        [DllImport("user32.dll")]
+        private static extern IntPtr SendMessageW(IntPtr hwnd, int message, IntPtr wParam, IntPtr lParam);
 
         [DllImport("gdi32.dll")]
         private static extern bool BitBlt(IntPtr hdc, int x, int y, int width, int height, IntPtr hdcSource, int xSource, int ySource, int rop);
