@@ -1,8 +1,8 @@
 namespace App.Devices;
 using b;
-using Services;
-using e;
-using g;
+using Sql;
+using App.Filtering;
+using App.Explorer;
 using ComponentFactory.Krypton.Toolkit;
 using Renlaza.FXWF;
 using System;
@@ -10,19 +10,19 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-[DialogName("DocumentsLinkDialog")]
-public class DocumentsLinkDialog : Form, IDocumentDialog
+[RegisteredName("DocumentsLinkDialog")]
+public class DocumentsLinkDialog : Form, INamedValue
 {
     #region Fields
 
     private IContainer components;
-    private FormLayoutPanel mainLayout;
+    private BufferedTableLayoutPanel mainLayout;
     private KryptonPanel contentPanel;
-    private FormLayoutPanel contentLayout;
+    private BufferedTableLayoutPanel contentLayout;
     private KryptonLabel pathLabel;
     private KryptonPanel separatorPanel;
     private KryptonPanel buttonPanel;
-    private FormLayoutPanel buttonLayout;
+    private BufferedTableLayoutPanel buttonLayout;
     private KryptonButton okButton;
     private KryptonButton cancelButton;
     private KryptonTextBox pathTextBox;
@@ -31,12 +31,17 @@ public class DocumentsLinkDialog : Form, IDocumentDialog
     public DocumentsLinkDialog()
     {
         InitializeComponent();
-        ((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.a()).A(this);
+        ((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
     }
     public string SelectedPath
     {
         get => selectedPath;
         set => selectedPath = value;
+    }
+    string INamedValue.Name
+    {
+        get => SelectedPath;
+        set => SelectedPath = value;
     }
     private void cancelButton_Click(object sender, EventArgs args)
     {
@@ -70,14 +75,14 @@ public class DocumentsLinkDialog : Form, IDocumentDialog
     }
     private void InitializeComponent()
     {
-        mainLayout = new FormLayoutPanel();
+        mainLayout = new BufferedTableLayoutPanel();
         contentPanel = new KryptonPanel();
-        contentLayout = new FormLayoutPanel();
+        contentLayout = new BufferedTableLayoutPanel();
         pathLabel = new KryptonLabel();
         pathTextBox = new KryptonTextBox();
         separatorPanel = new KryptonPanel();
         buttonPanel = new KryptonPanel();
-        buttonLayout = new FormLayoutPanel();
+        buttonLayout = new BufferedTableLayoutPanel();
         okButton = new KryptonButton();
         cancelButton = new KryptonButton();
         mainLayout.SuspendLayout();

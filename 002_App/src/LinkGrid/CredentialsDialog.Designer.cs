@@ -1,30 +1,30 @@
 namespace App.LinkGrid {
     public class CredentialsDialog : System.Windows.Forms.Form {
         private System.ComponentModel.IContainer components = null;
-        private Widgets.LayoutPanel m_TableLayoutPanel_Main;
+        private App.Filtering.BufferedTableLayoutPanel m_TableLayoutPanel_Main;
         private ComponentFactory.Krypton.Toolkit.KryptonPanel m_KryptonPanel_Form;
-        private Widgets.LayoutPanel m_TableLayoutPanel_Form;
+        private App.Filtering.BufferedTableLayoutPanel m_TableLayoutPanel_Form;
         private System.Windows.Forms.Panel m_Panel_Form;
         private ComponentFactory.Krypton.Toolkit.KryptonLabel lbl_Header;
-        private Widgets.LayoutPanel m_TableLayoutPanel_AVLAN;
+        private App.Filtering.BufferedTableLayoutPanel m_TableLayoutPanel_AVLAN;
         private ComponentFactory.Krypton.Toolkit.KryptonLabel lbl_UserName;
         private ComponentFactory.Krypton.Toolkit.KryptonTextBox m_KryptonTextBox_UserName;
         private ComponentFactory.Krypton.Toolkit.KryptonLabel lbl_Password;
         private ComponentFactory.Krypton.Toolkit.KryptonTextBox m_KryptonTextBox_Password;
         private ComponentFactory.Krypton.Toolkit.KryptonPanel m_KryptonPanel_VerticalSpacer1;
         private ComponentFactory.Krypton.Toolkit.KryptonPanel m_KryptonPanel_Buttons;
-        private Widgets.LayoutPanel m_TableLayoutPanel_Buttons;
+        private App.Filtering.BufferedTableLayoutPanel m_TableLayoutPanel_Buttons;
         private ComponentFactory.Krypton.Toolkit.KryptonButton btn_Save;
         private ComponentFactory.Krypton.Toolkit.KryptonButton btn_Cancel;
         private ComponentFactory.Krypton.Toolkit.KryptonLabel LBL_AVLAN;
 
         private string m_UserName;
         private string m_Password;
-        private C.CredentialValidator<string, string, bool> m_Validator;
+        private System.Func<string, string, bool> m_Validator;
 
         public CredentialsDialog() {
             InitializeComponent();
-            ((Renlaza.FXWF.GuiAbstractionWF)Services.ServiceLocator<b.GuiHost>.a()).A(this);
+            ((Renlaza.FXWF.GuiAbstractionWF)Sql.Singleton<b.ErrorReporter>.GetInstance()).LocalizeComponent(this);
         }
 
         public string GetUserName() {
@@ -43,11 +43,11 @@ namespace App.LinkGrid {
             m_Password = value;
         }
 
-        public C.CredentialValidator<string, string, bool> GetValidator() {
+        public System.Func<string, string, bool> GetValidator() {
             return m_Validator;
         }
 
-        public void SetValidator(C.CredentialValidator<string, string, bool> value) {
+        public void SetValidator(System.Func<string, string, bool> value) {
             m_Validator = value;
         }
 
@@ -81,14 +81,14 @@ namespace App.LinkGrid {
         private void InitializeComponent() {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CredentialsDialog));
 
-            this.m_TableLayoutPanel_Main = new Widgets.LayoutPanel ();
+            this.m_TableLayoutPanel_Main = new App.Filtering.BufferedTableLayoutPanel ();
 
             this.m_KryptonPanel_Form = new ComponentFactory.Krypton.Toolkit.KryptonPanel ();
-            this.m_TableLayoutPanel_Form = new Widgets.LayoutPanel ();
+            this.m_TableLayoutPanel_Form = new App.Filtering.BufferedTableLayoutPanel ();
             this.LBL_AVLAN = new ComponentFactory.Krypton.Toolkit.KryptonLabel ();
             this.m_Panel_Form = new System.Windows.Forms.Panel ();
             this.lbl_Header = new ComponentFactory.Krypton.Toolkit.KryptonLabel ();
-            this.m_TableLayoutPanel_AVLAN = new Widgets.LayoutPanel ();
+            this.m_TableLayoutPanel_AVLAN = new App.Filtering.BufferedTableLayoutPanel ();
             this.lbl_UserName = new ComponentFactory.Krypton.Toolkit.KryptonLabel ();
             this.m_KryptonTextBox_UserName = new ComponentFactory.Krypton.Toolkit.KryptonTextBox ();
             this.lbl_Password = new ComponentFactory.Krypton.Toolkit.KryptonLabel ();
@@ -97,7 +97,7 @@ namespace App.LinkGrid {
             this.m_KryptonPanel_VerticalSpacer1 = new ComponentFactory.Krypton.Toolkit.KryptonPanel ();
 
             this.m_KryptonPanel_Buttons = new ComponentFactory.Krypton.Toolkit.KryptonPanel ();
-            this.m_TableLayoutPanel_Buttons = new Widgets.LayoutPanel ();
+            this.m_TableLayoutPanel_Buttons = new App.Filtering.BufferedTableLayoutPanel ();
             this.btn_Save = new ComponentFactory.Krypton.Toolkit.KryptonButton ();
             this.btn_Cancel = new ComponentFactory.Krypton.Toolkit.KryptonButton ();
 
