@@ -3,13 +3,15 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using ComponentFactory.Krypton.Toolkit;
-using Scopes;
+using App.Bootstrap;
+using App.Filtering;
+using Expressions;
 using Services;
-using Widgets;
+using Sql;
 
 namespace App.Devices
 {
-    [b.DialogName("LMCustomFieldRenameDialog")]
+    [Renlaza.FXWF.RegisteredName("LMCustomFieldRenameDialog")]
     public class CustomFieldRenameDialog : Form
     {
         #region Variables
@@ -22,9 +24,9 @@ namespace App.Devices
         private KryptonLabel _label5;
         private KryptonLabel _label6;
         private KryptonLabel _label7;
-        private LayoutPanel _tableLayoutPanel;
-        private LayoutPanel _tableLayoutPanel_dialogAction;
-        private LayoutPanel _tableLayoutPanel1;
+        private BufferedTableLayoutPanel _tableLayoutPanel;
+        private BufferedTableLayoutPanel _tableLayoutPanel_dialogAction;
+        private BufferedTableLayoutPanel _tableLayoutPanel1;
         private IContainer _components;
         private KryptonPanel _panel1;
         private KryptonPanel _panel2;
@@ -46,8 +48,8 @@ namespace App.Devices
         public string OldName { get { return _oldName; } set { _oldName = value; } }
         private string _newName;
         public string NewName { get { return _newName; } set { _newName = value; } }
-        private D.FieldSettings _fieldInfo;
-        public D.FieldSettings FieldInfo { get { return _fieldInfo; } set { _fieldInfo = value; } }
+        private ColumnDataType _fieldInfo;
+        public ColumnDataType FieldInfo { get { return _fieldInfo; } set { _fieldInfo = value; } }
         private object _tag;
         /// <summary>
         /// This hides Control.Tag, so code that reaches the form through a Control or Form
@@ -61,16 +63,16 @@ namespace App.Devices
         {
             InitializeComponent();
 
-            ((Renlaza.FXWF.GuiAbstractionWF)ServiceLocator<b.GuiHost>.Resolve()).A(this);
+            ((Renlaza.FXWF.GuiAbstractionWF)Singleton<b.ErrorReporter>.GetInstance()).LocalizeComponent(this);
 
             // These run after InitializeComponent so the translated captions replace the designer
             // texts.
-            _label2.Values.Text = Localizer.Translate(D.FileFilterProvider.LocalizeStart + "~Custom Field 1:" + D.FileFilterProvider.LocalizeEnd, new object[0]);
-            _label3.Values.Text = Localizer.Translate(D.FileFilterProvider.LocalizeStart + "~Custom Field 2:" + D.FileFilterProvider.LocalizeEnd, new object[0]);
-            _label4.Values.Text = Localizer.Translate(D.FileFilterProvider.LocalizeStart + "~Custom Field 3:" + D.FileFilterProvider.LocalizeEnd, new object[0]);
-            _label5.Values.Text = Localizer.Translate(D.FileFilterProvider.LocalizeStart + "~Custom Field 4:" + D.FileFilterProvider.LocalizeEnd, new object[0]);
-            _label6.Values.Text = Localizer.Translate(D.FileFilterProvider.LocalizeStart + "~Custom Field 5:" + D.FileFilterProvider.LocalizeEnd, new object[0]);
-            _label7.Values.Text = Localizer.Translate(D.FileFilterProvider.LocalizeStart + "~Custom Field 6:" + D.FileFilterProvider.LocalizeEnd, new object[0]);
+            _label2.Values.Text = AppBootstrap.FormatText(StringLocalizer.OpenMarker + "~Custom Field 1:" + StringLocalizer.CloseMarker, new object[0]);
+            _label3.Values.Text = AppBootstrap.FormatText(StringLocalizer.OpenMarker + "~Custom Field 2:" + StringLocalizer.CloseMarker, new object[0]);
+            _label4.Values.Text = AppBootstrap.FormatText(StringLocalizer.OpenMarker + "~Custom Field 3:" + StringLocalizer.CloseMarker, new object[0]);
+            _label5.Values.Text = AppBootstrap.FormatText(StringLocalizer.OpenMarker + "~Custom Field 4:" + StringLocalizer.CloseMarker, new object[0]);
+            _label6.Values.Text = AppBootstrap.FormatText(StringLocalizer.OpenMarker + "~Custom Field 5:" + StringLocalizer.CloseMarker, new object[0]);
+            _label7.Values.Text = AppBootstrap.FormatText(StringLocalizer.OpenMarker + "~Custom Field 6:" + StringLocalizer.CloseMarker, new object[0]);
         }
         #endregion
 
@@ -145,9 +147,9 @@ namespace App.Devices
         {
             _button_ok = new KryptonButton();
             _button_cancel = new KryptonButton();
-            _tableLayoutPanel_dialogAction = new LayoutPanel();
+            _tableLayoutPanel_dialogAction = new BufferedTableLayoutPanel();
             _panel1 = new KryptonPanel();
-            _tableLayoutPanel = new LayoutPanel();
+            _tableLayoutPanel = new BufferedTableLayoutPanel();
             _customFieldText3 = new TextBox();
             _customFieldText2 = new TextBox();
             _label1 = new KryptonLabel();
@@ -157,7 +159,7 @@ namespace App.Devices
             _customFieldText = new TextBox();
             _panel2 = new KryptonPanel();
             _panel3 = new KryptonPanel();
-            _tableLayoutPanel1 = new LayoutPanel();
+            _tableLayoutPanel1 = new BufferedTableLayoutPanel();
             _label5 = new KryptonLabel();
             _label6 = new KryptonLabel();
             _label7 = new KryptonLabel();
