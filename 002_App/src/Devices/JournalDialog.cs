@@ -1,6 +1,7 @@
-using Items;
+using App.Catalog;
+using App.DeviceTree;
 using b;
-using Services;
+using Sql;
 using System;
 using System.Windows.Forms;
 using System.Data;
@@ -8,24 +9,24 @@ using Renlaza.FXWF;
 
 namespace App.Devices
 {
-	[DialogName("JournalDialog")]
-	public class JournalDialog : System.Windows.Forms.Form, IJournalDialogView
+	[RegisteredName("JournalDialog")]
+	public class JournalDialog : System.Windows.Forms.Form, IDated
 	{
 		#region Member Variables
 
-		private Items.DeviceClassWriter deviceClassWriter;
+		private ListGenRuleService deviceClassWriter;
 
 		private System.ComponentModel.IContainer components;
 
-		private Widgets.FormLayoutPanel topLayout;
+		private App.Filtering.BufferedTableLayoutPanel topLayout;
 		private ComponentFactory.Krypton.Toolkit.KryptonPanel edit;
-		private Widgets.FormLayoutPanel innerLayout;
+		private App.Filtering.BufferedTableLayoutPanel innerLayout;
 		private ComponentFactory.Krypton.Toolkit.KryptonLabel categoryLabel;
 		private ComponentFactory.Krypton.Toolkit.KryptonLabel editInstructionLabel;
 		private ComponentFactory.Krypton.Toolkit.KryptonLabel dateLabel;
 		private ComponentFactory.Krypton.Toolkit.KryptonPanel lineSepPanel;
 		private ComponentFactory.Krypton.Toolkit.KryptonPanel buttonSpecTableLayoutPanel;
-		private Widgets.FormLayoutPanel buttonsLayout;
+		private App.Filtering.BufferedTableLayoutPanel buttonsLayout;
 		private ComponentFactory.Krypton.Toolkit.KryptonButton okButton;
 		private ComponentFactory.Krypton.Toolkit.KryptonButton cancelButton;
 		private ComponentFactory.Krypton.Toolkit.KryptonLabel notesLabel;
@@ -43,9 +44,9 @@ namespace App.Devices
 		{
 			InitializeComponent();
 
-			((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.a()).A(this);
+			((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
 
-			deviceClassWriter = new DeviceClassWriter();
+			deviceClassWriter = new ListGenRuleService();
 		}
 
 		#region Properties
@@ -89,6 +90,14 @@ namespace App.Devices
 		{
 			entryNotes = c;
 		}
+
+		string IDated.Title { get { return GetSubject(); } set { SetSubject(value); } }
+
+		DateTime IDated.Created { get { return GetEntryDate(); } set { SetEntryDate(value); } }
+
+		DateTime? IDated.Expires { get { return GetDueDate(); } set { SetDueDate(value); } }
+
+		string IDated.Note { get { return GetNotes(); } set { SetNotes(value); } }
 
 		#endregion Properties
 		#region Eventing
@@ -165,9 +174,9 @@ namespace App.Devices
 
 		private void InitializeComponent()
 		{
-			this.topLayout = new Widgets.FormLayoutPanel();
+			this.topLayout = new App.Filtering.BufferedTableLayoutPanel();
 			this.edit = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
-			this.innerLayout = new Widgets.FormLayoutPanel();
+			this.innerLayout = new App.Filtering.BufferedTableLayoutPanel();
 			this.editInstructionLabel = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
 			this.categoryLabel = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
 			this.dateLabel = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
@@ -178,7 +187,7 @@ namespace App.Devices
 			this.notes = new ComponentFactory.Krypton.Toolkit.KryptonTextBox();
 			this.lineSepPanel = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
 			this.buttonSpecTableLayoutPanel = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
-			this.buttonsLayout = new Widgets.FormLayoutPanel();
+			this.buttonsLayout = new App.Filtering.BufferedTableLayoutPanel();
 			this.okButton = new ComponentFactory.Krypton.Toolkit.KryptonButton();
 			this.cancelButton = new ComponentFactory.Krypton.Toolkit.KryptonButton();
 			this.topLayout.SuspendLayout();
