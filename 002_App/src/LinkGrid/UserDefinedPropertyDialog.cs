@@ -8,33 +8,33 @@ using ComponentFactory.Krypton.Toolkit;
 
 namespace App.LinkGrid
 {
-    [b.DialogName("UserDefinedPropertyDialog")]
-    public class UserDefinedPropertyDialog : System.Windows.Forms.Form, App.Devices.IPropertyDialog
+    [Renlaza.FXWF.RegisteredName("UserDefinedPropertyDialog")]
+    public class UserDefinedPropertyDialog : System.Windows.Forms.Form, App.DeviceTree.IBindable
     {
-        private Items.DeviceClassWriter _UserDefinedClassProperties;
+        private App.Catalog.ListGenRuleService _UserDefinedClassProperties;
 
         private System.ComponentModel.IContainer components = null;
 
-        private Widgets.LayoutPanel   _LayoutPanelMain;
+        private App.Filtering.BufferedTableLayoutPanel   _LayoutPanelMain;
         private KryptonButton         _KryptonButtonOk;
         private KryptonButton         _KryptonButtonCancel;
         private KryptonLabel          _KryptonLabelHeader;
         private KryptonLabel          _KryptonLabelName;
         private KryptonLabel          _KryptonLabelValue;
         private KryptonLabel          _KryptonLabelType;
-        private Widgets.LayoutPanel   _LayoutPanelType;
+        private App.Filtering.BufferedTableLayoutPanel   _LayoutPanelType;
         private KryptonRadioButton    _KryptonRadioButtonString;
         private KryptonRadioButton    _KryptonRadioButtonNumber;
         private KryptonRadioButton    _KryptonRadioButtonDateTime;
         private KryptonComboBox       _KryptonComboBoxName;
         private KryptonComboBox       _KryptonComboBoxValue;
         private KryptonLabel          _KryptonLabelAttribute;
-        private Widgets.LayoutPanel   _LayoutPanelOuter;
+        private App.Filtering.BufferedTableLayoutPanel   _LayoutPanelOuter;
         private KryptonPanel          _KryptonPanelButtons;
         private KryptonPanel          _KryptonPanelContent;
-        private Widgets.LayoutPanel   _LayoutPanelButtons;
+        private App.Filtering.BufferedTableLayoutPanel   _LayoutPanelButtons;
         private KryptonPanel          _KryptonPanelSeparator;
-        private Widgets.LayoutPanel   _LayoutPanelValue;
+        private App.Filtering.BufferedTableLayoutPanel   _LayoutPanelValue;
         private KryptonDateTimePicker _KryptonDateTimePickerValue;
 
         public UserDefinedPropertyDialog()
@@ -45,9 +45,9 @@ namespace App.LinkGrid
             // it away later.
             this._KryptonComboBoxValue.Items.Add(string.Empty);
 
-            ((Renlaza.FXWF.GuiAbstractionWF)(object)Services.ServiceLocator<b.GuiHost>.Get()).AddComponentToTaskManager(this);
+            ((Renlaza.FXWF.GuiAbstractionWF)(object)Sql.Singleton<b.ErrorReporter>.GetInstance()).LocalizeComponent(this);
 
-            this._UserDefinedClassProperties = new Items.DeviceClassWriter();
+            this._UserDefinedClassProperties = new App.Catalog.ListGenRuleService();
         }
 
         private string _View;
@@ -66,9 +66,9 @@ namespace App.LinkGrid
             set { this._Attribute = value; }
         }
 
-        private D.FieldSettings _Type;
+        private Expressions.ColumnDataType _Type;
 
-        public D.FieldSettings SelectedKind
+        public Expressions.ColumnDataType SelectedKind
         {
             get { return this._Type; }
             set { this._Type = value; }
@@ -82,15 +82,39 @@ namespace App.LinkGrid
             set { this._Value = value; }
         }
 
+        string App.DeviceTree.IBindable.Name
+        {
+            get { return this.PropertyName; }
+            set { this.PropertyName = value; }
+        }
+
+        string App.DeviceTree.IBindable.Key
+        {
+            get { return this.LockedDefinitionName; }
+            set { this.LockedDefinitionName = value; }
+        }
+
+        Expressions.ColumnDataType App.DeviceTree.IBindable.Binding
+        {
+            get { return this.SelectedKind; }
+            set { this.SelectedKind = value; }
+        }
+
+        object App.DeviceTree.IBindable.Payload
+        {
+            get { return this.CurrentValue; }
+            set { this.CurrentValue = value; }
+        }
+
         protected override void OnLoad(System.EventArgs e)
         {
             base.OnLoad(e);
 
             this._KryptonLabelAttribute.Text = this.PropertyName;
 
-            foreach (Items.CatalogItem uddp in this._UserDefinedClassProperties.Get(Scopes.DefinitionScope.Device))
+            foreach (App.Catalog.ColumnDefinition uddp in this._UserDefinedClassProperties.GetEntries(App.Import.SearchScope.Subtree))
             {
-                this._KryptonComboBoxName.Items.Add((object)uddp.Name());
+                this._KryptonComboBoxName.Items.Add((object)uddp.DisplayName);
             }
 
             this._KryptonRadioButtonString.Checked = true;
@@ -127,7 +151,7 @@ namespace App.LinkGrid
         {
             // A known name fixes the type: the matching radio button is checked and all three are
             // disabled. An unknown name re-enables free choice of type.
-            Items.CatalogItem uddp = this._UserDefinedClassProperties.Get(Widgets.Localizer.Current(), Scopes.DefinitionScope.Device, this._KryptonComboBoxName.Text);
+            App.Catalog.ColumnDefinition uddp = this._UserDefinedClassProperties.GetOrAddEntry(App.Bootstrap.AppBootstrap.CurrentSession(), App.Import.SearchScope.Subtree, this._KryptonComboBoxName.Text);
 
             bool enabled = true;
 
@@ -135,23 +159,24 @@ namespace App.LinkGrid
             {
                 enabled = false;
 
-                switch (uddp.Type())
+                switch (uddp.DataType)
                 {
                     // Boolean and multi-valued kinds have no editor of their own, so they are
-                    // edited through the text or number editor.
-                    case D.FieldSettings.String: case D.FieldSettings.Boolean: case D.FieldSettings.StringMultiValued:
+                    // edited through the text or number editor. ColumnDataType has no
+                    // multi-valued kinds: the other text kinds and integer are read in their place.
+                    case Expressions.ColumnDataType.StringType: case Expressions.ColumnDataType.BooleanType: case Expressions.ColumnDataType.ShortStringType: case Expressions.ColumnDataType.TextType:
                         this._KryptonRadioButtonString.Checked = true;
                         break;
-                    case D.FieldSettings.Number: case D.FieldSettings.NumberMultiValued:
+                    case Expressions.ColumnDataType.NumberType: case Expressions.ColumnDataType.IntegerType:
                         this._KryptonRadioButtonNumber.Checked = true;
                         break;
-                    case D.FieldSettings.DateTime:
+                    case Expressions.ColumnDataType.DateType:
                         this._KryptonRadioButtonDateTime.Checked = true;
                         break;
                     default:
                         // Any other kind cannot be edited here and stops the dialog with an
                         // exception.
-                        throw new System.Exception(string.Format(StringTable.GetString1189(), uddp.Type()));
+                        throw new System.Exception(string.Format(StringTable.GetString1189(), uddp.DataType));
                 }
             }
 
@@ -206,7 +231,7 @@ namespace App.LinkGrid
             // DialogResult is not set.
             if (this._KryptonComboBoxName.Text.Length == 0)
             {
-                System.Windows.Forms.MessageBox.Show(this, Widgets.Localizer.Format(StringTable.GetString1190(), new object[0]), Widgets.Localizer.Format(StringTable.GetString1191(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                System.Windows.Forms.MessageBox.Show(this, App.Bootstrap.AppBootstrap.FormatText(StringTable.GetString1190(), new object[0]), App.Bootstrap.AppBootstrap.FormatText(StringTable.GetString1191(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             else
             {
@@ -222,7 +247,7 @@ namespace App.LinkGrid
                     System.DateTime dateTime = System.DateTime.Parse(this._KryptonDateTimePickerValue.Value.ToString(StringTable.GetString1192()));
 
                     this.CurrentValue = dateTime;
-                    this.SelectedKind = D.FieldSettings.DateTime;
+                    this.SelectedKind = Expressions.ColumnDataType.DateType;
                 }
                 else if (this._KryptonRadioButtonNumber.Checked)
                 {
@@ -232,13 +257,13 @@ namespace App.LinkGrid
                     // does not parse keeps the dialog open.
                     if (decimal.TryParse(this._KryptonComboBoxValue.Text, out value) == false)
                     {
-                        System.Windows.Forms.MessageBox.Show(this, Widgets.Localizer.Format(StringTable.GetString1193(), new object[] { this._KryptonComboBoxValue.Text }), Widgets.Localizer.Format(StringTable.GetString1191(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        System.Windows.Forms.MessageBox.Show(this, App.Bootstrap.AppBootstrap.FormatText(StringTable.GetString1193(), new object[] { this._KryptonComboBoxValue.Text }), App.Bootstrap.AppBootstrap.FormatText(StringTable.GetString1191(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                         return;
                     }
 
                     this.CurrentValue = value;
-                    this.SelectedKind = D.FieldSettings.Number;
+                    this.SelectedKind = Expressions.ColumnDataType.NumberType;
                 }
                 else
                 {
@@ -246,13 +271,13 @@ namespace App.LinkGrid
                     // in the warning.
                     if (this._KryptonComboBoxValue.Text.Length > 255)
                     {
-                        System.Windows.Forms.MessageBox.Show(this, Widgets.Localizer.Format(StringTable.GetString1194(), new object[] { this._KryptonComboBoxValue.Text.Length }), Widgets.Localizer.Format(StringTable.GetString1191(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        System.Windows.Forms.MessageBox.Show(this, App.Bootstrap.AppBootstrap.FormatText(StringTable.GetString1194(), new object[] { this._KryptonComboBoxValue.Text.Length }), App.Bootstrap.AppBootstrap.FormatText(StringTable.GetString1191(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                         return;
                     }
 
                     this.CurrentValue = this._KryptonComboBoxValue.Text;
-                    this.SelectedKind = D.FieldSettings.String;
+                    this.SelectedKind = Expressions.ColumnDataType.StringType;
                 }
 
                 // DialogResult is set only after a value has passed its checks, which closes the
@@ -272,24 +297,24 @@ namespace App.LinkGrid
 
         private void OnDropDown(object sender, EventArgs e)
         {
-            Items.CatalogItem uddp;
+            App.Catalog.ColumnDefinition uddp;
 
             // The busy scope covers the lookup and the query and ends even if the query throws.
-            using (var bis = Services.ServiceLocator<b.GuiHost>.Get().BeginBusy())
+            using (var bis = Sql.Singleton<b.ErrorReporter>.GetInstance().CreateBusyCursor())
             {
-                uddp = this._UserDefinedClassProperties.Get(Widgets.Localizer.Current(), Scopes.DefinitionScope.Device, this._KryptonComboBoxName.Text);
+                uddp = this._UserDefinedClassProperties.GetOrAddEntry(App.Bootstrap.AppBootstrap.CurrentSession(), App.Import.SearchScope.Subtree, this._KryptonComboBoxName.Text);
 
                 if (uddp != null)
                 {
                     // The query selects the distinct values this property already has, sorted, to
                     // offer as earlier choices. Nothing is listed when the name is unknown.
-                    Services.ColumnCollection select = new Services.ColumnCollection(new string[] { uddp.Attribute() });
-                    Services.FromClause       from   = new Services.FromClause(new Services.TableSource(new Services.ColumnSortKey(uddp.Scope())));
-                    Services.SortCollection   sort   = new Services.SortCollection();
+                    Sql.SelectColumnCollection select = new Sql.SelectColumnCollection(new string[] { uddp.Column });
+                    Sql.JoinTableCollection   from   = new Sql.JoinTableCollection(new Sql.JoinTable(new Sql.DerivedTable(uddp.Table)));
+                    Sql.OrderByList          sort   = new Sql.OrderByList();
 
-                    ((Services.IItemCollection<Services.OrderByItem>)sort).Add(new Services.OrderByItem(new Services.ColumnNode(uddp.Attribute())));
+                    ((System.Collections.Generic.ICollection<Sql.OrderByItem>)sort).Add(new Sql.OrderByItem(new Sql.ColumnRef(uddp.Column)));
 
-                    Services.ColumnSelection dql2 = new Services.ColumnSelection(select, from, null, null, sort, null);
+                    Sql.SelectStatement dql2 = new Sql.SelectStatement(select, from, null, null, sort, null);
 
                     dql2.Distinct = true;
 
@@ -297,9 +322,9 @@ namespace App.LinkGrid
                     // name keeps whatever entries were there.
                     this._KryptonComboBoxValue.Items.Clear();
 
-                    foreach (DataRow dataRow in Widgets.Localizer.Current().Execute(dql2).Rows)
+                    foreach (DataRow dataRow in App.Bootstrap.AppBootstrap.CurrentSession().QueryTable(dql2).Rows)
                     {
-                        this._KryptonComboBoxValue.Items.Add(dataRow[uddp.Attribute()]);
+                        this._KryptonComboBoxValue.Items.Add(dataRow[uddp.Column]);
                     }
                 }
             }
@@ -319,27 +344,27 @@ namespace App.LinkGrid
 
         private void InitializeComponent()
         {
-            this._LayoutPanelMain            = new Widgets.LayoutPanel();
+            this._LayoutPanelMain            = new App.Filtering.BufferedTableLayoutPanel();
             this._KryptonLabelAttribute      = new KryptonLabel();
             this._KryptonLabelHeader         = new KryptonLabel();
             this._KryptonLabelName           = new KryptonLabel();
             this._KryptonComboBoxName        = new KryptonComboBox();
             this._KryptonLabelType           = new KryptonLabel();
-            this._LayoutPanelType            = new Widgets.LayoutPanel();
+            this._LayoutPanelType            = new App.Filtering.BufferedTableLayoutPanel();
             this._KryptonRadioButtonString   = new KryptonRadioButton();
             this._KryptonRadioButtonNumber   = new KryptonRadioButton();
             this._KryptonRadioButtonDateTime = new KryptonRadioButton();
             this._KryptonLabelValue          = new KryptonLabel();
-            this._LayoutPanelValue           = new Widgets.LayoutPanel();
+            this._LayoutPanelValue           = new App.Filtering.BufferedTableLayoutPanel();
             this._KryptonComboBoxValue       = new KryptonComboBox();
             this._KryptonDateTimePickerValue = new KryptonDateTimePicker();
             this._KryptonButtonOk            = new KryptonButton();
             this._KryptonButtonCancel        = new KryptonButton();
-            this._LayoutPanelOuter           = new Widgets.LayoutPanel();
+            this._LayoutPanelOuter           = new App.Filtering.BufferedTableLayoutPanel();
             this._KryptonPanelContent        = new KryptonPanel();
             this._KryptonPanelSeparator      = new KryptonPanel();
             this._KryptonPanelButtons        = new KryptonPanel();
-            this._LayoutPanelButtons         = new Widgets.LayoutPanel();
+            this._LayoutPanelButtons         = new App.Filtering.BufferedTableLayoutPanel();
             this._LayoutPanelMain.SuspendLayout();
             this._LayoutPanelType.SuspendLayout();
             this._LayoutPanelValue.SuspendLayout();

@@ -9,7 +9,7 @@ namespace App.DeviceTree
 
 		string Key { get; set; }
 
-		D.ResultKind Binding { get; set; }
+		Expressions.ColumnDataType Binding { get; set; }
 
 		object Payload { get; set; }
 	}
