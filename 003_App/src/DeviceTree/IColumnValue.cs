@@ -5,6 +5,6 @@ namespace App.DeviceTree
 	/// </summary>
 	public interface IColumnValue
 	{
-		f.ColumnData Value { get; set; }
+		Reporting.ScanRequest2 Value { get; set; }
 	}
 }

@@ -5,6 +5,6 @@ namespace App.DeviceTree
 	/// </summary>
 	public interface IFactoryHost
 	{
-		F.CommandContext Factory { get; set; }
+		App.Import.RuleNode Factory { get; set; }
 	}
 }
