@@ -1252,6 +1252,17 @@ internal partial class StringTable
     public static string ScanJobIdColumn() { return "ScanJobIdColumn"; }
     public static string ScanLevelColumn() { return "ScanLevelColumn"; }
     public static string ScanLevelFormat() { return "ScanLevelFormat"; }
+    public static string ScanResultActionColumn() { return "ScanResultActionColumn"; }
+    public static string ScanResultArticleColumn() { return "ScanResultArticleColumn"; }
+    public static string ScanResultDescriptionColumn() { return "ScanResultDescriptionColumn"; }
+    public static string ScanResultEventNameColumn() { return "ScanResultEventNameColumn"; }
+    public static string ScanResultEventTimeColumn() { return "ScanResultEventTimeColumn"; }
+    public static string ScanResultIsScanColumn() { return "ScanResultIsScanColumn"; }
+    public static string ScanResultModelColumn() { return "ScanResultModelColumn"; }
+    public static string ScanResultProcessDetailsColumn() { return "ScanResultProcessDetailsColumn"; }
+    public static string ScanResultProcessResultColumn() { return "ScanResultProcessResultColumn"; }
+    public static string ScanResultSeverityColumn() { return "ScanResultSeverityColumn"; }
+    public static string ScanResultTimeColumn() { return "ScanResultTimeColumn"; }
     public static string SelfScopeTable() { return "SelfScopeTable"; }
     public static string SessionElement() { return "SessionElement"; }
     public static string SessionPath() { return "SessionPath"; }

@@ -8,27 +8,28 @@ using ComponentFactory.Krypton.Toolkit;
 using Renlaza.FXWF;
 using App.Devices;
 using b;
-using E;
-using Services;
-using Widgets;
+using Sql;
+using App.Bootstrap;
+using App.DeviceTree;
+using App.Filtering;
 using ScanGroups;
 
 namespace App.LinkGrid
 {
-    [DialogName("ScanResultAndEventDialog")]
-    public class ScanResultDialog : Form, IScanResultView
+    [RegisteredName("ScanResultAndEventDialog")]
+    public class ScanResultDialog : Form, IItemSource
     {
         IContainer components;
         KryptonPanel panelMainScrollable;
         KryptonButton btnOk;
         KryptonButton btnClose;
-        LayoutPanel tlpResults;
+        BufferedTableLayoutPanel tlpResults;
         KryptonPanel panelEventToolScan;
-        LayoutPanel tlpTable;
+        BufferedTableLayoutPanel tlpTable;
         KryptonLinkLabel llKbArt;
         KryptonLabel kryptonproduct;
         KryptonPanel panelResults;
-        LayoutPanel tlpMain;
+        BufferedTableLayoutPanel tlpMain;
         KryptonLabel dtpEventDateTimeText;
         KryptonLabel lEventDateTime;
         KryptonLabel ldescription;
@@ -43,8 +44,8 @@ namespace App.LinkGrid
         KryptonTextBox txtdetails;
         KryptonPanel panelLinkDetails;
         KryptonPanel panelDetails;
-        LayoutPanel tlpButtons;
-        LayoutPanel tlpButtonsInner;
+        BufferedTableLayoutPanel tlpButtons;
+        BufferedTableLayoutPanel tlpButtonsInner;
         ScanResultModel objScanResult;
         #region Windows Forms Designer Code
 
@@ -72,17 +73,17 @@ namespace App.LinkGrid
                 // Captions must be split before LocalizeControls runs, so localization sees the
                 // single caption for this mode rather than the combined text.
                 this.ApplyText(this, 0);
-                ((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.Get()).LocalizeControls(this);
+                ((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
                 this.lEventDateTime.Text = this.Result.Scandatetime;
                 this.lActionname.Text = this.Result.Actionname;
                 this.lDescription.Text = this.Result.Description;
-                this.lProcessDesc.Text = Localizer.Translate(this.Result.ProcessResult, new object[0]);
+                this.lProcessDesc.Text = AppBootstrap.FormatText(this.Result.ProcessResult, new object[0]);
                 this.lModel.Text = this.Result.Model;
             }
             else
             {
                 this.ApplyText(this, 1);
-                ((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.Get()).LocalizeControls(this);
+                ((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
                 // Event mode formats EventDateTime with the current culture, while scan mode shows
                 // Scandatetime as it is given.
                 this.lEventDateTime.Text = this.Result.EventDateTime.ToString(System.Globalization.CultureInfo.CurrentCulture);
@@ -91,12 +92,12 @@ namespace App.LinkGrid
                 // shows the severity, so the same labels carry different data per mode.
                 this.lDescription.Text = this.Result.Actionname;
                 this.lModel.Text = this.Result.EventSeverity;
-                this.lProcessDesc.Text = Localizer.Translate(this.Result.ProcessResult, new object[0]);
+                this.lProcessDesc.Text = AppBootstrap.FormatText(this.Result.ProcessResult, new object[0]);
             }
             StringBuilder qualifiedResult = new StringBuilder();
             // The details box holds the translated process result followed by the translated
             // process details, one per line; this same text is what the error reporter receives.
-            qualifiedResult.AppendLine(this.lProcessDesc.Text).AppendLine(Localizer.Translate(this.Result.ProcessDetails, new object[0]));
+            qualifiedResult.AppendLine(this.lProcessDesc.Text).AppendLine(AppBootstrap.FormatText(this.Result.ProcessDetails, new object[0]));
             this.txtdetails.Text = qualifiedResult.ToString();
         }
 
@@ -148,7 +149,7 @@ namespace App.LinkGrid
         {
             // Clicking the link reports the details text instead of opening the article;
             // OpenResultLink is the public entry for that.
-            ErrorReporter.Report(this.txtdetails.Text, this);
+            ErrorDialog.ShowErrorText(this.txtdetails.Text, this);
         }
         public void OpenResultLink()
         {
@@ -163,12 +164,12 @@ namespace App.LinkGrid
                 }
                 catch (Exception)
                 {
-                    ServiceLocator<GuiHost>.Get().Alert(this);
+                    Singleton<ErrorReporter>.GetInstance().ShowFormDialog(this);
                 }
             }
             else
             {
-                ServiceLocator<GuiHost>.Get().Alert(this);
+                Singleton<ErrorReporter>.GetInstance().ShowFormDialog(this);
             }
         }
         private void KeyDown(object sender, KeyEventArgs e)
@@ -188,6 +189,17 @@ namespace App.LinkGrid
         {
             get { return this.objScanResult; }
             set { this.objScanResult = value; }
+        }
+
+        ScanResultModel IItemSource.Source
+        {
+            get { return this.Result; }
+            set { this.Result = value; }
+        }
+
+        void IItemSource.Reload()
+        {
+            this.OpenResultLink();
         }
 
         /// <summary>
@@ -213,13 +225,13 @@ namespace App.LinkGrid
             this.panelMainScrollable = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
             this.btnOk = new ComponentFactory.Krypton.Toolkit.KryptonButton();
             this.btnClose = new ComponentFactory.Krypton.Toolkit.KryptonButton();
-            this.tlpResults = new Widgets.LayoutPanel();
+            this.tlpResults = new App.Filtering.BufferedTableLayoutPanel();
             this.panelEventToolScan = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
-            this.tlpTable = new Widgets.LayoutPanel();
+            this.tlpTable = new App.Filtering.BufferedTableLayoutPanel();
             this.llKbArt = new ComponentFactory.Krypton.Toolkit.KryptonLinkLabel();
             this.kryptonproduct = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
             this.panelResults = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
-            this.tlpMain = new Widgets.LayoutPanel();
+            this.tlpMain = new App.Filtering.BufferedTableLayoutPanel();
             this.dtpEventDateTimeText = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
             this.lEventDateTime = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
             this.ldescription = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
@@ -234,8 +246,8 @@ namespace App.LinkGrid
             this.txtdetails = new ComponentFactory.Krypton.Toolkit.KryptonTextBox();
             this.panelLinkDetails = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
             this.panelDetails = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
-            this.tlpButtons = new Widgets.LayoutPanel();
-            this.tlpButtonsInner = new Widgets.LayoutPanel();
+            this.tlpButtons = new App.Filtering.BufferedTableLayoutPanel();
+            this.tlpButtonsInner = new App.Filtering.BufferedTableLayoutPanel();
             ((System.ComponentModel.ISupportInitialize)(this.panelMainScrollable)).BeginInit();
             this.tlpResults.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.panelEventToolScan)).BeginInit();

@@ -5,7 +5,7 @@ namespace App.DeviceTree
 	/// </summary>
 	public interface IItemSource
 	{
-		f.SourceDescriptor Source { get; set; }
+		ScanGroups.ScanResultModel Source { get; set; }
 
 		void Reload();
 	}

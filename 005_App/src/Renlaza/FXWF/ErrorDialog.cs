@@ -21,5 +21,13 @@ namespace Renlaza.FXWF
             string text = fatal ? ExceptionReport.BuildReport(exception) : exception.Message;
             MessageBox.Show(owner, text, Application.ProductName, MessageBoxButtons.OK, fatal ? MessageBoxIcon.Stop : MessageBoxIcon.Error);
         }
+
+        /// <summary>
+        /// An error already told as text (002's scan result details).
+        /// </summary>
+        public static void ShowErrorText(string text, IWin32Window owner)
+        {
+            MessageBox.Show(owner, text, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
     }
 }
