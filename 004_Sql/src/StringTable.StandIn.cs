@@ -1249,6 +1249,7 @@ internal partial class StringTable
     public static string RuleIdColumn() { return "RuleIdColumn"; }
     public static string RulesTable() { return "RulesTable"; }
     public static string S() { return "S"; }
+    public static string ScanCredentialKey() { return "ScanCredentialKey"; }
     public static string ScanJobIdColumn() { return "ScanJobIdColumn"; }
     public static string ScanLevelColumn() { return "ScanLevelColumn"; }
     public static string ScanLevelFormat() { return "ScanLevelFormat"; }

@@ -1,19 +1,20 @@
 namespace App.LinkGrid
 {
-	using App.Devices;
+	using App.Bootstrap;
+	using App.DeviceTree;
+	using App.Storage.Xml;
 	using b;
 	using ComponentFactory.Krypton.Toolkit;
 	using Renlaza.FXWF;
-	using ScanGroups;
-	using Services;
+	using Reporting;
+	using Sql;
 	using System;
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using Widgets;
 
-	[DialogName("ScanGroupControlUserDialog")]
-	public class ScanGroupControlUserDialog : Form, IDataHolder
+	[RegisteredName("ScanGroupControlUserDialog")]
+	public class ScanGroupControlUserDialog : Form, IToolbarEntry
 	{
 		public ScanGroupControlUserDialog()
 		{
@@ -28,7 +29,7 @@ namespace App.LinkGrid
 			this.kInventoryUserRadioButton = new ComponentFactory.Krypton.Toolkit.KryptonRadioButton();
 			this.kLocalUserRadioButton = new ComponentFactory.Krypton.Toolkit.KryptonRadioButton();
 			this.kPassIDLabel = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
-			this.tableLayoutPanelLocalUser = new Widgets.LayoutPanel();
+			this.tableLayoutPanelLocalUser = new App.Filtering.BufferedTableLayoutPanel();
 			this.kUserNameLabel = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
 			this.kUserNameTextBox = new ComponentFactory.Krypton.Toolkit.KryptonTextBox();
 			this.kPasswordLabel = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
@@ -36,11 +37,11 @@ namespace App.LinkGrid
 			this.kOkButton = new ComponentFactory.Krypton.Toolkit.KryptonButton();
 			this.kCancelButton = new ComponentFactory.Krypton.Toolkit.KryptonButton();
 			this.kPanelUserNameAndPassword = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
-			this.tableLayoutPanelUserNameAndPassword = new Widgets.LayoutPanel();
-			this.tableLayoutPanel1 = new Widgets.LayoutPanel();
+			this.tableLayoutPanelUserNameAndPassword = new App.Filtering.BufferedTableLayoutPanel();
+			this.tableLayoutPanel1 = new App.Filtering.BufferedTableLayoutPanel();
 			this.panel1 = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
 			this.panel2 = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
-			this.tableLayoutPanel2 = new Widgets.LayoutPanel();
+			this.tableLayoutPanel2 = new App.Filtering.BufferedTableLayoutPanel();
 			this.flowLayoutPanelUserName.SuspendLayout();
 			this.tableLayoutPanelLocalUser.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.kPanelUserNameAndPassword)).BeginInit();
@@ -322,7 +323,7 @@ namespace App.LinkGrid
 		private ComponentFactory.Krypton.Toolkit.KryptonRadioButton kLocalUserRadioButton;
 		private ComponentFactory.Krypton.Toolkit.KryptonRadioButton kInventoryUserRadioButton;
 		private ComponentFactory.Krypton.Toolkit.KryptonLabel kPassIDLabel;
-		private Widgets.LayoutPanel tableLayoutPanelLocalUser;
+		private App.Filtering.BufferedTableLayoutPanel tableLayoutPanelLocalUser;
 		private ComponentFactory.Krypton.Toolkit.KryptonLabel kUserNameLabel;
 		private ComponentFactory.Krypton.Toolkit.KryptonTextBox kUserNameTextBox;
 		private ComponentFactory.Krypton.Toolkit.KryptonLabel kPasswordLabel;
@@ -330,11 +331,11 @@ namespace App.LinkGrid
 		private ComponentFactory.Krypton.Toolkit.KryptonButton kOkButton;
 		private ComponentFactory.Krypton.Toolkit.KryptonButton kCancelButton;
 		private ComponentFactory.Krypton.Toolkit.KryptonPanel kPanelUserNameAndPassword;
-		private Widgets.LayoutPanel tableLayoutPanelUserNameAndPassword;
-		private Widgets.LayoutPanel tableLayoutPanel1;
+		private App.Filtering.BufferedTableLayoutPanel tableLayoutPanelUserNameAndPassword;
+		private App.Filtering.BufferedTableLayoutPanel tableLayoutPanel1;
 		private ComponentFactory.Krypton.Toolkit.KryptonPanel panel1;
 		private ComponentFactory.Krypton.Toolkit.KryptonPanel panel2;
-		private Widgets.LayoutPanel tableLayoutPanel2;
+		private App.Filtering.BufferedTableLayoutPanel tableLayoutPanel2;
 
 		private const string PasswordReplacement = "!@@??@@!";
 		private string passedInUserName;
@@ -366,13 +367,29 @@ namespace App.LinkGrid
 			private set { isPasswordUnchanged = value; }
 		}
 
+		string IToolbarEntry.Title
+		{
+			get { return TargetName; }
+			set { TargetName = value; }
+		}
+
+		string IToolbarEntry.Tooltip
+		{
+			get { return PreviousTarget; }
+		}
+
+		bool IToolbarEntry.IsVisible
+		{
+			get { return TextDefaulted; }
+		}
+
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
 
 			// A missing user name, or one equal to SettingsBag.xz, means the inventory account is
 			// in use; anything else is reloaded as a local user.
-			if (string.IsNullOrEmpty(TargetName) || TargetName == SettingsBag.xz)
+			if (string.IsNullOrEmpty(TargetName) || TargetName == ScanOptions.LoggedOnUserMarker)
 			{
 				kInventoryUserRadioButton.Select();
 			}
@@ -387,7 +404,7 @@ namespace App.LinkGrid
 				TextDefaulted = false;
 			}
 
-			((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.a()).A((Component)this);
+			((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent((Component)this);
 		}
 
 		private void OkButton_Click(object sender, EventArgs e)
@@ -411,7 +428,7 @@ namespace App.LinkGrid
 				// Any empty field leaves the dialog open with no properties changed.
 				if (errorMessageForEmptyFields != null)
 				{
-					MessageBox.Show(Localizer.A(errorMessageForEmptyFields, new object[0]), StringTable.GetString16(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(AppBootstrap.FormatText(errorMessageForEmptyFields, new object[0]), StringTable.GetString16(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
 					return;
 				}
@@ -423,7 +440,7 @@ namespace App.LinkGrid
 				if (kPasswordTextBox.Text != StringTable.FT())
 				{
 					TextDefaulted = true;
-					PreviousTarget = PasswordProtector.B(kPasswordTextBox.Text);
+					PreviousTarget = Helpers.EncryptText(kPasswordTextBox.Text, StringTable.ScanCredentialKey());
 				}
 			}
 			else
