@@ -3,18 +3,19 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using App.Bootstrap;
+using App.DeviceTree;
+using App.Storage.Xml;
 using b;
 using ComponentFactory.Krypton.Toolkit;
-using D;
+using Expressions;
 using Renlaza.FXWF;
-using ScanGroups;
-using Services;
-using Widgets;
+using Sql;
 
 namespace App.Devices
 {
-	[DialogName("ScanGroupControlSshUserDialog")]
-	public class ScanGroupSshUserDialog : Form, IScanGroupDialog
+	[RegisteredName("ScanGroupControlSshUserDialog")]
+	public class ScanGroupSshUserDialog : Form, IMenuEntry
 	{
 		private const string PATH_FILENAME_SEPARATOR_STRING = "!@@??@@!";
 
@@ -22,7 +23,7 @@ namespace App.Devices
 
 		private IContainer components;
 
-		private Widgets.FormLayoutPanel fieldsLayout;
+		private App.Filtering.BufferedTableLayoutPanel fieldsLayout;
 
 		private KryptonPanel contentPanel;
 
@@ -40,15 +41,15 @@ namespace App.Devices
 
 		private KryptonLabel passwordLabel;
 
-		private Widgets.FormLayoutPanel mainLayout;
+		private App.Filtering.BufferedTableLayoutPanel mainLayout;
 
 		private KryptonPanel buttonPanel;
 
-		private Widgets.FormLayoutPanel buttonLayout;
+		private App.Filtering.BufferedTableLayoutPanel buttonLayout;
 
 		private KryptonPanel spacerPanel;
 
-		private Widgets.FormLayoutPanel contentLayout;
+		private App.Filtering.BufferedTableLayoutPanel contentLayout;
 
 		private KryptonLabel usernameNoteLabel;
 
@@ -121,6 +122,22 @@ namespace App.Devices
 			placeholderShown = value;
 		}
 
+		string IMenuEntry.Caption
+		{
+			get { return GetUserSpec(); }
+			set { SetUserSpec(value); }
+		}
+
+		string IMenuEntry.Hint
+		{
+			get { return GetEncryptedPassword(); }
+		}
+
+		bool IMenuEntry.IsEnabled
+		{
+			get { return GetPlaceholderShown(); }
+		}
+
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
@@ -153,7 +170,7 @@ namespace App.Devices
 			}
 			isLoading = false;
 			SetPlaceholderShown(false);
-			((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.Instance()).Apply(this);
+			((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
 			// Called by hand because setting Checked above does not bring the key controls'
 			// enabled state and the note label in line when the value is unchanged.
 			UsePrivateKeyCheckBox_CheckedChanged(usePrivateKeyCheckBox, EventArgs.Empty);
@@ -185,17 +202,17 @@ namespace App.Devices
 			{
 				string format = StringTable.GetString561();
 				object[] args = new object[1] { text3 };
-				text6 = Localizer.Format(format, args);
+				text6 = AppBootstrap.FormatText(format, args);
 			}
 			else if (text4 != null && !File.Exists(text4))
 			{
 				string format2 = StringTable.GetString562();
 				object[] args2 = new object[1] { text4 };
-				text6 = Localizer.Format(format2, args2);
+				text6 = AppBootstrap.FormatText(format2, args2);
 			}
 			if (text6 != null)
 			{
-				MessageBox.Show(Localizer.Format(text6, new object[0]), StringTable.GetString16(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(AppBootstrap.FormatText(text6, new object[0]), StringTable.GetString16(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
 			SetUserSpec(text);
@@ -214,7 +231,7 @@ namespace App.Devices
 					text2 = text2 + StringTable.GetString557() + text5;
 				}
 				SetPasswordSaved(true);
-				SetEncryptedPassword(PasswordProtector.Encrypt(text2));
+				SetEncryptedPassword(Helpers.EncryptText(text2, StringTable.ScanCredentialKey()));
 			}
 			base.DialogResult = DialogResult.OK;
 		}
@@ -283,7 +300,7 @@ namespace App.Devices
 			{
 				openFileDialog.FileName = StringTable.GetString563();
 			}
-			openFileDialog.Filter = ServiceLocator<FileFilterProvider>.Instance().GetFilter(StringTable.GetString84(), new object[0]);
+			openFileDialog.Filter = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString84(), new object[0]);
 			if (openFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				privateKeyTextBox.Text = openFileDialog.FileName;
@@ -304,11 +321,11 @@ namespace App.Devices
 			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(ScanGroupSshUserDialog));
 			okButton = new KryptonButton();
 			cancelButton = new KryptonButton();
-			mainLayout = new Widgets.FormLayoutPanel();
+			mainLayout = new App.Filtering.BufferedTableLayoutPanel();
 			contentPanel = new KryptonPanel();
-			contentLayout = new Widgets.FormLayoutPanel();
+			contentLayout = new App.Filtering.BufferedTableLayoutPanel();
 			descriptionLabel = new KryptonLabel();
-			fieldsLayout = new Widgets.FormLayoutPanel();
+			fieldsLayout = new App.Filtering.BufferedTableLayoutPanel();
 			usernameNoteLabel = new KryptonLabel();
 			usernameLabel = new KryptonLabel();
 			usernameTextBox = new KryptonTextBox();
@@ -316,7 +333,7 @@ namespace App.Devices
 			passwordTextBox = new KryptonTextBox();
 			spacerPanel = new KryptonPanel();
 			buttonPanel = new KryptonPanel();
-			buttonLayout = new Widgets.FormLayoutPanel();
+			buttonLayout = new App.Filtering.BufferedTableLayoutPanel();
 			usePrivateKeyCheckBox = new KryptonCheckBox();
 			privateKeyTextBox = new KryptonTextBox();
 			selectPrivateKeyButtonSpec = new ButtonSpecAny();
