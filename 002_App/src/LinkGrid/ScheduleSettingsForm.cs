@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using b;
-using Services;
-using Widgets;
+using Sql;
+using App.Filtering;
+using App.Storage.Xml;
 using ComponentFactory.Krypton.Toolkit;
-using Items;
+using Renlaza.FXWF;
+using Reporting;
 using ScanGroups;
 
 namespace App.LinkGrid
@@ -29,24 +31,24 @@ namespace App.LinkGrid
         internal KryptonLabel Label2 { get; set; }
         internal KryptonPanel KryptonPanel1 { get; set; }
         internal KryptonPanel KryptonPanel2 { get; set; }
-        internal LayoutPanel tlpMain { get; set; }
+        internal BufferedTableLayoutPanel tlpMain { get; set; }
         internal KryptonButton btnOk { get; set; }
         internal KryptonButton btnCancel { get; set; }
-        internal LayoutPanel tlpCentral { get; set; }
+        internal BufferedTableLayoutPanel tlpCentral { get; set; }
         internal KryptonHeaderGroup hgStatusCheck { get; set; }
         internal ButtonSpecHeaderGroup btnCollapseStatusCheck { get; set; }
-        internal LayoutPanel tlpStatusCheck { get; set; }
+        internal BufferedTableLayoutPanel tlpStatusCheck { get; set; }
         internal KryptonHeaderGroup hgSchedule { get; set; }
         internal ButtonSpecHeaderGroup btnCollapseSchedule { get; set; }
-        internal LayoutPanel tlpSchedule { get; set; }
-        internal ButtonFlowPanel tlpDaysOfWeek { get; set; }
+        internal BufferedTableLayoutPanel tlpSchedule { get; set; }
+        internal DoubleBufferedFlowPanel tlpDaysOfWeek { get; set; }
         internal KryptonCheckBox chkTime { get; set; }
         internal KryptonLabel lblTime { get; set; }
         internal KryptonPanel pnlBottom { get; set; }
-        internal LayoutPanel tlpButtons { get; set; }
+        internal BufferedTableLayoutPanel tlpButtons { get; set; }
         internal KryptonHeaderGroup hgScanGroups { get; set; }
         internal ButtonSpecHeaderGroup btnCollapseScanGroups { get; set; }
-        internal LayoutPanel tlpScanGroups { get; set; }
+        internal BufferedTableLayoutPanel tlpScanGroups { get; set; }
         internal KryptonRadioButton chkAllScanGroups { get; set; }
         internal KryptonRadioButton chkOnlySelected { get; set; }
         internal KryptonDataGridView dgSGroups { get; set; }
@@ -74,7 +76,7 @@ namespace App.LinkGrid
                 weekdayFriday,
                 weekdaySaturday
             };
-            ServiceLocator<GuiHost>.Get().Register(this);
+            ((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
 
             // Initialize
             dgSGroups.AutoGenerateColumns = false;
@@ -85,18 +87,18 @@ namespace App.LinkGrid
             {
                 // Column property names are resolved against ScanGroupItem before binding, since
                 // AutoGenerateColumns is off and the grid binds only through these names.
-                col.DataPropertyName = BoundNameAttribute.Resolve(typeof(ScanGroupItem), col.DataPropertyName);
+                col.DataPropertyName = MemberKeyAttribute.FindMemberName(typeof(ScanGroupItem), col.DataPropertyName);
             }
         }
 
         private void Form_Load(object sender, EventArgs e)
         {
-            foreach (var sg in ServiceLocator<RecordRepository>.Get())
+            foreach (var sg in Singleton<ScanGroupRegistry>.GetInstance())
             {
                 var row = new ScanGroupItem();
                 // Schedule must be assigned before the form loads; it is dereferenced here with no
                 // null check.
-                row.Enabled = Schedule.ScanGroupIds.Contains(sg.GetId());
+                row.Enabled = Schedule.ScanGroupIds.Contains(sg.Id);
                 row.ScanGroup = sg;
                 sgList.Add(row);
             }
@@ -156,7 +158,7 @@ namespace App.LinkGrid
                 {
                     if (sg.Enabled)
                     {
-                        Schedule.ScanGroupIds.Add(sg.ScanGroup.GetId());
+                        Schedule.ScanGroupIds.Add(sg.ScanGroup.Id);
                     }
                 }
             }
@@ -202,13 +204,13 @@ namespace App.LinkGrid
             Label2 = new KryptonLabel();
             btnOk = new KryptonButton();
             btnCancel = new KryptonButton();
-            tlpMain = new LayoutPanel();
+            tlpMain = new BufferedTableLayoutPanel();
             KryptonPanel1 = new KryptonPanel();
-            tlpCentral = new LayoutPanel();
+            tlpCentral = new BufferedTableLayoutPanel();
             hgSchedule = new KryptonHeaderGroup();
             btnCollapseSchedule = new ButtonSpecHeaderGroup();
-            tlpSchedule = new LayoutPanel();
-            tlpDaysOfWeek = new ButtonFlowPanel();
+            tlpSchedule = new BufferedTableLayoutPanel();
+            tlpDaysOfWeek = new DoubleBufferedFlowPanel();
             weekdayMonday = new KryptonCheckBox();
             weekdayTuesday = new KryptonCheckBox();
             weekdayWednesday = new KryptonCheckBox();
@@ -219,7 +221,7 @@ namespace App.LinkGrid
             lblTime = new KryptonLabel();
             hgScanGroups = new KryptonHeaderGroup();
             btnCollapseScanGroups = new ButtonSpecHeaderGroup();
-            tlpScanGroups = new LayoutPanel();
+            tlpScanGroups = new BufferedTableLayoutPanel();
             cbxAdHoc = new KryptonCheckBox();
             chkAllScanGroups = new KryptonRadioButton();
             chkOnlySelected = new KryptonRadioButton();
@@ -230,8 +232,8 @@ namespace App.LinkGrid
             colCheckNow = new KryptonDataGridViewTextBoxColumn();
             KryptonPanel2 = new KryptonPanel();
             pnlBottom = new KryptonPanel();
-            tlpButtons = new LayoutPanel();
-            tlpStatusCheck = new LayoutPanel();
+            tlpButtons = new BufferedTableLayoutPanel();
+            tlpStatusCheck = new BufferedTableLayoutPanel();
             Label1 = new KryptonLabel();
             inputTimeDatePicker = new KryptonDateTimePicker();
             ((System.ComponentModel.ISupportInitialize)hgStatusCheck).BeginInit();
