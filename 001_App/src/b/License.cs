@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml;
 
 namespace b
 {
@@ -16,6 +17,8 @@ namespace b
         private string productCode;
         private string kind;
         private DateTime? expirationDate;
+        private string productName;
+        private string customerName;
 
         public License(Stream licenceText)
         {
@@ -41,6 +44,32 @@ namespace b
         {
             return expirationDate;
         }
+
+        public string GetProductName()
+        {
+            return productName;
+        }
+
+        public string GetCustomerName()
+        {
+            return customerName;
+        }
+
+        /// <summary>
+        /// The signature check is not in the recovered code: no signature is accepted.
+        /// </summary>
+        public bool VerifyFileSignature()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The licence text format is not in the recovered code (and no licence is ever read).
+        /// </summary>
+        public void WriteLicenceNode(XmlWriter writer)
+        {
+            throw new NotSupportedException();
+        }
     }
 
     /// <summary>
@@ -48,5 +77,17 @@ namespace b
     /// </summary>
     public class LicenseList : List<License>
     {
+        /// <summary>
+        /// Reads the licence file; each licence goes through the License constructor, which
+        /// refuses it, so reading a file ends in InvalidDataException.
+        /// </summary>
+        public bool ReadFromFile(string path)
+        {
+            using (Stream stream = File.OpenRead(path))
+            {
+                Add(new License(stream));
+            }
+            return true;
+        }
     }
 }

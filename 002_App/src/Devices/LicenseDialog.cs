@@ -7,9 +7,12 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using ComponentFactory.Krypton.Toolkit;
+using App.Bootstrap;
+using App.Filtering;
+using b;
+using Expressions;
 using Renlaza.FXWF;
-using Services;
-using Widgets;
+using Sql;
 
 namespace App.Devices
 {
@@ -18,7 +21,7 @@ namespace App.Devices
     /// removing goes straight to the database through LicenseStorage.Save, whichever button closes
     /// the dialog.
     /// </summary>
-    [DialogName("RxLicenseDialog")]
+    [RegisteredName("RxLicenseDialog")]
     public class LicenseDialog : Form
     {
         #region Fields
@@ -36,12 +39,12 @@ namespace App.Devices
         /// <summary>
         /// The rx licence data grid view.
         /// </summary>
-        private AvailableRulesGrid rxLicenceDataGridView;
+        private RowDragGrid rxLicenceDataGridView;
 
         /// <summary>
         /// The rx licence TableLayoutPanel.
         /// </summary>
-        private LayoutPanel rxLicenceTableLayoutPanel;
+        private BufferedTableLayoutPanel rxLicenceTableLayoutPanel;
 
         private ContextMenuStrip contextMenuStrip;
 
@@ -83,7 +86,7 @@ namespace App.Devices
         /// <summary>
         /// The rx licence button panel rx table layout panel.
         /// </summary>
-        private LayoutPanel rxLicenceButtonPanelRxTableLayoutPanel;
+        private BufferedTableLayoutPanel rxLicenceButtonPanelRxTableLayoutPanel;
 
         /// <summary>
         /// The rx licence spacer panel.
@@ -130,8 +133,8 @@ namespace App.Devices
             // The controls must exist before they are registered, and the grid must exist before
             // LoadLicences binds to it.
             this.InitializeComponent();
-            ((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.Get()).Register(this);
-            ((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.Get()).Register(openFileDialog);
+            ((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
+            ((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(openFileDialog);
             rxLicenceDataGridView.AutoGenerateColumns = false;
             rxLicenceDataGridView.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             // Loading here, before OnLoad, means the grid is bound when the form first shows.
@@ -155,7 +158,7 @@ namespace App.Devices
         {
             // A null filter reads the whole licence table. Callers change this table and save it
             // back whole.
-            return Localizer.Current().ReadTable(DataQuery.Create(StringTable.GetLicenceTableName(), (IColumnFilter)null));
+            return AppBootstrap.CurrentSession().QueryTable(QueryFactory.CreateFilteredSelect(StringTable.GetLicenceTableName(), (SqlCondition)null));
         }
 
         /// <summary>
@@ -245,7 +248,7 @@ namespace App.Devices
                     }
                     else
                     {
-                        e.Value = Localizer.Translate(StringTable.GetLicenceCustomerNameFallBack());
+                        e.Value = AppBootstrap.FormatText(StringTable.GetLicenceCustomerNameFallBack());
                     }
                 }
                 else if (e.ColumnIndex == 3)
@@ -260,7 +263,7 @@ namespace App.Devices
                     }
                     else
                     {
-                        e.Value = Localizer.Translate(StringTable.GetLicenceExpiryNever());
+                        e.Value = AppBootstrap.FormatText(StringTable.GetLicenceExpiryNever());
                     }
 
                     // Check if the licence is expired and if so colour the cell red.
@@ -306,7 +309,7 @@ namespace App.Devices
             {
                 // Any exception, including an unreadable path, ends up in this one error message
                 // naming the file.
-                MessageBox.Show(Localizer.Translate(StringTable.GetLicenceAddException(), path), Localizer.Translate(StringTable.GetLicenceDialogText()), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(AppBootstrap.FormatText(StringTable.GetLicenceAddException(), path), AppBootstrap.FormatText(StringTable.GetLicenceDialogText()), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -353,7 +356,7 @@ namespace App.Devices
             }
 
             // Write the data back to the database.
-            LicenseStorage.Save(licenceTable);
+            AppBootstrap.CurrentSession().SaveChanges(licenceTable);
 
             // Reloading from the database makes the grid show what was actually saved.
             this.LoadLicences();
@@ -362,7 +365,7 @@ namespace App.Devices
             // A file with no licences gives neither message.
             if (licences.Count > 0 && addedLicences == 0)
             {
-                MessageBox.Show(this, Localizer.Translate(StringTable.GetLicenceDuplicateText()), Localizer.Translate(StringTable.GetLicenceDialogText()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, AppBootstrap.FormatText(StringTable.GetLicenceDuplicateText()), AppBootstrap.FormatText(StringTable.GetLicenceDialogText()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -411,7 +414,7 @@ namespace App.Devices
             }
 
             // Now write the table back to the database.
-            LicenseStorage.Save(licenceTable);
+            AppBootstrap.CurrentSession().SaveChanges(licenceTable);
 
             // Force a reload of the licence data, this should refresh the data grid.
             this.LoadLicences();
@@ -510,10 +513,10 @@ namespace App.Devices
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LicenseDialog));
             this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.removeLicenseToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.rxLicenceTableLayoutPanel = new LayoutPanel();
+            this.rxLicenceTableLayoutPanel = new BufferedTableLayoutPanel();
             this.rxLicencePanel = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
             this.krypton = new ComponentFactory.Krypton.Toolkit.KryptonGroup();
-            this.rxLicenceDataGridView = new AvailableRulesGrid();
+            this.rxLicenceDataGridView = new RowDragGrid();
             this.imageColumn = new System.Windows.Forms.DataGridViewImageColumn();
             this.appColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.customerColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -521,7 +524,7 @@ namespace App.Devices
             this.licenseTypeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.rxLicenceGridPanel = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
             this.rxLicenceSpacerPanel = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
-            this.rxLicenceButtonPanelRxTableLayoutPanel = new LayoutPanel();
+            this.rxLicenceButtonPanelRxTableLayoutPanel = new BufferedTableLayoutPanel();
             this.rxLicenceRemoveButton = new ComponentFactory.Krypton.Toolkit.KryptonButton();
             this.rxLicenceCancelButton = new ComponentFactory.Krypton.Toolkit.KryptonButton();
             this.rxLicenceOkButton = new ComponentFactory.Krypton.Toolkit.KryptonButton();
@@ -633,7 +636,7 @@ namespace App.Devices
             this.rxLicenceDataGridView.Name = "rxLicenceDataGridView";
             this.rxLicenceDataGridView.PaletteMode = ComponentFactory.Krypton.Toolkit.PaletteMode.Inherit;
             this.rxLicenceDataGridView.RowHeadersVisible = false;
-            this.rxLicenceDataGridView.SetColumnHeaderContextMenu(null);
+            this.rxLicenceDataGridView.SetRowContextMenu(null);
             this.rxLicenceDataGridView.StateCommon.BackStyle = ComponentFactory.Krypton.Toolkit.PaletteBackStyle.GridBackgroundList;
             this.rxLicenceDataGridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.rxLicenceDataGridView.Size = new System.Drawing.Size(436, 195);
