@@ -7,27 +7,25 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Web;
-using B;
+using App.Bootstrap;
+using App.Filtering;
+using App.Import;
 using b;
-using C;
+using DataAccess;
 using System;
-using Services;
-using d;
-using Widgets;
-using ScanGroups;
-using Scopes;
+using Sql;
 
 namespace App.Devices
 {
     public class FileListControl : UserControl
     {
-        private FileCollection SourceData;
+        private DocumentRepository SourceData;
         private Guid Guid;
         private BindingSource BindingSource;
         private System.ComponentModel.IContainer components;
         private KryptonDataGridView dgvAttachments;
-        private LayoutPanel tblCotnainer;
-        private ButtonFlowPanel FrameCotnainer;
+        private BufferedTableLayoutPanel tblCotnainer;
+        private DoubleBufferedFlowPanel FrameCotnainer;
         private KryptonButton btnRemove;
         private KryptonButton btnAdd;
         private KryptonButton btnView;
@@ -62,8 +60,8 @@ namespace App.Devices
                 {
                     // The store id must be set through SetStoreId before the control loads,
                     // because the attachments are fetched for Guid here.
-                    SourceData = new FileCollection(Localizer.GetContext());
-                    SourceData.GetAttachments(StringTable.GetString247(), Guid, isDocfilter);
+                    SourceData = new DocumentRepository(AppBootstrap.CurrentSession());
+                    SourceData.LoadWhere(StringTable.GetString247(), Guid, isDocfilter);
                     BindingSource = new BindingSource();
                     BindingSource.DataSource = SourceData;
                     dgvAttachments.DataSource = BindingSource;
@@ -85,24 +83,24 @@ namespace App.Devices
             // while it is being rebuilt, so indexes are checked against SourceData before use.
             if (e.ColumnIndex >= 0 && e.RowIndex >= 0 && e.RowIndex < SourceData.Count)
             {
-                FileEntry AttachmentItem = SourceData[e.RowIndex];
+                Document AttachmentItem = SourceData[e.RowIndex];
                 DataGridViewColumn Column = dgvAttachments.Columns[e.ColumnIndex];
 
-                if (PathMatcher.IsMatch(Column.DataPropertyName, StringTable.GetString190()))
+                if (NameComparer.A(Column.DataPropertyName, StringTable.GetString190()))
                 {
                     try
                     {
                         // Any failure resolving or resizing the icon is swallowed, so the icon
                         // cell stays empty instead of breaking the paint of the whole grid.
-                        e.Value = ServiceLocator<ImageProvider>.Resolve().GetImage(AttachmentItem.IsFolder() ? StringTable.GetString248() : AttachmentItem.Extension()).Resize(16, 16);
+                        e.Value = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage(AttachmentItem.IsLink ? StringTable.GetString248() : AttachmentItem.Extension).ToBitmap2(16, 16);
                     }
                     catch
                     {
                     }
                 }
-                else if (PathMatcher.IsMatch(Column.DataPropertyName, StringTable.GetString249()))
+                else if (NameComparer.A(Column.DataPropertyName, StringTable.GetString249()))
                 {
-                    e.Value = AttachmentItem.FileName() + AttachmentItem.Extension();
+                    e.Value = AttachmentItem.Name + AttachmentItem.Extension;
                 }
             }
         }
@@ -135,7 +133,7 @@ namespace App.Devices
         {
             // Save is only offered for exactly one selected entry that is not a folder; the
             // indexer on SelectedRows is reached only when the count is one.
-            btnView.Enabled = (dgvAttachments.SelectedRows.Count == 1) && !((FileEntry)dgvAttachments.SelectedRows[0].DataBoundItem).IsFolder();
+            btnView.Enabled = (dgvAttachments.SelectedRows.Count == 1) && !((Document)dgvAttachments.SelectedRows[0].DataBoundItem).IsLink;
             btnRemove.Enabled = (dgvAttachments.SelectedRows.Count > 0);
             viewAttachmentToolStripMenuItem.Enabled = btnView.Enabled;
             removeAttachmentToolStripMenuItem.Enabled = btnRemove.Enabled;
@@ -147,9 +145,9 @@ namespace App.Devices
             {
                 // Column 0 holds the icon, so a click there never opens the entry; only the file
                 // name column opens it.
-                if (e.ColumnIndex > 0 && PathMatcher.IsMatch(dgvAttachments.Columns[e.ColumnIndex].DataPropertyName, StringTable.GetString249()))
+                if (e.ColumnIndex > 0 && NameComparer.A(dgvAttachments.Columns[e.ColumnIndex].DataPropertyName, StringTable.GetString249()))
                 {
-                    FileEntry AttachmentItem = SourceData[e.RowIndex];
+                    Document AttachmentItem = SourceData[e.RowIndex];
                     AttachmentItem.Open();
                 }
             }
@@ -183,7 +181,7 @@ namespace App.Devices
             DocumentsLinkDialog Data = new DocumentsLinkDialog();
             if (Data.ShowDialog(this) == DialogResult.OK)
             {
-                AddAttachment(Data.SelectedPath(), true);
+                AddAttachment(Data.SelectedPath, true);
             }
         }
 
@@ -204,18 +202,18 @@ namespace App.Devices
         {
             if (dgvAttachments.SelectedRows.Count > 0)
             {
-                FileEntry AttachmentItem = (FileEntry)dgvAttachments.SelectedRows[0].DataBoundItem;
+                Document AttachmentItem = (Document)dgvAttachments.SelectedRows[0].DataBoundItem;
 
                 using (new WaitCursorScope())
                 {
                     // Content is loaded only when saving is asked for, so the grid can list
                     // entries without pulling their data.
-                    AttachmentItem.Load(Localizer.GetContext());
+                    AttachmentItem.LoadData(AppBootstrap.CurrentSession());
                 }
 
                 // The suggested name joins the file name and extension in the same way as the name
                 // column.
-                SaveDialog.FileName = AttachmentItem.FileName() + AttachmentItem.Extension();
+                SaveDialog.FileName = AttachmentItem.Name + AttachmentItem.Extension;
                 if (SaveDialog.ShowDialog(this) == DialogResult.OK)
                 {
                     try
@@ -224,12 +222,12 @@ namespace App.Devices
                         {
                             // Content is read twice; the written length comes from the second
                             // call.
-                            OutputStream.Write(AttachmentItem.Content(), 0, AttachmentItem.Content().Length);
+                            OutputStream.Write(AttachmentItem.Data, 0, AttachmentItem.Data.Length);
                         }
                     }
                     catch (Exception ex)
                     {
-                        ServiceLocator<GuiHost>.Resolve().ShowError(ex, StringTable.GetString250());
+                        Singleton<ErrorReporter>.GetInstance().ShowError(ex, StringTable.GetString250());
                     }
                 }
             }
@@ -251,19 +249,19 @@ namespace App.Devices
         /// </summary>
         private static bool isDocfilter(string reportString)
         {
-            return !PathMatcher.IsMatch(reportString, StringTable.GetString270());
+            return !NameComparer.A(reportString, StringTable.GetString270());
         }
 
         private void AddAttachment(string name, bool isLink)
         {
-            FileEntry AttachmentItem = FileEntry.Create(name, isLink, Guid);
+            Document AttachmentItem = Document.Create(name, isLink, Guid);
             // The entry is added to the binding before Store is called, so it shows in the grid
             // even while it is being stored.
             BindingSource.Add(AttachmentItem);
             // Virtual mode draws from SourceData, so the collection has to announce the change for
             // the grid to repaint its rows.
-            SourceData.ResetBindings();
-            AttachmentItem.Store();
+            BindingSource.ResetBindings(false);
+            SourceData.SaveChanges();
             GC.Collect();
         }
 
@@ -277,9 +275,9 @@ namespace App.Devices
             this.contextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.viewAttachmentToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.removeAttachmentToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.tblCotnainer = new LayoutPanel();
+            this.tblCotnainer = new BufferedTableLayoutPanel();
             this.kryptonGroup1 = new ComponentFactory.Krypton.Toolkit.KryptonGroup();
-            this.FrameCotnainer = new ButtonFlowPanel();
+            this.FrameCotnainer = new DoubleBufferedFlowPanel();
             this.btnAdd2 = new ComponentFactory.Krypton.Toolkit.KryptonButton();
             this.btnAdd = new ComponentFactory.Krypton.Toolkit.KryptonButton();
             this.btnView = new ComponentFactory.Krypton.Toolkit.KryptonButton();
@@ -521,7 +519,7 @@ namespace App.Devices
             {
                 // The second button, No, is the default, so pressing Enter does not remove
                 // anything.
-                if (MessageBox.Show(this, Localizer.Format(StringTable.GetString251(), new object[] { dgvAttachments.SelectedRows.Count }), Localizer.Format(StringTable.GetString200(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                if (MessageBox.Show(this, AppBootstrap.FormatText(StringTable.GetString251(), new object[] { dgvAttachments.SelectedRows.Count }), AppBootstrap.FormatText(StringTable.GetString200(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     using (new WaitCursorScope())
                     {
@@ -529,10 +527,11 @@ namespace App.Devices
                         // and ResetBindings runs once after the whole loop.
                         foreach (DataGridViewRow SelectedRow in dgvAttachments.SelectedRows)
                         {
-                            FileEntry  AttachmentItem = (FileEntry)SelectedRow.DataBoundItem;
+                            Document  AttachmentItem = (Document)SelectedRow.DataBoundItem;
                             BindingSource.Remove(AttachmentItem);
                         }
-                        SourceData.ResetBindings();
+                        // The removals are written to the database here.
+                        SourceData.SaveChanges();
                     }     
                 }
             }
