@@ -1,5 +1,5 @@
-using Services;
-using C;
+using App.Bootstrap;
+using App.Filtering;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,22 +7,21 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using A;
-using B;
 using b;
 using ComponentFactory.Krypton.Toolkit;
-using Widgets;
+using DataAccess;
 using Renlaza.FXWF;
-using Scopes;
+using Sql;
 namespace App.Devices
 {
 	/// <summary>
 	/// Detail view of one licence product: header, summary counts, and keys and resources grids.
 	/// </summary>
-	[ControlName("LicenseManagement.LMProduct")]
+	[RegisteredName("LicenseManagement.LMProduct")]
 	public class LicenseProductPanel : DesignerFormBase
 	{
 		private IContainer components;
-		private Widgets.FormLayoutPanel tableLayoutPanelMain;
+		private App.Filtering.BufferedTableLayoutPanel tableLayoutPanelMain;
 		private KryptonHeader kryptonHeader;
 		private KryptonGroup kryptonGroupLicenseKeys;
 		private BoundEntryGrid licenseKeysDataGridView;
@@ -45,42 +44,42 @@ namespace App.Devices
 		public LicenseProductPanel()
 		{
 			InitializeComponent();
-			((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.Get()).registerObjectView(this);
+			((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
 		}
-		public override void RefreshContent()
+		public override void LoadData()
 		{
-			base.RefreshContent();
-			kryptonHeader.Text = Localizer.Format(StringTable.GetString476(), new object[] { _Object.GetValue(StringTable.GetString477()) });
-			string qgInvObjectTypeImageName = DeviceRepository.GetImageName(_Object);
-			kryptonHeader.Values.Image = ServiceLocator<ImageProvider>.Get().GetImage(qgInvObjectTypeImageName).Resize(24, 24);
-			labelExpiresValue.Text = Convert.ToString(_Object.GetValue(StringTable.GetString478()));
-			labelCountValue.Text = Convert.ToString(_Object.GetValue(StringTable.GetString307()));
+			base.LoadData();
+			kryptonHeader.Text = AppBootstrap.FormatText(StringTable.GetString476(), new object[] { C.GetValue(StringTable.GetString477()) });
+			string qgInvObjectTypeImageName = TemplateProcessor.GetIconName(C);
+			kryptonHeader.Values.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage(qgInvObjectTypeImageName).ToBitmap2(24, 24);
+			labelExpiresValue.Text = Convert.ToString(C.GetValue(StringTable.GetString478()));
+			labelCountValue.Text = Convert.ToString(C.GetValue(StringTable.GetString307()));
 			// Convert.ToInt32 yields 0 for a null value, so a missing remaining count displays as
 			// 0 in green.
-			int num = Convert.ToInt32(_Object.GetValue(StringTable.GetString479()));
+			int num = Convert.ToInt32(C.GetValue(StringTable.GetString479()));
 			labelCountLeftValue.Text = Convert.ToString(num);
 			// A negative remaining count means more licences are used than owned, so it shows red;
 			// zero and above show green. Example: 5 licences, 7 in use gives -2 in red.
 			labelCountLeftValue.StateNormal.ShortText.Color1 = ((num < 0) ? System.Drawing.Color.Red : System.Drawing.Color.Green);
 			// Indexing [0] throws if no associated item matches, so the product must always carry
 			// a licence-keys item.
-			DeviceClassItem licenseKeysItem = _Object.FindAssociatedItems(null, new Predicate<DeviceClassItem>[]
+			INode licenseKeysItem = C.FindAll(null, new Predicate<INode>[]
 			{
-				delegate(DeviceClassItem i)
+				delegate(INode i)
 				{
 					return (string)i.GetValue(StringTable.GetString220()) == StringTable.GetString503();
 				}
 			})[0];
-			BindGrid(licenseKeysDataGridView, licenseKeysItem);
+			A(licenseKeysDataGridView, licenseKeysItem);
 			// Same rule as the keys lookup: without a matching resources item, [0] throws.
-			DeviceClassItem licenseResourcesItem = _Object.FindAssociatedItems(null, new Predicate<DeviceClassItem>[]
+			INode licenseResourcesItem = C.FindAll(null, new Predicate<INode>[]
 			{
-				delegate(DeviceClassItem i)
+				delegate(INode i)
 				{
 					return (string)i.GetValue(StringTable.GetString220()) == StringTable.GetString504();
 				}
 			})[0];
-			BindGrid(licenseResourcesDataGridView, licenseResourcesItem);
+			A(licenseResourcesDataGridView, licenseResourcesItem);
 			UpdateGridColumns();
 		}
 		public override void ApplyLayout()
@@ -96,9 +95,9 @@ namespace App.Devices
 			DataGridViewColumn dataGridViewColumn = licenseKeysDataGridView.Columns[e.ColumnIndex];
 			// The row bound check guards against formatting calls for rows beyond the bound items,
 			// and -1 for the header.
-			if (e.RowIndex >= 0 && e.RowIndex < licenseKeysDataGridView.GetItems().Count && PathMatcher.Matches(dataGridViewColumn.DataPropertyName, StringTable.GetString310()))
+			if (e.RowIndex >= 0 && e.RowIndex < licenseKeysDataGridView.GetItems().Count && NameComparer.A(dataGridViewColumn.DataPropertyName, StringTable.GetString310()))
 			{
-				DeviceClassItem item = licenseKeysDataGridView.GetItems()[e.RowIndex];
+				INode item = licenseKeysDataGridView.GetItems()[e.RowIndex];
 				DateTime? dateTime = (DateTime?)item.GetValue(dataGridViewColumn.DataPropertyName);
 				// Only dates before today turn red; a key expiring today, or with no date, keeps
 				// the default colour.
@@ -118,7 +117,7 @@ namespace App.Devices
 		}
 		private void InitializeComponent()
 		{
-			tableLayoutPanelMain = new Widgets.FormLayoutPanel();
+			tableLayoutPanelMain = new App.Filtering.BufferedTableLayoutPanel();
 			kryptonGroupSummary = new KryptonGroup();
 			tableLayoutPanelSummary = new TableLayoutPanel();
 			labelExpires = new KryptonLabel();
