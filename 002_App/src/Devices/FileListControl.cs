@@ -11,7 +11,7 @@ using App.Bootstrap;
 using App.Filtering;
 using App.Import;
 using b;
-using DataAccess;
+using App.Storage.Xml;
 using System;
 using Sql;
 
@@ -86,7 +86,7 @@ namespace App.Devices
                 Document AttachmentItem = SourceData[e.RowIndex];
                 DataGridViewColumn Column = dgvAttachments.Columns[e.ColumnIndex];
 
-                if (NameComparer.A(Column.DataPropertyName, StringTable.GetString190()))
+                if (Helpers.MatchGlobPattern(Column.DataPropertyName, StringTable.GetString190()))
                 {
                     try
                     {
@@ -98,7 +98,7 @@ namespace App.Devices
                     {
                     }
                 }
-                else if (NameComparer.A(Column.DataPropertyName, StringTable.GetString249()))
+                else if (Helpers.MatchGlobPattern(Column.DataPropertyName, StringTable.GetString249()))
                 {
                     e.Value = AttachmentItem.Name + AttachmentItem.Extension;
                 }
@@ -145,7 +145,7 @@ namespace App.Devices
             {
                 // Column 0 holds the icon, so a click there never opens the entry; only the file
                 // name column opens it.
-                if (e.ColumnIndex > 0 && NameComparer.A(dgvAttachments.Columns[e.ColumnIndex].DataPropertyName, StringTable.GetString249()))
+                if (e.ColumnIndex > 0 && Helpers.MatchGlobPattern(dgvAttachments.Columns[e.ColumnIndex].DataPropertyName, StringTable.GetString249()))
                 {
                     Document AttachmentItem = SourceData[e.RowIndex];
                     AttachmentItem.Open();
@@ -249,7 +249,7 @@ namespace App.Devices
         /// </summary>
         private static bool isDocfilter(string reportString)
         {
-            return !NameComparer.A(reportString, StringTable.GetString270());
+            return !Helpers.MatchGlobPattern(reportString, StringTable.GetString270());
         }
 
         private void AddAttachment(string name, bool isLink)

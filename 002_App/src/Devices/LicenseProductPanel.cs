@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using A;
 using b;
 using ComponentFactory.Krypton.Toolkit;
-using DataAccess;
+using App.Storage.Xml;
 using Renlaza.FXWF;
 using Sql;
 namespace App.Devices
@@ -95,7 +95,7 @@ namespace App.Devices
 			DataGridViewColumn dataGridViewColumn = licenseKeysDataGridView.Columns[e.ColumnIndex];
 			// The row bound check guards against formatting calls for rows beyond the bound items,
 			// and -1 for the header.
-			if (e.RowIndex >= 0 && e.RowIndex < licenseKeysDataGridView.GetItems().Count && NameComparer.A(dataGridViewColumn.DataPropertyName, StringTable.GetString310()))
+			if (e.RowIndex >= 0 && e.RowIndex < licenseKeysDataGridView.GetItems().Count && Helpers.MatchGlobPattern(dataGridViewColumn.DataPropertyName, StringTable.GetString310()))
 			{
 				INode item = licenseKeysDataGridView.GetItems()[e.RowIndex];
 				DateTime? dateTime = (DateTime?)item.GetValue(dataGridViewColumn.DataPropertyName);
