@@ -14,6 +14,7 @@ internal partial class StringTable
     public static string AccountObjectType() { return "AccountObjectType"; }
     public static string ActiveColumn() { return "ActiveColumn"; }
     public static string ArgumentsElement() { return "ArgumentsElement"; }
+    public static string AvailableSoftwareQuery() { return "AvailableSoftwareQuery"; }
     public static string BA() { return "BA"; }
     public static string BB() { return "BB"; }
     public static string BC() { return "BC"; }

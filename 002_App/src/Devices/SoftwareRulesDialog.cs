@@ -2,21 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
+using App.Bootstrap;
+using App.Explorer;
+using App.Filtering;
+using App.Storage.Xml;
 using Renlaza.FXWF;
-using Services;
-using Widgets;
-using C;
-using B;
 using b;
-using g;
+using Sql;
 
 namespace App.Devices
 {
-    [DialogName("LMSoftwareRulesDialog")]
-    public partial class SoftwareRulesDialog : Form, IRulesDialog
+    [RegisteredName("LMSoftwareRulesDialog")]
+    public partial class SoftwareRulesDialog : Form, IEntityRecord
     {
         private BindingSource mAddRuleBS;
-        private ExclusionList<Guid, DeviceInfo> mAvailableSoftware;
+        private CloneableKeyedCollection<Guid, DeviceInfo> mAvailableSoftware;
         private Dictionary<Guid, string> mPackageStringLookup;
         private System.ComponentModel.IContainer components;
         private TableLayoutPanel mPage;
@@ -25,7 +25,7 @@ namespace App.Devices
         private KryptonPanel mLowerHalf;
         private TableLayoutPanel mMainTLP;
         private KryptonLabel mFootnoteLabel;
-        private AvailableRulesGrid mNewSRLDGV;
+        private RowDragGrid mNewSRLDGV;
         private KryptonDataGridView mAvailableSoftwareDGV;
         private TableLayoutPanel mSearchTLP;
         private TableLayoutPanel mCommandsTLP;
@@ -38,7 +38,7 @@ namespace App.Devices
         private KryptonTextBox mSearchBox;
         private KryptonPanel mSeparatorPanel;
         private KryptonPanel mButtonPanel;
-        private LayoutPanel mButtonTLP;
+        private BufferedTableLayoutPanel mButtonTLP;
         private KryptonButton mOkButton;
         private KryptonButton mCancelButton;
         private TableLayoutPanel mRuleExplanationTLP;
@@ -60,9 +60,9 @@ namespace App.Devices
         private DataGridViewImageColumn mSoftwareIconColumn;
         private DataGridViewTextBoxColumn mDeviceCountColumn;
         private DataGridViewTextBoxColumn mSoftwareNameColumn;
-        private RuleSet mRules;
+        private SoftwareRuleTable mRules;
         private Guid mOwnerId;
-        private NodeDefinition mContext;
+        private DataNode mContext;
 
         public SoftwareRulesDialog()
         {
@@ -71,7 +71,7 @@ namespace App.Devices
             // CellValueNeeded handlers.
             this.mAvailableSoftwareDGV.AutoGenerateColumns = false;
             this.mNewSRLDGV.AutoGenerateColumns = false;
-            ((GuiAbstractionWF)ServiceLocator<GuiHost>.a()).A(this);
+            ((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
             string imageKey;
             foreach (KryptonButton button in new[] { mAddButton, mAddAltButton, mSubtractButton, mSubtractAltButton, mRemoveButton })
             {
@@ -89,11 +89,11 @@ namespace App.Devices
                     imageKey = null;
                 // The remove button keeps no image.
                 if (imageKey != null)
-                    button.Values.Image = ServiceLocator<ImageProvider>.a().a(imageKey).a(24, 24);
+                    button.Values.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage(imageKey).ToBitmap2(24, 24);
             }
         }
 
-        public RuleSet Rules
+        public SoftwareRuleTable Rules
         {
             get { return mRules; }
             set { mRules = value; }
@@ -105,13 +105,68 @@ namespace App.Devices
             set { mOwnerId = value; }
         }
 
-        public NodeDefinition Context
+        public DataNode Context
         {
             get { return mContext; }
             set { mContext = value; }
         }
 
-        private void ApplyFilter(RuleFilter<string, bool> filter)
+        SoftwareRuleTable IEntityRecord.Document
+        {
+            get { return Rules; }
+            set { Rules = value; }
+        }
+
+        Guid IEntityRecord.Identifier
+        {
+            get { return OwnerId; }
+            set { OwnerId = value; }
+        }
+
+        DataNode IEntityRecord.Profile
+        {
+            get { return Context; }
+            set { Context = value; }
+        }
+
+        /// <summary>
+        /// Written anew (the loading code was lost): lists the software found in the inventory
+        /// with the number of devices it is on, keyed by software index, for the left grid and
+        /// the rule names; binds the right grid to the product's rules. The software query is a
+        /// hidden string; its result columns are the names DeviceInfo's MemberKey attributes give.
+        /// </summary>
+        private void SoftwareRulesDialog_Load(object sender, EventArgs e)
+        {
+            mAvailableSoftware = new CloneableKeyedCollection<Guid, DeviceInfo>(GetSoftwareIndex);
+            mPackageStringLookup = new Dictionary<Guid, string>();
+            using (new WaitCursorScope())
+            {
+                System.Data.DataTable software = AppBootstrap.CurrentSession().QueryTable(StringTable.AvailableSoftwareQuery());
+                foreach (System.Data.DataRow row in software.Rows)
+                {
+                    DeviceInfo item = new DeviceInfo();
+                    foreach (System.Reflection.PropertyInfo property in typeof(DeviceInfo).GetProperties())
+                    {
+                        MemberKeyAttribute key = (MemberKeyAttribute)Attribute.GetCustomAttribute(property, typeof(MemberKeyAttribute));
+                        if (key != null && software.Columns.Contains(key.GetKey()) && !Convert.IsDBNull(row[key.GetKey()]))
+                            property.SetValue(item, Convert.ChangeType(row[key.GetKey()], property.PropertyType), null);
+                    }
+                    if (!mAvailableSoftware.Contains(item.SoftwareIndex))
+                    {
+                        mAvailableSoftware.Add(item);
+                        mPackageStringLookup[item.SoftwareIndex] = item.Name;
+                    }
+                }
+            }
+            mAddRuleBS = new BindingSource();
+            mAddRuleBS.DataSource = this.Rules;
+            this.mNewSRLDGV.DataSource = mAddRuleBS;
+            this.ApplyFilter(null);
+            this.mAvailableSoftwareDGV.ClearSelection();
+            this.mNewSRLDGV.ClearSelection();
+        }
+
+        private void ApplyFilter(Func<string, bool> filter)
         {
             List<DeviceInfo> visible = new List<DeviceInfo>();
             foreach (DeviceInfo item in mAvailableSoftware)
@@ -178,13 +233,13 @@ namespace App.Devices
                 int addLH = add ? shiftLength : 0;
                 int addMY = !add ? shiftLength : 0;
 
-                RuleEntry rule = this.FindRule(id);
+                SoftwareRule rule = this.FindRule(id);
                 if (rule == null)
-                    rule = new RuleEntry();
-                rule.A(id);
-                rule.a(OwnerId);
-                rule.A(addLH);
-                rule.a(addMY);
+                    rule = new SoftwareRule();
+                rule.SoftwareIndex = id;
+                rule.ProductId = OwnerId;
+                rule.ExistRule = addLH;
+                rule.NotExistRule = addMY;
                 // An existing rule is refreshed in place rather than added a second time.
                 if (FindRule(id) == null)
                     mAddRuleBS.Add(rule);
@@ -201,10 +256,10 @@ namespace App.Devices
         {
             // Rows are copied first because removing items from the binding source changes
             // SelectedRows while it is being walked.
-            List<RuleEntry> toRemove = new List<RuleEntry>();
+            List<SoftwareRule> toRemove = new List<SoftwareRule>();
             foreach (DataGridViewRow row in mNewSRLDGV.SelectedRows)
-                toRemove.Add((RuleEntry)row.DataBoundItem);
-            foreach (RuleEntry rule in toRemove)
+                toRemove.Add((SoftwareRule)row.DataBoundItem);
+            foreach (SoftwareRule rule in toRemove)
             {
                 mAddRuleBS.Remove(rule);
             }
@@ -215,15 +270,15 @@ namespace App.Devices
         /// Rules are keyed by package and owner, so the same package under another owner does not
         /// count. Returns null when there is no match.
         /// </summary>
-        private RuleEntry FindRule(Guid packageID)
+        private SoftwareRule FindRule(Guid packageID)
         {
-            RuleEntry.RuleKey key = new RuleEntry.RuleKey
+            SoftwareRule.SoftwareRuleKey key = new SoftwareRule.SoftwareRuleKey
             {
-                aCS = packageID,
-                aCs = OwnerId
+                SoftwareIndex = packageID,
+                ProductId = OwnerId
             };
-            if (this.Rules.a(key))
-                return this.Rules.A(key);
+            if (this.Rules.ContainsKey(key))
+                return this.Rules.GetItem(key);
             return null;
         }
 
@@ -235,11 +290,11 @@ namespace App.Devices
                 return;
 
             DataGridViewColumn column = this.mNewSRLDGV.Columns[e.ColumnIndex];
-            RuleEntry rule = (RuleEntry)mNewSRLDGV.Rows[e.RowIndex].DataBoundItem;
+            SoftwareRule rule = (SoftwareRule)mNewSRLDGV.Rows[e.RowIndex].DataBoundItem;
 
-            if (PathMatcher.A(column.DataPropertyName, StringTable.GetString193()))
+            if (Helpers.MatchGlobPattern(column.DataPropertyName, StringTable.GetString193()))
             {
-                Guid packageID = rule.a();
+                Guid packageID = rule.SoftwareIndex;
 
                 string packageName;
                 if (mPackageStringLookup.ContainsKey(packageID))
@@ -249,29 +304,29 @@ namespace App.Devices
 
                 e.Value = packageName;
             }
-            else if (PathMatcher.A(column.DataPropertyName, StringTable.GetString190()))
+            else if (Helpers.MatchGlobPattern(column.DataPropertyName, StringTable.GetString190()))
             {
                 string imageKey = StringTable.ew();
 
                 // The first match wins. An exact 65536 is tested before any positive value, and
                 // b() is tested before C(). With neither set, the base key is used unchanged.
-                if (rule.b() == 65536)
+                if (rule.ExistRule == 65536)
                 {
                     imageKey += StringTable.eX();
                 }
-                else if (rule.b() > 0)
+                else if (rule.ExistRule > 0)
                 {
                     imageKey += StringTable.ex();
                 }
-                else if (rule.C() == 65536)
+                else if (rule.NotExistRule == 65536)
                 {
                     imageKey += StringTable.eY();
                 }
-                else if (rule.C() > 0)
+                else if (rule.NotExistRule > 0)
                 {
                     imageKey += StringTable.ey();
                 }
-                e.Value = ServiceLocator<ImageProvider>.a().a(imageKey).A(16, 16);
+                e.Value = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage(imageKey).ToBitmap2(16, 16);
             }
         }
 
@@ -283,17 +338,17 @@ namespace App.Devices
         {
             foreach (bool describedDirection in new[] { true, false })
             {
-                RuleEntry previousRule = null;
+                SoftwareRule previousRule = null;
                 int newHighestShift = 0;
                 int unusedBits = 65535;
 
-                foreach (RuleEntry rule in this.Rules)
+                foreach (SoftwareRule rule in this.Rules)
                 {
                     int index;
                     if (!describedDirection)
-                        index = rule.C();
+                        index = rule.NotExistRule;
                     else
-                        index = rule.b();
+                        index = rule.ExistRule;
 
                     // Values of 0 or below and of 65536 or above take no bit and are left
                     // unchanged, so rules set by the plain Add or Subtract buttons (65536) are not
@@ -305,22 +360,22 @@ namespace App.Devices
                     if (newHighestShift > 15)
                     {
                         string message = StringTable.eZ();
-                        MessageBox.Show(Localizer.A(message, new object[] { StringTable.ez() }));
+                        MessageBox.Show(AppBootstrap.FormatText(message, new object[] { StringTable.ez() }));
                         return;
                     }
 
                     index = 1 << newHighestShift;
 
                     if (describedDirection)
-                        rule.A(index);
+                        rule.ExistRule = index;
                     else
-                        rule.a(index);
+                        rule.NotExistRule = index;
 
                     previousRule = rule;
                     // Tracks which of the low sixteen bits no rule has received yet.
                     unusedBits &= ~(index);
 
-                    this.Rules.a(rule);
+                    this.Rules.MarkModified(rule);
                     ++newHighestShift;
                 }
                 // No rule took a bit in this pass, so there are no leftover bits to hand out.
@@ -331,10 +386,10 @@ namespace App.Devices
                 // 1, 2 and 4, the leftover is 65535 & ~7 = 65528, and the last rule ends at 4 |
                 // 65528 = 65532.
                 if (describedDirection)
-                    previousRule.A(previousRule.b() | unusedBits);
+                    previousRule.ExistRule = previousRule.ExistRule | unusedBits;
                 else
-                    previousRule.a(previousRule.C() | unusedBits);
-                this.Rules.a(previousRule);
+                    previousRule.NotExistRule = previousRule.NotExistRule | unusedBits;
+                this.Rules.MarkModified(previousRule);
             }
 
             this.DialogResult = DialogResult.OK;
@@ -347,7 +402,7 @@ namespace App.Devices
 
         private void SearchBox_TextChanged(object sender, EventArgs e)
         {
-            this.ApplyFilter(new RuleFilter<string, bool>(this.MatchesSearch));
+            this.ApplyFilter(new Func<string, bool>(this.MatchesSearch));
         }
 
         private void AvailableSoftware_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
@@ -371,7 +426,7 @@ namespace App.Devices
             }
             else if (column.DataPropertyName == StringTable.GetString190())
             {
-                e.Value = ServiceLocator<ImageProvider>.a().a(StringTable.Fa()).A(16, 16, exists);
+                e.Value = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage(StringTable.Fa()).ToBitmap5(16, 16, exists);
             }
             if (exists)
                 e.CellStyle.ForeColor = System.Drawing.SystemColors.GrayText;
@@ -420,7 +475,7 @@ namespace App.Devices
             this.mNewPackagesGroup = new KryptonGroup();
             this.mAvailableSoftwareDGV = new KryptonDataGridView();
             this.mRulesGroup = new KryptonGroup();
-            this.mNewSRLDGV = new AvailableRulesGrid();
+            this.mNewSRLDGV = new RowDragGrid();
             this.mRuleIconColumn = new DataGridViewImageColumn();
             this.mRuleNameColumn = new DataGridViewTextBoxColumn();
             this.mCommandsTLP = new TableLayoutPanel();
@@ -435,7 +490,7 @@ namespace App.Devices
             this.mSearchBox = new KryptonTextBox();
             this.mSeparatorPanel = new KryptonPanel();
             this.mButtonPanel = new KryptonPanel();
-            this.mButtonTLP = new LayoutPanel();
+            this.mButtonTLP = new BufferedTableLayoutPanel();
             this.mOkButton = new KryptonButton();
             this.mCancelButton = new KryptonButton();
             this.kryptonCommand1 = new KryptonCommand();
@@ -775,8 +830,8 @@ namespace App.Devices
             this.mNewSRLDGV.PaletteMode = PaletteMode.Global;
             this.mNewSRLDGV.ReadOnly = true;
             this.mNewSRLDGV.RowHeadersVisible = false;
-            this.mNewSRLDGV.A(false);
-            this.mNewSRLDGV.A((ContextMenuStrip)null);
+            this.mNewSRLDGV.SetDragEnabled(false);
+            this.mNewSRLDGV.SetRowContextMenu((ContextMenuStrip)null);
             this.mNewSRLDGV.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.mNewSRLDGV.ShowEditingIcon = false;
             this.mNewSRLDGV.Size = new global::System.Drawing.Size(343, 259);

@@ -11,6 +11,6 @@ namespace App.Explorer
 
 		Guid Identifier { get; set; }
 
-		e.Connector Profile { get; set; }
+		App.Bootstrap.DataNode Profile { get; set; }
 	}
 }
