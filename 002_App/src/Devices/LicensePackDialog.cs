@@ -4,19 +4,22 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using App.Bootstrap;
+using App.Explorer;
+using App.Filtering;
+using App.Storage.Xml;
 using b;
-using B;
-using Services;
 using ComponentFactory.Krypton.Toolkit;
-using D;
-using Widgets;
-using g;
+using DataAccess;
+using Expressions;
 using Renlaza.FXWF;
+using Sql;
+using FilterOperator = Expressions.FilterOperator;
 
 namespace App.Devices
 {
-    [DialogName("LMLicensePackDialog")]
-    public class LicensePackDialog : Form, IDialogView
+    [RegisteredName("LMLicensePackDialog")]
+    public class LicensePackDialog : Form, IOptionsHost
     {
         private KryptonTextBox spareTextBox;
         private KryptonCheckSet sectionCheckSet;
@@ -30,19 +33,19 @@ namespace App.Devices
         private KryptonButton okButton;
         private KryptonButton cancelButton;
 
-        private LayoutPanel mainLayout;
+        private BufferedTableLayoutPanel mainLayout;
         private KryptonPanel contentPanel;
-        private LayoutPanel contentLayout;
-        private ButtonFlowPanel sectionButtonPanel;
+        private BufferedTableLayoutPanel contentLayout;
+        private DoubleBufferedFlowPanel sectionButtonPanel;
         private KryptonPanel separatorPanel;
         private KryptonPanel buttonPanel;
-        private LayoutPanel generalLayout;
+        private BufferedTableLayoutPanel generalLayout;
 
         private KryptonLabel productLabel;
 
-        private LayoutPanel maintenanceLayout;
+        private BufferedTableLayoutPanel maintenanceLayout;
 
-        private LayoutPanel buttonLayout;
+        private BufferedTableLayoutPanel buttonLayout;
 
         private KryptonLabel customFieldLabel1;
         private KryptonLabel customFieldLabel2;
@@ -113,12 +116,12 @@ namespace App.Devices
 
         private TableLayoutPanel maintenanceExpirationPanel;
         
-        private LayoutPanel notesLayout;
+        private BufferedTableLayoutPanel notesLayout;
         private KryptonTextBox notesTextBox;
 
         private TabPage maintenanceTab;
 
-        private LayoutPanel filesLayout;
+        private BufferedTableLayoutPanel filesLayout;
         private FileListControl fileList;
 
         private TabPage customFieldsTab;
@@ -131,13 +134,13 @@ namespace App.Devices
 
         private KryptonGroup sectionGroup;
 
-        private SectionTabControl sectionTabs;
+        private FlickerFreeTabControl sectionTabs;
 
         private TabPage generalTab;
 
         private bool customFieldsRenamed;
         private IContainer components;
-        private ILicensePackData data;
+        private LicensePack data;
 
         /// <summary>
         /// Registers the new dialog with the GUI host right after the controls are built.
@@ -145,13 +148,19 @@ namespace App.Devices
         public LicensePackDialog()
         {
             InitializeComponent();
-            ((GuiAbstractionWF) ServiceLocator<GuiHost>.a()).A(this);
+            ((GuiAbstractionWF) Singleton<ErrorReporter>.GetInstance()).A(this);
         }
 
-        public ILicensePackData Data
+        public LicensePack Data
         {
             get => data;
             set => data = value;
+        }
+
+        LicensePack IOptionsHost.Options
+        {
+            get => Data;
+            set => Data = value;
         }
 
         /// <summary>
@@ -161,48 +170,48 @@ namespace App.Devices
         /// </summary>
         private void OnDialogLoad(object sender, EventArgs e)
         {
-            BindComboBox(productComboBox, ILicensePackData.aCb, Data.B());
-            BindComboBox(licenseTypeComboBox, ILicensePackData.aCC, Data.b());
-            quantityUpDown.Value = Data.C();
-            SetDate(purchaseDatePicker, Data.c());
-            SetDate(expirationDatePicker, Data.D());
-            if (Data.E())
+            BindComboBox(productComboBox, LicensePack.IdKeySelector, Data.Type);
+            BindComboBox(licenseTypeComboBox, LicensePack.ProductKeySelector, Data.Mode);
+            quantityUpDown.Value = Data.Amount;
+            SetDate(purchaseDatePicker, Data.PurchaseDate);
+            SetDate(expirationDatePicker, Data.ValidUntil);
+            if (Data.PricePerLicense)
             {
                 unitCostRadio.Checked = true;
-                unitCostTextBox.Text = Data.C() == 0
+                unitCostTextBox.Text = Data.Amount == 0
                     ? StringTable.dg()
-                    : FormatAmount(Data.d() / Data.C());
+                    : FormatAmount(Data.PriceTotal / Data.Amount);
             }
             else
             {
                 totalCostRadio.Checked = true;
-                totalCostTextBox.Text = FormatAmount(Data.d());
+                totalCostTextBox.Text = FormatAmount(Data.PriceTotal);
             }
-            if (Data.G())
+            if (Data.MaintenancePricePerLicense)
             {
                 maintenanceUnitCostRadio.Checked = true;
-                maintenanceUnitCostTextBox.Text = Data.C() == 0
+                maintenanceUnitCostTextBox.Text = Data.Amount == 0
                     ? StringTable.dg()
-                    : FormatAmount(Data.f() / Data.C());
+                    : FormatAmount(Data.MaintenancePriceTotal / Data.Amount);
             }
             else
             {
                 maintenanceTotalCostRadio.Checked = true;
-                maintenanceTotalCostTextBox.Text = FormatAmount(Data.f());
+                maintenanceTotalCostTextBox.Text = FormatAmount(Data.MaintenancePriceTotal);
             }
-            customFieldComboBox1.Text = Data.h();
-            customFieldComboBox2.Text = Data.I();
-            customFieldComboBox3.Text = Data.i();
-            customFieldComboBox4.Text = Data.J();
-            customFieldComboBox5.Text = Data.j();
-            customFieldComboBox6.Text = Data.K();
+            customFieldComboBox1.Text = Data.CustomField1;
+            customFieldComboBox2.Text = Data.CustomField2;
+            customFieldComboBox3.Text = Data.CustomField3;
+            customFieldComboBox4.Text = Data.CustomField4;
+            customFieldComboBox5.Text = Data.CustomField5;
+            customFieldComboBox6.Text = Data.CustomField6;
 
-            BindComboBox(maintenanceTypeComboBox, ILicensePackData.aCc, Data.e());
-            SetDate(maintenanceExpirationPicker, Data.F());
-            BindComboBox(maintenancePeriodComboBox, ILicensePackData.aCD, Data.g());
-            notesTextBox.Text = Data.H();
+            BindComboBox(maintenanceTypeComboBox, LicensePack.TypeKeySelector, Data.MaintenanceType);
+            SetDate(maintenanceExpirationPicker, Data.MaintenanceValidUntil);
+            BindComboBox(maintenancePeriodComboBox, LicensePack.AmountKeySelector, Data.MaintenanceInterval);
+            notesTextBox.Text = Data.Comment;
 
-            fileList.SetStoreId(Data.A());
+            fileList.SetStoreId(Data.Id);
         }
 
         /// <summary>
@@ -228,54 +237,54 @@ namespace App.Devices
         {
             try
             {
-                Data.B((Guid) productComboBox.SelectedValue);
-                Data.b((Guid) licenseTypeComboBox.SelectedValue);
-                Data.A((int) quantityUpDown.Value);
-                Data.A(GetDate(purchaseDatePicker));
-                Data.a(GetDate(expirationDatePicker));
+                Data.Type = (Guid) productComboBox.SelectedValue;
+                Data.Mode = (Guid) licenseTypeComboBox.SelectedValue;
+                Data.Amount = (int) quantityUpDown.Value;
+                Data.PurchaseDate = GetDate(purchaseDatePicker);
+                Data.ValidUntil = GetDate(expirationDatePicker);
                 // Only the total is stored, together with the flag that says which mode was
                 // chosen. The unit figure is always derived from it.
-                Data.A(unitCostRadio.Checked);
-                Data.A(ParseAmount(totalCostTextBox.Text));
-                Data.C((Guid) maintenanceTypeComboBox.SelectedValue);
+                Data.PricePerLicense = unitCostRadio.Checked;
+                Data.PriceTotal = ParseAmount(totalCostTextBox.Text);
+                Data.MaintenanceType = (Guid) maintenanceTypeComboBox.SelectedValue;
 
                 // One maintenance type, identified by a fixed GUID, carries no maintenance
                 // details. For that type, the expiry, the unit flag and the cost are cleared
                 // rather than read from the disabled controls.
-                if (Data.e() != new Guid(StringTable.dH()))
+                if (Data.MaintenanceType != new Guid(StringTable.dH()))
                 {
-                    Data.B(GetDate(maintenanceExpirationPicker));
-                    Data.a(maintenanceUnitCostRadio.Checked);
-                    Data.a(ParseAmount(maintenanceTotalCostTextBox.Text));
+                    Data.MaintenanceValidUntil = GetDate(maintenanceExpirationPicker);
+                    Data.MaintenancePricePerLicense = maintenanceUnitCostRadio.Checked;
+                    Data.MaintenancePriceTotal = ParseAmount(maintenanceTotalCostTextBox.Text);
                 }
                 else
                 {
-                    Data.B(default(DateTime?));
-                    Data.a(false);
-                    Data.a(default(decimal?));
+                    Data.MaintenanceValidUntil = default(DateTime?);
+                    Data.MaintenancePricePerLicense = false;
+                    Data.MaintenancePriceTotal = default(decimal?);
                 }
-                Data.a((int)maintenancePeriodComboBox.SelectedValue);
+                Data.MaintenanceInterval = (int)maintenancePeriodComboBox.SelectedValue;
 
-                Data.A(NormalizeText(notesTextBox.Text));
+                Data.Comment = NormalizeText(notesTextBox.Text);
                 // With a quantity of zero, no unit cost can be derived. A stored cost, or a
                 // maintenance cost in unit mode, is therefore rejected.
-                if (Data.C() == 0)
+                if (Data.Amount == 0)
                 {
-                    if (Data.d().HasValue || Data.f().HasValue && Data.G())
-                        throw new FormatException(Localizer.A(StringTable.dh()));
+                    if (Data.PriceTotal.HasValue || Data.MaintenancePriceTotal.HasValue && Data.MaintenancePricePerLicense)
+                        throw new FormatException(AppBootstrap.FormatText(StringTable.dh()));
                 }
 
-                Data.a(NormalizeText(customFieldComboBox1.Text));
-                Data.B(NormalizeText(customFieldComboBox2.Text));
-                Data.b(NormalizeText(customFieldComboBox3.Text));
-                Data.C(NormalizeText(customFieldComboBox4.Text));
-                Data.c(NormalizeText(customFieldComboBox5.Text));
-                Data.D(NormalizeText(customFieldComboBox6.Text));
+                Data.CustomField1 = NormalizeText(customFieldComboBox1.Text);
+                Data.CustomField2 = NormalizeText(customFieldComboBox2.Text);
+                Data.CustomField3 = NormalizeText(customFieldComboBox3.Text);
+                Data.CustomField4 = NormalizeText(customFieldComboBox4.Text);
+                Data.CustomField5 = NormalizeText(customFieldComboBox5.Text);
+                Data.CustomField6 = NormalizeText(customFieldComboBox6.Text);
 
             }
             catch (FormatException f)
             {
-                MessageBox.Show(f.Message, Localizer.A(StringTable.dI()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(f.Message, AppBootstrap.FormatText(StringTable.dI()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             DialogResult = DialogResult.OK;
@@ -414,7 +423,7 @@ namespace App.Devices
         /// DisplayMember and ValueMember are set before DataSource so binding uses them.
         /// SelectedValue is set last, so it can match a bound item.
         /// </summary>
-        private void BindComboBox<T>(KryptonComboBox comboBox, ExclusionList<T, KeyValuePair<T, string>> items, T value)
+        private void BindComboBox<T>(KryptonComboBox comboBox, CloneableKeyedCollection<T, KeyValuePair<T, string>> items, T value)
         {
             comboBox.DisplayMember = StringTable.di();
             comboBox.ValueMember = StringTable.dJ();
@@ -486,7 +495,7 @@ namespace App.Devices
                 {
                     return null;
                 }
-                throw new FormatException(Localizer.A(StringTable.dK(), text));
+                throw new FormatException(AppBootstrap.FormatText(StringTable.dK(), text));
             }
             return result;
         }
@@ -532,21 +541,21 @@ namespace App.Devices
 
         /// <summary>
         /// Suggests values already stored for this custom field. First the parent record is looked
-        /// up for Data.a(); if none is found, no suggestions are added. The column name takes the
+        /// up for Data.ProductId; if none is found, no suggestions are added. The column name takes the
         /// last character of the combo box name, so the names must end in the field number.
         /// Distinct values are listed in order, and nulls are skipped.
         /// </summary>
         private void OnCustomFieldDropDown(object sender, EventArgs e)
         {
-            var parentQuery = new ColumnSelection(new ColumnCollection(new[] {StringTable.GetString348()}),
-                           new ColumnSortKey(StringTable.dk()),
-                           new De(DE.A,
-                                  new ColumnNode(StringTable.GetString33()),
-                                  new LiteralValue(Data.a())));
+            var parentQuery = new SelectStatement(new SelectColumnCollection(new[] {StringTable.GetString348()}),
+                           new DerivedTable(StringTable.dk()),
+                           new BinaryExpression(FilterOperator.Equal,
+                                  new ColumnRef(StringTable.GetString33()),
+                                  new ConstantValue(Data.ProductId)));
             Guid parentId;
-            using (var record = ServiceLocator<BX>.a().b().b(parentQuery))
+            using (var record = Singleton<DatabaseManager>.GetInstance().Primary.QueryReader(parentQuery))
             {
-                if (!record.a())
+                if (!record.Advance())
                 {
                     return;
                 }
@@ -554,12 +563,12 @@ namespace App.Devices
             }
             var comboBox = (KryptonComboBox)sender;
             var column = StringTable.dL() + comboBox.Name.Substring(comboBox.Name.Length - 1);
-            var columns = new ColumnCollection(new[] {column});
-            var from = new FromClause(new TableSource(new TableSource(new ColumnSortKey(StringTable.GetString293(), StringTable.dl())), cO.a, new ColumnSortKey(StringTable.dk(), StringTable.dM()), new De(DE.A, new ColumnNode(new cM(StringTable.dM()), StringTable.GetString33()), new ColumnNode(new cM(StringTable.dl()), StringTable.GetString294()))));
-            var where = new De(DE.A, new ColumnNode(new cM(StringTable.dM()), StringTable.GetString348()), new LiteralValue(parentId));
-            var orderBy = new SortCollection(new[] {new OrderByItem(new ColumnNode(column))});
-            var query = new ColumnSelection(columns, from, where, null, orderBy, null) {Distinct = true};
-            var data = Localizer.A().B(query);
+            var columns = new SelectColumnCollection(new[] {column});
+            var from = new JoinTableCollection(new JoinTable(new JoinTable(new DerivedTable(StringTable.GetString293(), StringTable.dl())), XmlValueKind.Inner, new DerivedTable(StringTable.dk(), StringTable.dM()), new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(StringTable.dM()), StringTable.GetString33()), new ColumnRef(new TableIdentifier(StringTable.dl()), StringTable.GetString294()))));
+            var where = new BinaryExpression(FilterOperator.Equal, new ColumnRef(new TableIdentifier(StringTable.dM()), StringTable.GetString348()), new ConstantValue(parentId));
+            var orderBy = new OrderByList(new[] {new OrderByItem(new ColumnRef(column))});
+            var query = new SelectStatement(columns, from, where, null, orderBy, null) {Distinct = true};
+            var data = AppBootstrap.CurrentSession().QueryTable(query);
             foreach (DataRow dataRow in data.Rows)
             {
                 if (!Convert.IsDBNull(dataRow[column]))
@@ -577,14 +586,14 @@ namespace App.Devices
         /// </summary>
         private void OnRenameFieldsClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            var renameDialog = (CustomFieldRenameDialog) ServiceLocator<GuiHost>.a().A(StringTable.GetString290());
-            if (ServiceLocator<GuiHost>.a().A(renameDialog) == bK.a)
+            var renameDialog = (CustomFieldRenameDialog) Singleton<ErrorReporter>.GetInstance().CreateWindow(StringTable.GetString290());
+            if (Singleton<ErrorReporter>.GetInstance().ShowFormDialog(renameDialog) == DialogResult.OK)
             {
-                gr.b();
+                Singleton<StringLocalizer>.Reset();
                 foreach (var fieldKey in StringTable.GetString275())
                 {
                     Controls.Find(StringTable.dm() + fieldKey, true)[0].Text =
-                        Localizer.A(FileFilterProvider.Lt + StringTable.dN() + fieldKey + StringTable.dn() + FileFilterProvider.LU);
+                        AppBootstrap.FormatText(StringLocalizer.OpenMarker + StringTable.dN() + fieldKey + StringTable.dn() + StringLocalizer.CloseMarker);
                 }
                 customFieldsRenamed = true;
             }
@@ -611,14 +620,14 @@ namespace App.Devices
             notesButton = new KryptonCheckButton();
             okButton = new KryptonButton();
             cancelButton = new KryptonButton();
-            mainLayout = new LayoutPanel();
+            mainLayout = new BufferedTableLayoutPanel();
             contentPanel = new KryptonPanel();
-            contentLayout = new LayoutPanel();
-            sectionButtonPanel = new ButtonFlowPanel();
+            contentLayout = new BufferedTableLayoutPanel();
+            sectionButtonPanel = new DoubleBufferedFlowPanel();
             sectionGroup = new KryptonGroup();
-            sectionTabs = new SectionTabControl(components);
+            sectionTabs = new FlickerFreeTabControl(components);
             generalTab = new TabPage();
-            generalLayout = new LayoutPanel();
+            generalLayout = new BufferedTableLayoutPanel();
             licenseTypeComboBox = new KryptonComboBox();
             licenseTypeLabel = new KryptonLabel();
             purchaseDateLabel = new KryptonLabel();
@@ -637,7 +646,7 @@ namespace App.Devices
             expirationPanel = new TableLayoutPanel();
             expirationDatePicker = new KryptonDateTimePicker();
             maintenanceTab = new TabPage();
-            maintenanceLayout = new LayoutPanel();
+            maintenanceLayout = new BufferedTableLayoutPanel();
             maintenanceCostLabel = new KryptonLabel();
             maintenanceTypeComboBox = new KryptonComboBox();
             maintenanceTypeLabel = new KryptonLabel();
@@ -667,13 +676,13 @@ namespace App.Devices
             customFieldComboBox6 = new KryptonComboBox();
             renameFieldsLink = new LinkLabel();
             filesTab = new TabPage();
-            filesLayout = new LayoutPanel();
+            filesLayout = new BufferedTableLayoutPanel();
             notesTab = new TabPage();
-            notesLayout = new LayoutPanel();
+            notesLayout = new BufferedTableLayoutPanel();
             notesTextBox = new KryptonTextBox();
             separatorPanel = new KryptonPanel();
             buttonPanel = new KryptonPanel();
-            buttonLayout = new LayoutPanel();
+            buttonLayout = new BufferedTableLayoutPanel();
             fileList = new FileListControl();
             ((ISupportInitialize) sectionCheckSet).BeginInit();
             mainLayout.SuspendLayout();
@@ -1788,7 +1797,7 @@ namespace App.Devices
         /// </summary>
         private static void OnComboFormat<T>(object sender, ListControlConvertEventArgs e)
         {
-            e.Value = Localizer.A((string) e.Value);
+            e.Value = AppBootstrap.FormatText((string) e.Value);
         }
     }
 }
