@@ -1245,6 +1245,8 @@ internal partial class StringTable
     public static string RangeTimeColumn() { return "RangeTimeColumn"; }
     public static string RangesTable() { return "RangesTable"; }
     public static string RecordKeyColumn() { return "RecordKeyColumn"; }
+    public static string RemoteAccessCaption() { return "RemoteAccessCaption"; }
+    public static string RemoteAccessEnabledText() { return "RemoteAccessEnabledText"; }
     public static string RowProgressFormat() { return "RowProgressFormat"; }
     public static string RuleGuidTemplate() { return "RuleGuidTemplate"; }
     public static string RuleIdColumn() { return "RuleIdColumn"; }

@@ -60,6 +60,45 @@ namespace b
         }
 
         /// <summary>
+        /// A setting as the 002 pages read it: one never stored reads as a new default value of its
+        /// type (they read its members at once), a string as null.
+        /// </summary>
+        public object GetProperty(string key, Type type)
+        {
+            object value = GetSetting(key, type);
+            if (value == null && type != typeof(string))
+            {
+                value = Activator.CreateInstance(type);
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Stores the setting; null removes it, so it reads as never stored.
+        /// </summary>
+        public void SetProperty(string key, object value)
+        {
+            if (value != null)
+            {
+                SetSetting(key, value);
+            }
+            else if (File.Exists(GetSettingFile(key)))
+            {
+                File.Delete(GetSettingFile(key));
+            }
+        }
+
+        /// <summary>
+        /// Whether the web interface's server runs embedded in the program, where its remote
+        /// access users are set. Here it runs under mono-fastcgi-server4 behind nginx, set up
+        /// outside the program, so it is not.
+        /// </summary>
+        public static bool IsEmbedded()
+        {
+            return false;
+        }
+
+        /// <summary>
         /// A path in the product folder; the folder is created when it is missing.
         /// </summary>
         public string GetPath(MessageKind kind, string name)

@@ -1,17 +1,17 @@
-using F;
 using A;
-using G;
-using D;
-using C;
-using E;
-using B;
+using App.Bootstrap;
+using App.Catalog;
+using App.Filtering;
+using App.Import;
+using App.Storage.Xml;
 using ComponentFactory.Krypton.Toolkit;
-using e;
+using Expressions;
+using Reporting;
+using Services;
+using Sql;
+using Subscription;
 using b;
-using c;
-using d;
-using f;
-using g;
+using Panel = System.Windows.Forms.Panel;
 using Renlaza.FXWF;
 using App.LinkGrid;
 using System;
@@ -28,7 +28,7 @@ namespace App.Devices
 	/// <summary>
 	/// Home config page
 	/// </summary>
-	[ControlName("Core.RootPage")]
+	[RegisteredName("Core.RootPage")]
 	public class RootPage : DesignerFormBase
 	{
 		private EventHandler _paletteHandler;
@@ -37,10 +37,10 @@ namespace App.Devices
 		private System.ComponentModel.IContainer components;
 		private SaveFileDialog _saveDialog;
 		private OpenFileDialog _openDialog;
-		private LayoutPanel _licenseLayout;
-		private LayoutPanel _groupsLayout;
-		private LayoutPanel _databaseLayout;
-		private LayoutPanel _scannerLayout;
+		private BufferedTableLayoutPanel _licenseLayout;
+		private BufferedTableLayoutPanel _groupsLayout;
+		private BufferedTableLayoutPanel _databaseLayout;
+		private BufferedTableLayoutPanel _scannerLayout;
 		private KryptonLabel _customerCaption;
 		private KryptonLabel _daysCaption;
 		private KryptonLabel _expiresCaption;
@@ -50,7 +50,7 @@ namespace App.Devices
 		private KryptonLabel _statisticsCaption;
 		private KryptonLinkLabel _databaseLink;
 		private KryptonLabel _statisticsValue;
-		private ButtonFlowPanel _databaseActions;
+		private DoubleBufferedFlowPanel _databaseActions;
 		private KryptonLinkLabel _backupLink;
 		private KryptonLinkLabel _restoreLink;
 		private KryptonLabel _enrollmentCaption;
@@ -60,7 +60,7 @@ namespace App.Devices
 		private ButtonSpecHeaderGroup _licenseCollapse;
 		private KryptonHeaderGroup _spareGroup;
 		private ButtonSpecHeaderGroup _spareCollapse;
-		private LayoutPanel _spareLayout;
+		private BufferedTableLayoutPanel _spareLayout;
 		private KryptonLabel _spareLabel;
 		private KryptonLinkLabel _spareLink;
 		private KryptonHeaderGroup _databaseGroup;
@@ -71,7 +71,7 @@ namespace App.Devices
 		private KryptonLinkLabel _customerLink;
 		private KryptonHeaderGroup _settingsGroup;
 		private ButtonSpecHeaderGroup _settingsCollapse;
-		private LayoutPanel _settingsLayout;
+		private BufferedTableLayoutPanel _settingsLayout;
 		private KryptonLabel _paletteCaption;
 		private KryptonComboBox _paletteCombo;
 		private KryptonLabel _cacheCaption;
@@ -86,14 +86,14 @@ namespace App.Devices
 		private ButtonSpecAny _manualButton;
 		private KryptonLabel _pagesCaption;
 		private KryptonNumericUpDown _pagesNumeric;
-		private LayoutPanel _pagesLayout;
+		private BufferedTableLayoutPanel _pagesLayout;
 		private KryptonLabel _pagesLabel;
 		private PictureBox _pagesWarning;
-		private LayoutPanel _rootLayout;
+		private BufferedTableLayoutPanel _rootLayout;
 		private Panel _scrollPanel;
 		private KryptonHeaderGroup _webGroup;
 		private ButtonSpecHeaderGroup _webCollapse;
-		private LayoutPanel _webLayout;
+		private BufferedTableLayoutPanel _webLayout;
 		private KryptonCheckBox _webEnabledCheck;
 		private KryptonLabel _portCaption;
 		private KryptonNumericUpDown _portNumeric;
@@ -109,19 +109,19 @@ namespace App.Devices
 		public RootPage()
 		{
 			InitializeComponent();
-			((GuiAbstractionWF)ServiceLocator<GuiHost>.Instance()).RegisterComponent(this);
-			((GuiAbstractionWF)ServiceLocator<GuiHost>.Instance()).RegisterComponent(_saveDialog);
-			((GuiAbstractionWF)ServiceLocator<GuiHost>.Instance()).RegisterComponent(_openDialog);
-			_header.Values.Image = ServiceLocator<ImageProvider>.Instance().GetImage("APPLICATION").Resize(24, 24);
-			_webButton.Image = ServiceLocator<ImageProvider>.Instance().GetImage("WEB").Resize(16, 16);
-			_mailButton.Image = ServiceLocator<ImageProvider>.Instance().GetImage("MAIL").Resize(16, 16);
-			_manualButton.Image = ServiceLocator<ImageProvider>.Instance().GetImage("CORE.PDF").Resize(16, 16);
+			((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
+			((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(_saveDialog);
+			((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(_openDialog);
+			_header.Values.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("APPLICATION").ToBitmap2(24, 24);
+			_webButton.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("WEB").ToBitmap2(16, 16);
+			_mailButton.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("MAIL").ToBitmap2(16, 16);
+			_manualButton.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("CORE.PDF").ToBitmap2(16, 16);
 			int ver;
 			// SPI_GETFONTSMOOTHINGTYPE
-			WindowNative.SystemParametersInfo(0x200A, 0, out ver, 0);
+			App.Grid.NativeMethods.A(0x200A, 0, out ver, 0);
 			// Smoothing type 2 is ClearType, which gets one extra space of indent.
 			string pad = string.Empty.PadLeft(ver == 2 ? 9 : 8, ' ');
-			_header.Values.Description = pad + "Version: " + TextParser.GetVersion(typeof(Localizer).Assembly);
+			_header.Values.Description = pad + "Version: " + Helpers.GetAssemblyConfiguration(typeof(AppBootstrap).Assembly);
 			List<KeyValuePair<KryptonHeaderGroup, string>> itr = new List<KeyValuePair<KryptonHeaderGroup, string>>();
 			itr.Add(new KeyValuePair<KryptonHeaderGroup, string>(_licenseGroup, "LICENSE"));
 			itr.Add(new KeyValuePair<KryptonHeaderGroup, string>(_databaseGroup, "DATABASE"));
@@ -130,36 +130,36 @@ namespace App.Devices
 			itr.Add(new KeyValuePair<KryptonHeaderGroup, string>(_settingsGroup, "SETTINGS"));
 			foreach (KeyValuePair<KryptonHeaderGroup, string> kvp in itr)
 			{
-				kvp.Key.ValuesPrimary.Image = ServiceLocator<ImageProvider>.Instance().GetImage(kvp.Value).Resize(16, 16);
+				kvp.Key.ValuesPrimary.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage(kvp.Value).ToBitmap2(16, 16);
 				// Double-clicking a group header toggles its collapsed state, in addition to its
 				// collapse button.
 				kvp.Key.DoubleClick += delegate(object sender, EventArgs e) { ((KryptonHeaderGroup)sender).Collapsed = !((KryptonHeaderGroup)sender).Collapsed; };
 			}
-			_licenseGroup.ValuesPrimary.Image = ServiceLocator<ImageProvider>.Instance().GetImage("LICENSE").Resize(16, 16);
-			_databaseGroup.ValuesPrimary.Image = ServiceLocator<ImageProvider>.Instance().GetImage("DATABASE").Resize(16, 16);
-			_scannerGroup.ValuesPrimary.Image = ServiceLocator<ImageProvider>.Instance().GetImage("SCANNER").Resize(16, 16);
-			_settingsGroup.ValuesPrimary.Image = ServiceLocator<ImageProvider>.Instance().GetImage("SETTINGS").Resize(16, 16);
-			if (!ConfigStore.IsEmbedded())
+			_licenseGroup.ValuesPrimary.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("LICENSE").ToBitmap2(16, 16);
+			_databaseGroup.ValuesPrimary.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("DATABASE").ToBitmap2(16, 16);
+			_scannerGroup.ValuesPrimary.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("SCANNER").ToBitmap2(16, 16);
+			_settingsGroup.ValuesPrimary.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("SETTINGS").ToBitmap2(16, 16);
+			if (!b.DataStore.IsEmbedded())
 				_parametersLink.Enabled = false;
-			_pagesWarning.Image = ServiceLocator<ImageProvider>.Instance().GetImage("WARNING").Resize(16, 16);
+			_pagesWarning.Image = Sql.Singleton<Reporting.ImageStore>.GetInstance().GetImage("WARNING").ToBitmap2(16, 16);
 		}
 
 		/// <summary>
 		/// Refresh the contents
 		/// </summary>
-		public override void DoRefresh()
+		public override void LoadData()
 		{
 			// Unhook the palette handler before rebinding. Otherwise setting DataSource and
 			// SelectedValue would raise SelectedIndexChanged and set the current palette again
 			// during a refresh.
 			if (_paletteHandler != null) _paletteCombo.SelectedIndexChanged -= _paletteHandler;
 			List<KeyValuePair<string, KryptonPalette>> kpl = new List<KeyValuePair<string, KryptonPalette>>();
-			foreach (KeyValuePair<string, KryptonPalette> kvp in ((GuiAbstractionWF)ServiceLocator<GuiHost>.Instance()).GetPaletteManager().GetPalettes())
-				kpl.Add(new KeyValuePair<string, KryptonPalette>(Localizer.Translate(kvp.Key), kvp.Value));
+			foreach (KeyValuePair<string, KryptonPalette> kvp in ((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).ViewState.GetPalettes())
+				kpl.Add(new KeyValuePair<string, KryptonPalette>(AppBootstrap.FormatText(kvp.Key), kvp.Value));
 			_paletteCombo.DisplayMember = StringTable.GetString382();
 			_paletteCombo.ValueMember = StringTable.GetString381();
 			_paletteCombo.DataSource = kpl;
-			_paletteCombo.SelectedValue = ((GuiAbstractionWF)ServiceLocator<GuiHost>.Instance()).GetPaletteManager().GetCurrent().Value;
+			_paletteCombo.SelectedValue = ((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).ViewState.GetCurrentPalette().Value;
 			// Hook the handler again only after the current palette has been selected, so only a
 			// change made by the user is applied.
 			_paletteCombo.SelectedIndexChanged += _paletteHandler = new EventHandler(PaletteFactory);
@@ -168,10 +168,10 @@ namespace App.Devices
 			_cacheCombo.DisplayMember = StringTable.GetString382();
 			_cacheCombo.ValueMember = StringTable.GetString381();
 			Dictionary<string, double> days = new Dictionary<string, double>();
-			days.Add(Localizer.Translate(StringTable.GetString685()), -1);
-			days.Add(Localizer.Translate(StringTable.GetString686()), 1);
-			days.Add(Localizer.Translate(StringTable.GetString687()), 7);
-			days.Add(Localizer.Translate(StringTable.GetString688()), 30);
+			days.Add(AppBootstrap.FormatText(StringTable.GetString685()), -1);
+			days.Add(AppBootstrap.FormatText(StringTable.GetString686()), 1);
+			days.Add(AppBootstrap.FormatText(StringTable.GetString687()), 7);
+			days.Add(AppBootstrap.FormatText(StringTable.GetString688()), 30);
 			foreach (KeyValuePair<string, double> kvp in days)
 			{
 				_cacheCombo.Items.Add(kvp);
@@ -181,17 +181,17 @@ namespace App.Devices
 				if (_cacheCombo.SelectedItem == null && stat.GetDays() <= kvp.Value)
 					_cacheCombo.SelectedItem = kvp;
 			}
-			_databaseLink.Text = Localizer.GetContext().GetDatabase().GetName();
-			DateTime ssd = DateBounds.MaxDate;
+			_databaseLink.Text = AppBootstrap.CurrentSession().ConnectionName;
+			DateTime ssd = RecordStore.OpenEndDate;
 			int noOfDays = 0;
-			string sr = Localizer.Translate(StringTable.GetString689());
-			if (ServiceLocator<ConfigStore>.Instance().IsSystemMode())
-				sr = Localizer.Translate(StringTable.GetString690());
-			foreach (License cur in (List<License>)ServiceLocator<LicenseList>.Instance())
+			string sr = AppBootstrap.FormatText(StringTable.GetString689());
+			if (Singleton<b.DataStore>.GetInstance().IsSystemMode())
+				sr = AppBootstrap.FormatText(StringTable.GetString690());
+			foreach (License cur in (List<License>)Singleton<LicenseList>.GetInstance())
 			{
-				if (PathMatcher.Matches(cur.GetProductCode(), StringTable.GetString691()) && cur.GetKind().StartsWith(StringTable.GetString692()))
+				if (Helpers.MatchGlobPattern(cur.GetProductCode(), StringTable.GetString691()) && cur.GetKind().StartsWith(StringTable.GetString692()))
 				{
-					sr = cur.GetHolder();
+					sr = cur.GetCustomerName();
 					// The text after the first five characters of the kind must be an integer, or
 					// int.Parse throws. Matching licenses add up: a kind ending in 30 plus one
 					// ending in 20 gives 50 days.
@@ -199,39 +199,39 @@ namespace App.Devices
 					// A license without a start date counts as MaxDate, so it never becomes the
 					// earliest date. When no license matches, ssd stays MaxDate and the display
 					// falls back to the text of entry 685.
-					DateTime dt = cur.GetStartDate() ?? DateBounds.MaxDate;
+					DateTime dt = cur.GetExpirationDate() ?? RecordStore.OpenEndDate;
 					if (ssd > dt)
 						ssd = dt;
 				}
 			}
 			var list = new List<KeyValuePair<string, CultureInfo>>();
-			list.Add(new KeyValuePair<string, CultureInfo>(Localizer.Translate(StringTable.GetString693()), CultureInfo.InvariantCulture));
-			foreach (KeyValuePair<CultureInfo, string> kvp in FileFilterProvider.GetLanguages())
+			list.Add(new KeyValuePair<string, CultureInfo>(AppBootstrap.FormatText(StringTable.GetString693()), CultureInfo.InvariantCulture));
+			foreach (KeyValuePair<CultureInfo, string> kvp in StringLocalizer.GetMessageFiles())
 				list.Add(new KeyValuePair<string, CultureInfo>(kvp.Key.DisplayName, kvp.Key));
 			_languageCombo.DisplayMember = StringTable.GetString382();
 			_languageCombo.ValueMember = StringTable.GetString381();
 			_languageCombo.DataSource = list;
 			_languageCombo.SelectedValue = CultureInfo.InvariantCulture;
-			string objj = (string)ServiceLocator<ConfigStore>.Instance().GetProperty(StringTable.GetString694(), typeof(string));
+			string objj = (string)Singleton<b.DataStore>.GetInstance().GetProperty(StringTable.GetString694(), typeof(string));
 			if (!string.IsNullOrEmpty(objj))
 				foreach (KeyValuePair<string, CultureInfo> vpl in list)
 					if (vpl.Value.Name == objj) _languageCombo.SelectedValue = vpl.Value;
 			// When no license adds days, the count is 20 outside system mode and 0 in system mode.
-			if (noOfDays == 0) noOfDays = ServiceLocator<ConfigStore>.Instance().IsSystemMode() ? 0 : 20;
+			if (noOfDays == 0) noOfDays = Singleton<b.DataStore>.GetInstance().IsSystemMode() ? 0 : 20;
 			_customerLink.Text = sr.Replace(StringTable.GetString695(), StringTable.GetString696());
-			_daysValue.Text = Localizer.Translate(StringTable.GetString697(), noOfDays);
-			string rtext = ssd >= DateBounds.MaxDate ? Localizer.Translate(StringTable.GetString685()) : ssd.ToString(StringTable.GetString698());
+			_daysValue.Text = AppBootstrap.FormatText(StringTable.GetString697(), noOfDays);
+			string rtext = ssd >= RecordStore.OpenEndDate ? AppBootstrap.FormatText(StringTable.GetString685()) : ssd.ToString(StringTable.GetString698());
 			// Marked red only after a full day past the earliest start date. An earlier time on
 			// the same date still shows in the normal color.
 			if (DateTime.Now > ssd + new TimeSpan(24, 0, 0))
 			{
 				_expiresValue.ForeColor = Color.Red;
-				rtext = rtext + StringTable.GetString699() + Localizer.Translate(StringTable.GetString700()) + StringTable.GetString701();
+				rtext = rtext + StringTable.GetString699() + AppBootstrap.FormatText(StringTable.GetString700()) + StringTable.GetString701();
 			}
 			else
 				_expiresValue.ForeColor = SystemColors.WindowText;
 			_expiresValue.Text = rtext;
-			DataTable reg = Localizer.GetContext().Query(StringTable.GetString702());
+			DataTable reg = AppBootstrap.CurrentSession().QueryTable(StringTable.GetString702());
 			if (reg.Rows.Count > 0 && !Convert.IsDBNull(reg.Rows[0][StringTable.GetString703()]))
 			{
 				DateTime dt = (DateTime)reg.Rows[0][StringTable.GetString703()];
@@ -240,14 +240,14 @@ namespace App.Devices
 			else
 				_enrollmentValue.Text = StringTable.GetString280();
 			//Scanner
-			_pagesNumeric.Value = (int)((LiteralValue)ServiceLocator<DeviceRepository>.Instance().GetRoot().GetValue(StringTable.GetString705())).Value;
+			_pagesNumeric.Value = (int)((ConstantValue)Singleton<TemplateProcessor>.GetInstance().GetRoot().GetValue(StringTable.GetString705())).Value;
 			// Set only after the scan page count is loaded. While it is true, the CheckedChanged,
 			// ValueChanged and TextChanged handlers of the web controls return without calling
 			// ApplyWebSettings. Without it, each assignment below would write WebSettings and
 			// restart remote access.
 			_loading = true;
 			//Web
-			WebSettings wy = (WebSettings)ServiceLocator<ConfigStore>.Instance().GetProperty(StringTable.GetString706(), typeof(WebSettings));
+			WebServerSettings wy = (WebServerSettings)Singleton<b.DataStore>.GetInstance().GetProperty(StringTable.GetString706(), typeof(WebServerSettings));
 			_webEnabledCheck.Checked = wy.Enabled;
 			// Called directly because setting Checked to the value it already holds raises no
 			// CheckedChanged, and the port and access key controls would keep a stale Enabled
@@ -272,22 +272,22 @@ namespace App.Devices
 				ConfigureRemoteAccess(false);
 				_remoteConfigured = true;
 			}
-			base.DoRefresh();
+			base.LoadData();
 		}
 
 		/// <summary>
 		/// Save the settings
 		/// </summary>
-		public override void DoSave()
+		public override void ConfirmSave()
 		{
-			base.DoSave();
+			base.ConfirmSave();
 		}
 
 		private bool EnsureSessionOpen()
 		{
-			if (!ServiceLocator<ScanSession>.Instance().IsOpen())
+			if (!Singleton<ScanManager>.GetInstance().AllTrackersIdle())
 			{
-				MessageBox.Show(this, Localizer.Translate(StringTable.GetString707()), Localizer.Translate(StringTable.GetString708()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show(this, AppBootstrap.FormatText(StringTable.GetString707()), AppBootstrap.FormatText(StringTable.GetString708()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return false;
 			}
 			return true;
@@ -298,9 +298,9 @@ namespace App.Devices
 			// The select-database dialog is shown only when a scan session is open. After a
 			// restart, remote access is started with mode 129 and any failure is ignored before
 			// the data source is reopened.
-			if (this.EnsureSessionOpen() && base.GetRootManager().ShowSelectDatabaseDialog())
+			if (this.EnsureSessionOpen() && base.D().ShowSelectDatabaseDialog())
 			{
-				base.GetRootManager().TotalRestart();
+				base.D().TotalRestart();
 				_remoteConfigured = false;
 				try
 				{
@@ -308,28 +308,28 @@ namespace App.Devices
 					RemoteAccess.Start(129, false, out rebooting);
 				}
 				catch { }
-				DataSource.Open(Localizer.GetContext(), false);
+				ReportDefinition.RefreshViews(AppBootstrap.CurrentSession(), false);
 			}
 		}
 
 		/// <summary>
 		/// Refreshes the control
 		/// </summary>
-		protected override void DoRefreshAndFreeze()
+		protected override void UpdateSummary()
 		{
 			// The scan link is enabled only when the current node has at least one item matching
 			// the same filter that RenewBox_Click searches for.
-			_scanLink.Enabled = base.CurrentNode.GetItem().FindAll(null, new Predicate<DeviceClassItem>[]
+			_scanLink.Enabled = base.C.FindAll(null, new Predicate<INode>[]
 				{ item => (string)item.GetValue(StringTable.GetString220()) == StringTable.GetString817() }).Count > 0;
-			if (ServiceLocator<ScanSession>.IsCreated() && ServiceLocator<DataStore>.IsCreated())
+			if (Singleton<ScanManager>.IsCreated && Singleton<ImportSession>.IsCreated)
 			{
-				ServiceLocator<ScanSession>.Instance();
-				DataStore stat = ServiceLocator<DataStore>.Instance();
+				Singleton<ScanManager>.GetInstance();
+				ScanCounters stat = Singleton<ImportSession>.GetInstance().GetRegistration();
 				// The first number is the sum of the file count and the word count, followed by
 				// each count on its own.
-				_statisticsValue.Text = Localizer.Translate(StringTable.GetString709(), stat.GetFileCount() + stat.GetWordCount(), stat.GetFileCount(), stat.GetWordCount());
+				_statisticsValue.Text = AppBootstrap.FormatText(StringTable.GetString709(), stat.GetInsertCount() + stat.GetUpdateCount(), stat.GetInsertCount(), stat.GetUpdateCount());
 			}
-			base.DoRefreshAndFreeze();
+			base.UpdateSummary();
 		}
 
 		private void BrowseDatabasesDialog(object sender, EventArgs e)
@@ -340,9 +340,9 @@ namespace App.Devices
 				using (ProgressDialog progress = new ProgressDialog(this))
 				{
 					progress.BackColor = SystemColors.Window;
-					Exception ex = progress.Run(delegate { exporter.Export(_saveDialog.FileName, true, progress.GetReporter()); });
-					if (ex != null && !(ex is OperationAbortedException))
-						ErrorReporter.Report(ex, false, this);
+					Exception ex = progress.RunWithProgress(delegate { exporter.Export(_saveDialog.FileName, true, progress.GetProgressScope()); });
+					if (ex != null && !(ex is StopRequestedException))
+						ErrorDialog.ShowFatalError(ex, false, this);
 				}
 			}
 		}
@@ -351,40 +351,40 @@ namespace App.Devices
 		{
 			if (this.EnsureSessionOpen() && _openDialog.ShowDialog() == DialogResult.OK)
 			{
-				DatabaseImporter importer = new DatabaseImporter();
-				ImportPreview preview;
+				ConfigImporter importer = new ConfigImporter();
+				ScanCounters preview;
 				try
 				{
 					// The first call, with true and no reporter, only builds a preview. The actual
 					// import is the second call, with false. An ApplicationException is caught
 					// only here. Errors from the second run go through the progress dialog.
-					preview = importer.Import(_openDialog.FileName, ImportMode.Default, null, true);
+					preview = importer.Import(_openDialog.FileName, default(LoadState), null, true);
 				}
 				catch (ApplicationException ne)
 				{
-					ErrorReporter.Report(ne, StringTable.GetString710(), this);
+					ErrorDialog.ShowErrorWithSource(ne, StringTable.GetString710(), this);
 					return;
 				}
-				StoreException ex2 = preview.GetError();
+				LicenseException ex2 = preview.GetDueNotice();
 				if (ex2 != null)
 				{
-					ServiceLocator<GuiHost>.Instance().ShowMessage(ex2.Message, StringTable.GetString711(), DialogOptions.Ok, DialogIcon.Warning);
+					Singleton<ErrorReporter>.GetInstance().ShowMessage(ex2.Message, StringTable.GetString711(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					return;
 				}
 				// The default button is No, so pressing Enter does not overwrite the database.
-				if (MessageBox.Show(this, Localizer.Translate(StringTable.GetString712(), _openDialog.FileName, preview.GetSummary() + preview.GetDetails()), Localizer.Translate(StringTable.GetString711()),
+				if (MessageBox.Show(this, AppBootstrap.FormatText(StringTable.GetString712(), _openDialog.FileName, preview.ToString()), AppBootstrap.FormatText(StringTable.GetString711()),
 					MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 				{
 					using (ProgressDialog progress = new ProgressDialog(this))
 					{
 						progress.BackColor = SystemColors.Window;
-						Exception ex = progress.Run(delegate { importer.Import(_openDialog.FileName, ImportMode.Default, progress.GetReporter(), false); });
-						if (ex != null && !(ex is OperationAbortedException))
-							ErrorReporter.Report(ex, false, this);
+						Exception ex = progress.RunWithProgress(delegate { importer.Import(_openDialog.FileName, default(LoadState), progress.GetProgressScope(), false); });
+						if (ex != null && !(ex is StopRequestedException))
+							ErrorDialog.ShowFatalError(ex, false, this);
 					}
 					// Restarts even when the import failed or was cancelled, so the page reloads
 					// whatever state the store is now in.
-					base.GetRootManager().TotalRestart();
+					base.D().TotalRestart();
 				}
 			}
 		}
@@ -395,36 +395,36 @@ namespace App.Devices
 			dialog.ShowDialog();
 			// Drops the cached license list, so the next DoRefresh reads the licenses chosen in
 			// the dialog.
-			ServiceLocator<LicenseList>.Reset();
-			StoreException error = ServiceLocator<DataStore>.Instance().GetRegistration().GetError();
+			Singleton<LicenseList>.Reset();
+			LicenseException error = Singleton<ImportSession>.GetInstance().GetRegistration().GetDueNotice();
 			if (error != null)
 			{
 				// The flag is set to true while registration reports an error and cleared to null
 				// otherwise, before the node is refreshed.
-				base.CurrentNode.GetItem().SetValue(StringTable.GetString713(), true);
-				ServiceLocator<GuiHost>.Instance().ShowMessage(error.GetDetails(), Localizer.Translate(StringTable.GetString714()), DialogOptions.Ok, DialogIcon.Warning);
+				base.C.SetValue(StringTable.GetString713(), true);
+				Singleton<ErrorReporter>.GetInstance().ShowMessage(error.GetMessage(), AppBootstrap.FormatText(StringTable.GetString714()), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 			else
-				base.CurrentNode.GetItem().SetValue(StringTable.GetString713(), null);
-			base.GetRootManager().Refresh(base.CurrentNode);
+				base.C.SetValue(StringTable.GetString713(), null);
+			base.D().Refresh(base.C);
 		}
 
 		private void RenewBox_Click(object sender, EventArgs e)
 		{
-			DeviceClassItem root = ServiceLocator<DeviceRepository>.Instance().GetRoot();
-			IList<DeviceClassItem> contentList = root.FindAll(null, new Predicate<DeviceClassItem>[]
+			INode root = Singleton<TemplateProcessor>.GetInstance().GetRoot();
+			IList<INode> contentList = root.FindAll(null, new Predicate<INode>[]
 				{ item => (string)item.GetValue(StringTable.GetString220()) == StringTable.GetString817() });
 			// Without a matching panel item there is no command to run, so the click does nothing.
 			// Only the first match is used, and every command on it that matches both category and
 			// name is invoked.
 			if (contentList.Count == 0) return;
-			DeviceClassItem topMostPanel = contentList[0];
-			IList<CommandContext> commands = ServiceLocator<DeviceRepository>.Instance().GetCommands(topMostPanel, true);
-			foreach (CommandContext command in commands)
+			INode topMostPanel = contentList[0];
+			IList<RuleNode> commands = Singleton<TemplateProcessor>.GetInstance().ResolveNode(topMostPanel, true);
+			foreach (RuleNode command in commands)
 			{
-				if (PathMatcher.Matches(command.GetCategory().GetName(), StringTable.GetString715()) && command.GetName() == StringTable.GetString716())
+				if (Helpers.MatchGlobPattern(command.GetText().GetName(), StringTable.GetString715()) && command.Name() == StringTable.GetString716())
 				{
-					command.GetAction().Invoke(command, base.GetRootManager());
+					command.Handler().Invoke(command, base.D());
 				}
 			}
 		}
@@ -435,7 +435,7 @@ namespace App.Devices
 		/// </summary>
 		private void PaletteFactory(object sender, EventArgs e)
 		{
-			((GuiAbstractionWF)ServiceLocator<GuiHost>.Instance()).GetPaletteManager().SetCurrent((KeyValuePair<string, KryptonPalette>)((GuiAbstractionWF)ServiceLocator<GuiHost>.Instance()).GetPaletteManager().GetPalettes()[_paletteCombo.SelectedIndex]);
+			((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).ViewState.ApplyPalette((KeyValuePair<string, KryptonPalette>)((GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).ViewState.GetPalettes()[_paletteCombo.SelectedIndex]);
 		}
 
 		private void CacheRefresh(object sender, EventArgs e)
@@ -456,18 +456,18 @@ namespace App.Devices
 			{
 				// If renewal is not possible, an information box is shown instead. Only
 				// WebException is caught and reported.
-				if (ngf.CanRenew(typeof(AssemblyMarker).Assembly, null))
+				if (ngf.CanRenew(typeof(RootPage).Assembly, null))
 				{
 					ngf.Renew();
 				}
 				else
 				{
-					MessageBox.Show(Localizer.Translate(StringTable.GetString717()), Localizer.Translate(StringTable.GetString710()), MessageBoxButtons.OK, MessageBoxIcon.Information);
+					MessageBox.Show(AppBootstrap.FormatText(StringTable.GetString717()), AppBootstrap.FormatText(StringTable.GetString710()), MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 			}
 			catch (WebException ex)
 			{
-				ErrorReporter.Report(ex, Localizer.Translate(StringTable.GetString710()), null);
+				ErrorDialog.ShowErrorWithSource(ex, AppBootstrap.FormatText(StringTable.GetString710()), null);
 			}
 		}
 
@@ -481,12 +481,12 @@ namespace App.Devices
 				// culture is stored by its name, and DoRefresh matches it back by Name.
 				if (ucf != CultureInfo.InvariantCulture)
 					trl = ucf.Name;
-				ServiceLocator<ConfigStore>.Instance().SetProperty(StringTable.GetString694(), trl);
+				Singleton<b.DataStore>.GetInstance().SetProperty(StringTable.GetString694(), trl);
 			}
 			// The language provider is reset and the app restarted, so the new language applies
 			// everywhere.
-			ServiceLocator<FileFilterProvider>.Reset();
-			base.GetRootManager().TotalRestart();
+			Singleton<StringLocalizer>.Reset();
+			base.D().TotalRestart();
 		}
 
 		private void ParametersFactory(object sender, EventArgs e)
@@ -503,11 +503,11 @@ namespace App.Devices
 		/// <param name="ts">The start mode passed on to the remote access.</param>
 		private static void ConfigureRemoteAccess(bool silent, int? ts = null)
 		{
-			AccessSettings sd = (AccessSettings)ServiceLocator<ConfigStore>.Instance().GetProperty(StringTable.GetString718(), typeof(AccessSettings));
+			AccessSettings sd = (AccessSettings)Singleton<b.DataStore>.GetInstance().GetProperty(StringTable.GetString718(), typeof(AccessSettings));
 			// Remote access is forced on when access settings are enabled with at least one user,
 			// whatever the web checkbox says.
 			bool upload = sd.Enabled && sd.Users.Count > 0;
-			WebSettings wus = (WebSettings)ServiceLocator<ConfigStore>.Instance().GetProperty(StringTable.GetString706(), typeof(WebSettings));
+			WebServerSettings wus = (WebServerSettings)Singleton<b.DataStore>.GetInstance().GetProperty(StringTable.GetString706(), typeof(WebServerSettings));
 			bool connect = wus.Enabled;
 			bool rebooting;
 			try
@@ -519,7 +519,7 @@ namespace App.Devices
 			catch (Exception ex)
 			{
 				if (!silent)
-					ServiceLocator<GuiHost>.Instance().ShowError(ex, Localizer.Translate(StringTable.GetString719()));
+					Singleton<ErrorReporter>.GetInstance().ShowError(ex, AppBootstrap.FormatText(StringTable.GetString719()));
 				return;
 			}
 			if (!silent)
@@ -528,10 +528,10 @@ namespace App.Devices
 				{
 					// Credentials are asked for only when the start reports rebooting, and only
 					// for upload or for an administrator with web access on.
-					if (upload || (connect && ServiceLocator<UserService>.Instance().GetCurrentUser().IsAdministrator()))
+					if (upload || (connect && new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator)))
 					{
 						CredentialsDialog nasp = new CredentialsDialog();
-						nasp.SetValidator(new CredentialValidator<string, string, bool>(ValidateCredentials));
+						nasp.SetValidator(new Func<string, string, bool>(ValidateCredentials));
 						nasp.ShowDialog();
 					}
 				}
@@ -544,7 +544,7 @@ namespace App.Devices
 			// the two separators.
 			if (string.IsNullOrEmpty(userName) || !userName.Contains(StringTable.GetString42()) && !userName.Contains(StringTable.GetString83()))
 			{
-				MessageBox.Show(Localizer.Translate(StringTable.GetString818()), Localizer.Translate(StringTable.GetString819()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(AppBootstrap.FormatText(StringTable.GetString818()), AppBootstrap.FormatText(StringTable.GetString819()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return false;
 			}
 			try
@@ -553,7 +553,7 @@ namespace App.Devices
 			}
 			catch (Exception ex)
 			{
-				ServiceLocator<GuiHost>.Instance().ShowError(ex, Localizer.Translate(StringTable.GetString819()));
+				Singleton<ErrorReporter>.GetInstance().ShowError(ex, AppBootstrap.FormatText(StringTable.GetString819()));
 				return false;
 			}
 			return true;
@@ -565,14 +565,14 @@ namespace App.Devices
 			if (pt.StartsWith(StringTable.GetString720()))
 			{
 				// Drops the first character of the version text before appending it to the link.
-				pt = pt + StringTable.GetString721() + TextParser.GetVersion(typeof(Localizer).Assembly).Substring(1);
+				pt = pt + StringTable.GetString721() + Helpers.GetAssemblyConfiguration(typeof(AppBootstrap).Assembly).Substring(1);
 			}
 			else if (pt == StringTable.GetString722())
 			{
 				// The manual link is chosen by the two-letter language of the current culture,
 				// then resolved through the config store.
-				string ulp = PathMatcher.Matches(ServiceLocator<FileFilterProvider>.Instance().GetCurrentCulture().TwoLetterISOLanguageName, StringTable.GetString723()) ? StringTable.GetString725() : StringTable.GetString724();
-				string tagname = ServiceLocator<ConfigStore>.Instance().ResolveLink(ulp);
+				string ulp = Helpers.MatchGlobPattern(Singleton<StringLocalizer>.GetInstance().Culture.TwoLetterISOLanguageName, StringTable.GetString723()) ? StringTable.GetString725() : StringTable.GetString724();
+				string tagname = Singleton<b.DataStore>.GetInstance().ResolveFile(ulp);
 				pt = tagname;
 			}
 			try
@@ -581,7 +581,7 @@ namespace App.Devices
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(this, Localizer.Translate(StringTable.GetString726(), ex.Message, pt), Localizer.Translate(StringTable.GetString727()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(this, AppBootstrap.FormatText(StringTable.GetString726(), ex.Message, pt), AppBootstrap.FormatText(StringTable.GetString727()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 
@@ -589,8 +589,8 @@ namespace App.Devices
 		{
 			// The count is written both to the device root and to the config store.
 			int num_pages = (int)_pagesNumeric.Value;
-			ServiceLocator<DeviceRepository>.Instance().GetRoot().SetValue(StringTable.GetString705(), new LiteralValue(num_pages));
-			ServiceLocator<ConfigStore>.Instance().SetProperty(StringTable.GetString728(), num_pages);
+			Singleton<TemplateProcessor>.GetInstance().GetRoot().SetValue(StringTable.GetString705(), new ConstantValue(num_pages));
+			Singleton<b.DataStore>.GetInstance().SetProperty(StringTable.GetString728(), num_pages);
 		}
 
 		private void Settings_Toggled(object sender, EventArgs e)
@@ -618,13 +618,13 @@ namespace App.Devices
 		private void ApplyWebSettings(bool res)
 		{
 			int port = (int)_portNumeric.Value;
-			WebSettings wy = (WebSettings)ServiceLocator<ConfigStore>.Instance().GetProperty(StringTable.GetString706(), typeof(WebSettings));
+			WebServerSettings wy = (WebServerSettings)Singleton<b.DataStore>.GetInstance().GetProperty(StringTable.GetString706(), typeof(WebServerSettings));
 			wy.Enabled = _webEnabledCheck.Checked;
 			wy.Port = port;
 			// An unchecked access key box stores a null password, which DoRefresh reads back as
 			// unchecked.
 			wy.Password = _accessKeyCheck.Checked ? _accessKeyText.Text : null;
-			ServiceLocator<ConfigStore>.Instance().SetProperty(StringTable.GetString706(), wy);
+			Singleton<b.DataStore>.GetInstance().SetProperty(StringTable.GetString706(), wy);
 			// Mode 129 is used for every change made from this page. res set to true suppresses
 			// messages, except when the enable box is toggled.
 			ConfigureRemoteAccess(res, 129);
@@ -632,14 +632,14 @@ namespace App.Devices
 
 		private void WebUnderlink_Click(object sender, EventArgs e)
 		{
-			WebSettings wy = (WebSettings)ServiceLocator<ConfigStore>.Instance().GetProperty(StringTable.GetString706(), typeof(WebSettings));
+			WebServerSettings wy = (WebServerSettings)Singleton<b.DataStore>.GetInstance().GetProperty(StringTable.GetString706(), typeof(WebServerSettings));
 			try
 			{
 				Process.Start(string.Format(StringTable.GetString729(), wy.Port));
 			}
 			catch (Exception ex)
 			{
-				ServiceLocator<GuiHost>.Instance().ShowError(ex, StringTable.GetString730());
+				Singleton<ErrorReporter>.GetInstance().ShowError(ex, StringTable.GetString730());
 			}
 		}
 
@@ -664,19 +664,21 @@ namespace App.Devices
 
 		private void CacheRefresh_Click(object sender, EventArgs e)
 		{
-			if (ServiceLocator<GuiHost>.Instance().ShowMessage(StringTable.GetString731(), StringTable.GetString732(),
-				DialogOptions.YesNo, DialogIcon.Question) == DialogAnswer.Yes)
+			if (Singleton<ErrorReporter>.GetInstance().ShowMessage(StringTable.GetString731(), StringTable.GetString732(),
+				MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
 				// Imports from the named storage into a new DataStore after confirmation. A
 				// cancelled run is not reported as an error.
-				using (LicenseStorage source = Localizer.OpenStorage(StringTable.GetString733()))
-				using (DataStore store = new DataStore())
+				using (DataAccess.DbSession source = AppBootstrap.OpenSession(StringTable.GetString733()))
 				using (ProgressDialog progressObserver = new ProgressDialog(this))
 				{
+					// 001's DatabaseImporter opens the named (master) session again itself and
+					// writes into the current one.
+					DatabaseImporter store = new DatabaseImporter(AppBootstrap.CurrentSession());
 					progressObserver.BackColor = SystemColors.Window;
-					Exception gnt = progressObserver.Run(delegate { store.Import(source, progressObserver.GetReporter()); });
-					if (gnt != null && !(gnt is OperationAbortedException))
-						ErrorReporter.Report(gnt, false, this);
+					Exception gnt = progressObserver.RunWithProgress(delegate { store.ImportAll(progressObserver.GetProgressScope()); });
+					if (gnt != null && !(gnt is StopRequestedException))
+						ErrorDialog.ShowFatalError(gnt, false, this);
 				}
 			}
 		}
@@ -698,10 +700,10 @@ namespace App.Devices
 			_spareGroup = new KryptonHeaderGroup();
 			_spareCollapse = new ButtonSpecHeaderGroup();
 			_spareLink = new KryptonLinkLabel();
-			_groupsLayout = new LayoutPanel();
+			_groupsLayout = new BufferedTableLayoutPanel();
 			_webGroup = new KryptonHeaderGroup();
 			_webCollapse = new ButtonSpecHeaderGroup();
-			_webLayout = new LayoutPanel();
+			_webLayout = new BufferedTableLayoutPanel();
 			_webEnabledCheck = new KryptonCheckBox();
 			_portCaption = new KryptonLabel();
 			_portNumeric = new KryptonNumericUpDown();
@@ -710,27 +712,27 @@ namespace App.Devices
 			_accessKeyText = new KryptonTextBox();
 			_scannerGroup = new KryptonHeaderGroup();
 			_scannerCollapse = new ButtonSpecHeaderGroup();
-			_scannerLayout = new LayoutPanel();
+			_scannerLayout = new BufferedTableLayoutPanel();
 			_enrollmentCaption = new KryptonLabel();
 			_enrollmentValue = new KryptonLabel();
 			_scanLink = new KryptonLinkLabel();
 			_parametersLink = new KryptonLinkLabel();
 			_databaseGroup = new KryptonHeaderGroup();
 			_databaseCollapse = new ButtonSpecHeaderGroup();
-			_databaseLayout = new LayoutPanel();
+			_databaseLayout = new BufferedTableLayoutPanel();
 			_databaseCaption = new KryptonLabel();
 			_databaseLink = new KryptonLinkLabel();
 			_statisticsCaption = new KryptonLabel();
 			_statisticsValue = new KryptonLabel();
 			_actionsCaption = new KryptonLabel();
-			_databaseActions = new ButtonFlowPanel();
+			_databaseActions = new DoubleBufferedFlowPanel();
 			_importLink = new KryptonLinkLabel();
 			_backupLink = new KryptonLinkLabel();
 			_restoreLink = new KryptonLinkLabel();
 			_settingsGroup = new KryptonHeaderGroup();
 			_settingsCollapse = new ButtonSpecHeaderGroup();
-			_settingsLayout = new LayoutPanel();
-			_pagesLayout = new LayoutPanel();
+			_settingsLayout = new BufferedTableLayoutPanel();
+			_pagesLayout = new BufferedTableLayoutPanel();
 			_pagesLabel = new KryptonLabel();
 			_pagesNumeric = new KryptonNumericUpDown();
 			_pagesWarning = new PictureBox();
@@ -744,7 +746,7 @@ namespace App.Devices
 			_pagesCaption = new KryptonLabel();
 			_licenseGroup = new KryptonHeaderGroup();
 			_licenseCollapse = new ButtonSpecHeaderGroup();
-			_licenseLayout = new LayoutPanel();
+			_licenseLayout = new BufferedTableLayoutPanel();
 			_customerCaption = new KryptonLabel();
 			_customerLink = new KryptonLinkLabel();
 			_daysCaption = new KryptonLabel();
@@ -755,9 +757,9 @@ namespace App.Devices
 			_webButton = new ButtonSpecAny();
 			_mailButton = new ButtonSpecAny();
 			_manualButton = new ButtonSpecAny();
-			_spareLayout = new LayoutPanel();
+			_spareLayout = new BufferedTableLayoutPanel();
 			_spareLabel = new KryptonLabel();
-			_rootLayout = new LayoutPanel();
+			_rootLayout = new BufferedTableLayoutPanel();
 			_scrollPanel = new Panel();
 			_spareCaption = new KryptonLabel();
 			((System.ComponentModel.ISupportInitialize)_spareGroup).BeginInit();
