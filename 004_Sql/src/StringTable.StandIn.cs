@@ -14,6 +14,7 @@ internal partial class StringTable
     public static string AccountObjectType() { return "AccountObjectType"; }
     public static string ActiveColumn() { return "ActiveColumn"; }
     public static string ArgumentsElement() { return "ArgumentsElement"; }
+    public static string AvailableSoftwareQuery() { return "AvailableSoftwareQuery"; }
     public static string BA() { return "BA"; }
     public static string BB() { return "BB"; }
     public static string BC() { return "BC"; }
@@ -1244,14 +1245,28 @@ internal partial class StringTable
     public static string RangeTimeColumn() { return "RangeTimeColumn"; }
     public static string RangesTable() { return "RangesTable"; }
     public static string RecordKeyColumn() { return "RecordKeyColumn"; }
+    public static string RemoteAccessCaption() { return "RemoteAccessCaption"; }
+    public static string RemoteAccessEnabledText() { return "RemoteAccessEnabledText"; }
     public static string RowProgressFormat() { return "RowProgressFormat"; }
     public static string RuleGuidTemplate() { return "RuleGuidTemplate"; }
     public static string RuleIdColumn() { return "RuleIdColumn"; }
     public static string RulesTable() { return "RulesTable"; }
     public static string S() { return "S"; }
+    public static string ScanCredentialKey() { return "ScanCredentialKey"; }
     public static string ScanJobIdColumn() { return "ScanJobIdColumn"; }
     public static string ScanLevelColumn() { return "ScanLevelColumn"; }
     public static string ScanLevelFormat() { return "ScanLevelFormat"; }
+    public static string ScanResultActionColumn() { return "ScanResultActionColumn"; }
+    public static string ScanResultArticleColumn() { return "ScanResultArticleColumn"; }
+    public static string ScanResultDescriptionColumn() { return "ScanResultDescriptionColumn"; }
+    public static string ScanResultEventNameColumn() { return "ScanResultEventNameColumn"; }
+    public static string ScanResultEventTimeColumn() { return "ScanResultEventTimeColumn"; }
+    public static string ScanResultIsScanColumn() { return "ScanResultIsScanColumn"; }
+    public static string ScanResultModelColumn() { return "ScanResultModelColumn"; }
+    public static string ScanResultProcessDetailsColumn() { return "ScanResultProcessDetailsColumn"; }
+    public static string ScanResultProcessResultColumn() { return "ScanResultProcessResultColumn"; }
+    public static string ScanResultSeverityColumn() { return "ScanResultSeverityColumn"; }
+    public static string ScanResultTimeColumn() { return "ScanResultTimeColumn"; }
     public static string SelfScopeTable() { return "SelfScopeTable"; }
     public static string SessionElement() { return "SessionElement"; }
     public static string SessionPath() { return "SessionPath"; }
