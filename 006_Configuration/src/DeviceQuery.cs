@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using c;
+using SqlDialect = Sql.ProviderKind;
 
 namespace Configuration
 {
@@ -15,7 +16,7 @@ namespace Configuration
         public DeviceQuery()
         {
             this.Sql = "select device_name from devices";
-            this.SqlDialect = SqlDialect.SQLSERVER;
+            this.SqlDialect = SqlDialect.MsSqlProvider;
             this.Validate = true;
             this.UseParameter = true;
         }

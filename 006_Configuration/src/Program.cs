@@ -10,6 +10,15 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using App.Bootstrap;
+using App.Catalog;
+using App.Import;
+using App.Storage.Xml;
+using b;
+using DataAccess;
+using Expressions;
+using Reporting;
+using Sql;
 
 namespace Configuration
 {
@@ -18,7 +27,7 @@ namespace Configuration
         private static bool _isNoGUI;
 
         /// <summary>
-        /// Progress callback wrapped in C.CD for long-running checks and imports. It only renders
+        /// Progress callback wrapped in a ColumnComparison for long-running checks and imports. It only renders
         /// the row and returns false in both paths.
         /// </summary>
         private static bool _InterpetRow(int rowIndex, string key, string value)
@@ -89,13 +98,13 @@ namespace Configuration
                 //NOP
             }
 
-            var searchFields = new c.cl();
-            searchFields.Add(new c.cL(new c.ck(StringTable.StringValue029())));
-            c.ch filter = new D.De(D.DE.Equal, new c.ck(StringTable.StringValue030()), new c.cR(userSuppliedString));
+            var searchFields = new SelectColumnCollection();
+            searchFields.Add(new SelectColumn(new ColumnRef(StringTable.StringValue029())));
+            SqlCondition filter = new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.StringValue030()), new ConstantValue(userSuppliedString));
 
-            var selectExpr = new c.RowReturningStatement(searchFields, new c.cm(StringTable.StringValue031()), filter);
+            var selectExpr = new SelectStatement(searchFields, new DerivedTable(StringTable.StringValue031()), filter);
 
-            var potentialGuids = e.ParserServiceFactory.A().B(selectExpr);
+            var potentialGuids = AppBootstrap.CurrentSession().QueryTable(selectExpr);
 
             if (potentialGuids.Rows.Count == 0)
             {
@@ -146,14 +155,14 @@ namespace Configuration
                 // error.
                 if (args.Length == 0)
                 {
-                    throw new B.BO(StringTable.StringValue004());
+                    throw new B.CommandLineException(StringTable.StringValue004());
                 }
 
                 var onlyCommandName = StringTable.StringValue034();
-                argsOptionList = B.Bo.A(args, onlyCommandName);
+                argsOptionList = B.CommandLine.Parse(args, onlyCommandName);
             }
 
-            catch (B.BO exception)
+            catch (B.CommandLineException exception)
             {
                 Console.WriteLine(exception.Message);
                 Console.WriteLine();
@@ -173,7 +182,7 @@ namespace Configuration
                 return;
             }
 
-            B.AppContext.b();
+            DataStore.Register();
 
             // The finally below shuts the parser service down on every exit, including the early
             // returns inside individual commands.
@@ -181,7 +190,7 @@ namespace Configuration
             {
                 try
                 {
-                    e.ParserServiceFactory.A(false);
+                    AppBootstrap.RunWithMode(false);
 
                     // Each option from here to the signing commands runs on its own and returns,
                     // so at most one of them runs per call.
@@ -225,25 +234,25 @@ namespace Configuration
                     {
                         // The settings are read twice so an untouched copy is still available to
                         // restore if reloading fails after the edited copy has been stored.
-                        var previousSettings = (B.Bw) c.ServiceRegistry<B.AppContext>.a().A(StringTable.StringValue053(), typeof(B.Bw));
-                        var settings = (B.Bw) c.ServiceRegistry<B.AppContext>.a().A(StringTable.StringValue053(), typeof(B.Bw));
-                        var settingsForm = new E.EJ();
+                        var previousSettings = (ConnectionSettings) Singleton<DataStore>.GetInstance().GetSetting(StringTable.StringValue053(), typeof(ConnectionSettings));
+                        var settings = (ConnectionSettings) Singleton<DataStore>.GetInstance().GetSetting(StringTable.StringValue053(), typeof(ConnectionSettings));
+                        var settingsForm = new E.ConnectionSettingsForm();
 
-                        settingsForm.A(settings);
+                        settingsForm.SetSettings(settings);
                         if (settingsForm.ShowDialog() == DialogResult.OK)
                         {
-                            c.ServiceRegistry<B.AppContext>.a().A(StringTable.StringValue053(), settings);
+                            Singleton<DataStore>.GetInstance().SetSetting(StringTable.StringValue053(), settings);
                             // If reloading services with the new settings throws, the previous
                             // settings are written back before rethrowing, so the stored settings
                             // match what is actually loaded.
                             try
                             {
-                                e.ParserServiceFactory.B();
-                                c.ServiceRegistry<G.Gs>.B();
+                                AppBootstrap.RegisterServices();
+                                Singleton<MetadataSchema>.Reset();
                             }
                             catch
                             {
-                                c.ServiceRegistry<B.AppContext>.a().A(StringTable.StringValue053(), previousSettings);
+                                Singleton<DataStore>.GetInstance().SetSetting(StringTable.StringValue053(), previousSettings);
                                 throw;
                             }
                         }
@@ -261,7 +270,7 @@ namespace Configuration
                         var cs = argsOptionList[StringTable.StringValue054()][0];
                         var cn = argsOptionList[StringTable.StringValue054()][1];
 
-                        var records = new D.RecordList();
+                        var records = new NamedItemCollection();
 
                         // Several source directories may be given, separated by ';'. All of them
                         // are collected into one record list before it is written out.
@@ -270,7 +279,7 @@ namespace Configuration
                             ScriptLoader.ScanDirectory(target, records);
                         }
 
-                        D.Separators.A(cn, StringTable.StringValue004(), records);
+                        StringLocalizer.SaveStrings(cn, StringTable.StringValue004(), records);
 
                         return;
                     }
@@ -283,20 +292,20 @@ namespace Configuration
                         var targetPath = argsOptionList[StringTable.StringValue055()][2];
                         var mergeName = argsOptionList[StringTable.StringValue055()][3];
 
-                        var sourceRecords = new D.RecordList();
-                        var mergedRecords = new D.RecordList();
-                        var baseRecords = new D.RecordList();
+                        var sourceRecords = new NamedItemCollection();
+                        var mergedRecords = new NamedItemCollection();
+                        var baseRecords = new NamedItemCollection();
 
-                        D.Separators.A(sourcePath, sourceRecords);
+                        StringLocalizer.LoadStrings(sourcePath, sourceRecords);
                         // A sentinel base path means no base is loaded, and the merge runs against
                         // an empty base list.
                         if (basePath != StringTable.StringValue056())
                         {
-                            D.Separators.A(basePath, baseRecords);
+                            StringLocalizer.LoadStrings(basePath, baseRecords);
                         }
 
                         ScriptLoader.MergeRecords(sourceRecords, baseRecords, mergedRecords, mergeName);
-                        D.Separators.A(targetPath, mergeName, mergedRecords);
+                        StringLocalizer.SaveStrings(targetPath, mergeName, mergedRecords);
 
                         return;
                     }
@@ -304,24 +313,24 @@ namespace Configuration
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue057()))
                     {
-                        var results = new D.RecordList();
+                        var results = new NamedItemCollection();
 
-                        D.Separators.A(argsOptionList[StringTable.StringValue057()][0], results);
+                        StringLocalizer.LoadStrings(argsOptionList[StringTable.StringValue057()][0], results);
 
                         using (var exportStream = new StreamWriter(argsOptionList[StringTable.StringValue057()][1]))
                         {
-                            foreach (D.Record script in results)
+                            foreach (ResourceGroup script in results)
                             {
                                 // Records whose name starts with this prefix are left out of the
                                 // export, along with all their fields.
-                                if (script.Ls.StartsWith(StringTable.StringValue058()))
+                                if (script.Key.StartsWith(StringTable.StringValue058()))
                                 {
                                     continue;
                                 }
 
-                                foreach (D.RecordField ast in script.LT)
+                                foreach (ResourceValue ast in script.Values)
                                 {
-                                    exportStream.WriteLine(ast.LS);
+                                    exportStream.WriteLine(ast.Text);
                                 }
                             }
                         }
@@ -332,7 +341,7 @@ namespace Configuration
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue059()))
                     {
-                        F.FQ.a(e.ParserServiceFactory.A());
+                        ImportSession.ClearAll(AppBootstrap.CurrentSession());
                         return;
                     }
 
@@ -342,7 +351,7 @@ namespace Configuration
                         var rsapk = new RSACryptoServiceProvider();
                         // The key file is read with FromXmlString, so it must hold an RSA key in
                         // the .NET XML key format.
-                        using (var sr = new StreamReader(c.ServiceRegistry<B.AppContext>.a().b(pemPrivateKeyFileName)))
+                        using (var sr = new StreamReader(Singleton<DataStore>.GetInstance().ResolveFile(pemPrivateKeyFileName)))
                         {
                             rsapk.FromXmlString(sr.ReadToEnd());
                         }
@@ -369,7 +378,7 @@ namespace Configuration
                     {
                         string val = argsOptionList[StringTable.StringValue062()][0], pemPrivateKeyFileName = argsOptionList[StringTable.StringValue062()][1];
                         var rsapk = new RSACryptoServiceProvider();
-                        using (var sr = new StreamReader(c.ServiceRegistry<B.AppContext>.a().b(pemPrivateKeyFileName)))
+                        using (var sr = new StreamReader(Singleton<DataStore>.GetInstance().ResolveFile(pemPrivateKeyFileName)))
                         {
                             rsapk.FromXmlString(sr.ReadToEnd());
                         }
@@ -387,11 +396,13 @@ namespace Configuration
                     // Services are loaded only for the commands that follow. From here on the
                     // options do not exclude one another, and several can run in the order listed.
                     Console.Write(StringTable.StringValue063());
-                    c.ServiceRegistry<G.Gs>.B();
+                    Singleton<MetadataSchema>.Reset();
                     Console.WriteLine(StringTable.StringValue064());
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue065()))
                     {
+                        // The form's queries show the busy cursor through the UI service.
+                        Renlaza.FXWF.GuiAbstractionWF.Register();
                         var testForm = new SqlParserTestForm();
                         testForm.ShowDialog();
                     }
@@ -400,54 +411,54 @@ namespace Configuration
                     {
                         var objectName = argsOptionList[StringTable.StringValue066()][0];
                         var outputPath = argsOptionList[StringTable.StringValue066()][1];
-                        var items = e.eY.a(c.ServiceRegistry<e.eY>.a().A(), objectName);
-                        var generator = new f.fg();
-                        generator.A(items, StringTable.StringValue067(), outputPath, (StreamWriter) null);
+                        var items = TemplateProcessor.GetNodeKey(Singleton<TemplateProcessor>.GetInstance().GetRoot(), objectName);
+                        var generator = new ReportGenerator();
+                        generator.Generate(items, StringTable.StringValue067(), outputPath, (StreamWriter) null);
                     }
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue068()))
                     {
                         var objectName = argsOptionList[StringTable.StringValue068()][0];
                         var outputPath = argsOptionList[StringTable.StringValue068()][1];
-                        var items = e.eY.a(c.ServiceRegistry<e.eY>.a().A(), objectName);
-                        var generator = new f.fG();
-                        generator.A(items, StringTable.StringValue067(), outputPath);
+                        var items = TemplateProcessor.GetNodeKey(Singleton<TemplateProcessor>.GetInstance().GetRoot(), objectName);
+                        var generator = new ReportPrinter();
+                        generator.Print(items, StringTable.StringValue067(), outputPath);
                     }
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue069()))
                     {
                         var objectName = argsOptionList[StringTable.StringValue069()][0];
-                        var items = e.eY.a(c.ServiceRegistry<e.eY>.a().A(), objectName);
-                        var generator = new f.fG();
-                        generator.A(items, StringTable.StringValue067(), (string) null);
+                        var items = TemplateProcessor.GetNodeKey(Singleton<TemplateProcessor>.GetInstance().GetRoot(), objectName);
+                        var generator = new ReportPrinter();
+                        generator.Print(items, StringTable.StringValue067(), (string) null);
                     }
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue070()))
                     {
-                        var store = new F.FQ();
+                        var store = new ImportSession();
                         // When the option is present, a name is allowed to resolve to several
                         // GUIDs, and each one is processed.
                         var guids = _ResolveGuid(argsOptionList[StringTable.StringValue070()][0], argsOptionList.ContainsKey(StringTable.StringValue071()));
                         if (guids != null)
                         {
-                            // All GUIDs share one transaction, and transaction.a() is called only
+                            // All GUIDs share one transaction, and transaction.Release() is called only
                             // after every GUID in the loop has been processed.
-                            using (var transaction = new B.Bu(e.ParserServiceFactory.A()))
+                            using (var transaction = new ScopedHandle(AppBootstrap.CurrentSession()))
                             {
                                 foreach (var guid in guids)
                                 {
                                     Console.WriteLine(string.Format(StringTable.StringValue072(), guid));
-                                    store.A(e.ParserServiceFactory.A(), guid, false);
+                                    store.ClearObject(AppBootstrap.CurrentSession(), guid, false);
                                 }
 
-                                transaction.a();
+                                transaction.Release();
                             }
                         }
                     }
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue073()))
                     {
-                        var manager = new G.GJ();
+                        var manager = new ListGenRuleService();
                         var valueName = argsOptionList[StringTable.StringValue073()][1];
                         var valueText = argsOptionList[StringTable.StringValue073()][2];
                         var guids = _ResolveGuid(argsOptionList[StringTable.StringValue073()][0], argsOptionList.ContainsKey(StringTable.StringValue071()));
@@ -456,16 +467,16 @@ namespace Configuration
                             foreach (var guid in guids)
                             {
                                 Console.WriteLine(string.Format(StringTable.StringValue074(), guid, valueName));
-                                manager.A(e.ParserServiceFactory.A(), guid, valueName, D.DI.Variable, (object) valueText);
+                                manager.SetEntryValue(AppBootstrap.CurrentSession(), guid, valueName, ColumnDataType.StringType, (object) valueText);
                             }
                         }
                     }
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue075()))
                     {
-                        var manager = new G.GJ();
+                        var manager = new ListGenRuleService();
                         var name = argsOptionList[StringTable.StringValue075()][0];
-                        if (manager.a(e.ParserServiceFactory.A(), F.Fo.ByName, name))
+                        if (manager.RemoveEntry(AppBootstrap.CurrentSession(), SearchScope.Subtree, name))
                         {
                             Console.WriteLine(string.Format(StringTable.StringValue076(), name));
                         }
@@ -477,19 +488,20 @@ namespace Configuration
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue078()))
                     {
-                        // Recursion is the default, and the option turns it off.
+                        // Recursion is the default, and the option turns it off. (The flag is DatabaseExporter's
+                        // compress flag: the export is compressed unless the option is given.)
                         var recursive = !argsOptionList.ContainsKey(StringTable.StringValue079());
-                        var checker = new F.FK();
-                        var progress = new C.CG(new C.CD(_InterpetRow));
-                        checker.A(argsOptionList[StringTable.StringValue078()][0], recursive, progress);
+                        var checker = new DatabaseExporter();
+                        var progress = new ProgressReporter(new ColumnComparison(_InterpetRow));
+                        checker.Export(argsOptionList[StringTable.StringValue078()][0], recursive, progress);
                         _LogProgress(StringTable.StringValue080());
                     }
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue081()))
                     {
-                        var verifier = new F.FL();
-                        var progress = new C.CG(new C.CD(_InterpetRow));
-                        var mode = F.Fk.None;
+                        var verifier = new ConfigImporter();
+                        var progress = new ProgressReporter(new ColumnComparison(_InterpetRow));
+                        var mode = LoadState.Unloaded;
                         if (argsOptionList.ContainsKey(StringTable.StringValue082()))
                         {
                             // Mode names are compared case-insensitively using the invariant
@@ -499,15 +511,15 @@ namespace Configuration
                             var modeName = argsOptionList[StringTable.StringValue082()][0].ToLower(CultureInfo.InvariantCulture);
                             if (modeName == StringTable.StringValue083())
                             {
-                                mode = F.Fk.Full;
+                                mode = LoadState.Loading;
                             }
                             else if (modeName == StringTable.StringValue084())
                             {
-                                mode = F.Fk.Schema;
+                                mode = LoadState.Loaded;
                             }
                             else if (modeName == StringTable.StringValue085())
                             {
-                                mode = F.Fk.Data;
+                                mode = LoadState.Failed;
                             }
                             else if (modeName != StringTable.StringValue059())
                             {
@@ -516,13 +528,13 @@ namespace Configuration
                             }
                         }
 
-                        var verifyResult = verifier.A(argsOptionList[StringTable.StringValue081()][0], mode, progress, argsOptionList.ContainsKey(StringTable.StringValue087()));
+                        var verifyResult = verifier.Import(argsOptionList[StringTable.StringValue081()][0], mode, progress, argsOptionList.ContainsKey(StringTable.StringValue087()));
                         Console.Out.WriteLine(verifyResult.ToString());
                     }
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue088()))
                     {
-                        using (var reportStore = new F.FQ())
+                        using (var reportStore = new ImportSession())
                         {
                             var ignoreErrors = argsOptionList.ContainsKey(StringTable.StringValue089());
                             var genPosJobQueueMask = (string) null;
@@ -531,43 +543,43 @@ namespace Configuration
                                 genPosJobQueueMask = argsOptionList[StringTable.StringValue090()][0];
                             }
 
-                            var genPosJobQueue = new f.fW();
-                            genPosJobQueue.B();
+                            var genPosJobQueue = new ScanGroupRegistry();
+                            genPosJobQueue.Reload();
                             var syncLock = new object();
-                            var genPosSkippedJob = new G.GB(false);
+                            var genPosSkippedJob = new ScanScheduler();
                             var matched = false;
 
                             // With no mask, every job is queued. Otherwise the masks are split on
                             // '|' and matched against both the job name and its formatted id. A
                             // job that matches several masks is queued once for each matching
                             // mask.
-                            foreach (f.fX genPosJobQueueJob in genPosJobQueue)
+                            foreach (ScanJob2 genPosJobQueueJob in genPosJobQueue)
                             {
                                 if (genPosJobQueueMask == null)
                                 {
-                                    genPosSkippedJob.A(new f.fT(genPosJobQueueJob));
+                                    genPosSkippedJob.AddTask(new ScanTracker(genPosJobQueueJob));
                                     matched = true;
                                 }
                                 else
                                 {
                                     foreach (var mask in genPosJobQueueMask.Split('|'))
                                     {
-                                        if (!(B.PatternMatcher.A(mask, genPosJobQueueJob.d()) ||
-                                              B.PatternMatcher.A(mask, genPosJobQueueJob.D().ToString(StringTable.StringValue091()))))
+                                        if (!(Helpers.MatchGlobPattern(genPosJobQueueJob.Name, mask) ||
+                                              Helpers.MatchGlobPattern(genPosJobQueueJob.Id.ToString(StringTable.StringValue091()), mask)))
                                         {
                                             continue;
                                         }
 
                                         try
                                         {
-                                            genPosSkippedJob.A(new f.fT(genPosJobQueueJob));
+                                            genPosSkippedJob.AddTask(new ScanTracker(genPosJobQueueJob));
                                         }
-                                        catch (f.fk ex)
+                                        catch (ScanException ex)
                                         {
                                             // A job that fails to queue is written to the store as
                                             // an error, with its message and formatted exception,
                                             // so the remaining jobs still get queued.
-                                            F.FQ.A(e.ParserServiceFactory.A(), DateTime.Now, F.FP.Error, null, genPosJobQueueJob.D(), Guid.Empty, default(f.fL?), ex.Message, B.ExceptionFormatter.A(ex));
+                                            ImportSession.LogEntry(AppBootstrap.CurrentSession(), DateTime.Now, App.Import.SelectionMode.Additive, null, genPosJobQueueJob.Id, Guid.Empty, null, ex.Message, ExceptionReport.BuildReport(ex));
                                         }
 
                                         matched = true;
@@ -583,7 +595,7 @@ namespace Configuration
                             // Callbacks may arrive concurrently, so the lock serialises
                             // report-store writes, file moves and console output. Jobs that did
                             // not fail are ignored.
-                            genPosSkippedJob.A(typeof(f.fP), null, new G.Ga(delegate(f.fP job)
+                            genPosSkippedJob.AddResultHandler(typeof(ScanResult2), null, new ResultCallback(delegate(ScanResult2 job)
                                                                             {
                                                                                 if (job == null)
                                                                                 {
@@ -592,7 +604,7 @@ namespace Configuration
 
                                                                                 lock (syncLock)
                                                                                 {
-                                                                                    if (job.ScanResultState != f.fo.Failed)
+                                                                                    if (job.ScanResultState != ProcessingStage.Loading)
                                                                                     {
                                                                                         return;
                                                                                     }
@@ -600,15 +612,15 @@ namespace Configuration
                                                                                     var skStr = string.Format(StringTable.StringValue163(), job.Name, job.ErrorDescription);
                                                                                     if (!ignoreErrors)
                                                                                     {
-                                                                                        var dbRes = reportStore.A(job);
+                                                                                        var dbRes = reportStore.EndInsert(reportStore.BeginInsert((ScanResultItem) job, null, null));
 
-                                                                                        if (dbRes.b() is F.Fn)
+                                                                                        if (dbRes.GetError() is App.Import.LicenseException)
                                                                                         {
                                                                                             skStr += StringTable.StringValue164();
                                                                                         }
-                                                                                        else if (dbRes.b() != null)
+                                                                                        else if (dbRes.GetError() != null)
                                                                                         {
-                                                                                            skStr += string.Format(StringTable.StringValue165(), dbRes.b().Message);
+                                                                                            skStr += string.Format(StringTable.StringValue165(), dbRes.GetError().Message);
                                                                                         }
                                                                                         else
                                                                                         {
@@ -617,20 +629,20 @@ namespace Configuration
 
                                                                                         // After reporting, the request file is renamed with
                                                                                         // a suffix when the store returned an error other
-                                                                                        // than F.Fm or F.FN. Otherwise it is deleted. File
+                                                                                        // than ImportException or RejectedResult. Otherwise it is deleted. File
                                                                                         // errors are swallowed so that one file cannot stop
                                                                                         // reporting.
-                                                                                        if (job.ScanRequest.a())
+                                                                                        if (job.ScanRequest.IsRootedPath())
                                                                                         {
                                                                                             try
                                                                                             {
-                                                                                                if (dbRes.b() != null && !(dbRes.b() is F.Fm) && !(dbRes.b() is F.FN))
+                                                                                                if (dbRes.GetError() != null && !(dbRes.GetError() is ImportException) && !(dbRes.GetError() is RejectedResult))
                                                                                                 {
-                                                                                                    File.Move(job.ScanRequest.A(), job.ScanRequest.A() + StringTable.StringValue167());
+                                                                                                    File.Move(job.ScanRequest.GetTarget(), job.ScanRequest.GetTarget() + StringTable.StringValue167());
                                                                                                 }
                                                                                                 else
                                                                                                 {
-                                                                                                    File.Delete(job.ScanRequest.A());
+                                                                                                    File.Delete(job.ScanRequest.GetTarget());
                                                                                                 }
                                                                                             }
                                                                                             catch
@@ -658,22 +670,22 @@ namespace Configuration
                             importFileName = argsOptionList[StringTable.StringValue094()][0];
                         }
 
-                        using (var parser = e.ParserServiceFactory.A(StringTable.StringValue095()))
+                        using (var parser = AppBootstrap.OpenSession(StringTable.StringValue095()))
                         {
-                            // parser.f() and parser.G() bracket the import. If the import throws,
-                            // G() is not reached.
-                            parser.f();
-                            var importer = new F.Fx(parser);
+                            // parser.BeginTransaction() and parser.CommitTransaction() bracket the import.
+                            // If the import throws, CommitTransaction() is not reached.
+                            parser.BeginTransaction();
+                            var importer = new DatabaseImporter(parser);
                             if (string.IsNullOrEmpty(importFileName))
                             {
-                                importer.A(new C.CG(new C.CD(_InterpetRow)));
+                                importer.ImportAll(new ProgressReporter(new ColumnComparison(_InterpetRow)));
                             }
                             else
                             {
-                                importer.A(importFileName, new C.CG(new C.CD(_InterpetRow)));
+                                importer.ImportFile(importFileName, new ProgressReporter(new ColumnComparison(_InterpetRow)));
                             }
 
-                            parser.G();
+                            parser.CommitTransaction();
                         }
                     }
 
@@ -696,43 +708,43 @@ namespace Configuration
                             return;
                         }
 
-                        using (var parser = e.ParserServiceFactory.A(StringTable.StringValue099()))
+                        using (var parser = AppBootstrap.OpenSession(StringTable.StringValue099()))
                         {
-                            using (var store = new F.FQ())
+                            using (var store = new ImportSession())
                             {
                                 // Selects one distinct row per key. Each key's history is then
                                 // purged in its own transaction, so keys already handled stay
                                 // committed if a later key fails.
-                                var selectExpr = new c.RowReturningStatement(new c.cl(new[] { StringTable.StringValue100(), G.Gm.zV }),
-                                                                             new c.cm(G.GN.zY),
+                                var selectExpr = new SelectStatement(new SelectColumnCollection(new[] { StringTable.StringValue100(), RxColumnKeys.ObjectIdKey }),
+                                                                             new DerivedTable(TableNames.DeviceTable),
                                                                              null,
                                                                              null,
-                                                                             new c.ct(new[] { new c.cT(new c.ck(StringTable.StringValue100())) }),
+                                                                             new OrderByList(new[] { new OrderByItem(new ColumnRef(StringTable.StringValue100())) }),
                                                                              null);
                                 selectExpr.Distinct = true;
-                                var postData = parser.B(selectExpr);
+                                var postData = parser.QueryTable(selectExpr);
                                 foreach (DataRow row in postData.Rows)
                                 {
-                                    var rowGuid = (Guid) row[G.Gm.zV];
-                                    var condition = new D.De(D.DE.Equal, new c.ck(G.Gm.zX), new c.cR(rowGuid));
+                                    var rowGuid = (Guid) row[RxColumnKeys.ObjectIdKey];
+                                    var condition = new BinaryExpression(FilterOperator.Equal, new ColumnRef(RxColumnKeys.CompOfKey), new ConstantValue(rowGuid));
                                     // History is ordered by start date, newest first, so the first
                                     // keepCount closed entries are the ones kept. Example: with
                                     // keepCount 2 and closed entries starting on days 5, 4, 3 and
                                     // 1, the entries for days 3 and 1 are removed.
-                                    var historyExpr = D.DO.A(G.GN.zZ, condition, new c.ct(new[] { new c.cT(new c.ck(G.Gm.zv), c.cs.Descending) }));
-                                    using (var transaction = new B.Bu(parser))
+                                    var historyExpr = QueryFactory.CreateSelect(TableNames.ScanTable, condition, new OrderByList(new[] { new OrderByItem(new ColumnRef(RxColumnKeys.ValidFromKey), QueryMode.ModeSecond) }));
+                                    using (var transaction = new ScopedHandle(parser))
                                     {
-                                        var history = parser.B(historyExpr);
+                                        var history = parser.QueryTable(historyExpr);
                                         var datesToRemove = new List<DateTime>();
                                         var closedCount = 0;
                                         foreach (DataRow historyRow in history.Rows)
                                         {
-                                            var startDate = (DateTime) historyRow[G.Gm.zv];
-                                            var endDate = (DateTime) historyRow[G.Gm.zW];
-                                            // Only entries that end before f.fc.XH count as
+                                            var startDate = (DateTime) historyRow[RxColumnKeys.ValidFromKey];
+                                            var endDate = (DateTime) historyRow[RxColumnKeys.ValidToKey];
+                                            // Only entries that end before RecordStore.OpenEndDate count as
                                             // closed. Other entries are never removed and do not
                                             // count toward keepCount.
-                                            if (endDate < f.fc.XH)
+                                            if (endDate < RecordStore.OpenEndDate)
                                             {
                                                 if (closedCount >= keepCount)
                                                 {
@@ -746,10 +758,10 @@ namespace Configuration
                                         Console.WriteLine(StringTable.StringValue101(), datesToRemove.Count, closedCount, row[StringTable.StringValue100()]);
                                         if (datesToRemove.Count > 0)
                                         {
-                                            store.A(parser, rowGuid, datesToRemove);
+                                            store.DeleteScans(parser, rowGuid, datesToRemove);
                                         }
 
-                                        transaction.a();
+                                        transaction.Release();
                                     }
                                 }
                             }
@@ -758,10 +770,10 @@ namespace Configuration
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue103()))
                     {
-                        var progress = new C.CG(new C.CD(_InterpetRow));
-                        using (var parser = e.ParserServiceFactory.A(StringTable.StringValue104()))
+                        var progress = new ProgressReporter(new ColumnComparison(_InterpetRow));
+                        using (var parser = AppBootstrap.OpenSession(StringTable.StringValue104()))
                         {
-                            using (var store = new F.FQ())
+                            using (var store = new ImportSession())
                             {
                                 store.A(parser, progress);
                             }
@@ -770,15 +782,15 @@ namespace Configuration
                 }
                 catch (Exception exception)
                 {
-                    // Any failure in a command is handed to E.Eq instead of propagating, and the
+                    // Any failure in a command is handed to E.ErrorPrinter instead of propagating, and the
                     // finally still shuts the parser service down.
-                    E.Eq.A(exception, false, null);
+                    E.ErrorPrinter.Print(exception, false);
                 }
             }
 
             finally
             {
-                e.ParserServiceFactory.B();
+                AppBootstrap.RegisterServices();
             }
         }
 

@@ -8,7 +8,13 @@ using B;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.Globalization;
-using D;
+using DataAccess;
+using Expressions;
+// The records are the messages of StringLocalizer's message files: a record is a message
+// (ResourceGroup: Key, Values), a field one of its texts (ResourceValue: Filter, Text, Culture).
+using RecordList = Expressions.NamedItemCollection;
+using Record = Expressions.ResourceGroup;
+using RecordField = Expressions.ResourceValue;
 
 namespace Configuration
 {
@@ -42,7 +48,7 @@ namespace Configuration
                         while (!reader.EndOfStream)
                         {
                             var ch = (char)reader.Read();
-                            if (ch == Separators.Close)
+                            if (ch == StringLocalizer.CloseMarker)
                             {
                                 if (capturing)
                                 {
@@ -74,19 +80,19 @@ namespace Configuration
                                         var key = parts[0];
                                         string text = parts[1];
                                         bool exists = false;
-                                        // A field is not added when PatternMatcher matches its key
+                                        // A field is not added when NameComparer matches its key
                                         // to one already on the record, so a repeated key keeps
                                         // the first text.
-                                        foreach (RecordField field in pending.Fields)
+                                        foreach (RecordField field in pending.Values)
                                         {
-                                            if (PatternMatcher.Matches(field.Key, key))
+                                            if (NameComparer.AreEqual(field.Filter, key))
                                             {
                                                 exists = true;
                                             }
                                         }
                                         if (!exists)
                                         {
-                                            pending.Fields.Add(new RecordField { Key = key, Text = text, Note = StringTable.StringValue004() });
+                                            pending.Values.Add(new RecordField { Filter = key, Text = text, Culture = StringTable.StringValue004() });
                                         }
                                         record = pending;
                                         pending = null;
@@ -105,7 +111,7 @@ namespace Configuration
                                         {
                                             firstEntry = false;
                                             var header = new Record(StringTable.StringValue058() + records.Count);
-                                            header.Fields.Add(new RecordField { Text = Path.GetFileName(file) });
+                                            header.Values.Add(new RecordField { Text = Path.GetFileName(file) });
                                             records.Add(header);
                                         }
                                         record = new Record(token);
@@ -114,7 +120,7 @@ namespace Configuration
                                     // An Open that comes straight after a Close starts a second
                                     // bracket. It holds a "key|text" pair that is added to this
                                     // same record, as handled above.
-                                    if (reader.Peek() == Separators.Open)
+                                    if (reader.Peek() == StringLocalizer.OpenMarker)
                                     {
                                         pending = record;
                                     }
@@ -124,16 +130,16 @@ namespace Configuration
                                     if (pending == null)
                                     {
                                         bool hasDefault = false;
-                                        foreach (RecordField field in record.Fields)
+                                        foreach (RecordField field in record.Values)
                                         {
-                                            if (string.IsNullOrEmpty(field.Key))
+                                            if (string.IsNullOrEmpty(field.Filter))
                                             {
                                                 hasDefault = true;
                                             }
                                         }
                                         if (!hasDefault)
                                         {
-                                            record.Fields.Add(new RecordField { Text = record.Name, Note = StringTable.StringValue004() });
+                                            record.Values.Add(new RecordField { Text = record.Key, Culture = StringTable.StringValue004() });
                                         }
                                     }
                                 }
@@ -145,7 +151,7 @@ namespace Configuration
                             {
                                 token = token + ch;
                             }
-                            if (ch != Separators.Open)
+                            if (ch != StringLocalizer.OpenMarker)
                             {
                                 continue;
                             }
@@ -180,36 +186,36 @@ namespace Configuration
             foreach (Record entry in source)
             {
                 var record = entry;
-                if (!record.Name.StartsWith(StringTable.StringValue058()))
+                if (!record.Key.StartsWith(StringTable.StringValue058()))
                 {
-                    var merged = new Record(record.Name);
+                    var merged = new Record(record.Key);
                     result.Add(merged);
                     Record previous = null;
-                    if (existing.Contains(record.Name))
+                    if (existing.Contains(record.Key))
                     {
-                        previous = existing[record.Name];
+                        previous = existing[record.Key];
                     }
-                    foreach (RecordField field in record.Fields)
+                    foreach (RecordField field in record.Values)
                     {
                         bool found = false;
                         if (previous != null)
                         {
                             // Goes over a copy because matched fields are removed from
-                            // previous.Fields inside this loop. If several old fields match, all
+                            // previous.Values inside this loop. If several old fields match, all
                             // of them are added to the merged record.
-                            foreach (RecordField oldField in previous.Fields.ToArray())
+                            foreach (RecordField oldField in previous.Values.ToArray())
                             {
                                 // A matched field keeps its old text and note but takes the key
                                 // from the new scan.
-                                if (PatternMatcher.Matches(oldField.Key, field.Key))
+                                if (NameComparer.AreEqual(oldField.Filter, field.Filter))
                                 {
-                                    merged.Fields.Add(new RecordField
+                                    merged.Values.Add(new RecordField
                                     {
                                         Text = oldField.Text,
-                                        Note = oldField.Note,
-                                        Key = field.Key
+                                        Culture = oldField.Culture,
+                                        Filter = field.Filter
                                     });
-                                    previous.Fields.Remove(oldField);
+                                    previous.Values.Remove(oldField);
                                     found = true;
                                 }
                             }
@@ -218,10 +224,10 @@ namespace Configuration
                         {
                             // A field with no earlier entry gets the given note and a fixed prefix
                             // on its text, which marks it as new.
-                            merged.Fields.Add(new RecordField
+                            merged.Values.Add(new RecordField
                             {
-                                Note = note,
-                                Key = field.Key,
+                                Culture = note,
+                                Filter = field.Filter,
                                 Text = StringTable.StringValue158() + field.Text,
                             });
                         }
@@ -231,14 +237,14 @@ namespace Configuration
                         // Old fields that no scanned key matched are kept but marked. The marker
                         // is added only when the text does not already start with the checked
                         // prefix, so running the merge again does not stack it.
-                        foreach (RecordField leftover in previous.Fields)
+                        foreach (RecordField leftover in previous.Values)
                         {
                             string text = leftover.Text;
                             if (!text.StartsWith(StringTable.StringValue159()))
                             {
                                 text = StringTable.StringValue160() + text;
                             }
-                            merged.Fields.Add(new RecordField { Text = text, Note = leftover.Note, Key = leftover.Key });
+                            merged.Values.Add(new RecordField { Text = text, Culture = leftover.Culture, Filter = leftover.Filter });
                         }
                         existing.Remove(previous);
                     }
@@ -247,32 +253,32 @@ namespace Configuration
                 {
                     // Header records are copied with their text only, because their names depend
                     // on the scan count and are not matched against existing.
-                    var copy = new Record(record.Name);
+                    var copy = new Record(record.Key);
                     result.Add(copy);
-                    foreach (RecordField field in record.Fields)
+                    foreach (RecordField field in record.Values)
                     {
-                        copy.Fields.Add(new RecordField { Text = field.Text });
+                        copy.Values.Add(new RecordField { Text = field.Text });
                     }
                 }
             }
             {
                 var separator = new Record(StringTable.StringValue161());
                 result.Add(separator);
-                separator.Fields.Add(new RecordField { Text = StringTable.StringValue162() });
+                separator.Values.Add(new RecordField { Text = StringTable.StringValue162() });
                 // Whatever is still in existing here was not found by this scan. It is added after
                 // the separator, except for header records.
                 foreach (Record remaining in existing)
                 {
-                    if (remaining.Name.StartsWith(StringTable.StringValue058()))
+                    if (remaining.Key.StartsWith(StringTable.StringValue058()))
                     {
                         continue;
                     }
-                    string name = remaining.Name;
+                    string name = remaining.Key;
                     var added = new Record(name);
                     result.Add(added);
-                    foreach (RecordField field in remaining.Fields)
+                    foreach (RecordField field in remaining.Values)
                     {
-                        added.Fields.Add(new RecordField { Text = field.Text, Note = field.Note, Key = field.Key });
+                        added.Values.Add(new RecordField { Text = field.Text, Culture = field.Culture, Filter = field.Filter });
                     }
                 }
             }

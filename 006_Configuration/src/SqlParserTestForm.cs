@@ -1,14 +1,28 @@
 using B;
 using b;
 using c;
-using D;
+using App.Bootstrap;
+using DataAccess;
+using Sql;
 using System;
 using System.ComponentModel;
 using System.Data;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using e;
+// The form's names for the 004 SQL classes and the 005 panels.
+using ParserService = DataAccess.DbSession;
+using LayoutPanel = App.Filtering.BufferedTableLayoutPanel;
+using OptionsPanel = App.Filtering.DoubleBufferedFlowPanel;
+using SqlParser = Expressions.SqlStatementParser;
+using SqlParseException = Expressions.DataException;
+using SqlStatement = Sql.SqlNode;
+using StatementList = Sql.StatementBlock;
+using PlainSqlStatement = Sql.TextStatement;
+using RowReturningStatement = Sql.SelectStatement;
+using RenderOptions = Sql.SqlOptions;
+using RenderFlags = Sql.ParseOptions;
+using SqlDialect = Sql.ProviderKind;
 
 namespace Configuration
 {
@@ -49,23 +63,26 @@ namespace Configuration
 
 		public SqlParserTestForm()
 		{
-			AppContext.b();
+			DataStore.Register();
 
-			space = ParserServiceFactory.A( "SQL Parser Test" );
+			space = AppBootstrap.OpenSession( "SQL Parser Test" );
 
 			InitializeComponent();
 
 			// The stored settings restore the dialect, SQL text and both check boxes below.
-			this.config = (DeviceQuery)ServiceRegistry<AppContext>.a().A( "user:sqldesigner", typeof( DeviceQuery ) );
+			this.config = (DeviceQuery)Singleton<DataStore>.GetInstance().GetSetting( "user:sqldesigner", typeof( DeviceQuery ) );
 
 			keyStringTypeComboBox.Items.Clear();
 
-			keyStringTypeComboBox.Items.Add( SqlDialect.Null );
-			keyStringTypeComboBox.Items.Add( SqlDialect.Upper );
-			keyStringTypeComboBox.Items.Add( SqlDialect.Lower );
-			keyStringTypeComboBox.Items.Add( SqlDialect.Escaped );
-			keyStringTypeComboBox.Items.Add( SqlDialect.Original );
-			keyStringTypeComboBox.Items.Add( SqlDialect.OriginalWithoutEscaped );
+			// 004's SqlOptions renders for a dialect (ProviderKind); the keyword-case choices the
+			// form listed (Null, Upper, Lower, Escaped, Original, OriginalWithoutEscaped) are not
+			// in it, so the combo lists the dialects.
+			keyStringTypeComboBox.Items.Add( SqlDialect.RenlazaProvider );
+			keyStringTypeComboBox.Items.Add( SqlDialect.MsJetProvider );
+			keyStringTypeComboBox.Items.Add( SqlDialect.MsSqlProvider );
+			keyStringTypeComboBox.Items.Add( SqlDialect.PostgreSqlProvider );
+			keyStringTypeComboBox.Items.Add( SqlDialect.MySqlProvider );
+			keyStringTypeComboBox.Items.Add( SqlDialect.OracleProvider );
 
 			// Must run after the items are added, or the stored dialect is not found in the list.
 			keyStringTypeComboBox.SelectedItem = config.SqlDialect;
@@ -78,7 +95,7 @@ namespace Configuration
 		private SqlStatement ParseStatement( string text )
 		{
 			SqlParser parser = new SqlParser();
-			parser.A( text );
+			parser.Parse( text );
 			return parser.SqlRootNode;
 		}
 
@@ -105,7 +122,7 @@ namespace Configuration
 					StatementList set = (StatementList)stt;
 					for ( int i = 0 ; i < set.Count ; i++ ) {
 						rebuilding.Start();
-						set[i] = this.space.C( set[i] );
+						set[i] = this.space.RewriteStatement( set[i] );
 						rebuilding.Stop();
 					}
 				}
@@ -113,11 +130,11 @@ namespace Configuration
 				bottomDisplay.ForeColor = SystemColors.WindowText;
 				bottomDisplay.BackColor = SystemColors.ButtonFace;
 
-				RenderOptions info = new RenderOptions( (SqlDialect)keyStringTypeComboBox.SelectedItem, RenderFlags.Original );
+				RenderOptions info = new RenderOptions( (SqlDialect)keyStringTypeComboBox.SelectedItem, RenderFlags.Default );
 				info.UseParameter = isUseParameterCheckBox.Checked;
 
 				generating.Start();
-				bottomDisplay.Text = stt.A( info );
+				bottomDisplay.Text = stt.ToSql( info );
 				generating.Stop();
 
 				// The SQL text is saved only after a parse and render that did not throw.
@@ -132,7 +149,7 @@ namespace Configuration
 					bottomDisplay.Text = ex.Message + StringTable.StringValue028() + ((SqlParseException)ex).Position.ToString();
 
 				} else {
-					bottomDisplay.Text = ExceptionFormatter.A( ex );
+					bottomDisplay.Text = ExceptionReport.BuildReport( ex );
 				}
 			}
 		}
@@ -165,8 +182,8 @@ namespace Configuration
 					if ( isSelect ) {
 						DataTable tbl;
 						// The scope is disposed right after the query, before the grid is bound.
-						using ( ServiceRegistry<QueryScope>.a().a() ) {
-							tbl = this.space.B( st );
+						using ( Singleton<ErrorReporter>.GetInstance().CreateBusyCursor() ) {
+							tbl = this.space.QueryTable( st );
 							count = tbl.Rows.Count;
 						}
 						dataGridView.DataSource = tbl;
@@ -178,7 +195,7 @@ namespace Configuration
 							}
 						}
 					} else {
-						this.space.a( st );
+						this.space.ExecuteNonQuery( st );
 					}
 				}
 				sw.Stop();
@@ -191,7 +208,7 @@ namespace Configuration
 				if ( ex is SqlParseException ) {
 					bottomDisplay.Text = ex.Message + StringTable.StringValue028() + ((SqlParseException)ex).Position.ToString();
 				} else {
-					bottomDisplay.Text = ExceptionFormatter.A( ex );
+					bottomDisplay.Text = ExceptionReport.BuildReport( ex );
 				}
 			}
 		}
@@ -213,7 +230,7 @@ namespace Configuration
 
 		protected override void OnClosed( EventArgs e )
 		{
-			ServiceRegistry<AppContext>.a().A( StringTable.StringValue114(), config );
+			Singleton<DataStore>.GetInstance().SetSetting( StringTable.StringValue114(), config );
 			base.OnClosed( e );
 		}
 

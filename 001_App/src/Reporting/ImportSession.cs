@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using App.Bootstrap;
 using App.Catalog;
 using App.Import;
@@ -77,6 +78,37 @@ namespace Reporting
                     connection.ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table.Name), new BinaryExpression(FilterOperator.Equal, new ColumnRef(keyColumn), new ConstantValue(objectId))));
                 }
             }
+        }
+
+        /// <summary>
+        /// Deletes the scans of one object that began at the given dates: from every catalog table
+        /// that keeps history, the object's records whose period starts at one of the dates. (003
+        /// deletes the selected scans of a device with it, 006 purges old scans; both call it A.)
+        /// </summary>
+        public void DeleteScans(DbSession connection, Guid objectId, IEnumerable<DateTime> dates)
+        {
+            foreach (DateTime date in dates)
+            {
+                foreach (TableDefinition table in Singleton<MetadataSchema>.GetInstance().GetTables())
+                {
+                    if (table.KeepsHistory)
+                    {
+                        string keyColumn = table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
+                        SqlCondition condition = QueryFactory.AndConditions(new BinaryExpression(FilterOperator.Equal, new ColumnRef(keyColumn), new ConstantValue(objectId)), new BinaryExpression(FilterOperator.Equal, new ColumnRef(RxColumnKeys.ValidFromKey), new ConstantValue(date)));
+                        connection.ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table.Name), condition));
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Stand-in: a job of the import service over the whole database, reporting progress, that
+        /// is not in the recovered code (its only caller, the Configuration tool's StringValue103
+        /// option, names it A). It refuses.
+        /// </summary>
+        public void A(DbSession connection, ProgressReporter progress)
+        {
+            throw new NotSupportedException();
         }
 
         public IAsyncResult BeginInsert(ScanResultItem item, AsyncCallback callback, object state)

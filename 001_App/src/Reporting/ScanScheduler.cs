@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Threading;
+using App.Catalog;
 
 namespace Reporting
 {
@@ -10,6 +12,15 @@ namespace Reporting
     public class ScanScheduler
     {
         private List<ScanRunner> tasks = new List<ScanRunner>();
+
+        /// <summary>
+        /// Stand-in: the scanning engine handed each result of the given type to the handler. The
+        /// runners scan nothing, so no result comes and the handler is not kept. (006 calls it
+        /// G.GB.A(Type, object, Ga).)
+        /// </summary>
+        public void AddResultHandler(Type resultType, object source, ResultCallback handler)
+        {
+        }
 
         public void AddTask(ScanRunner task)
         {

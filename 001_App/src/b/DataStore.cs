@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using App.Storage.Xml;
 using DataAccess;
 using Microsoft.Win32;
+using Sql;
 
 namespace b
 {
@@ -26,6 +27,19 @@ namespace b
         private string directory;
 
         /// <summary>
+        /// Makes the store the program's settings service (Singleton&lt;DataStore&gt;) before the
+        /// other services are set up, so settings can be read first. AppBootstrap.RunWithMode sets
+        /// the same store up again. (006 calls it B.AppContext.b.)
+        /// </summary>
+        public static void Register()
+        {
+            if (!Singleton<DataStore>.IsCreated)
+            {
+                Singleton<DataStore>.SetFactory(() => new DataStore(StringTable.bb(), StringTable.gg()));
+            }
+        }
+
+        /// <summary>
         /// The settings live in the product folder under the sub-folder given as location.
         /// </summary>
         public DataStore(string productName, string location)
@@ -34,14 +48,17 @@ namespace b
         }
 
         /// <summary>
-        /// Returns null when the setting was never stored.
+        /// Returns null when a text setting was never stored. (Mended: a setting of a value type or
+        /// of a type with a default constructor that was never stored is a new instance of its type,
+        /// as the callers read the connection settings and the SQL parser test form's settings
+        /// without a null check.)
         /// </summary>
         public object GetSetting(string key, Type type)
         {
             string file = GetSettingFile(key);
             if (!File.Exists(file))
             {
-                return null;
+                return type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
             }
             using (XmlReader reader = XmlReader.Create(file))
             {
