@@ -546,6 +546,8 @@ namespace Configuration
                             var genPosJobQueue = new ScanGroupRegistry();
                             genPosJobQueue.Reload();
                             var syncLock = new object();
+                            // (The scanning engine was made with a flag, false here; the stand-in
+                            // ScanScheduler has no such setting.)
                             var genPosSkippedJob = new ScanScheduler();
                             var matched = false;
 
@@ -604,6 +606,8 @@ namespace Configuration
 
                                                                                 lock (syncLock)
                                                                                 {
+                                                                                    // A failed scan's state (f.fo.Failed) is read as ProcessingStage.Loading,
+                                                                                    // one of the two states ScanManager discards; which one is not known.
                                                                                     if (job.ScanResultState != ProcessingStage.Loading)
                                                                                     {
                                                                                         return;
