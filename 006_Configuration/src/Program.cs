@@ -27,8 +27,8 @@ namespace Configuration
         private static bool _isNoGUI;
 
         /// <summary>
-        /// Progress callback wrapped in a ColumnComparison for long-running checks and imports. It only renders
-        /// the row and returns false in both paths.
+        /// Progress callback wrapped in a ColumnComparison for long-running checks and imports. It
+        /// only renders the row and returns false in both paths.
         /// </summary>
         private static bool _InterpetRow(int rowIndex, string key, string value)
         {
@@ -488,8 +488,9 @@ namespace Configuration
 
                     if (argsOptionList.ContainsKey(StringTable.StringValue078()))
                     {
-                        // Recursion is the default, and the option turns it off. (The flag is DatabaseExporter's
-                        // compress flag: the export is compressed unless the option is given.)
+                        // Recursion is the default, and the option turns it off. (The flag is
+                        // DatabaseExporter's compress flag: the file is compressed unless the
+                        // option is given.)
                         var recursive = !argsOptionList.ContainsKey(StringTable.StringValue079());
                         var checker = new DatabaseExporter();
                         var progress = new ProgressReporter(new ColumnComparison(_InterpetRow));
