@@ -25,7 +25,7 @@ namespace Inventory.Tests
     /// run alone; the settings are kept in a folder of their own.
     /// </summary>
     [Collection("Configuration tool")]
-    public class ConfigurationToolTests
+    public class ConfigurationToolTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
@@ -34,6 +34,11 @@ namespace Inventory.Tests
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
             Singleton<DataStore>.Reset();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
         }
 
         private static string[] Run(params string[] args)
