@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using App.Bootstrap;
+using b;
 using DataAccess;
 using Sql;
 using Xunit;
@@ -31,12 +32,14 @@ namespace Inventory.Tests
         static AppServices()
         {
             Directory.CreateDirectory(Folder);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, "config"));
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "registry"));
         }
 
         public static void Start(DatabaseManager project)
         {
+            // Other tests point the settings folder elsewhere; each start takes this one again.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, "config"));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "registry"));
+            Singleton<DataStore>.Reset();
             AppBootstrap.RegisterServices();
             AppBootstrap.RunWithMode(true);
             if (project != null)
