@@ -54,6 +54,7 @@ namespace Inventory.Tests
             start.UseShellExecute = false;
             start.RedirectStandardOutput = arguments.StartsWith("cookie");
             start.EnvironmentVariables["INVENTORY_WEB_DIR"] = dir;
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(dir, "config");
             using (Process process = Process.Start(start))
             {
                 string output = start.RedirectStandardOutput ? process.StandardOutput.ReadToEnd() : null;
