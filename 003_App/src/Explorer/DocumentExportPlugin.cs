@@ -7,76 +7,96 @@ namespace App.Explorer {
     using System.Linq;
     using System.Text;
     using System.Xml;
-    using F;
-    using b;
-    using c;
-    using e;
-    using f;
+    using System.Windows.Forms;
+    using App.Bootstrap;
+    using App.Import;
+    using App.Storage.Xml;
+    using Reporting;
+    using Sql;
+    using ActionContext = App.Import.ITreeView;
+    using CommandBase = App.Import.ProviderBase;
+    using CommandContext = App.Import.RuleNode;
+    using ConfirmDialog = b.ErrorReporter;
+    using CsvExporter = Reporting.ReportPrinter;
+    using DataRow2 = App.Bootstrap.INode;
+    using DialogFlags = System.Windows.Forms.MessageBoxButtons;
+    using DialogIcon = System.Windows.Forms.MessageBoxIcon;
+    using Executor = App.Bootstrap.TemplateProcessor;
+    using IExporter = Reporting.ff;
+    using ItemFormatter = Reporting.CsvWriter;
+    using LicenseState = App.Storage.Xml.Helpers;
+    using ItemKind = App.Import.TreeIconKind;
+    using MenuContainer = App.Import.GroupNode;
+    using ResourceHelper = App.Bootstrap.AppBootstrap;
+    using TextExporter = Reporting.ReportGenerator;
 	/// <summary>
 	/// Adds save, export and report commands to the item menu, and turns a matching command key
 	/// into a print command.
 	/// </summary>
 	public class DocumentExportPlugin : CommandBase {
 		public DocumentExportPlugin() { }
-		public override string KeyPrefix {
+		public string KeyPrefix {
 			get {
 				return Resources.BD();
 			}
 		}
-		public override void a() {
-			base.a();
+		public override string GetName() {
+			return this.KeyPrefix;
 		}
-        public override void A(XmlElement element, MenuContainer menu, EntryCallback<string, CommandContext> createEntry) {
+		public override void Initialize() {
+			base.Initialize();
+		}
+        public override void Process(XmlElement element, MenuContainer menu, App.Storage.Xml.Converter<string, CommandContext> createEntry) {
 			CommandContext exportEntry = createEntry.Invoke(this.KeyPrefix + Resources.Bd());
-			exportEntry.A(Resources.BE() + ResourceHelper.A(Resources.Be()));
+			exportEntry.A(Resources.BE() + ResourceHelper.FormatText(Resources.Be()));
 			exportEntry.B(exportEntry.A());
-			exportEntry.A(new CommandContext.CommandCallback(this.ExportDocument));
+			exportEntry.A(new CommandContext.RuleHandler(this.ExportDocument));
 			exportEntry.A(Resources.BF(), null);
 			menu.A().Add(exportEntry);
 			CommandContext headerEntry = createEntry.Invoke(this.KeyPrefix + Resources.Bf());
-			headerEntry.A(Resources.BG() + ResourceHelper.A(Resources.Be()));
+			headerEntry.A(Resources.BG() + ResourceHelper.FormatText(Resources.Be()));
 			headerEntry.B(headerEntry.A());
-			headerEntry.A(new CommandContext.CommandCallback(this.ExportWithHeader));
+			headerEntry.A(new CommandContext.RuleHandler(this.ExportWithHeader));
 			headerEntry.A(Resources.Bg(), null);
 			menu.A().Add(headerEntry);
 			CommandContext reportEntry = createEntry.Invoke(this.KeyPrefix + Resources.BH());
-			reportEntry.A(Resources.Bh() + ResourceHelper.A(Resources.Be()));
+			reportEntry.A(Resources.Bh() + ResourceHelper.FormatText(Resources.Be()));
 			reportEntry.B(reportEntry.A());
-			reportEntry.A(new CommandContext.CommandCallback(this.ExportReport));
+			reportEntry.A(new CommandContext.RuleHandler(this.ExportReport));
 			reportEntry.A(Resources.BI(), null);
 			menu.A().Add(reportEntry);
 			CommandContext saveEntry = createEntry.Invoke(this.KeyPrefix + Resources.Bi());
-			saveEntry.A(Resources.BJ() + ResourceHelper.A(Resources.Be()));
+			saveEntry.A(Resources.BJ() + ResourceHelper.FormatText(Resources.Be()));
 			saveEntry.B(saveEntry.A());
 			// A single selected item is marked Single, anything else Multiple; this is read from
 			// the selection at menu build time.
 			saveEntry.A(saveEntry.D().Count == 1 ? ItemKind.Single : ItemKind.Multiple);
-			saveEntry.A(new CommandContext.CommandCallback(this.SaveDocument));
+			saveEntry.A(new CommandContext.RuleHandler(this.SaveDocument));
 			saveEntry.A(Resources.Bj(), null);
 			menu.A().Add(saveEntry);
 		}
 		public bool SaveDocument(CommandContext context, ActionContext action) {
 			try {
 				string fileName = DocumentExportPlugin.BuildFileName(context.D());
-				DialogResult result = ServiceLocator<ConfirmDialog>.a().A(ref fileName, ResourceHelper.A(Resources.BK()), Resources.Bk(), true);
+				DialogResult result = Singleton<ConfirmDialog>.GetInstance().A(ref fileName, ResourceHelper.FormatText(Resources.BK()), Resources.Bk(), true);
 				if (result == DialogResult.OK) {
 					// The file is overwritten, not appended, and written in the system default
 					// ANSI code page rather than UTF-8.
 					using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.Default)) {
 						// Only the first selected item is written, even when several are selected.
 						ItemFormatter formatter = new ItemFormatter(context.D()[0]);
-						formatter.A(writer);
+						formatter.WriteCsv(writer);
 					}
 				}
 				// Returns true whether the dialog was confirmed or cancelled; only an IOException
 				// is reported to the user, other exceptions propagate.
 				return true;
 			} catch (IOException ex) {
-				ServiceLocator<ConfirmDialog>.a().A(ex, Resources.BL());
+				Singleton<ConfirmDialog>.GetInstance().A(ex, Resources.BL());
 				return true;
 			}
 		}
-		public override CommandContext A(CommandContext context, bool flag) {
+		public override CommandContext Resolve(CommandContext context, bool flag) {
 			// The key is compared in lower case with the invariant culture, so matching does not
 			// depend on the user's locale.
 			string lowered = context.a().ToLower(CultureInfo.InvariantCulture);
@@ -85,7 +105,7 @@ namespace App.Explorer {
 				context.A(Resources.BM());
 				context.B(Resources.Bm());
 				context.A(Resources.BN(), null);
-				context.A(new CommandContext.CommandCallback(this.PrintDocument));
+				context.A(new CommandContext.RuleHandler(this.PrintDocument));
 			} else {
 				// Returning null tells the caller this plugin does not handle the key.
 				return null;
@@ -96,13 +116,13 @@ namespace App.Explorer {
 			// Without an installed printer the user gets a warning and the command reports failure
 			// instead of trying to print.
 			if (PrinterSettings.InstalledPrinters.Count == 0) {
-				ServiceLocator<ConfirmDialog>.a().A(Resources.Bn(), Resources.BO(), DialogFlags.None, DialogIcon.Warning);
+				Singleton<ConfirmDialog>.GetInstance().A(Resources.Bn(), Resources.BO(), DialogFlags.OK, DialogIcon.Warning);
 				return false;
 			}
             List<DataRow2> rows = DocumentExportPlugin.CollectRows(context);
 			string fileName = DocumentExportPlugin.BuildFileName(context.D());
 			IExporter exporter = new CsvExporter();
-            exporter.A(rows, fileName, null);
+            exporter.Print(rows, fileName, null);
 			return true;
 		}
 		public bool ExportDocument(CommandContext context, ActionContext action) {
@@ -116,9 +136,9 @@ namespace App.Explorer {
             string fileName = DocumentExportPlugin.BuildFileName(context.D());
 			DialogResult result;
 			if (withHeader) {
-				result = ServiceLocator<ConfirmDialog>.a().A(ref fileName, ResourceHelper.A(Resources.Bo()), Resources.BP(), true);
+				result = Singleton<ConfirmDialog>.GetInstance().A(ref fileName, ResourceHelper.FormatText(Resources.Bo()), Resources.BP(), true);
 			} else {
-				result = ServiceLocator<ConfirmDialog>.a().A(ref fileName, ResourceHelper.A(Resources.Bp()), Resources.BQ(), true);
+				result = Singleton<ConfirmDialog>.GetInstance().A(ref fileName, ResourceHelper.FormatText(Resources.Bp()), Resources.BQ(), true);
 			}
 			// A cancelled dialog returns false and nothing is written.
 			if (result != DialogResult.OK) {
@@ -126,24 +146,24 @@ namespace App.Explorer {
 			}
 			TextExporter exporter = new TextExporter();
 			// The confirmed file name is passed twice, once in each of the two name arguments.
-			exporter.A(rows, fileName, fileName, null);
+			exporter.Generate(rows, fileName, fileName, null);
 			return true;
 		}
 		public bool ExportReport(CommandContext context, ActionContext action) {
 			string fileName = DocumentExportPlugin.BuildFileName(context.D());
-			DialogResult result = ServiceLocator<ConfirmDialog>.a().A(ref fileName, ResourceHelper.A(Resources.Bq()), Resources.BR(), true);
+			DialogResult result = Singleton<ConfirmDialog>.GetInstance().A(ref fileName, ResourceHelper.FormatText(Resources.Bq()), Resources.BR(), true);
 			if (result == DialogResult.OK) {
 				IExporter exporter = new CsvExporter();
 				// The second argument is rebuilt from the selection, so it ignores any name the
 				// user typed; only the last argument carries the confirmed name.
-				exporter.A(context.D(), DocumentExportPlugin.BuildFileName(context.D()), fileName);
+				exporter.Print(context.D(), DocumentExportPlugin.BuildFileName(context.D()), fileName);
 			}
 			return true;
 		}
 		private static List<DataRow2> CollectRows(CommandContext context) {
 			IDictionary<DataRow2, IList<DataRow2>> groups = DocumentExportPlugin.GroupByParent(context.D());
             List<DataRow2> rows = new List<DataRow2>();
-			bool markRows = LicenseState.B(context.e().GetAttribute(Resources.Br()));
+			bool markRows = LicenseState.ToBoolean(context.e().GetAttribute(Resources.Br()));
 			// Groups come out in dictionary order, so rows with the same parent stay together but
 			// group order is not guaranteed.
 			foreach (KeyValuePair<DataRow2, IList<DataRow2>> group in groups) {
@@ -194,19 +214,19 @@ namespace App.Explorer {
 				}
 				object value = row.A(column);
 				if (value != null) {
-					name = Executor.A(value, Resources.Bs());
+					name = Executor.FormatValue(value, Resources.Bs());
 				}
 				// With several items the name spans the first and last row, e.g. first value 10
 				// and last 42 give "10", separator, "42".
 				if (items.Count > 1) {
 					row = items[items.Count - 1];
 					value = row.A(column);
-					name = name + Resources.BT() + Executor.A(value, Resources.Bs());
+					name = name + Resources.BT() + Executor.FormatValue(value, Resources.Bs());
 				}
 			}
 			// The result is passed through with an underscore, so an empty selection still yields
 			// a name from an empty string.
-			return LicenseState.A(name, '_');
+			return LicenseState.ReplaceInvalidFileNameChars(name, '_');
 		}
 	}
 }

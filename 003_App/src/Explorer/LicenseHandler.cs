@@ -1,10 +1,18 @@
 using System;
 using System.Globalization;
 using System.Text;
-using F;
-using b;
-using c;
-using e;
+using App.Bootstrap;
+using App.Import;
+using Sql;
+using ActionContext = App.Import.ITreeView;
+using ColumnInfo = App.Bootstrap.SortColumn;
+using CommandBase = App.Import.ProviderBase;
+using CommandContext = App.Import.RuleNode;
+using CommandValue = App.Import.LabelHolder;
+using ConfirmDialog = b.ErrorReporter;
+using Connector = App.Bootstrap.DataNode;
+using DataRow2 = App.Bootstrap.INode;
+using Executor = App.Bootstrap.TemplateProcessor;
 
 namespace App.Explorer
 {
@@ -14,17 +22,17 @@ namespace App.Explorer
         {
         }
 
-        public override string GetDisplayName()
+        public override string GetName()
         {
             return Resources.A();
         }
 
-        public override void Refresh()
+        public override void Initialize()
         {
-            base.Refresh();
+            base.Initialize();
         }
 
-        public override void HandleArguments(ActionContext component,
+        public override void Apply(ActionContext component,
                                              string[] arguments)
         {
             if (arguments != null)
@@ -45,7 +53,7 @@ namespace App.Explorer
                         string licenseKey = argument.Substring(3);
                         new Connector();
 
-                        ServiceLocator<Executor>.a().A(component,
+                        Singleton<Executor>.GetInstance().CallProvider(component,
                                                        Resources.b(),
                                                        Resources.C(),
                                                        new object[] { licenseKey });
@@ -55,11 +63,11 @@ namespace App.Explorer
 
             // The base handler still sees the full argument list, including the license-key
             // arguments already consumed here.
-            base.HandleArguments(component,
+            base.Apply(component,
                                  arguments);
         }
 
-        public override CommandContext BuildCommand(CommandContext node,
+        public override CommandContext Resolve(CommandContext node,
                                                     bool isPrimary)
         {
             // The command name is lowered with the invariant culture so the comparisons below do
@@ -118,7 +126,7 @@ namespace App.Explorer
 
             // The callback is attached only after one of the known branches has configured the
             // node.
-            node.A(new CommandContext.CommandCallback(ExecuteCommand));
+            node.A(new CommandContext.RuleHandler(ExecuteCommand));
 
             return node;
         }
@@ -136,7 +144,7 @@ namespace App.Explorer
 
             if (value == Resources.D())
             {
-                using (IDisposable query = ServiceLocator<ConfirmDialog>.a().a())
+                using (IDisposable query = Singleton<ConfirmDialog>.GetInstance().a())
                 {
                     // The columns are taken from the first selected row, so every row is written
                     // with that row's column layout; an empty selection would fail here.
@@ -146,7 +154,7 @@ namespace App.Explorer
 
                     // When this flag bit is set, the header line of column names is left out and
                     // only the data rows are copied.
-                    if (((int)ServiceLocator<ConfirmDialog>.a().b() & 65536) == 0)
+                    if (((int)Singleton<ConfirmDialog>.GetInstance().b() & 65536) == 0)
                     {
                         foreach (ColumnInfo selector in systemModel.E())
                         {
@@ -176,7 +184,7 @@ namespace App.Explorer
                         }
                     }
 
-                    ServiceLocator<ConfirmDialog>.a().a(builder.ToString());
+                    Singleton<ConfirmDialog>.GetInstance().a(builder.ToString());
 
                     return true;
                 }

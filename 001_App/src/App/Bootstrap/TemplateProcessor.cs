@@ -104,6 +104,12 @@ namespace App.Bootstrap
                 Array.Sort(files, TemplateProcessor.CompareFileNames);
                 LoadPlugins(files);
             }
+            else
+            {
+                // Without the installation directory the providers built into this library are
+                // still loaded.
+                LoadPlugins(new FileInfo[0]);
+            }
         }
 
         /// <summary>
@@ -115,6 +121,16 @@ namespace App.Bootstrap
         {
             Assembly assembly;
             ProviderBase provider;
+
+            // The command handlers (003) shipped as a plugin assembly of their own and are built
+            // into this library now, so its own concrete providers are added first.
+            foreach (Type type in typeof(ProviderBase).Assembly.GetExportedTypes())
+            {
+                if (typeof(ProviderBase).IsAssignableFrom(type) && !type.IsAbstract)
+                {
+                    providers.Add((ProviderBase)Activator.CreateInstance(type));
+                }
+            }
 
             foreach (FileInfo file in files)
             {
@@ -356,7 +372,7 @@ namespace App.Bootstrap
         /// handles the node; it must take a RuleNode and a bool and return a RuleNode. With no such
         /// method, the provider's Resolve is used.
         /// </summary>
-        private RuleNode ResolveWithHandler(string providerName, RuleNode node, bool creationMode)
+        internal RuleNode ResolveWithHandler(string providerName, RuleNode node, bool creationMode)
         {
             object entry;
             ProviderBase provider;

@@ -34,7 +34,17 @@ namespace App.Import
         Group = 4,
         User = 5,
         Script = 6,
-        Unknown = 7
+        Unknown = 7,
+        // The menu states as the 003 command handlers name them. Which value each name stood for
+        // is not recorded; they are matched to the template's visibility cases in
+        // TemplateProcessor.ParseNodes by role, Normal being the state a RuleNode starts in.
+        Normal = Folder,
+        Single = Database,
+        Multiple = Computer,
+        None = Device,
+        Checked = Group,
+        Disabled = User,
+        Enabled = Unknown
     }
 
     /// <summary>
