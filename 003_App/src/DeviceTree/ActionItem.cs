@@ -123,8 +123,8 @@ namespace App.DeviceTree
 			{
 				// Resolves the catalog on every read, so each call renders a new 16x16 bitmap that
 				// the caller owns and should dispose.
-				C.IconCatalog catalog = c.ServiceLocator<C.IconCatalog>.Resolve().Find(Icon);
-				return catalog.Render(16, 16);
+				Reporting.ImageSource catalog = Sql.Singleton<Reporting.ImageStore>.Resolve().GetImage(Icon);
+				return catalog.ToBitmap2(16, 16);
 			}
 		}
 	}

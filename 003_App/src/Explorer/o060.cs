@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
-using B;
-using D;
-using F;
-using b;
-using d;
+using App.Import;
+using App.Storage.Xml;
+using DataAccess;
+using Mapping;
+using Column = Expressions.ColumnMapAttribute;
+using CommandCollection = App.Import.DocumentRepository;
+using CommandItem = App.Import.Document;
+using DataSession = DataAccess.DbSession;
 
 namespace App.Explorer
 {
-    public class ProductTable : DataTable2<Guid,
+    public class ProductTable : MappedCollection<Guid,
                                            Product>
     {
         /// <summary>
@@ -104,7 +107,7 @@ namespace App.Explorer
         }
     }
 
-    public class LicensePackTable : DataTable2<Guid,
+    public class LicensePackTable : MappedCollection<Guid,
                                                LicensePack>
     {
         public LicensePackTable(DataSession session) : base(session, "RL_LICENSEPACKS")
@@ -118,9 +121,9 @@ namespace App.Explorer
         protected override void RemoveItem(int index)
         {
             LicensePack data = this[index];
-            CommandCollection licensePackRules = new CommandCollection(this.lK);
+            CommandCollection licensePackRules = new CommandCollection(this.connection);
 
-            licensePackRules.A(Resources.ah(),
+            licensePackRules.LoadWhere(Resources.ah(),
                                data.Id,
                                null);
 
@@ -128,7 +131,7 @@ namespace App.Explorer
 
             // Runs after the list is cleared and before the base removal, so the dependent rows go
             // away first.
-            licensePackRules.C();
+            licensePackRules.SaveChanges();
 
             // The pack itself is removed only after its dependent rows are handled.
             base.RemoveItem(index);
@@ -142,23 +145,25 @@ namespace App.Explorer
     {
         /// <summary>
         /// These selectors map lookup pairs to their keys; each one returns the pair's Key
-        /// unchanged.
+        /// unchanged. Mended: nothing created the four lookup collections (SeedCatalog reads
+        /// them); each is now created with its key helper, and stays empty: what filled them is
+        /// not in the recovered code.
         /// </summary>
-        public static KeySelector<Guid,
+        public static CloneableKeyedCollection<Guid,
                                   KeyValuePair<Guid,
-                                               string>> IdKeySelector;
+                                               string>> IdKeySelector = new CloneableKeyedCollection<Guid, KeyValuePair<Guid, string>>(SelectIdKey);
 
-        public static KeySelector<Guid,
+        public static CloneableKeyedCollection<Guid,
                                   KeyValuePair<Guid,
-                                               string>> ProductKeySelector;
+                                               string>> ProductKeySelector = new CloneableKeyedCollection<Guid, KeyValuePair<Guid, string>>(SelectProductKey);
 
-        public static KeySelector<Guid,
+        public static CloneableKeyedCollection<Guid,
                                   KeyValuePair<Guid,
-                                               string>> TypeKeySelector;
+                                               string>> TypeKeySelector = new CloneableKeyedCollection<Guid, KeyValuePair<Guid, string>>(SelectTypeKey);
 
-        public static KeySelector<int,
+        public static CloneableKeyedCollection<int,
                                   KeyValuePair<int,
-                                               string>> AmountKeySelector;
+                                               string>> AmountKeySelector = new CloneableKeyedCollection<int, KeyValuePair<int, string>>(SelectAmountKey);
 
         private Guid id;
         private Guid productId;
@@ -676,7 +681,7 @@ namespace App.Explorer
     /// The table is keyed by the composite rule key, so a given software entry and product can
     /// appear together only once.
     /// </summary>
-    public class SoftwareRuleTable : DataTable2<SoftwareRule.SoftwareRuleKey,
+    public class SoftwareRuleTable : MappedCollection<SoftwareRule.SoftwareRuleKey,
                                                 SoftwareRule>
     {
         public SoftwareRuleTable(DataSession session) : base(session, "RL_SOFTWARERULES")
@@ -687,7 +692,7 @@ namespace App.Explorer
     /// <summary>
     /// Keyed by product and device, which stops a product being assigned twice to the same device.
     /// </summary>
-    public class AssignedLicenseTable : DataTable2<AssignedLicense.AssignmentKey,
+    public class AssignedLicenseTable : MappedCollection<AssignedLicense.AssignmentKey,
                                                    AssignedLicense>
     {
         public AssignedLicenseTable(DataSession session) : base(session, "RL_ASSIGNEDLICENSES")
