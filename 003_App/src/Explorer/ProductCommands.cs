@@ -1,14 +1,51 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using B;
-using C;
-using D;
-using F;
-using b;
-using c;
-using d;
-using e;
+using System.Windows.Forms;
+using App.Bootstrap;
+using App.Import;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Mapping;
+using Reporting;
+using Sql;
+using ActionContext = App.Import.ITreeView;
+using CellName = Sql.ColumnRef;
+using CellOwner = Sql.TableIdentifier;
+using CellText = Sql.SqlDataSource;
+using CellValue = Sql.SqlNode;
+using CellWrapper = Sql.ConstantValue;
+using CommandAttribute = App.Bootstrap.HandlerAttribute;
+using CommandBase = App.Import.ProviderBase;
+using CommandCollection = App.Import.DocumentRepository;
+using CommandContext = App.Import.RuleNode;
+using CommandItem = App.Import.Document;
+using ConfirmDialog = b.ErrorReporter;
+using Connector = App.Bootstrap.DataNode;
+using DataRow2 = App.Bootstrap.INode;
+using DataSession = DataAccess.DbSession;
+using DataSession2 = DataAccess.ScopedHandle;
+using DialogFlags = System.Windows.Forms.MessageBoxButtons;
+using DialogIcon = System.Windows.Forms.MessageBoxIcon;
+using DialogOptions = System.Windows.Forms.MessageBoxDefaultButton;
+using Executor = App.Bootstrap.TemplateProcessor;
+using FilterExpression = Expressions.BinaryExpression;
+using FilterFactory = Expressions.QueryFactory;
+using ItemKind = App.Import.TreeIconKind;
+using LicenseState = App.Storage.Xml.Helpers;
+using RefreshMode = App.Import.RefreshOptions;
+using ResourceHelper = App.Bootstrap.AppBootstrap;
+using ResultKind = Expressions.ColumnDataType;
+using ResultRow = Expressions.WhenThenClause;
+using ResultTableEntry = Expressions.CaseExpression;
+using ResultView = Expressions.PredicateGroup;
+using SaveAction = Reporting.Callback;
+using SettingEntry = Expressions.StringLocalizer;
+using SettingsReader = App.Import.ProfileSettings;
+using TextMatcher = App.Storage.Xml.Helpers;
+using ValueGetter = Mapping.ValueFormatter;
+using ValueSetter = Mapping.MessageHandler;
 
 namespace App.Explorer {
     public class ProductCommands : CommandBase {
@@ -27,12 +64,16 @@ namespace App.Explorer {
         private static ValueGetter packGetter;
         private static ValueSetter packSetter;
 
-        public override string DisplayName {
+        public string DisplayName {
             get { return Resources.ProductsTitle(); }
         }
 
-        public override void SeedCatalog() {
-            base.SeedCatalog();
+        public override string GetName() {
+            return this.DisplayName;
+        }
+
+        public override void Initialize() {
+            base.Initialize();
             ResultView view;
             ResultTableEntry entry;
             string[] names = new string[] {
@@ -46,19 +87,19 @@ namespace App.Explorer {
                 // The amount lookup is keyed by int. The other three are keyed by Guid.
                 if (name == Resources.AmountLookupName()) {
                     foreach (KeyValuePair<int, string> keyValuePair in LicensePack.AmountKeySelector)
-                        ((ResultCollection<ResultRow>)view).Add(new ResultRow((CellValue)new CellWrapper(keyValuePair.Key), (CellText)new CellWrapper(keyValuePair.Value)));
+                        ((StatementCollection<ResultRow>)view).Add(new ResultRow((CellValue)new CellWrapper(keyValuePair.Key), (CellText)new CellWrapper(keyValuePair.Value)));
                 }
                 else {
                     // Any name other than the product or id lookup falls through to the type
                     // selector.
                     IEnumerable<KeyValuePair<Guid, string>> lookup = name == Resources.ProductLookupName() ? LicensePack.ProductKeySelector : (name == Resources.IdLookupName() ? LicensePack.IdKeySelector : LicensePack.TypeKeySelector);
                     foreach (KeyValuePair<Guid, string> keyValuePair in lookup)
-                        ((ResultCollection<ResultRow>)view).Add(new ResultRow((CellValue)new CellWrapper(keyValuePair.Key), (CellText)new CellWrapper(keyValuePair.Value)));
+                        ((StatementCollection<ResultRow>)view).Add(new ResultRow((CellValue)new CellWrapper(keyValuePair.Key), (CellText)new CellWrapper(keyValuePair.Value)));
                 }
-                entry = new ResultTableEntry((CellText)new CellName((CellOwner)null, name), view, (CellText)new CellWrapper((object)null, ResultKind.Lookup));
+                entry = new ResultTableEntry((CellText)new CellName((CellOwner)null, name), view, (CellText)new CellWrapper((object)null, ResultKind.NullType));
                 // Each table is stored on the root node under prefix + lookup name + name key, so
                 // later lookups find it by that composed key.
-                ServiceLocator<Executor>.Get().RootNode().SetValue(Resources.LookupKeyPrefix() + name + Resources.NameKey(), (object)entry);
+                Singleton<Executor>.GetInstance().GetRoot().SetValue(Resources.LookupKeyPrefix() + name + Resources.NameKey(), (object)entry);
             }
             // Settings are reloaded every time the catalog is seeded.
             LoadSettings();
@@ -67,87 +108,87 @@ namespace App.Explorer {
         public static void LoadSettings() {
             SettingsReader reader = new SettingsReader(Resources.SettingsSection());
             foreach (char letter in Resources.SettingLetters()) {
-                string value = reader.Read(Resources.SettingKeyPrefix() + letter + Resources.SettingKeySuffix(), null);
-                ServiceLocator<SettingEntry>.Get().Set(Resources.SettingEntryPrefix() + letter, value);
+                string value = reader.GetValue(Resources.SettingKeyPrefix() + letter + Resources.SettingKeySuffix(), null);
+                Singleton<SettingEntry>.GetInstance().SetStringValue(Resources.SettingEntryPrefix() + letter, value);
                 // The variant entry is the value with the suffix appended, for example "X" becomes
                 // "X" plus suffix. A null or empty value is stored unchanged, so the variant is
                 // empty too.
-                ServiceLocator<SettingEntry>.Get().Set(Resources.SettingEntryPrefix() + letter + Resources.SettingVariantSuffix(), !string.IsNullOrEmpty(value) ? value + Resources.SettingVariantSuffix() : value);
+                Singleton<SettingEntry>.GetInstance().SetStringValue(Resources.SettingEntryPrefix() + letter + Resources.SettingVariantSuffix(), !string.IsNullOrEmpty(value) ? value + Resources.SettingVariantSuffix() : value);
             }
         }
 
-        public override CommandContext BuildNewItems(CommandContext command, bool checkOnly) {
+        public override CommandContext Resolve(CommandContext command, bool checkOnly) {
             return null;
         }
 
         [Command("newproduct")]
         [Command("newproductfolder")]
         public CommandContext NewProduct(CommandContext command, bool checkOnly) {
-            Guid? softwareId = (Guid?)command.SelectedRows()[0].GetValue(Resources.SoftwareIdColumn());
-            bool isFolder = LicenseState.IsSet(command.SelectedRows()[0].GetValue(Resources.IsFolderColumn()));
+            Guid? softwareId = (Guid?)command.Items()[0].GetValue(Resources.SoftwareIdColumn());
+            bool isFolder = LicenseState.ToBoolean(command.Items()[0].GetValue(Resources.IsFolderColumn()));
             // A new folder needs exactly one selected row, and that row must itself be a folder.
-            if (command.CommandName() == Resources.NewFolderCommand()) {
+            if (command.Name() == Resources.NewFolderCommand()) {
                 command.SetText(Resources.NewFolderText());
-                command.SetDescription(Resources.NewFolderDescription());
-                command.SetIcon(Resources.FolderIcon(), Resources.AddOverlay());
-                if (command.SelectedRows().Count != 1)
+                command.Path(Resources.NewFolderDescription());
+                command.Register(Resources.FolderIcon(), Resources.AddOverlay());
+                if (command.Items().Count != 1)
                     return null;
-                if (!LicenseState.IsSet(command.SelectedRows()[0].GetValue(Resources.IsFolderColumn())))
+                if (!LicenseState.ToBoolean(command.Items()[0].GetValue(Resources.IsFolderColumn())))
                     return null;
             }
             else {
                 // A new product is offered on a single selected folder, or otherwise only when the
                 // first row carries a software id. In that second case one product is created from
                 // the selected software rows.
-                if (!isFolder || command.SelectedRows().Count != 1) {
+                if (!isFolder || command.Items().Count != 1) {
                     if (!softwareId.HasValue)
                         return null;
                 }
                 command.SetText(Resources.NewProductText());
-                command.SetDescription(Resources.NewProductDescription());
-                command.SetIcon(Resources.ProductIcon(), Resources.AddOverlay());
+                command.Path(Resources.NewProductDescription());
+                command.Register(Resources.ProductIcon(), Resources.AddOverlay());
             }
-            command.SetCallback(new CommandContext.CommandCallback(this.CreateProduct));
+            command.Handler(new CommandContext.RuleHandler(this.CreateProduct));
             return command;
         }
 
         public bool CreateProduct(CommandContext command, ActionContext actions) {
-            if (command.SelectedRows().Count >= 1) {
+            if (command.Items().Count >= 1) {
                 Product product = new Product();
                 product.Id = Guid.NewGuid();
                 // Cast to a non-nullable Guid, so the first row must carry a licence root.
-                product.LicenseRoot = (Guid)command.SelectedRows()[0].GetValue(Resources.LicenseRootColumn());
+                product.LicenseRoot = (Guid)command.Items()[0].GetValue(Resources.LicenseRootColumn());
                 product.Name = Resources.DefaultProductName();
-                Guid? parentId = (Guid?)command.SelectedRows()[0].GetValue(Resources.ParentIdColumn());
+                Guid? parentId = (Guid?)command.Items()[0].GetValue(Resources.ParentIdColumn());
                 // A row with no parent id makes the product top-level, with Guid.Empty as its
                 // parent.
                 product.ParentId = parentId.HasValue ? parentId.Value : Guid.Empty;
-                DataRow2 parentNode = command.SelectedRows()[0];
+                DataRow2 parentNode = command.Items()[0];
                 // When the first row is a software row, the refresh target is the nearest ancestor
                 // with a product marker, searching no further than the products root. A software
                 // row with no such ancestor throws at [0].
-                if (command.SelectedRows()[0].GetValue(Resources.SoftwareIdColumn()) != null) {
-                    DataRow2 ancestor = command.SelectedRows()[0];
+                if (command.Items()[0].GetValue(Resources.SoftwareIdColumn()) != null) {
+                    DataRow2 ancestor = command.Items()[0];
                     // The predicate delegates are created once and cached in static fields for
                     // reuse across calls.
                     if (productMarkerPredicate == null)
                         productMarkerPredicate = new Predicate<DataRow2>(HasProductMarker);
                     if (productsRootPredicate == null)
                         productsRootPredicate = new Predicate<DataRow2>(IsProductsRoot);
-                    parentNode = ancestor.FindNodes(productMarkerPredicate, new Predicate<DataRow2>[] { productsRootPredicate })[0];
+                    parentNode = ancestor.FindAll(productMarkerPredicate, new Predicate<DataRow2>[] { productsRootPredicate })[0];
                 }
-                product.IsFolder = command.CommandName() == Resources.NewFolderCommand();
+                product.IsFolder = command.Name() == Resources.NewFolderCommand();
                 if (product.IsFolder)
-                    product.Name = ResourceHelper.Format(Resources.NewFolderText());
-                using (DataSession2 transaction = new DataSession2(ResourceHelper.DefaultSession())) {
-                    ProductTable products = new ProductTable(transaction.Session());
+                    product.Name = ResourceHelper.FormatText(Resources.NewFolderText());
+                using (DataSession2 transaction = new DataSession2(ResourceHelper.CurrentSession())) {
+                    ProductTable products = new ProductTable(transaction.GetInner());
                     ((Collection<Product>)products).Add(product);
-                    products.Save();
+                    products.SaveChanges();
                     if (!product.IsFolder) {
-                        SoftwareRuleTable rules = new SoftwareRuleTable(transaction.Session());
+                        SoftwareRuleTable rules = new SoftwareRuleTable(transaction.GetInner());
                         // Every selected row with a software id gets its own detection rule for
                         // the new product. Rows without one are skipped.
-                        foreach (DataRow2 row in command.SelectedRows()) {
+                        foreach (DataRow2 row in command.Items()) {
                             Guid? softwareId = (Guid?)row.GetValue(Resources.SoftwareIdColumn());
                             if (softwareId.HasValue) {
                                 ((Collection<SoftwareRule>)rules).Add(new SoftwareRule() {
@@ -157,9 +198,9 @@ namespace App.Explorer {
                                 });
                             }
                         }
-                        rules.Save();
+                        rules.SaveChanges();
                     }
-                    transaction.Commit();
+                    transaction.Release();
                 }
                 actions.Refresh(parentNode);
                 // After the refresh, the new child is located by id and put straight into rename
@@ -177,30 +218,30 @@ namespace App.Explorer {
 
         [Command("renameproductorfolder")]
         public CommandContext RenameProduct(CommandContext command, bool checkOnly) {
-            if (LicenseState.IsSet(command.SelectedRows()[0].GetValue(Resources.IsFolderColumn()))) {
+            if (LicenseState.ToBoolean(command.Items()[0].GetValue(Resources.IsFolderColumn()))) {
                 command.SetText(Resources.RenameFolderText());
-                command.SetDescription(Resources.RenameFolderDescription());
+                command.Path(Resources.RenameFolderDescription());
             }
             else {
                 command.SetText(Resources.RenameProductText());
-                command.SetDescription(Resources.RenameProductDescription());
+                command.Path(Resources.RenameProductDescription());
             }
-            command.SetIcon(Resources.RenameIcon(), (string)null);
-            command.SetCallback(new CommandContext.CommandCallback(this.ApplyRename));
-            command.SetItemKind(command.SelectedRows().Count == 1 ? ItemKind.Single : ItemKind.None);
+            command.Register(Resources.RenameIcon(), (string)null);
+            command.Handler(new CommandContext.RuleHandler(this.ApplyRename));
+            command.Flags(command.Items().Count == 1 ? ItemKind.Single : ItemKind.None);
             return command;
         }
 
         public bool ApplyRename(CommandContext command, ActionContext actions) {
             // Renaming applies only to a single row. The new name comes from the edited-name
             // column and is copied back into the displayed name after saving.
-            if (command.SelectedRows().Count == 1) {
-                DataRow2 row = command.SelectedRows()[0];
-                ProductTable products = this.LoadProducts(row.Parent(), ResourceHelper.DefaultSession());
-                Product product = products.Find((Guid)row.GetValue(Resources.IdColumn()));
+            if (command.Items().Count == 1) {
+                DataRow2 row = command.Items()[0];
+                ProductTable products = this.LoadProducts(row.Parent(), ResourceHelper.CurrentSession());
+                Product product = products.GetItem((Guid)row.GetValue(Resources.IdColumn()));
                 product.Name = (string)row.GetValue(Resources.EditedNameColumn());
                 products.MarkModified(product);
-                products.Save();
+                products.SaveChanges();
                 row.SetValue(Resources.NameColumn(), (object)product.Name);
             }
             return true;
@@ -210,74 +251,74 @@ namespace App.Explorer {
         public CommandContext DeleteProduct(CommandContext command, bool checkOnly) {
             // A selection that mixes folders and products hides the command, because the
             // confirmation text and the delete path differ between the two.
-            bool isFolder = LicenseState.IsSet(command.SelectedRows()[0].GetValue(Resources.IsFolderColumn()));
-            foreach (DataRow2 row in command.SelectedRows()) {
-                if (LicenseState.IsSet(row.GetValue(Resources.IsFolderColumn())) != isFolder)
+            bool isFolder = LicenseState.ToBoolean(command.Items()[0].GetValue(Resources.IsFolderColumn()));
+            foreach (DataRow2 row in command.Items()) {
+                if (LicenseState.ToBoolean(row.GetValue(Resources.IsFolderColumn())) != isFolder)
                     return null;
             }
             if (isFolder) {
                 command.SetText(Resources.DeleteFolderText());
-                command.SetDescription(Resources.DeleteFolderDescription());
+                command.Path(Resources.DeleteFolderDescription());
             }
             else {
                 command.SetText(Resources.DeleteProductText());
-                command.SetDescription(Resources.DeleteProductDescription());
+                command.Path(Resources.DeleteProductDescription());
             }
-            command.SetIcon(Resources.ProductIcon(), Resources.DeleteOverlay());
-            command.SetCallback(new CommandContext.CommandCallback(this.RemoveProduct));
+            command.Register(Resources.ProductIcon(), Resources.DeleteOverlay());
+            command.Handler(new CommandContext.RuleHandler(this.RemoveProduct));
             return command;
         }
 
         public bool RemoveProduct(CommandContext command, ActionContext actions) {
-            if (command.SelectedRows().Count > 0) {
-                DataRow2 first = command.SelectedRows()[0];
-                bool isFolder = LicenseState.IsSet(first.GetValue(Resources.IsFolderColumn()));
+            if (command.Items().Count > 0) {
+                DataRow2 first = command.Items()[0];
+                bool isFolder = LicenseState.ToBoolean(first.GetValue(Resources.IsFolderColumn()));
                 if (isFolder) {
                     // Button2 makes No the default answer in the confirmation.
-                    if (ServiceLocator<ConfirmDialog>.Get().Show(ResourceHelper.Format(Resources.ConfirmDeleteFolders(), (object)command.SelectedRows().Count, first.GetValue(Resources.NameKey())), ResourceHelper.Format(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                    if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteFolders(), (object)command.Items().Count, first.GetValue(Resources.NameKey())), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                         return false;
                 }
-                else if (ServiceLocator<ConfirmDialog>.Get().Show(ResourceHelper.Format(Resources.ConfirmDeleteProducts(), (object)command.SelectedRows().Count, first.GetValue(Resources.NameKey())), ResourceHelper.Format(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                else if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteProducts(), (object)command.Items().Count, first.GetValue(Resources.NameKey())), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                     return false;
                 // Deletes use a separately named session instead of the default one used
                 // elsewhere.
-                using (DataSession2 transaction = new DataSession2(ResourceHelper.Session(Resources.DeleteSessionName()))) {
-                    ProductTable products = this.LoadProducts(first.Parent(), transaction.Session());
+                using (DataSession2 transaction = new DataSession2(ResourceHelper.OpenSession(Resources.DeleteSessionName()))) {
+                    ProductTable products = this.LoadProducts(first.Parent(), transaction.GetInner());
                     List<SaveAction> pendingSaves = new List<SaveAction>();
-                    foreach (DataRow2 row in command.SelectedRows()) {
-                        Product product = products.Find((Guid)row.GetValue(Resources.IdColumn()));
+                    foreach (DataRow2 row in command.Items()) {
+                        Product product = products.GetItem((Guid)row.GetValue(Resources.IdColumn()));
                         // A folder that still has any product or subfolder whose parent field
                         // equals its id cannot be deleted; the user is told which folder, and the
                         // method returns before Commit is reached.
-                        if (isFolder && transaction.Session().Query((CellValue)FilterFactory.Create(Resources.ProductTableName(), new FilterExpression(FilterOperator.Equal, new CellName(Resources.ParentIdField()), new CellWrapper(product.Id)))).Rows.Count > 0) {
-                            ServiceLocator<ConfirmDialog>.Get().Show(ResourceHelper.Format(Resources.FolderNotEmptyMessage(), (object)product.Name), ResourceHelper.Format(Resources.ConfirmCaption()), DialogFlags.OK, DialogIcon.Warning, DialogOptions.Button2);
+                        if (isFolder && transaction.GetInner().QueryTable((CellValue)FilterFactory.CreateSelect(Resources.ProductTableName(), new FilterExpression(FilterOperator.Equal, new CellName(Resources.ParentIdField()), new CellWrapper(product.Id)))).Rows.Count > 0) {
+                            Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.FolderNotEmptyMessage(), (object)product.Name), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.OK, DialogIcon.Warning, DialogOptions.Button2);
                             // Returning true here ends the whole delete, including rows later in
                             // the selection and the queued saves, which run only after the loop.
                             return true;
                         }
                         ((Collection<Product>)products).Remove(product);
                         if (!isFolder) {
-                            AssignedLicenseTable assignments = new AssignedLicenseTable(transaction.Session());
-                            assignments.Load(Resources.ProductIdField(), (object)product.Id, (Predicate<string>)null);
+                            AssignedLicenseTable assignments = new AssignedLicenseTable(transaction.GetInner());
+                            assignments.LoadWhere(Resources.ProductIdField(), (object)product.Id, (Predicate<string>)null);
                             ClearList<AssignedLicense>(assignments);
                             // The lambda captures this iteration's table, so each deleted product
                             // gets its own queued save.
-                            pendingSaves.Add(new SaveAction(() => assignments.Save()));
+                            pendingSaves.Add(new SaveAction(() => assignments.SaveChanges()));
                             LicensePackTable packs = this.LoadLicensePacks(this.FindLicensePacksNode(row));
                             ClearList<LicensePack>(packs);
-                            pendingSaves.Add(new SaveAction(() => packs.Save()));
+                            pendingSaves.Add(new SaveAction(() => packs.SaveChanges()));
                             SoftwareRuleTable rules = this.LoadSoftwareRules(this.FindSoftwareRulesNode(row));
                             ClearList<SoftwareRule>(rules);
-                            pendingSaves.Add(new SaveAction(() => rules.Save()));
-                            CommandCollection commands = new CommandCollection(transaction.Session());
+                            pendingSaves.Add(new SaveAction(() => rules.SaveChanges()));
+                            CommandCollection commands = new CommandCollection(transaction.GetInner());
                             if (includedCommandPredicate == null)
                                 includedCommandPredicate = new Predicate<string>(IsIncludedCommand);
-                            ((DataTable2<Guid, CommandItem>)commands).Load(Resources.CommandProductField(), (object)product.Id, includedCommandPredicate);
+                            ((MappedCollection<Guid, CommandItem>)commands).LoadWhere(Resources.CommandProductField(), (object)product.Id, includedCommandPredicate);
                             // Command items are cleared and saved right away rather than queued.
                             // The predicate skips names matching the excluded pattern, so those
                             // items are never loaded and are left in place.
                             ClearList<CommandItem>(commands);
-                            ((DataTable2<Guid, CommandItem>)commands).Save();
+                            ((MappedCollection<Guid, CommandItem>)commands).SaveChanges();
                         }
                     }
                     // Saves queued by the loop run only here, after every selected product has
@@ -286,8 +327,8 @@ namespace App.Explorer {
                     // transaction, so a failure before Commit leaves none of it applied.
                     foreach (SaveAction save in pendingSaves)
                         save();
-                    products.Save();
-                    transaction.Commit();
+                    products.SaveChanges();
+                    transaction.Release();
                 }
                 actions.Refresh(first.Parent());
             }
@@ -307,12 +348,12 @@ namespace App.Explorer {
         public CommandContext PasteProduct(CommandContext command, bool checkOnly) {
             // In check mode the command stays available when the clipboard is empty. Otherwise it
             // is offered only when PasteItems would accept the target, meaning a single folder.
-            if (command.ClipboardRows() != null && !this.PasteItems(command, null, true))
+            if (command.FilteredItems() != null && !this.PasteItems(command, null, true))
                 return null;
             command.SetText(Resources.PasteText());
-            command.SetDescription(Resources.PasteDescription());
-            command.SetIcon(Resources.PasteIcon(), Resources.DeleteOverlay());
-            command.SetCallback(new CommandContext.CommandCallback(this.PasteProductAction));
+            command.Path(Resources.PasteDescription());
+            command.Register(Resources.PasteIcon(), Resources.DeleteOverlay());
+            command.Handler(new CommandContext.RuleHandler(this.PasteProductAction));
             return command;
         }
 
@@ -321,11 +362,11 @@ namespace App.Explorer {
         }
 
         public bool PasteItems(CommandContext command, ActionContext actions, bool checkOnly) {
-            if (command.IsSelectionEmpty())
+            if (command.IsActive())
                 return false;
-            DataRow2 target = command.SelectedRows()[0];
+            DataRow2 target = command.Items()[0];
             Guid targetId = (Guid)target.GetValue(Resources.TargetIdColumn());
-            if (!LicenseState.IsSet(target.GetValue(Resources.IsFolderColumn())))
+            if (!LicenseState.ToBoolean(target.GetValue(Resources.IsFolderColumn())))
                 return false;
             // In check mode the method stops after the target checks, before anything is loaded or
             // written.
@@ -333,23 +374,23 @@ namespace App.Explorer {
                 return true;
             bool changed = false;
             Dictionary<DataRow2, ProductTable> tables = new Dictionary<DataRow2, ProductTable>();
-            using (DataSession2 transaction = new DataSession2(ResourceHelper.DefaultSession())) {
-                foreach (DataRow2 row in command.ClipboardRows()) {
+            using (DataSession2 transaction = new DataSession2(ResourceHelper.CurrentSession())) {
+                foreach (DataRow2 row in command.FilteredItems()) {
                     bool isDescendant = false;
                     ProductTable products;
                     // One product table is kept per source parent, so rows copied from the same
                     // parent share one loaded table. The same keys are refreshed at the end.
                     if (!tables.TryGetValue(row.Parent(), out products)) {
-                        products = this.LoadProducts(row.Parent(), transaction.Session());
+                        products = this.LoadProducts(row.Parent(), transaction.GetInner());
                         tables.Add(row.Parent(), products);
                     }
-                    Product product = products.Find((Guid)row.GetValue(Resources.IdColumn()));
+                    Product product = products.GetItem((Guid)row.GetValue(Resources.IdColumn()));
                     // An item pasted onto itself is ignored.
                     if (!(product.Id == targetId)) {
                         // Walks the whole subtree under the pasted item to see whether the target
                         // folder lies inside it. The callback always returns false, so this pass
                         // marks nothing modified; it only sets isDescendant.
-                        this.UpdateDescendants(product.Id, transaction.Session(), item => {
+                        this.UpdateDescendants(product.Id, transaction.GetInner(), item => {
                             if (item.Id == targetId)
                                 isDescendant = true;
                             return false;
@@ -366,7 +407,7 @@ namespace App.Explorer {
                             // marked modified.
                             if (product.LicenseRoot != licenseRoot) {
                                 product.LicenseRoot = licenseRoot;
-                                this.UpdateDescendants(product.Id, transaction.Session(), item => {
+                                this.UpdateDescendants(product.Id, transaction.GetInner(), item => {
                                     if (item.LicenseRoot == licenseRoot)
                                         return false;
                                     item.LicenseRoot = licenseRoot;
@@ -374,11 +415,11 @@ namespace App.Explorer {
                                 });
                             }
                             products.MarkModified(product);
-                            products.Save();
+                            products.SaveChanges();
                         }
                     }
                 }
-                transaction.Commit();
+                transaction.Release();
             }
             // Tree nodes may have been rebuilt by the save, so each one is found again by its key
             // path before being refreshed. A node that no longer resolves is skipped.
@@ -397,9 +438,9 @@ namespace App.Explorer {
             return true;
         }
 
-        private void UpdateDescendants(Guid parentId, DataSession session, EntryCallback<Product, bool> update) {
+        private void UpdateDescendants(Guid parentId, DataSession session, App.Storage.Xml.Converter<Product, bool> update) {
             ProductTable products = new ProductTable(session);
-            products.Load(Resources.ParentIdField(), (object)parentId, (Predicate<string>)null);
+            products.LoadWhere(Resources.ParentIdField(), (object)parentId, (Predicate<string>)null);
             foreach (Product product in (Collection<Product>)products) {
                 // Recursion runs before the callback, so children are handled first and each level
                 // is saved before its parent's table. The recursion still reaches folders whose
@@ -409,7 +450,7 @@ namespace App.Explorer {
                 if (update(product))
                     products.MarkModified(product);
             }
-            products.Save();
+            products.SaveChanges();
         }
 
         private DataRow2 ResolveNode(DataRow2 node) {
@@ -417,30 +458,30 @@ namespace App.Explorer {
             // Builds the key chain from this node up to the root, inserting at the front so the
             // path reads root-first. For a node two levels down the list is [parent key, node
             // key]. Each lambda captures its own key from that pass.
-            for (DataRow2 ancestor = node; ancestor != ServiceLocator<Executor>.Get().RootNode(); ancestor = ancestor.Parent()) {
+            for (DataRow2 ancestor = node; ancestor != Singleton<Executor>.GetInstance().GetRoot(); ancestor = ancestor.Parent()) {
                 Guid key = (Guid)ancestor.GetValue(Resources.NodeKeyColumn());
                 path.Insert(0, row => (Guid)row.GetValue(Resources.NodeKeyColumn()) == key);
             }
-            DataRow2 root = ServiceLocator<Executor>.Get().RootNode();
-            return root.FindNode((Predicate<DataRow2>)null, path.ToArray());
+            DataRow2 root = Singleton<Executor>.GetInstance().GetRoot();
+            return root.FindFirst((Predicate<DataRow2>)null, path.ToArray());
         }
 
         [Command("newlicensepack")]
         public CommandContext NewLicensePack(CommandContext command, bool checkOnly) {
-            if (command.SelectedRows().Count != 1)
+            if (command.Items().Count != 1)
                 return null;
-            if (LicenseState.IsSet(command.SelectedRows()[0].GetValue(Resources.IsFolderColumn())))
+            if (LicenseState.ToBoolean(command.Items()[0].GetValue(Resources.IsFolderColumn())))
                 return null;
             command.SetText(Resources.NewLicensePackText());
-            command.SetDescription(Resources.NewLicensePackDescription());
-            command.SetIcon(Resources.LicensePackIcon(), Resources.AddOverlay());
-            command.SetCallback(new CommandContext.CommandCallback(this.CreateLicensePack));
+            command.Path(Resources.NewLicensePackDescription());
+            command.Register(Resources.LicensePackIcon(), Resources.AddOverlay());
+            command.Handler(new CommandContext.RuleHandler(this.CreateLicensePack));
             return command;
         }
 
         public bool CreateLicensePack(CommandContext command, ActionContext actions) {
-            if (command.SelectedRows().Count == 1) {
-                DataRow2 packsNode = this.FindLicensePacksNode(command.SelectedRows()[0]);
+            if (command.Items().Count == 1) {
+                DataRow2 packsNode = this.FindLicensePacksNode(command.Items()[0]);
                 LicensePackTable packs = this.LoadLicensePacks(packsNode);
                 LicensePack pack = new LicensePack();
                 pack.Id = Guid.NewGuid();
@@ -450,12 +491,12 @@ namespace App.Explorer {
                 pack.Mode = new Guid(Resources.DefaultPackMode());
                 pack.MaintenanceType = new Guid(Resources.DefaultMaintenanceType());
                 pack.Amount = 0;
-                IOptionsHost dialog = (IOptionsHost)ServiceLocator<ConfirmDialog>.Get().CreateView(Resources.LicensePackDialog());
-                dialog.Options(pack);
-                if (ServiceLocator<ConfirmDialog>.Get().ShowModal(dialog) == DialogResult.OK) {
+                IOptionsHost dialog = (IOptionsHost)Singleton<ConfirmDialog>.GetInstance().CreateWindow(Resources.LicensePackDialog());
+                dialog.Options = pack;
+                if (Singleton<ConfirmDialog>.GetInstance().ShowFormDialog(dialog) == DialogResult.OK) {
                     ((Collection<LicensePack>)packs).Add(pack);
-                    packs.Save();
-                    DataRow2 productNode = this.FindProductNode(command.SelectedRows()[0]);
+                    packs.SaveChanges();
+                    DataRow2 productNode = this.FindProductNode(command.Items()[0]);
                     actions.Refresh(productNode);
                     this.RefreshProductNode(productNode, actions);
                     // After the refresh the packs node is looked up again, so the new pack row can
@@ -474,25 +515,25 @@ namespace App.Explorer {
         [Command("editlicensepack")]
         public CommandContext EditLicensePack(CommandContext command, bool checkOnly) {
             command.SetText(Resources.EditLicensePackText());
-            command.SetDescription(Resources.EditLicensePackDescription());
-            command.SetIcon(Resources.LicensePackIcon(), Resources.EditOverlay());
-            command.SetCallback(new CommandContext.CommandCallback(this.ApplyLicensePack));
-            command.SetItemKind(command.SelectedRows().Count == 1 ? ItemKind.Single : ItemKind.None);
+            command.Path(Resources.EditLicensePackDescription());
+            command.Register(Resources.LicensePackIcon(), Resources.EditOverlay());
+            command.Handler(new CommandContext.RuleHandler(this.ApplyLicensePack));
+            command.Flags(command.Items().Count == 1 ? ItemKind.Single : ItemKind.None);
             return command;
         }
 
         public bool ApplyLicensePack(CommandContext command, ActionContext actions) {
-            if (command.SelectedRows().Count == 1) {
-                DataRow2 row = command.SelectedRows()[0];
+            if (command.Items().Count == 1) {
+                DataRow2 row = command.Items()[0];
                 LicensePackTable packs = this.LoadLicensePacks(row.Parent());
                 // A row whose id is no longer in the table is ignored, with no dialog shown.
-                if (packs.Contains((Guid)row.GetValue(Resources.IdColumn()))) {
-                    LicensePack pack = packs.Find((Guid)row.GetValue(Resources.IdColumn()));
-                    IOptionsHost dialog = (IOptionsHost)ServiceLocator<ConfirmDialog>.Get().CreateView(Resources.LicensePackDialog());
-                    dialog.Options(pack);
-                    if (ServiceLocator<ConfirmDialog>.Get().ShowModal(dialog) == DialogResult.OK) {
+                if (packs.ContainsKey((Guid)row.GetValue(Resources.IdColumn()))) {
+                    LicensePack pack = packs.GetItem((Guid)row.GetValue(Resources.IdColumn()));
+                    IOptionsHost dialog = (IOptionsHost)Singleton<ConfirmDialog>.GetInstance().CreateWindow(Resources.LicensePackDialog());
+                    dialog.Options = pack;
+                    if (Singleton<ConfirmDialog>.GetInstance().ShowFormDialog(dialog) == DialogResult.OK) {
                         packs.MarkModified(pack);
-                        packs.Save();
+                        packs.SaveChanges();
                         DataRow2 productNode = this.FindProductNode(row);
                         actions.Refresh(productNode);
                         foreach (DataRow2 child in (IEnumerable<DataRow2>)this.FindLicensePacksNode(productNode)) {
@@ -511,23 +552,23 @@ namespace App.Explorer {
         [Command("deletelicensepack")]
         public CommandContext DeleteLicensePack(CommandContext command, bool checkOnly) {
             command.SetText(Resources.DeleteLicensePackText());
-            command.SetDescription(Resources.DeleteLicensePackDescription());
-            command.SetIcon(Resources.LicensePackIcon(), Resources.DeleteOverlay());
-            command.SetCallback(new CommandContext.CommandCallback(this.RemoveLicensePack));
+            command.Path(Resources.DeleteLicensePackDescription());
+            command.Register(Resources.LicensePackIcon(), Resources.DeleteOverlay());
+            command.Handler(new CommandContext.RuleHandler(this.RemoveLicensePack));
             return command;
         }
 
         public bool RemoveLicensePack(CommandContext command, ActionContext actions) {
-            if (command.SelectedRows().Count > 0) {
-                DataRow2 first = command.SelectedRows()[0];
-                if (ServiceLocator<ConfirmDialog>.Get().Show(ResourceHelper.Format(Resources.ConfirmDeleteLicensePacks(), (object)command.SelectedRows().Count), ResourceHelper.Format(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+            if (command.Items().Count > 0) {
+                DataRow2 first = command.Items()[0];
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteLicensePacks(), (object)command.Items().Count), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                     return false;
                 LicensePackTable packs = this.LoadLicensePacks(first.Parent());
-                foreach (DataRow2 row in command.SelectedRows()) {
-                    LicensePack pack = packs.Find((Guid)row.GetValue(Resources.IdColumn()));
+                foreach (DataRow2 row in command.Items()) {
+                    LicensePack pack = packs.GetItem((Guid)row.GetValue(Resources.IdColumn()));
                     ((Collection<LicensePack>)packs).Remove(pack);
                 }
-                packs.Save();
+                packs.SaveChanges();
                 actions.Refresh(this.FindProductNode(first));
                 this.RefreshProductNode(this.FindProductNode(first), actions);
             }
@@ -536,29 +577,29 @@ namespace App.Explorer {
 
         [Command("editsoftwarerules")]
         public CommandContext EditSoftwareRules(CommandContext command, bool checkOnly) {
-            if (command.SelectedRows().Count != 1 || LicenseState.IsSet(command.SelectedRows()[0].GetValue(Resources.IsFolderColumn())))
+            if (command.Items().Count != 1 || LicenseState.ToBoolean(command.Items()[0].GetValue(Resources.IsFolderColumn())))
                 return null;
             command.SetText(Resources.EditSoftwareRulesText());
-            command.SetDescription(Resources.EditSoftwareRulesDescription());
-            command.SetIcon(Resources.SoftwareRulesIcon(), Resources.EditOverlay());
-            command.SetCallback(new CommandContext.CommandCallback(this.ApplySoftwareRules));
+            command.Path(Resources.EditSoftwareRulesDescription());
+            command.Register(Resources.SoftwareRulesIcon(), Resources.EditOverlay());
+            command.Handler(new CommandContext.RuleHandler(this.ApplySoftwareRules));
             return command;
         }
 
         public bool ApplySoftwareRules(CommandContext command, ActionContext actions) {
             // No count check is made here; this relies on EditSoftwareRules offering the command
             // only for exactly one non-folder row.
-            DataRow2 rulesNode = this.FindSoftwareRulesNode(command.SelectedRows()[0]);
+            DataRow2 rulesNode = this.FindSoftwareRulesNode(command.Items()[0]);
             SoftwareRuleTable rules = this.LoadSoftwareRules(rulesNode);
-            DataRow2 productNode = this.FindProductNode(command.SelectedRows()[0]);
-            IEntityRecord editor = (IEntityRecord)ServiceLocator<ConfirmDialog>.Get().CreateView(Resources.SoftwareRulesDialog());
-            editor.Document(rules);
-            editor.Identifier((Guid)productNode.GetValue(Resources.IdColumn()));
-            editor.Profile((Connector)productNode);
+            DataRow2 productNode = this.FindProductNode(command.Items()[0]);
+            IEntityRecord editor = (IEntityRecord)Singleton<ConfirmDialog>.GetInstance().CreateWindow(Resources.SoftwareRulesDialog());
+            editor.Document = rules;
+            editor.Identifier = (Guid)productNode.GetValue(Resources.IdColumn());
+            editor.Profile = (Connector)productNode;
             // Rules edited in the dialog are saved only on OK. On cancel, the loaded table is
             // discarded without saving.
-            if (ServiceLocator<ConfirmDialog>.Get().ShowModal(editor) == DialogResult.OK) {
-                rules.Save();
+            if (Singleton<ConfirmDialog>.GetInstance().ShowFormDialog(editor) == DialogResult.OK) {
+                rules.SaveChanges();
                 this.RefreshProductNode(productNode, actions);
             }
             return true;
@@ -567,7 +608,7 @@ namespace App.Explorer {
         [Command("assigndevicetoproduct")]
         public CommandContext AssignDevice(CommandContext command, bool checkOnly) {
             List<Guid> products = new List<Guid>();
-            foreach (DataRow2 row in command.SelectedRows()) {
+            foreach (DataRow2 row in command.Items()) {
                 Guid productId = (Guid)row.GetValue(Resources.DeviceProductColumn());
                 if (!products.Contains(productId))
                     products.Add(productId);
@@ -577,17 +618,17 @@ namespace App.Explorer {
             if (products.Count != 1)
                 return null;
             command.SetText(Resources.AssignDeviceText());
-            command.SetDescription(Resources.AssignDeviceDescription());
-            command.SetIcon(Resources.LicensePackIcon(), Resources.AddOverlay());
-            command.SetCallback(new CommandContext.CommandCallback(this.AssignDeviceAction));
+            command.Path(Resources.AssignDeviceDescription());
+            command.Register(Resources.LicensePackIcon(), Resources.AddOverlay());
+            command.Handler(new CommandContext.RuleHandler(this.AssignDeviceAction));
             return command;
         }
 
         [Command("unassigndevicefromproduct")]
         public CommandContext UnassignDevice(CommandContext command, bool checkOnly) {
             int assigned = 0;
-            foreach (DataRow2 row in command.SelectedRows()) {
-                if (LicenseState.IsSet(row.GetValue(Resources.IsAssignedColumn())))
+            foreach (DataRow2 row in command.Items()) {
+                if (LicenseState.ToBoolean(row.GetValue(Resources.IsAssignedColumn())))
                     ++assigned;
             }
             // Unassign is offered when at least one selected row is currently assigned. Rows that
@@ -595,9 +636,9 @@ namespace App.Explorer {
             if (assigned <= 0)
                 return null;
             command.SetText(Resources.UnassignDeviceText());
-            command.SetDescription(Resources.UnassignDeviceDescription());
-            command.SetIcon(Resources.LicensePackIcon(), Resources.DeleteOverlay());
-            command.SetCallback(new CommandContext.CommandCallback(this.UnassignDeviceAction));
+            command.Path(Resources.UnassignDeviceDescription());
+            command.Register(Resources.LicensePackIcon(), Resources.DeleteOverlay());
+            command.Handler(new CommandContext.RuleHandler(this.UnassignDeviceAction));
             return command;
         }
 
@@ -614,7 +655,7 @@ namespace App.Explorer {
             Guid? currentProduct = null;
             Guid? licensePackId = null;
 
-            foreach (DataRow2 row in command.SelectedRows()) {
+            foreach (DataRow2 row in command.Items()) {
                 Guid productId = (Guid)row.GetValue(Resources.DeviceProductColumn());
                 Guid deviceId = (Guid)row.GetValue(Resources.DeviceIdColumn());
                 if (!unassign) {
@@ -623,13 +664,13 @@ namespace App.Explorer {
                     // exception is thrown. Answering No leaves licensePackId null, so assignments
                     // are written with no pack.
                     if (!currentProduct.HasValue) {
-                        if (ServiceLocator<ConfirmDialog>.Get().Show(Resources.AssignLicenseQuestion(), Resources.AssignLicenseCaption(), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button1) == DialogResult.Yes) {
-                            IGuidHolder picker = (IGuidHolder)ServiceLocator<ConfirmDialog>.Get().CreateView(Resources.LicensePackPickerDialog());
-                            picker.Key(productId);
+                        if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(Resources.AssignLicenseQuestion(), Resources.AssignLicenseCaption(), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button1) == DialogResult.Yes) {
+                            IGuidHolder picker = (IGuidHolder)Singleton<ConfirmDialog>.GetInstance().CreateWindow(Resources.LicensePackPickerDialog());
+                            picker.Key = productId;
                             // Cancelling the picker aborts before any row is saved.
-                            if (ServiceLocator<ConfirmDialog>.Get().ShowModal(picker) != DialogResult.OK)
+                            if (Singleton<ConfirmDialog>.GetInstance().ShowFormDialog(picker) != DialogResult.OK)
                                 return false;
-                            licensePackId = picker.OptionalKey();
+                            licensePackId = picker.OptionalKey;
                         }
                     }
                     else if (currentProduct.Value != productId)
@@ -640,8 +681,8 @@ namespace App.Explorer {
                 // One assignment table is loaded per product. Saving happens after every row, so
                 // rows already processed stay written if a later row throws.
                 if (!tables.TryGetValue(productId, out assignments)) {
-                    assignments = new AssignedLicenseTable(ResourceHelper.DefaultSession());
-                    assignments.Load(Resources.ProductIdField(), (object)productId, (Predicate<string>)null);
+                    assignments = new AssignedLicenseTable(ResourceHelper.CurrentSession());
+                    assignments.LoadWhere(Resources.ProductIdField(), (object)productId, (Predicate<string>)null);
                     tables.Add(productId, assignments);
                 }
                 AssignedLicense.AssignmentKey key = new AssignedLicense.AssignmentKey() {
@@ -650,16 +691,16 @@ namespace App.Explorer {
                 };
                 if (unassign) {
                     // Unassigning a device with no assignment record does nothing.
-                    if (assignments.Contains(key))
-                        ((Collection<AssignedLicense>)assignments).Remove(assignments.Find(key));
+                    if (assignments.ContainsKey(key))
+                        ((Collection<AssignedLicense>)assignments).Remove(assignments.GetItem(key));
                 }
                 else {
                     AssignedLicense assignment;
                     // An existing assignment for the device and product is kept and only its pack
                     // is replaced. That includes setting the pack to null when the question was
                     // declined.
-                    if (assignments.Contains(key)) {
-                        assignment = assignments.Find(key);
+                    if (assignments.ContainsKey(key)) {
+                        assignment = assignments.GetItem(key);
                         assignments.MarkModified(assignment);
                     }
                     else {
@@ -670,10 +711,10 @@ namespace App.Explorer {
                     }
                     assignment.LicensePackId = licensePackId;
                 }
-                assignments.Save();
+                assignments.SaveChanges();
             }
-            SelectionHelper.Reselect<Guid>(command.SelectedRows(), Resources.NodeKeyColumn(), actions);
-            actions.UpdateToolbar(command.SelectedRows());
+            SelectionHelper.Reselect<Guid>(command.Items(), Resources.NodeKeyColumn(), actions);
+            actions.UpdateToolbar(command.Items());
             return true;
         }
 
@@ -684,7 +725,7 @@ namespace App.Explorer {
                 licensePacksPredicate = new Predicate<DataRow2>(IsLicensePacksNode);
             // Walks up to the product node, then down to its licence-packs child. If either is
             // missing, [0] throws.
-            return node.FindNodes(packOwnerPredicate, new Predicate<DataRow2>[] { licensePacksPredicate })[0];
+            return node.FindAll(packOwnerPredicate, new Predicate<DataRow2>[] { licensePacksPredicate })[0];
         }
 
         private DataRow2 FindSoftwareRulesNode(DataRow2 node) {
@@ -692,7 +733,7 @@ namespace App.Explorer {
                 ruleOwnerPredicate = new Predicate<DataRow2>(IsRuleOwnerNode);
             if (softwareRulesPredicate == null)
                 softwareRulesPredicate = new Predicate<DataRow2>(IsSoftwareRulesNode);
-            return node.FindNodes(ruleOwnerPredicate, new Predicate<DataRow2>[] { softwareRulesPredicate })[0];
+            return node.FindAll(ruleOwnerPredicate, new Predicate<DataRow2>[] { softwareRulesPredicate })[0];
         }
 
         private DataRow2 FindProductNode(DataRow2 node) {
@@ -700,7 +741,7 @@ namespace App.Explorer {
                 productNodePredicate = new Predicate<DataRow2>(IsProductNode);
             // An empty stop list means the search for the product node is not bounded by any
             // ancestor.
-            return node.FindNodes(productNodePredicate, new Predicate<DataRow2>[0])[0];
+            return node.FindAll(productNodePredicate, new Predicate<DataRow2>[0])[0];
         }
 
         private void RefreshProductNode(DataRow2 node, ActionContext actions) {
@@ -710,18 +751,18 @@ namespace App.Explorer {
             SelectionHelper.Reselect<Guid>(nodes, Resources.IdColumn(), actions);
             // The product node is found again by id under its parent and refreshed deeply, so
             // child nodes such as packs and rules are reloaded too.
-            actions.Refresh(node.Parent().FindNode((Predicate<DataRow2>)null, new Predicate<DataRow2>[] {
+            actions.Refresh(node.Parent().FindFirst((Predicate<DataRow2>)null, new Predicate<DataRow2>[] {
                 row => object.Equals(row.GetValue(Resources.IdColumn()), (object)nodeId)
-            }), RefreshMode.Deep);
+            }), RefreshMode.Recursive);
         }
 
         private SoftwareRuleTable LoadSoftwareRules(DataRow2 node) {
-            SoftwareRuleTable rules = new SoftwareRuleTable(ResourceHelper.DefaultSession());
+            SoftwareRuleTable rules = new SoftwareRuleTable(ResourceHelper.CurrentSession());
             if (ruleGetter == null)
                 ruleGetter = new ValueGetter(GetRuleValue);
             if (ruleSetter == null)
                 ruleSetter = new ValueSetter(SetRuleValue);
-            rules.Bind(node, ruleGetter, ruleSetter);
+            rules.LoadFrom(node, ruleGetter, ruleSetter);
             return rules;
         }
 
@@ -731,17 +772,17 @@ namespace App.Explorer {
                 productGetter = new ValueGetter(GetProductValue);
             if (productSetter == null)
                 productSetter = new ValueSetter(SetProductValue);
-            products.Bind(node, productGetter, productSetter);
+            products.LoadFrom(node, productGetter, productSetter);
             return products;
         }
 
         private LicensePackTable LoadLicensePacks(DataRow2 node) {
-            LicensePackTable packs = new LicensePackTable(ResourceHelper.DefaultSession());
+            LicensePackTable packs = new LicensePackTable(ResourceHelper.CurrentSession());
             if (packGetter == null)
                 packGetter = new ValueGetter(GetPackValue);
             if (packSetter == null)
                 packSetter = new ValueSetter(SetPackValue);
-            packs.Bind(node, packGetter, packSetter);
+            packs.LoadFrom(node, packGetter, packSetter);
             return packs;
         }
 
@@ -754,7 +795,7 @@ namespace App.Explorer {
         }
 
         private static bool IsIncludedCommand(string name) {
-            return !TextMatcher.Matches(name, Resources.ExcludedCommandPattern());
+            return !TextMatcher.MatchGlobPattern(name, Resources.ExcludedCommandPattern());
         }
 
         private static bool IsPackOwnerNode(DataRow2 row) {
