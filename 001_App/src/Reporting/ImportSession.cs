@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using App.Bootstrap;
 using App.Catalog;
 using App.Import;
@@ -99,6 +100,14 @@ namespace Reporting
             {
                 Singleton<Logger>.GetInstance().LogError(message + Environment.NewLine + details);
             }
+        }
+
+        /// <summary>
+        /// Deletes journal entries of the scans by id. The journal table is not known from the
+        /// recovered code (LogEntry writes to the log instead), so there is nothing to delete.
+        /// </summary>
+        public static void DeleteEntries(DbSession connection, IList<Guid> ids)
+        {
         }
 
         public void Dispose()

@@ -8,17 +8,65 @@ using System.Globalization;
 using System.Resources;
 using System.IO;
 
-using d;
-using c;
-using B;
-using e;
-using F;
-using b;
-using D;
-using f;
-using C;
+using System.Net;
+using System.Windows.Forms;
+using App.Bootstrap;
 using App.DeviceTree;
-using G;
+using App.Import;
+using App.Storage.Xml;
+using DataAccess;
+using Expressions;
+using Mapping;
+using Reporting;
+using Sql;
+using ActionContext = App.Import.ITreeView;
+using BQ = DataAccess.NameComparer;
+using Br = b.DataStore;
+using BX = DataAccess.DatabaseManager;
+using CB = Reporting.Callback;
+using CellName = Sql.ColumnRef;
+using CellWrapper = Sql.ConstantValue;
+using CommandBase = App.Import.ProviderBase;
+using CommandContext = App.Import.RuleNode;
+using CommandValue = App.Import.LabelHolder;
+using ConfirmDialog = b.ErrorReporter;
+using DataRow2 = App.Bootstrap.INode;
+using DataSession2 = DataAccess.ScopedHandle;
+using DE = Expressions.FilterOperator;
+using df = Mapping.PrefixedIpAddress;
+using DialogFlags = System.Windows.Forms.MessageBoxButtons;
+using DialogIcon = System.Windows.Forms.MessageBoxIcon;
+using DialogOptions = System.Windows.Forms.MessageBoxDefaultButton;
+using dC = Mapping.ValueFormatter;
+using dc = Mapping.MessageHandler;
+using Executor = App.Bootstrap.TemplateProcessor;
+using Fd = App.Import.ItemHolder;
+using FilterExpression = Expressions.BinaryExpression;
+using GA = System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.IList<string>>>;
+using fm = Reporting.CredentialOption;
+using fn = Reporting.ScanOptions;
+using fO = Reporting.ScanJob;
+using fP = Reporting.ScanResult2;
+using fq = Reporting.ScanQuery;
+using FQ = Reporting.ImportSession;
+using fr = Reporting.InsertState;
+using fS = Reporting.ScanManager;
+using fT = Reporting.ScanRunner;
+using ft = Reporting.ScanTracker;
+using fU = Reporting.ScanResultItem;
+using fu = ScanGroups.ScanResultModel;
+using fV = Reporting.ActivationState;
+using fv = Reporting.CollectionSourceType;
+using fW = Reporting.ScanGroupRegistry;
+using fX = Reporting.ScanJob2;
+using fz = Reporting.ScanRequest2;
+using ItemKind = App.Import.TreeIconKind;
+using ResourceHelper = App.Bootstrap.AppBootstrap;
+using SettingEntry = Expressions.StringLocalizer;
+using cK = Sql.SelectStatement;
+using cl = Sql.SelectColumnCollection;
+using cm = Sql.DerivedTable;
+using cr = Sql.ExpressionList;
 
 namespace App.Explorer
 {
@@ -30,24 +78,29 @@ namespace App.Explorer
 
         #region Properties
 
-        override public String A
+        public String A
         {
             get { return Resources.b(); }
         }
         
+        public override string GetName()
+        {
+            return A;
+        }
+
         #endregion
 
         #region Private Methods
 
         static public void BindNodes()
         {
-            IList<DataRow2> scannerNodes = ServiceLocator<Executor>.a().A().A(null, new Predicate<DataRow2>(IsScannerNode));
+            IList<DataRow2> scannerNodes = Singleton<Executor>.GetInstance().A().A(null, new Predicate<DataRow2>(IsScannerNode));
 
             if (scannerNodes.Count > 0)
             {
-                DataRow2 scannerNode = ServiceLocator<Executor>.a().A().A(null, new Predicate<DataRow2>(IsScannerNodeToBind))[0];
+                DataRow2 scannerNode = Singleton<Executor>.GetInstance().A().A(null, new Predicate<DataRow2>(IsScannerNodeToBind))[0];
 
-                ServiceLocator<fW>.a().A(scannerNode, new dC(GetNodeValue), new dc(SetNodeValue));
+                Singleton<fW>.GetInstance().A(scannerNode, new dC(GetNodeValue), new dc(SetNodeValue));
             }
         }
 
@@ -65,9 +118,9 @@ namespace App.Explorer
             {
                 Guid dataCenterGuid = (Guid)dataCenterId;
 
-                if (ServiceLocator<fW>.a().a(dataCenterGuid))
+                if (Singleton<fW>.GetInstance().a(dataCenterGuid))
                 {
-                    return ServiceLocator<fW>.a().A(dataCenterGuid);
+                    return Singleton<fW>.GetInstance().A(dataCenterGuid);
                 }
             }
 
@@ -81,24 +134,24 @@ namespace App.Explorer
             // This detects a switch from inactive to active while new results are pending. The
             // prompt is posted asynchronously and fires once per such switch, because the state is
             // updated first.
-            if (!m_AutoDiscoveryState && ServiceLocator<fS>.a().a() && ServiceLocator<fS>.a().A(fr.New) > 0)
+            if (!m_AutoDiscoveryState && Singleton<fS>.GetInstance().a() && Singleton<fS>.GetInstance().A(fr.Inserted) > 0)
             {
-                m_AutoDiscoveryState = ServiceLocator<fS>.a().a();
-                ResourceHelper.A(new CB(delegate
+                m_AutoDiscoveryState = Singleton<fS>.GetInstance().a();
+                ResourceHelper.InvokeDelegate(new CB(delegate
                 {
                     SelectIfChanged(context);
                 }), new object[0]);
                 return;
             }
 
-            m_AutoDiscoveryState = ServiceLocator<fS>.a().a();
+            m_AutoDiscoveryState = Singleton<fS>.GetInstance().a();
         }
 
         private void SelectIfChanged(ActionContext context)
         {
-            if (ServiceLocator<ConfirmDialog>.a().A(Resources.et(), Resources.eU(), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.Yes)
+            if (Singleton<ConfirmDialog>.GetInstance().A(Resources.et(), Resources.eU(), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.Yes)
             {
-                context.Refresh(ServiceLocator<Executor>.a().A());
+                context.Refresh(Singleton<Executor>.GetInstance().A());
                 context.Select(FindLatestNode());
             }
         }
@@ -113,11 +166,11 @@ namespace App.Explorer
             Dictionary<Guid, int> childCounts = new Dictionary<Guid, int>();
             Guid firstParentId = Guid.Empty;
 
-            foreach (fU scanResult in ServiceLocator<fS>.a().B())
+            foreach (fU scanResult in Singleton<fS>.GetInstance().B())
             {
                 // Only results inserted at or after the last scan time count. When there is no
                 // scan time, nothing counts and the group root is returned.
-                DateTime? lastScanTime = ServiceLocator<fS>.a().C();
+                DateTime? lastScanTime = Singleton<fS>.GetInstance().C();
 
                 if ((scanResult.InsertResult != null) && lastScanTime.HasValue && (scanResult.InsertResult.c() >= lastScanTime.Value))
                 {
@@ -139,7 +192,7 @@ namespace App.Explorer
 
             // The results root, group and list nodes must exist, because indexing [0] throws when
             // they are missing.
-            DataRow2 resultsRootNode = ServiceLocator<Executor>.a().A().A(null, new Predicate<DataRow2>(IsResultsRootType))[0];
+            DataRow2 resultsRootNode = Singleton<Executor>.GetInstance().A().A(null, new Predicate<DataRow2>(IsResultsRootType))[0];
             DataRow2 resultsGroupNode = resultsRootNode.A(null, new Predicate<DataRow2>(IsResultsGroupType))[0];
             DataRow2 resultsListNode = resultsRootNode.A(null, new Predicate<DataRow2>(IsResultsListType))[0];
 
@@ -192,7 +245,7 @@ namespace App.Explorer
 
         #region IScannerExtension Members
 
-        override public object HandleCommand(ActionContext context, String name, params object[] arguments)
+        override public object Invoke(ActionContext context, String name, params object[] arguments)
         {
             if (name == Resources.C())
             {
@@ -200,7 +253,7 @@ namespace App.Explorer
 
                 // This looks up the parent and node ids for the given name. The first matching row
                 // is taken when duplicates exist.
-                DataTable dataCenterData = ResourceHelper.A().B(new cK(new cl(new string[] { Resources.Bt(), Resources.BU() }),
+                DataTable dataCenterData = ResourceHelper.CurrentSession().QueryTable(new cK(new cl(new string[] { Resources.Bt(), Resources.BU() }),
                                                                        new cm(Resources.Bu()),
                                                                        new FilterExpression(DE.Equal, new CellName(Resources.BV()), new CellWrapper(nodeName))));
 
@@ -210,7 +263,7 @@ namespace App.Explorer
                     Guid nodeId = (Guid)row[Resources.BU()];
                     Guid parentNodeId = (Guid)row[Resources.Bt()];
 
-                    IList<DataRow2> dcNodes = ServiceLocator<Executor>.a().A().A(null,
+                    IList<DataRow2> dcNodes = Singleton<Executor>.GetInstance().A().A(null,
                         new Predicate<DataRow2>(IsTopLevelType),
                         new Predicate<DataRow2>(IsDataCenterType),
                         delegate(DataRow2 node)
@@ -235,7 +288,7 @@ namespace App.Explorer
                 }
                 else
                 {
-                    ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.Bv(), new object[] { nodeName }),
+                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.Bv(), new object[] { nodeName }),
                                                         Resources.BW(),
                                                         DialogFlags.OK,
                                                         DialogIcon.Warning);
@@ -262,7 +315,7 @@ namespace App.Explorer
 
                 if (dataCenter != null)
                 {
-                    ft dataCenterScannerResult = ServiceLocator<fS>.a().a(dataCenter);
+                    ft dataCenterScannerResult = Singleton<fS>.GetInstance().a(dataCenter);
 
                     if ((dataCenterScannerResult != null) && (!dataCenterScannerResult.A()))
                     {
@@ -296,7 +349,7 @@ namespace App.Explorer
             }
         }
 
-        override public CommandContext BuildMenu(CommandContext menuActions, Boolean isStatic)
+        override public CommandContext Resolve(CommandContext menuActions, Boolean isStatic)
         {
             Boolean pingState;
             Boolean wmiState;
@@ -455,7 +508,7 @@ namespace App.Explorer
 
                 // Assigning targets needs the scanner state to be true and a non-null target set
                 // for the selection.
-                menuActions.A(ServiceLocator<fS>.a().a() ? ItemKind.Enabled : ItemKind.Disabled);
+                menuActions.A(Singleton<fS>.GetInstance().a() ? ItemKind.Enabled : ItemKind.Disabled);
                 if (menuActions.b() == ItemKind.Enabled)
                 {
                     string settingsName = null;
@@ -534,7 +587,7 @@ namespace App.Explorer
 
             // Every action that gets here is handled by ExecuteMenuAction. Returning null earlier
             // hides the item.
-            menuActions.A(new CommandContext.CommandCallback(ExecuteMenuAction));
+            menuActions.A(new CommandContext.RuleHandler(ExecuteMenuAction));
             return menuActions;
         }
 
@@ -543,16 +596,16 @@ namespace App.Explorer
             // Handlers are attached the first time, and again whenever the located scanner service
             // is a different instance, so one instance is never subscribed twice. An instance that
             // has been replaced keeps its old subscriptions.
-            if ((m_AutoDiscoveryStatesForDataCenter == null) || (ServiceLocator<fS>.a() != m_AutoDiscoveryStatesForDataCenter))
+            if ((m_AutoDiscoveryStatesForDataCenter == null) || (Singleton<fS>.GetInstance() != m_AutoDiscoveryStatesForDataCenter))
             {
-                ServiceLocator<fS>.a().A(new fS.fs(delegate
+                Singleton<fS>.GetInstance().A(new fS.ChangedHandler(delegate
                 {
                     RefreshAll(context);
                 }));
 
-                ServiceLocator<fS>.a().B().ListChanged += new ListChangedEventHandler(OnScanResultsChanged);
+                Singleton<fS>.GetInstance().B().ListChanged += new ListChangedEventHandler(OnScanResultsChanged);
 
-                m_AutoDiscoveryStatesForDataCenter = ServiceLocator<fS>.a();
+                m_AutoDiscoveryStatesForDataCenter = Singleton<fS>.GetInstance();
             }
 
             string actionName = menuActions.a();
@@ -584,20 +637,20 @@ namespace App.Explorer
                 {
                     Guid uinstanceGuid = (Guid)seletedItem.A(Resources.X());
 
-                    if (ServiceLocator<fW>.a().a(uinstanceGuid))
+                    if (Singleton<fW>.GetInstance().a(uinstanceGuid))
                     {
-                        fX dataCenter = ServiceLocator<fW>.a().A(uinstanceGuid);
+                        fX dataCenter = Singleton<fW>.GetInstance().A(uinstanceGuid);
                         string currentAction = menuActions.a();
 
                         if ((currentAction == Resources.Bw()) || (currentAction == Resources.Bz()))
                         {
                             // The start actions pass the network id, and the stop actions pass the
                             // network object.
-                            ServiceLocator<fS>.a().A(dataCenter.D());
+                            Singleton<fS>.GetInstance().A(dataCenter.D());
                         }
                         else if ((currentAction == Resources.BX()) || (currentAction == Resources.bA()))
                         {
-                            ServiceLocator<fS>.a().A(dataCenter);
+                            Singleton<fS>.GetInstance().A(dataCenter);
                         }
                     }
                 }
@@ -617,7 +670,7 @@ namespace App.Explorer
 
                 if (scannerResult != null)
                 {
-                    ServiceLocator<fS>.a().A(scannerResult);
+                    Singleton<fS>.GetInstance().A(scannerResult);
                 }
 
                 return true;
@@ -643,7 +696,7 @@ namespace App.Explorer
                         nodeGuidsCollection.A(dataCenter.D(), (Guid)node.A(Resources.X()), null);
                     }
 
-                    ServiceLocator<fS>.a().A(nodeGuidsCollection);
+                    Singleton<fS>.GetInstance().A(nodeGuidsCollection);
                 }
                 return true;
             }
@@ -662,9 +715,9 @@ namespace App.Explorer
                     // persisted before the refresh, so its tree row exists when the search below
                     // runs.
                     fX dataCenter = new fX();
-                    dataCenter.A(ResourceHelper.A(Resources.bj(), new object[0]));
-                    ServiceLocator<fW>.a().Add(dataCenter);
-                    ServiceLocator<fW>.a().C();
+                    dataCenter.A(ResourceHelper.FormatText(Resources.bj(), new object[0]));
+                    Singleton<fW>.GetInstance().Add(dataCenter);
+                    Singleton<fW>.GetInstance().C();
                     context.Refresh(node);
                    
                     foreach (DataRow2 resultNode in node)
@@ -684,13 +737,13 @@ namespace App.Explorer
 
             if (actionName == Resources.BY())
             {
-                fW scannerDataCenters = ServiceLocator<fW>.a();
+                fW scannerDataCenters = Singleton<fW>.GetInstance();
                 // The parent is read before any deletion so that a node that is still valid can be
                 // selected and refreshed afterwards.
                 DataRow2 parentNode = menuActions.D()[0].D();
                 
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.Cg(), new object[] { menuActions.D().Count }),
-                                                        ResourceHelper.A(Resources.aE(), new object[0]),
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Cg(), new object[] { menuActions.D().Count }),
+                                                        ResourceHelper.FormatText(Resources.aE(), new object[0]),
                                                         DialogFlags.YesNo,
                                                         DialogIcon.Question,
                                                         DialogOptions.Button2) == DialogResult.No)
@@ -722,13 +775,13 @@ namespace App.Explorer
 
             if (actionName == Resources.By())
             {
-                fX changedDataCenter = ServiceLocator<fW>.a().A((Guid)menuActions.D()[0].A(Resources.X()));
+                fX changedDataCenter = Singleton<fW>.GetInstance().A((Guid)menuActions.D()[0].A(Resources.X()));
 
                 // The edited tree label is written back to the stored network and then persisted.
                 changedDataCenter.A((String)menuActions.D()[0].A(Resources.aA()));
                 
-                ServiceLocator<fW>.a().a(changedDataCenter);
-                ServiceLocator<fW>.a().C();
+                Singleton<fW>.GetInstance().a(changedDataCenter);
+                Singleton<fW>.GetInstance().C();
                 context.Refresh(menuActions.D()[0]);
                 return true;
             }
@@ -749,22 +802,22 @@ namespace App.Explorer
                 DataRow2 rootDataCenterNode = menuActions.D()[0];
                 Guid uinstanceId = (Guid)rootDataCenterNode.A(Resources.X());
 
-                fX scannerDataCenter = ServiceLocator<fW>.a().A(uinstanceId);
+                fX scannerDataCenter = Singleton<fW>.GetInstance().A(uinstanceId);
 
                 fz scannerDataCenterHostNode = new fz();
                 scannerDataCenterHostNode.A(scannerDataCenter);
 
                 if (menuActions.a() == Resources.bB())
                 {
-                    scannerDataCenterHostNode.A(fv.Computer);
+                    scannerDataCenterHostNode.A(fv.Host);
                 }
                 else if (menuActions.a() == Resources.bb())
                 {
-                    scannerDataCenterHostNode.A(fv.Domain);
+                    scannerDataCenterHostNode.A(fv.ADQuery);
                 }
                 else if (menuActions.a() == Resources.bC())
                 {
-                    scannerDataCenterHostNode.A(fv.Script);
+                    scannerDataCenterHostNode.A(fv.Directory);
                 }
                 else
                 {
@@ -799,10 +852,10 @@ namespace App.Explorer
                 // All selected nodes are assumed to belong to the first node's parent network. Ids
                 // from other networks are not found in it and are skipped.
                 DataRow2 rootDataCenterNode1 = menuActions.D()[0].D();
-                fX scannerDataCenter1 = ServiceLocator<fW>.a().A((Guid)rootDataCenterNode1.A(Resources.X()));
+                fX scannerDataCenter1 = Singleton<fW>.GetInstance().A((Guid)rootDataCenterNode1.A(Resources.X()));
 
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.CH(), new object[] { menuActions.D().Count }),
-                                                        ResourceHelper.A(Resources.aE(), new object[0]),
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.CH(), new object[] { menuActions.D().Count }),
+                                                        ResourceHelper.FormatText(Resources.aE(), new object[0]),
                                                         DialogFlags.YesNo,
                                                         DialogIcon.Question,
                                                         DialogOptions.Button2) == DialogResult.No)
@@ -829,7 +882,7 @@ namespace App.Explorer
             {
                 DataRow2 node = menuActions.D()[0].D();
 
-                fX scannerDataCenter1 = ServiceLocator<fW>.a().A((Guid)node.A(Resources.X()));
+                fX scannerDataCenter1 = Singleton<fW>.GetInstance().A((Guid)node.A(Resources.X()));
 
                 Guid nodeGuid = (Guid)menuActions.D()[0].A(Resources.X());
                 fz dataCenterNode = scannerDataCenter1.G().A(nodeGuid);
@@ -871,14 +924,14 @@ namespace App.Explorer
                 }
                 catch(Exception exc)
                 {
-                    ServiceLocator<ConfirmDialog>.a().A(exc, Resources.bx());
+                    Singleton<ConfirmDialog>.GetInstance().A(exc, Resources.bx());
                 }
                 return true;
             }
 
             if (actionName == Resources.bF())
             {
-                IItemSource jobManagerWindow = (IItemSource)ServiceLocator<ConfirmDialog>.a().A(Resources.Ch());
+                IItemSource jobManagerWindow = (IItemSource)Singleton<ConfirmDialog>.GetInstance().A(Resources.Ch());
                 jobManagerWindow.Source = new fu(menuActions.D()[0]);
                 jobManagerWindow.Reload();
                 return true;
@@ -896,7 +949,7 @@ namespace App.Explorer
                         // elsewhere.
                         nodeGuids.Add((Guid)node.A(Resources.CI()));
                     }
-                    FQ.A(ResourceHelper.A(), nodeGuids);
+                    FQ.DeleteEntries(ResourceHelper.CurrentSession(), nodeGuids);
                     // After the deletion the first node's parent is refreshed, on the assumption
                     // that all selected nodes share that parent.
                     context.Refresh(menuActions.D()[0].D());
@@ -949,7 +1002,7 @@ namespace App.Explorer
                 }
 
                 // All selected ids are matched in one query using an IN filter.
-                DataTable scannResult = ResourceHelper.A().B(new cK(new cl(new string[] { Resources.CK(),
+                DataTable scannResult = ResourceHelper.CurrentSession().QueryTable(new cK(new cl(new string[] { Resources.CK(),
                                                                                           Resources.Ck(),
                                                                                           Resources.BV(),
                                                                                           Resources.CL() }),
@@ -967,9 +1020,9 @@ namespace App.Explorer
                         Guid dataCenterGuid = (Guid)row[Resources.CK()];
                         Guid nodeId = (Guid)row[Resources.Ck()];
 
-                        if (ServiceLocator<fW>.a().a(dataCenterGuid))
+                        if (Singleton<fW>.GetInstance().a(dataCenterGuid))
                         {
-                            fX dataCenter = ServiceLocator<fW>.a().A(dataCenterGuid);
+                            fX dataCenter = Singleton<fW>.GetInstance().A(dataCenterGuid);
 
                             if (dataCenter.G().a(nodeId))
                             {
@@ -978,7 +1031,7 @@ namespace App.Explorer
                                 // Script nodes are left out of the targets without failing the
                                 // selection. If every match is a script node, the result is empty
                                 // and null is returned.
-                                if (dataCenterNode.F() != fv.Script)
+                                if (dataCenterNode.F() != fv.Directory)
                                 {
                                     scannerResult.A(dataCenterGuid, nodeId, (String)row[Resources.CL()]);
                                 }
@@ -1011,10 +1064,10 @@ namespace App.Explorer
 
         private Boolean EditNode(fz menuAction, ActionContext context)
         {
-            IColumnValue information = (IColumnValue)ServiceLocator<ConfirmDialog>.a().A(Resources.Cl());
+            IColumnValue information = (IColumnValue)Singleton<ConfirmDialog>.GetInstance().A(Resources.Cl());
             information.Value = menuAction;
 
-            if (ServiceLocator<ConfirmDialog>.a().A(information) == DialogResult.OK)
+            if (Singleton<ConfirmDialog>.GetInstance().A(information) == DialogResult.OK)
             {
                 return true;
             }
@@ -1026,22 +1079,22 @@ namespace App.Explorer
 
         #endregion
 
-        public override IList<EntryCallback<DataRow2, Fd>> GetMenuItems()
+        public override IList<App.Storage.Xml.Converter<DataRow2, Fd>> GetPairs()
         {
-            IList<EntryCallback<DataRow2, Fd>> menuActions = new List<EntryCallback<DataRow2, Fd>>();
+            IList<App.Storage.Xml.Converter<DataRow2, Fd>> menuActions = new List<App.Storage.Xml.Converter<DataRow2, Fd>>();
             
             // Tree state decorators are supplied only while the scanner state is false.
-            if (!ServiceLocator<fS>.a().a())
+            if (!Singleton<fS>.GetInstance().a())
             {
-                menuActions.Add(new EntryCallback<DataRow2, Fd>(GetScannerNodeState));
-                menuActions.Add(new EntryCallback<DataRow2, Fd>(GetAutoDiscoveryNodeState));
-                menuActions.Add(new EntryCallback<DataRow2, Fd>(GetAddedScanResultNode));
+                menuActions.Add(new App.Storage.Xml.Converter<DataRow2, Fd>(GetScannerNodeState));
+                menuActions.Add(new App.Storage.Xml.Converter<DataRow2, Fd>(GetAutoDiscoveryNodeState));
+                menuActions.Add(new App.Storage.Xml.Converter<DataRow2, Fd>(GetAddedScanResultNode));
             }
 
             return menuActions;
         }
 
-        public override void ApplyChanges(ActionContext context, string[] names)
+        public override void Apply(ActionContext context, string[] names)
         {
             // The setup dialog and default scan run only on the first call that actually creates a
             // network. Later calls return Guid.Empty and skip everything.
@@ -1051,13 +1104,13 @@ namespace App.Explorer
             {
                 // The question is asked before the tree is rebuilt, but its answer is used only
                 // afterwards. The scanner node is reloaded either way.
-                DialogResult answer = ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.CM(), new object[0]),
+                DialogResult answer = Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.CM(), new object[0]),
                                                                           Resources.Cm(),
                                                                           DialogFlags.YesNo,
                                                                           DialogIcon.Question,
                                                                           DialogOptions.Button1);
 
-                IList<DataRow2> scannerNodes = ServiceLocator<Executor>.a().A().A(null, new Predicate<DataRow2>(IsScannerNodeToRefresh));
+                IList<DataRow2> scannerNodes = Singleton<Executor>.GetInstance().A().A(null, new Predicate<DataRow2>(IsScannerNodeToRefresh));
 
                 if (scannerNodes.Count == 0)
                 {
@@ -1075,10 +1128,10 @@ namespace App.Explorer
                 {
                     context.Refresh(scannerNode);
 
-                    IToolbarEntry settingsWindow = (IToolbarEntry)ServiceLocator<ConfirmDialog>.a().A(Resources.CN());
-                    ServiceLocator<ConfirmDialog>.a().A(settingsWindow);
+                    IToolbarEntry settingsWindow = (IToolbarEntry)Singleton<ConfirmDialog>.GetInstance().A(Resources.CN());
+                    Singleton<ConfirmDialog>.GetInstance().A(settingsWindow);
 
-                    fX virtualNetwork = ServiceLocator<fW>.a().A(virtualNetworkGuid);
+                    fX virtualNetwork = Singleton<fW>.GetInstance().A(virtualNetworkGuid);
                     // The title chosen in the settings window is copied onto the network settings
                     // whether or not a title was entered.
                     virtualNetwork.F().A(settingsWindow.Title);
@@ -1086,25 +1139,25 @@ namespace App.Explorer
                     // The tooltip value is stored only when there is a title and the window is
                     // visible. A null title clears the value, while a hidden window with a title
                     // leaves it unchanged.
-                    if ((settingsWindow.Title != null) && settingsWindow.IsVisible())
+                    if ((settingsWindow.Title != null) && settingsWindow.IsVisible)
                     {
-                        virtualNetwork.F().a(settingsWindow.Tooltip());
+                        virtualNetwork.F().a(settingsWindow.Tooltip);
                     }
                     else if (settingsWindow.Title == null)
                     {
                         virtualNetwork.F().a(null);
                     }
 
-                    ServiceLocator<fW>.a().a(virtualNetwork);
-                    ServiceLocator<fW>.a().C();
+                    Singleton<fW>.GetInstance().a(virtualNetwork);
+                    Singleton<fW>.GetInstance().C();
 
-                    IList<CommandContext> commands = ServiceLocator<Executor>.a().A(scannerNode, true);
+                    IList<CommandContext> commands = Singleton<Executor>.GetInstance().A(scannerNode, true);
 
                     foreach (CommandContext command in commands)
                     {
                         // Only this handler's own start-scan command on the scanner node is
                         // invoked, so the first scan starts without a menu click.
-                        if (BQ.A(command.A().A, Resources.b()) && (command.a() == Resources.Bw()))
+                        if (BQ.A(command.GetText().GetName(), Resources.b()) && (command.a() == Resources.Bw()))
                         {
                             command.F().Invoke(command, context);
                         }
@@ -1125,22 +1178,22 @@ namespace App.Explorer
             
             // A default network is built only when no scanned network exists at all. Otherwise
             // Guid.Empty comes back and ApplyChanges does nothing.
-            if (ServiceLocator<fW>.a().Count == 0)
+            if (Singleton<fW>.GetInstance().Count == 0)
             {
                 // Everything that creates the default network runs inside this session, which is
                 // committed only at the end of the block. Persisting and committing separately
                 // would leave a half-built network if the address query throws.
-                using (DataSession2 remotingLock = new DataSession2(ServiceLocator<BX>.a().b()))
+                using (DataSession2 remotingLock = new DataSession2(Singleton<BX>.GetInstance().Primary))
                 {
                     fX virtualNetwork = new fX();
-                    virtualNetwork.A(ServiceLocator<SettingEntry>.a().A(Resources.Cn(), new object[0]));
+                    virtualNetwork.A(Singleton<SettingEntry>.GetInstance().Translate(Resources.Cn(), new object[0]));
 
-                    ServiceLocator<fW>.a().Add(virtualNetwork);
+                    Singleton<fW>.GetInstance().Add(virtualNetwork);
 
                     fz virtualMachine = new fz();
                     virtualMachine.a(virtualNetwork.D());
-                    virtualMachine.a(ServiceLocator<SettingEntry>.a().A(Resources.CO(), new object[0]));
-                    virtualMachine.A(fv.Computer);
+                    virtualMachine.a(Singleton<SettingEntry>.GetInstance().Translate(Resources.CO(), new object[0]));
+                    virtualMachine.A(fv.Host);
                     virtualMachine.D(Environment.MachineName);
 
                     fn tag = new fn();
@@ -1150,9 +1203,9 @@ namespace App.Explorer
 
                     fq dataProvider = new fq();
 
-                    fP responce = dataProvider.A(config, null, typeof(fP), null);
+                    fP responce = dataProvider.Query(config, null, typeof(fP), null);
 
-                    if ((responce.ErrorNumber == -1) &&
+                    if ((responce.ErrorNumber == (ScanResult)(-1)) &&
                         (responce.DataSet.Tables.Contains(Resources.Cp())))
                     {
                         DataTable dataTable = responce.DataSet.Tables[Resources.Cp()];
@@ -1181,9 +1234,9 @@ namespace App.Explorer
                                 virtualMachineIp = null;
                                 virtualMachineGatewayIp = null;
 
-                                df.A(mask, out virtualNetworkIp);
-                                df.A(virtualIpMachine, out virtualMachineIp);
-                                df.A(virtualMachineGateway, out virtualMachineGatewayIp);
+                                df.TryParse(mask, out virtualNetworkIp);
+                                df.TryParse(virtualIpMachine, out virtualMachineIp);
+                                df.TryParse(virtualMachineGateway, out virtualMachineGatewayIp);
 
                                 // Only IPv4 subnets with a parsed machine address qualify. Other
                                 // rows are skipped and the node keeps the type and name set above.
@@ -1220,15 +1273,15 @@ namespace App.Explorer
 
                     virtualNetwork.G().Add(virtualMachine);
 
-                    String CScripts = Path.Combine(ServiceLocator<Br>.a().A(Br.BS.CommonData), Resources.Cr());
+                    String CScripts = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Resources.Cr());
                     // CreateDirectory does nothing if the folder already exists, so repeated
                     // setups are harmless here.
                     Directory.CreateDirectory(CScripts);
 
                     fz ipGatewayvirtualMachine = new fz();
                     ipGatewayvirtualMachine.a(virtualNetwork.D());
-                    ipGatewayvirtualMachine.a(ServiceLocator<SettingEntry>.a().A(Resources.CS(), new object[0]));
-                    ipGatewayvirtualMachine.A(fv.Script);
+                    ipGatewayvirtualMachine.a(Singleton<SettingEntry>.GetInstance().Translate(Resources.CS(), new object[0]));
+                    ipGatewayvirtualMachine.A(fv.Directory);
                     ipGatewayvirtualMachine.C(CScripts);
 
                     virtualNetwork.G().Add(ipGatewayvirtualMachine);
@@ -1237,7 +1290,7 @@ namespace App.Explorer
 
                     // The network list is persisted before the node collection, and the session
                     // commit follows both.
-                    ServiceLocator<fW>.a().C();
+                    Singleton<fW>.GetInstance().C();
                     virtualNetwork.G().C();
 
                     // This commits the session. If any earlier line throws, the using block
@@ -1310,8 +1363,8 @@ namespace App.Explorer
                 fU selectedResult = ((IList<fU>)ITEM)[e.NewIndex];
 
                 if ((selectedResult.InsertState == fr.Inserted) ||
-                    (selectedResult.InsertState == fr.Updated) ||
-                    (selectedResult.InsertState == fr.Moved))
+                    (selectedResult.InsertState == fr.Inserted) ||
+                    (selectedResult.InsertState == fr.Inserted))
                 {
                     if (e.ListChangedType == ListChangedType.ItemAdded)
                     {
@@ -1337,7 +1390,7 @@ namespace App.Explorer
 
                 foreach (fU result in sender)
                 {
-                    if ((((fP)result).ScanResultState == fo.Found) || (result.InsertState == fr.Moved))
+                    if ((((fP)result).ScanResultState == ProcessingStage.Completed) || (result.InsertState == fr.Inserted))
                     {
                         m_ScanResultsAdded.Add(result);
                     }
@@ -1355,12 +1408,12 @@ namespace App.Explorer
 
                 if (dataCenter != null)
                 {
-                    ft dataCenterScannerResult = ServiceLocator<fS>.a().a(dataCenter);
+                    ft dataCenterScannerResult = Singleton<fS>.GetInstance().a(dataCenter);
 
                     if ((dataCenterScannerResult != null) && (!dataCenterScannerResult.A()))
                     {
                         result = new Fd(menuNode);
-                        result.vK = ((fT)dataCenterScannerResult).B();
+                        result.isSelected = ((fT)dataCenterScannerResult).B();
                     }
                 }
             }
@@ -1370,12 +1423,12 @@ namespace App.Explorer
 
         private static Fd GetAutoDiscoveryNodeState(DataRow2 menuNode)
         {
-            if (((string)menuNode.A(Resources.BB()) == Resources.Cs()) && (!ServiceLocator<fS>.a().a()))
+            if (((string)menuNode.A(Resources.BB()) == Resources.Cs()) && (!Singleton<fS>.GetInstance().a()))
             {
                 Boolean autoDiscoveryState = false;
-                foreach (fX dataCenter in ServiceLocator<fW>.a())
+                foreach (fX dataCenter in Singleton<fW>.GetInstance())
                 {
-                    ft dataCenterScannerResult = ServiceLocator<fS>.a().a(dataCenter);
+                    ft dataCenterScannerResult = Singleton<fS>.GetInstance().a(dataCenter);
 
                     // The state is true if any network is scanning and has its flag set.
                     if ((dataCenterScannerResult != null) && (!dataCenterScannerResult.A()) && (((fT)dataCenterScannerResult).B()))
@@ -1385,7 +1438,7 @@ namespace App.Explorer
                 }
 
                 Fd nodeStructure = new Fd(menuNode);
-                nodeStructure.vK = autoDiscoveryState;
+                nodeStructure.isSelected = autoDiscoveryState;
 
                 return nodeStructure;
             }
