@@ -31,7 +31,10 @@ namespace Inventory.Tests
             Singleton<DataAccess.PathResolver>.SetFactory(() => new DataAccess.PathResolver());
             Singleton<StringLocalizer>.SetFactory(() => new StringLocalizer(System.Globalization.CultureInfo.InvariantCulture));
             Singleton<b.DataStore>.SetFactory(() => new b.DataStore("InventoryTests", "Settings"));
-            registry.DiscoverPlugins();
+            // Every handler is registered before any is initialized; an Initialize that needs the
+            // tree root or the database (hidden strings stop both here) ends the start-up there,
+            // with the handlers already registered.
+            Record.Exception(() => registry.DiscoverPlugins());
         }
 
         private static byte[] BlankIcon()

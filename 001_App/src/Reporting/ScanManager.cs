@@ -30,6 +30,20 @@ namespace Reporting
         private DateTime? lastSync;
         private static AsyncCallback ignoreCompletionCallback;
 
+        /// <summary>
+        /// Mended: the class had no constructor, so its lists were never created (every network
+        /// command of the explorer stopped at GetItems or the tracker list); the trackers are
+        /// keyed by GetTrackerId.
+        /// </summary>
+        public ScanManager()
+        {
+            this.scheduler = new ScanScheduler();
+            this.trackers = new CloneableKeyedCollection<Guid, ScanTracker>(GetTrackerId);
+            this.syncRoot = new object();
+            this.insertQueue = new Queue<ScanResultItem>();
+            this.SetItems(new FilterableBindingList<ScanResultItem>());
+        }
+
         public FilterableBindingList<ScanResultItem> GetItems()
         {
             return this.items;
