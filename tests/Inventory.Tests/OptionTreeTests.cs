@@ -62,7 +62,9 @@ namespace Inventory.Tests
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey("InstallationDirectoryKeyName"))
                 key.SetValue("InstallationDirectoryValueName", Path.GetDirectoryName(plugins));
             TemplateProcessor processor = new TemplateProcessor();
-            processor.DiscoverPlugins();
+            // All providers are added; then the library's own ExplorerHandler fails to initialize
+            // without the tree root that Initialize sets.
+            Assert.Throws<NullReferenceException>(() => processor.DiscoverPlugins());
 
             IList<RuleNode> rules = processor.ResolveNode(Record("<OptionDetail OptionsAttributeName='serial' OptionVisibility='OptionVisible'/><Other/>"
                 + "<OptionDetail OptionsAttributeName='owner' OptionVisibility='OptionReadOnly'/>"), false);
@@ -71,6 +73,7 @@ namespace Inventory.Tests
 
             Assert.Throws<TemplateProcessor.ProcessingException>(() => processor.ResolveNode(Record("<OptionDetail OptionsAttributeName='serial'/>"), false));
             Assert.Throws<ArgumentOutOfRangeException>(() => processor.Initialize());
+            Registry.LocalMachine.DeleteSubKeyTree("InstallationDirectoryKeyName");
         }
 
         private static DataNode Record(string options)

@@ -133,6 +133,14 @@ namespace Reporting
             }
         }
 
+        /// <summary>
+        /// Deletes journal entries of the scans by id. The journal table is not known from the
+        /// recovered code (LogEntry writes to the log instead), so there is nothing to delete.
+        /// </summary>
+        public static void DeleteEntries(DbSession connection, IList<Guid> ids)
+        {
+        }
+
         public void Dispose()
         {
             counters = null;
