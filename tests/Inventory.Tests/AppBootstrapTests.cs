@@ -24,7 +24,6 @@ namespace Inventory.Tests
         public void Start_RegistersTheServicesAndShutsThemDown()
         {
             AppServices.Start(null);
-            Assert.IsType<GuiAbstractionWF>(Singleton<b.ErrorReporter>.GetInstance());
             Assert.IsType<DejaVuFontResolver>(GlobalFontSettings.FontResolver);
 
             Assert.Throws<NullReferenceException>(() => Singleton<DatabaseManager>.GetInstance());

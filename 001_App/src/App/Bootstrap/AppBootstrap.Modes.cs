@@ -16,13 +16,13 @@ namespace App.Bootstrap
 		/// <summary>
 		/// Registers the factories of every service. The services are created on first use. With
 		/// initialize set, the project database is upgraded when the project context is created,
-		/// and the scan groups and templates are set up when they are created. The UI service is
-		/// made here, so this runs on the UI thread; the PDF font resolver goes in before the first
-		/// XFont.
+		/// and the scan groups and templates are set up when they are created. The PDF font resolver
+		/// goes in before the first XFont. The Windows Forms UI service is registered by the starts
+		/// that show windows (GuiAbstractionWF.Register), so the console tool and the web interface
+		/// run without a display.
 		/// </summary>
 		public static void RunWithMode(bool offline, bool initialize, string endpointOverride)
 		{
-			GuiAbstractionWF.Register();
 			DejaVuFontResolver.Install();
 			ServiceFactory factory = new ServiceFactory();
 			factory.IsOffline = offline;
