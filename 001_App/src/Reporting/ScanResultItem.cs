@@ -18,5 +18,12 @@ namespace Reporting
         public ScanCompletion InsertResult { get; set; }
 
         public ScanRunner ScanGroupInfo { get; set; }
+
+        /// <summary>
+        /// The result as the scan result dialog shows it (002 ScanGroupsView opens the dialog with
+        /// it); set by the scanning engine that makes the result, which is not in the recovered
+        /// code.
+        /// </summary>
+        public ScanGroups.ScanResultModel ScanEventInfo { get; set; }
     }
 }

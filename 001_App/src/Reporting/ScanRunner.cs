@@ -34,6 +34,23 @@ namespace Reporting
             return true;
         }
 
+        /// <summary>
+        /// The number of targets the runner has scanned (002 ScanGroupsView adds it to its
+        /// totals): none.
+        /// </summary>
+        public int Stage()
+        {
+            return 0;
+        }
+
+        /// <summary>
+        /// The script the runner is running (002 ScanGroupsView lists it): none.
+        /// </summary>
+        public string CurrentScriptName()
+        {
+            return null;
+        }
+
         public void Cancel()
         {
             cancelled = true;

@@ -114,6 +114,23 @@ namespace A
             grid.SetParentItem(item);
         }
 
+        /// <summary>
+        /// The items of the rows selected in the grids bound by A (none when nothing is selected).
+        /// </summary>
+        protected IList<INode> SelectedItems()
+        {
+            List<INode> items = new List<INode>();
+            foreach (BoundEntryGrid grid in boundGrids)
+            {
+                foreach (DataGridViewRow row in grid.SelectedRows)
+                {
+                    if (row.Index >= 0 && row.Index < grid.GetItems().Count)
+                        items.Add(grid.GetItems()[row.Index]);
+                }
+            }
+            return items;
+        }
+
         protected void UpdateGridColumns()
         {
             foreach (BoundEntryGrid grid in boundGrids)

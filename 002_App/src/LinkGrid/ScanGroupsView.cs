@@ -3,7 +3,7 @@ namespace App.LinkGrid
     /// <summary>
     /// Widok list skanowania (wszystkich wykonanych i w toku)
     /// </summary>
-    [b.ControlName("Scan.ScanGroups")]
+    [Renlaza.FXWF.RegisteredName("Scan.ScanGroups")]
     public class ScanGroupsView : A.DesignerFormBase
     {
         /// <summary>
@@ -39,7 +39,7 @@ namespace App.LinkGrid
         /// <summary>
         /// Układ z szczegółami skanu
         /// </summary>
-        private Widgets.LayoutPanel tableLayoutDetails;
+        private App.Filtering.BufferedTableLayoutPanel tableLayoutDetails;
 
         /// <summary>
         /// Tabela z wszystkimi skanami
@@ -49,7 +49,7 @@ namespace App.LinkGrid
         /// <summary>
         /// Tabela z stanem skanowania
         /// </summary>
-        private Widgets.LayoutPanel tableLayoutInfo;
+        private App.Filtering.BufferedTableLayoutPanel tableLayoutInfo;
 
         /// <summary>
         /// Zajętość licenci
@@ -139,7 +139,7 @@ namespace App.LinkGrid
         /// <summary>
         /// Spalte für den Link
         /// </summary>
-        private global::E.CustomTextColumn linkColumn;
+        private global::App.Grid.EnumTextColumn linkColumn;
 
         /// <summary>
         /// Füllspalte
@@ -163,12 +163,12 @@ namespace App.LinkGrid
         {
             this.InitializeComponent();
 
-            global::Services.ServiceLocator<global::b.GuiHost>.a().A(this);
+            ((global::Renlaza.FXWF.GuiAbstractionWF)global::Sql.Singleton<global::b.ErrorReporter>.GetInstance()).LocalizeComponent(this);
 
             // Header height resizing is disabled after the designer setup, so it overrides
             // whatever InitializeComponent set.
             dataGeneral.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
-            krypTitle.Values.Image = global::Services.ServiceLocator<global::C.ImageProvider>.a().a("SCANNER").a(24, 24);
+            krypTitle.Values.Image = global::Sql.Singleton<global::Reporting.ImageStore>.GetInstance().GetImage("SCANNER").ToBitmap2(24, 24);
         }
 
         /// <summary>
@@ -179,9 +179,9 @@ namespace App.LinkGrid
             base.LoadData();
 
             // Binding to the session's own list means rows follow the session without copying.
-            scansBinding.DataSource = global::Services.ServiceLocator<ScanGroups.ScanSession>.a().B();
+            scansBinding.DataSource = global::Sql.Singleton<global::Reporting.ScanManager>.GetInstance().GetItems();
 
-            base.A(splitMain);
+            base.ArrangeSplitContainer(splitMain);
 
             // Fixing Panel2 keeps the right panel at 200 pixels when the view is resized. The
             // distance is set after the split's width is known.
@@ -204,7 +204,7 @@ namespace App.LinkGrid
         {
             // The session handler is attached on enter and removed on leave. Enter and leave must
             // stay paired, or OnSessionChanged is attached twice and counts every change twice.
-            global::Services.ServiceLocator<ScanGroups.ScanSession>.a().A(OnSessionChanged);
+            global::Sql.Singleton<global::Reporting.ScanManager>.GetInstance().AddChangedHandler(OnSessionChanged);
             global::g.AppAssemblyMarker.b();
 
             base.A(dataDetails, base.C);
@@ -216,7 +216,7 @@ namespace App.LinkGrid
         /// </summary>
         public override void OnLeave()
         {
-            global::Services.ServiceLocator<ScanGroups.ScanSession>.a().a(OnSessionChanged);
+            global::Sql.Singleton<global::Reporting.ScanManager>.GetInstance().RemoveChangedHandler(OnSessionChanged);
 
             base.OnLeave();
         }
@@ -235,8 +235,8 @@ namespace App.LinkGrid
         protected override void UpdateSummary()
         {
             // Without a session nothing is refreshed, and the base summary update is also skipped.
-            var session = global::Services.ServiceLocator<ScanGroups.ScanSession>.a();
-            var scopes = global::Services.ServiceLocator<Scopes.FQ>.a();
+            var session = global::Sql.Singleton<global::Reporting.ScanManager>.GetInstance();
+            var scopes = global::Sql.Singleton<global::Reporting.ImportSession>.GetInstance();
 
             if (session == null)
             {
@@ -250,7 +250,7 @@ namespace App.LinkGrid
             if (this.changeCounter > 0)
             {
                 this.changeCounter = 0;
-                System.Collections.Generic.IList<Widgets.DeviceClassItem> items = this.d();
+                System.Collections.Generic.IList<global::App.Bootstrap.INode> items = this.SelectedItems();
 
                 // With an empty selection, the totals cover every item in base.C rather than
                 // showing zeros.
@@ -266,20 +266,20 @@ namespace App.LinkGrid
 
                 foreach (var item in items)
                 {
-                    var group = global::Services.ServiceLocator<ScanGroups.RecordRepository>.a().A((System.Guid)item.A(StringTable.GetString33()));
-                    var status = session.a(group);
+                    var group = global::Sql.Singleton<global::Reporting.ScanGroupRegistry>.GetInstance().GetItem((System.Guid)item.GetValue(StringTable.GetString33()));
+                    var status = session.FindTracker(group);
                     if (status != null)
                     {
                         // A status for which B() returns true still adds to the scanned and
                         // planned sums, but not to the total.
-                        if (!((ScanGroups.fT)status).B())
+                        if (!((global::Reporting.ScanRunner)status).IsCancelled())
                         {
-                            total += ((ScanGroups.fT)status).a();
+                            total += ((global::Reporting.ScanRunner)status).Stage();
                         }
 
-                        scanned += status.B();
-                        planned += status.c();
-                        if (!string.IsNullOrEmpty(((ScanGroups.fT)status).b()))
+                        scanned += status.IsCancelled();
+                        planned += status.IsDone();
+                        if (!string.IsNullOrEmpty(((global::Reporting.ScanRunner)status).CurrentScriptName()))
                         {
                             // A comma is added only when the text so far does not already end in
                             // one, so no separator is doubled. For the parts "a" and "b", the
@@ -289,7 +289,7 @@ namespace App.LinkGrid
                                 names += ',';
                             }
 
-                            names += ((ScanGroups.fT)status).b();
+                            names += ((global::Reporting.ScanRunner)status).CurrentScriptName();
                         }
                     }
                 }
@@ -297,20 +297,20 @@ namespace App.LinkGrid
                 this.txtDetailTotalHosts.Text = names;
                 this.txtDetailTotalHostsScanned.Text = total.ToString();
                 this.txtDetailTotalConnectionFailed.Text = scanned.ToString();
-                this.txtDetailScans.Text = scopes.B().ToString();
+                this.txtDetailScans.Text = scopes.GetRegistration().GetInsertCount().ToString();
                 if (planned > 0)
                 {
-                    // Two texts are used here. When scopes.B() equals 20, the planned text is
+                    // Two texts are used here. When scopes.GetRegistration().GetInsertCount() equals 20, the planned text is
                     // formatted with 20 + planned. Otherwise it is built from planned and
-                    // scopes.B() + planned. For example, scopes.B() = 15 and planned = 3 passes 3
+                    // scopes.GetRegistration().GetInsertCount() + planned. For example, scopes.GetRegistration().GetInsertCount() = 15 and planned = 3 passes 3
                     // and 18.
-                    if (scopes.B() == 20)
+                    if (scopes.GetRegistration().GetInsertCount() == 20)
                     {
                         this.txtDetailScansPlaned.Text = string.Format(StringTable.Kl(), 20 + planned);
                     }
                     else
                     {
-                        this.txtDetailScansPlaned.Text = global::Widgets.Localizer.A(StringTable.KM(), planned, scopes.B() + planned);
+                        this.txtDetailScansPlaned.Text = global::App.Bootstrap.AppBootstrap.FormatText(StringTable.KM(), planned, scopes.GetRegistration().GetInsertCount() + planned);
                     }
                 }
                 else
@@ -318,7 +318,7 @@ namespace App.LinkGrid
                     this.txtDetailScansPlaned.Text = StringTable.GetString280();
                 }
 
-                this.F();
+                this.Invalidate(true);
             }
 
             base.UpdateSummary();
@@ -343,12 +343,12 @@ namespace App.LinkGrid
         /// <param name="args">Informationen über das ereignis (Funktionsakzptanz)</param>
         private void OnGeneralCellFormatting(object sender, System.Windows.Forms.DataGridViewCellFormattingEventArgs args)
         {
-            ScanGroups.fU row;
+            global::Reporting.ScanResultItem row;
             try 
             {
                 // Rows can be formatted while the bound list is changing. If the row item cannot
                 // be read or cast, formatting of that cell is skipped.
-                row = (ScanGroups.fU)this.dataGeneral.Rows[args.RowIndex].DataBoundItem;
+                row = (global::Reporting.ScanResultItem)this.dataGeneral.Rows[args.RowIndex].DataBoundItem;
             }
             catch (System.Exception)
             {
@@ -370,16 +370,16 @@ namespace App.LinkGrid
                 // The cell looks like a live link for Failed results that have a real error code
                 // (not None, Cancelled or Skipped) or an exception. It also does so whenever there
                 // is SSH error text or the insert state is Error, whatever the result state.
-                if (row.ScanResultState == ScanGroups.fo.Failed && (row.ErrorNumber != ScanGroups.ErrorCode.None && row.ErrorNumber != ScanGroups.ErrorCode.Cancelled && row.ErrorNumber != ScanGroups.ErrorCode.Skipped
+                if (row.ScanResultState == global::Reporting.ProcessingStage.Completed && (row.ErrorNumber != global::Reporting.ScanResult.Ok && row.ErrorNumber != global::Reporting.ScanResult.Aborted && row.ErrorNumber != global::Reporting.ScanResult.CallerAborted
                     || row.Exception != null) 
-                    || !string.IsNullOrEmpty(row.SshErrorInfo) || row.InsertState == ScanGroups.fr.Error)
+                    || !string.IsNullOrEmpty(row.SshErrorInfo) || row.InsertState == global::Reporting.InsertState.Failed)
                 {
                     linkCell.LinkBehavior = linkColumn.LinkBehavior;
                     linkCell.ActiveLinkColor = linkColumn.ActiveLinkColor;
                     linkCell.LinkColor = linkColumn.LinkColor;
-                    linkCell.ToolTipText = row.ScanEventInfo.f();
+                    linkCell.ToolTipText = row.ScanEventInfo.Kbdocurl;
                 }
-                else if (row.ScanResultState == ScanGroups.fo.Pending)
+                else if (row.ScanResultState == global::Reporting.ProcessingStage.Validating)
                 {
                     linkCell.LinkBehavior = System.Windows.Forms.LinkBehavior.NeverUnderline;
                     linkCell.ActiveLinkColor = System.Drawing.SystemColors.WindowText;
@@ -419,13 +419,13 @@ namespace App.LinkGrid
             // The bounds check rejects header clicks (row index -1).
             if (args.RowIndex >= 0 && args.RowIndex < this.dataGeneral.Rows.Count)
             {
-                var row = (ScanGroups.fU)this.dataGeneral.Rows[args.RowIndex].DataBoundItem;
+                var row = (global::Reporting.ScanResultItem)this.dataGeneral.Rows[args.RowIndex].DataBoundItem;
                 // Results are opened only once a scan has left the None and Pending states.
-                if (row.ScanResultState != ScanGroups.fo.Pending && row.ScanResultState != ScanGroups.fo.None)
+                if (row.ScanResultState != global::Reporting.ProcessingStage.Validating && row.ScanResultState != global::Reporting.ProcessingStage.Initial)
                 {
-                    var view = (App.Devices.IScanResultView)global::Services.ServiceLocator<global::b.GuiHost>.a().A(StringTable.KN());
-                    view.A(row.ScanEventInfo);
-                    view.a();
+                    var view = (App.DeviceTree.IItemSource)global::Sql.Singleton<global::b.ErrorReporter>.GetInstance().CreateWindow(StringTable.KN());
+                    view.Source = row.ScanEventInfo;
+                    view.Reload();
                 }
             }
         }
@@ -477,7 +477,7 @@ namespace App.LinkGrid
 
                 // Sorting is done by the session list itself, keyed by the column's
                 // DataPropertyName. The glyph is only set afterwards.
-                global::Services.ServiceLocator<ScanGroups.ScanSession>.a().B().A(column.DataPropertyName, order == System.Windows.Forms.SortOrder.Descending);
+                global::Sql.Singleton<global::Reporting.ScanManager>.GetInstance().GetItems().Sort(column.DataPropertyName, order == System.Windows.Forms.SortOrder.Descending);
                 column.HeaderCell.SortGlyphDirection = order;
             }
         }
@@ -492,39 +492,39 @@ namespace App.LinkGrid
             var hit = this.dataGeneral.HitTest(args.X, args.Y);
             if (args.Button == System.Windows.Forms.MouseButtons.Right && hit.RowIndex >= 0 && hit.RowIndex < this.dataGeneral.Rows.Count)
             {
-                var response = (ScanGroups.ServiceResponse)this.dataGeneral.Rows[hit.RowIndex].DataBoundItem;
+                var response = (global::Reporting.ScanResultItem)this.dataGeneral.Rows[hit.RowIndex].DataBoundItem;
 
                 var menu = new System.Windows.Forms.ContextMenuStrip();
-                var requestGroup = ((ScanGroups.fT)response.ScanRequest.b()[typeof(ScanGroups.fT)]).A();
+                var requestGroup = ((global::Reporting.ScanRunner)response.ScanRequest.GetProperties()[typeof(global::Reporting.ScanRunner)]).ScanRequest();
                 // The group is looked up only when the repository reports that the key exists.
                 // Otherwise group stays null, and the rescan entry stays disabled.
-                var group = global::Services.ServiceLocator<ScanGroups.RecordRepository>.a().a(requestGroup.D()) ? global::Services.ServiceLocator<ScanGroups.RecordRepository>.a().A(requestGroup.D()) : null;
+                var group = global::Sql.Singleton<global::Reporting.ScanGroupRegistry>.GetInstance().ContainsKey(requestGroup.Id) ? global::Sql.Singleton<global::Reporting.ScanGroupRegistry>.GetInstance().GetItem(requestGroup.Id) : null;
                 var disabled = true;
-                var status = null as ScanGroups.ScanStatus;
+                var status = null as global::Reporting.ScanTracker;
                 if (group != null)
                 {
-                    status = global::Services.ServiceLocator<ScanGroups.ScanSession>.a().a(group);
+                    status = global::Sql.Singleton<global::Reporting.ScanManager>.GetInstance().FindTracker(group);
                     // Rescanning is blocked when the group has a status whose A() is false. It is
                     // also blocked when the item details are marked Disabled. With no status at
                     // all, rescanning is allowed.
-                    disabled = status != null && !status.A();
+                    disabled = status != null && !status.ScanRequest();
                     if (!disabled)
                     {
-                        var details = (ScanGroups.ItemDetails)response.ScanRequest.b()[typeof(ScanGroups.ItemDetails)];
-                        if (details != null && details.F() == ScanGroups.fv.Disabled)
+                        var details = (global::Reporting.ScanRequest2)response.ScanRequest.GetProperties()[typeof(global::Reporting.ScanRequest2)];
+                        if (details != null && details.State == global::Reporting.ActivationState.Disabled)
                         {
                             disabled = true;
                         }
                     }
                 }
 
-                var rescanItem = new System.Windows.Forms.ToolStripMenuItem(global::Widgets.Localizer.A(StringTable.Kn(), response.Name), 
-                    global::Services.ServiceLocator<global::C.ImageProvider>.a().a(StringTable.KO()).a(16, 16), 
+                var rescanItem = new System.Windows.Forms.ToolStripMenuItem(global::App.Bootstrap.AppBootstrap.FormatText(StringTable.Kn(), response.Name), 
+                    global::Sql.Singleton<global::Reporting.ImageStore>.GetInstance().GetImage(StringTable.KO()).ToBitmap2(16, 16), 
                     delegate(object itemSender, System.EventArgs itemArgs)
                     {
-                        var request = new Items.GA();
-                        request.A(group.D(), ((ScanGroups.ItemDetails)response.ScanRequest.b()[typeof(ScanGroups.ItemDetails)]).D(), response.ScanRequest.A());
-                        global::Services.ServiceLocator<ScanGroups.ScanSession>.a().A(request);
+                        var request = new System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.IList<string>>();
+                        request.Add(((global::Reporting.ScanRequest2)response.ScanRequest.GetProperties()[typeof(global::Reporting.ScanRequest2)]).Id, new System.Collections.Generic.List<string> { response.ScanRequest.GetTarget() });
+                        global::Sql.Singleton<global::Reporting.ScanManager>.GetInstance().TrackWithHeaders(group.Id, request);
                     });
 
                 // The item is still added when disabled. Since it cannot be clicked then, the
@@ -534,8 +534,8 @@ namespace App.LinkGrid
 
                 // Unlike rescan, this entry is always enabled and acts on the whole session list,
                 // not just the clicked row.
-                var removeItem = new System.Windows.Forms.ToolStripMenuItem(global::Widgets.Localizer.A(StringTable.Ko(), response.Name),
-                    global::Services.ServiceLocator<global::C.ImageProvider>.a().a(StringTable.KP()).a(16, 16),
+                var removeItem = new System.Windows.Forms.ToolStripMenuItem(global::App.Bootstrap.AppBootstrap.FormatText(StringTable.Ko(), response.Name),
+                    global::Sql.Singleton<global::Reporting.ImageStore>.GetInstance().GetImage(StringTable.KP()).ToBitmap2(16, 16),
                     RemovePendingScans);
 
                 menu.Items.Add(removeItem);
@@ -556,8 +556,8 @@ namespace App.LinkGrid
             if (args.RowIndex >= 0 && args.RowIndex < this.dataGeneral.Rows.Count && args.ColumnIndex > 0
                 && this.dataGeneral.Columns[args.ColumnIndex].DataPropertyName == StringTable.Km())
             {
-                var row = (ScanGroups.fU)this.dataGeneral.Rows[args.RowIndex].DataBoundItem;
-                if (row.ScanResultState == ScanGroups.fo.Failed && row.ScanEventInfo.f() != null)
+                var row = (global::Reporting.ScanResultItem)this.dataGeneral.Rows[args.RowIndex].DataBoundItem;
+                if (row.ScanResultState == global::Reporting.ProcessingStage.Completed && row.ScanEventInfo.Kbdocurl != null)
                 {
                     using (System.Drawing.Brush brs = new System.Drawing.SolidBrush(this.dataGeneral.DefaultCellStyle.BackColor))
                     {
@@ -572,7 +572,7 @@ namespace App.LinkGrid
                     // The 16x16 icon sits 5 pixels in from the right edge and is centred
                     // vertically. For a 22-pixel-high cell the offset is (22 - 16) / 2 = 3.
                     // Setting Handled stops the grid from painting the cell again over the icon.
-                    global::Services.ServiceLocator<global::C.ImageProvider>.a().a(StringTable.GetString248()).A(args.Graphics, args.CellBounds.Right - 16 - 5, args.CellBounds.Top + (args.CellBounds.Height - 16) / 2, 16, 16);
+                    global::Sql.Singleton<global::Reporting.ImageStore>.GetInstance().GetImage(StringTable.GetString248()).Draw(args.Graphics, args.CellBounds.Right - 16 - 5, args.CellBounds.Top + (args.CellBounds.Height - 16) / 2, 16, 16);
                     args.Handled = true;
                 }
             }
@@ -587,16 +587,16 @@ namespace App.LinkGrid
         {
             var seats = 0;
             var owner = StringTable.GetString16();
-            foreach (var license in global::Services.ServiceLocator<global::b.LicenseList>.a())
+            foreach (var license in global::Sql.Singleton<global::b.LicenseList>.GetInstance())
             {
                 // Only licences whose c() matches the pattern and whose d() starts with the prefix
                 // count. Their seat counts are summed, and the owner is taken from the last
                 // licence that matched.
-                if (global::B.PathMatcher.A(license.c(), StringTable.gh()) && license.d().StartsWith(StringTable.gI()))
+                if (global::App.Storage.Xml.Helpers.MatchGlobPattern(license.GetProductCode(), StringTable.gh()) && license.GetKind().StartsWith(StringTable.gI()))
                 {
-                    owner = license.b();
+                    owner = license.GetCustomerName();
                     // The characters after the first five of d() are read as the seat number.
-                    seats += int.Parse(license.d().Substring(5));
+                    seats += int.Parse(license.GetKind().Substring(5));
                 }
             }
 
@@ -626,7 +626,7 @@ namespace App.LinkGrid
         /// <param name="args">Informationen über das ereignis (Funktionsakzptanz)</param>
         private static void RemovePendingScans(object sender, System.EventArgs args)
         {
-            var scans = global::Services.ServiceLocator<ScanGroups.ScanSession>.a().B();
+            var scans = global::Sql.Singleton<global::Reporting.ScanManager>.GetInstance().GetItems();
             // The index only advances when the scan is kept. After RemoveAt the next item shifts
             // into the same index, so it must be checked without moving on. For the states
             // [Queued, Done, Done, Running], the loop removes index 1 twice and ends with [Queued,
@@ -636,7 +636,7 @@ namespace App.LinkGrid
                 var scan = scans[index];
                 // Only scans that are Running, Inserted or Queued survive. Every other insert
                 // state is dropped.
-                if (scan.InsertState != ScanGroups.fr.Running && scan.InsertState != ScanGroups.fr.Inserted && scan.InsertState != ScanGroups.fr.Queued)
+                if (scan.InsertState != global::Reporting.InsertState.Inserting && scan.InsertState != global::Reporting.InsertState.Inserted && scan.InsertState != global::Reporting.InsertState.WaitingForInsert)
                 {
                     scans.RemoveAt(index);
                 }
@@ -657,13 +657,13 @@ namespace App.LinkGrid
             this.splitMain = new ComponentFactory.Krypton.Toolkit.KryptonSplitContainer();
             this.splitLower = new ComponentFactory.Krypton.Toolkit.KryptonSplitContainer();
 
-            this.tableLayoutDetails = new Widgets.LayoutPanel();
+            this.tableLayoutDetails = new App.Filtering.BufferedTableLayoutPanel();
             this.krypTitle = new ComponentFactory.Krypton.Toolkit.KryptonHeader();
             this.dataDetails = new global::A.BoundEntryGrid();
             this.detailsIconColumn = new System.Windows.Forms.DataGridViewImageColumn();
             this.detailsNameColumn = new ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn();
             this.detailsValueColumn = new ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn();
-            this.tableLayoutInfo = new Widgets.LayoutPanel();
+            this.tableLayoutInfo = new App.Filtering.BufferedTableLayoutPanel();
             this.txtDetailScans = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
             this.kptLabel1 = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
             this.txtDetailTotalHosts = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
@@ -679,7 +679,7 @@ namespace App.LinkGrid
             this.imageColumn = new System.Windows.Forms.DataGridViewImageColumn();
             this.targetNameColumn = new ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn();
             this.errorLinkColumn = new System.Windows.Forms.DataGridViewLinkColumn();
-            this.linkColumn = new global::E.CustomTextColumn();
+            this.linkColumn = new global::App.Grid.EnumTextColumn();
             this.fillColumn = new ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn();
             this.scansBinding = new System.Windows.Forms.BindingSource(this.components);
 
@@ -793,14 +793,14 @@ namespace App.LinkGrid
             this.detailsValueColumn});
             this.dataDetails.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataDetails.EditMode = System.Windows.Forms.DataGridViewEditMode.EditProgrammatically;
-            this.dataDetails.A((Widgets.DeviceClassItem)null);
+            this.dataDetails.SetParentItem(null);
             this.dataDetails.Location = new System.Drawing.Point(10, 54);
             this.dataDetails.Margin = new System.Windows.Forms.Padding(10, 23, 10, 15);
             this.dataDetails.Name = StringTable.Kr();
             this.dataDetails.RowHeadersVisible = false;
-            ((Widgets.AvailableRulesGrid)this.dataDetails).A(false);
-            this.dataDetails.A((Scopes.ContextMenuBuilder)null);
-            ((Widgets.AvailableRulesGrid)this.dataDetails).A((System.Windows.Forms.ContextMenuStrip)null);
+            this.dataDetails.SetEditable(false);
+            this.dataDetails.SetContextMenuBuilder(null);
+            this.dataDetails.SetContextMenu(null);
             this.dataDetails.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dataDetails.Size = new System.Drawing.Size(600, 94);
             this.dataDetails.TabIndex = 1;
@@ -1067,7 +1067,7 @@ namespace App.LinkGrid
             // 
             // scansBinding
             // 
-            this.scansBinding.DataSource = typeof(ScanGroups.fU);
+            this.scansBinding.DataSource = typeof(global::Reporting.ScanResultItem);
 
             // 
             // ScanGroupsView
