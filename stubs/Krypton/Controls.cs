@@ -248,6 +248,9 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class KryptonNumericUpDown : NumericUpDown
     {
+        public bool AlwaysActive { get; set; } = true;
+
+        public InputControlStyle InputControlStyle { get; set; } = InputControlStyle.Standalone;
     }
 
     public class KryptonDateTimePicker : DateTimePicker

@@ -90,6 +90,17 @@ namespace Reporting
         }
 
         /// <summary>
+        /// Inserts a result whose data set was edited by hand (002 AssetEditor) and runs the
+        /// caller's two steps (clearing the object's history, writing its entries) in the same
+        /// session. Results cannot be turned into records (see Insert), so it ends with the same
+        /// error before either step runs.
+        /// </summary>
+        public ScanCompletion Submit(ScanResultItem item, Action<DbSession> commit, Action<DbSession> write)
+        {
+            return Insert(item);
+        }
+
+        /// <summary>
         /// The journal table of the scans is not known from the recovered code, so the entry goes
         /// to the log.
         /// </summary>

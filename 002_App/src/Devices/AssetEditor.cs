@@ -2,43 +2,43 @@ using System;
 using System.Data;
 using Renlaza.FXWF;
 using A;
-using B;
-using C;
-using D;
-using E;
-using F;
-using G;
+using App.Bootstrap;
+using App.Catalog;
+using App.Grid;
+using App.Import;
+using App.Storage.Xml;
 using b;
-using c;
-using d;
-using e;
-using f;
+using DataAccess;
+using Expressions;
+using Reporting;
+using Sql;
+using ColumnDefinition = App.Catalog.ColumnDefinition;
 
 namespace App.Devices
 {
 	/// <summary>
 	/// Editor panel for the attributes of the selected asset.
 	/// </summary> 
-	[ControlName("Tree.AssetEditor")]
+	[RegisteredName("Tree.AssetEditor")]
 
     public class AssetEditor : DesignerFormBase
  
 	{
-		private System.Collections.Generic.List<CatalogItem> _editableFields;
+		private System.Collections.Generic.List<ColumnDefinition> _editableFields;
 		private System.ComponentModel.IContainer components;
-		private AssetDataSet _currentRelatedFXAsset;
+		private ResultDataSet _currentRelatedFXAsset;
 		private bool _isTableDirty;
-		private CategoryComboBoxColumn gdcCategorie;
+		private LookupColumn gdcCategorie;
 		#region Component
 		private ComponentFactory.Krypton.Toolkit.KryptonLabel kryptonLabel1;
 		private ComponentFactory.Krypton.Toolkit.KryptonHeader dpHeader;
 		private ComponentFactory.Krypton.Toolkit.KryptonButton btnSave;
 		private ComponentFactory.Krypton.Toolkit.KryptonButton btnUndo;
-		private LayoutPanel tbMaster;
-		private ButtonFlowPanel flMasterRightButton;
+		private App.Filtering.BufferedTableLayoutPanel tbMaster;
+		private App.Filtering.DoubleBufferedFlowPanel flMasterRightButton;
 		private ComponentFactory.Krypton.Toolkit.KryptonGroup kgAttributes;
 		private ComponentFactory.Krypton.Toolkit.KryptonButton btnClose;
-		private AvailableRulesGrid dgFXAssetList;
+		private App.Filtering.RowDragGrid dgFXAssetList;
 		private System.Windows.Forms.DataGridViewTextBoxColumn fieldName;
 		private System.Windows.Forms.DataGridViewImageColumn genericColumn;
 		private System.Windows.Forms.DataGridViewTextBoxColumn dgCategorie;
@@ -51,32 +51,32 @@ namespace App.Devices
             : base()
 		{
 			InitializeComponent();
-            ((GuiAbstractionWF)(object)ServiceLocator<GuiHost>.Get()).RegisterControls(this);
+            ((GuiAbstractionWF)(object)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
 		}
 
 		/// <summary>
 		/// Loads the editable fields of the selected element's type and fills the grid.
 		/// </summary>
-		public override void LoadAssets()
+		public override void LoadData()
 		{
-            new DeviceClassWriter();
+            new ListGenRuleService();
 
-			_editableFields = new System.Collections.Generic.List<CatalogItem>();
+			_editableFields = new System.Collections.Generic.List<ColumnDefinition>();
 
-            CatalogStore schemaPropertiesCache = ((Lookup<string, CatalogStore>)ServiceLocator<CatalogService>.Get()).Get(StringTable.GetString0());
+            ObjectType schemaPropertiesCache = Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0());
 
-            SchemaDefinition editElementManager = this.SelectedElement.Manager().Schema();
+            FilterCriteria editElementManager = this.C.Icon().GetMainSection();
 
-            Localizer.GetStorage().Resolve((IQuery)(ColumnSelection)((NodeDefinition)(object)this.SelectedElement).BuildSelection((IColumnBuilder)editElementManager.GetColumns(), editElementManager));
+            AppBootstrap.CurrentSession().RewriteStatement((Statement)(SelectStatement)((DataNode)(object)this.C).ResolveTemplate((SqlNode)editElementManager.GetValueType(), editElementManager));
 
-            System.Guid elementTypeGuid = (System.Guid)this.SelectedElement.Property(StringTable.GetString1());
+            System.Guid elementTypeGuid = (System.Guid)this.C.GetValue(StringTable.GetString1());
 
-            DeviceTypeLookup typesCacheObject = new DeviceTypeLookup(Localizer.GetStorage());
-            DeviceType elementType = ((Lookup<System.Guid, DeviceType>)typesCacheObject).Get(elementTypeGuid);
+            DeviceClassRepository typesCacheObject = new DeviceClassRepository(AppBootstrap.CurrentSession());
+            ClassOrderRecord elementType = typesCacheObject.GetItem(elementTypeGuid);
 
             // Now we need to find the properties from the super types
 
-            DataSource elementTypeElements = DataSource.Load(elementType.Definition(), Localizer.GetStorage());
+            ReportDefinition elementTypeElements = ReportDefinition.Create(elementType.ListGenRuleId, AppBootstrap.CurrentSession());
 
             // Draw our list from the different types.
 
@@ -85,10 +85,10 @@ namespace App.Devices
             // Names are upper-cased before the duplicate check, so "Name" and "NAME" count as one
             // entry. Names from the type's columns come first, which fixes the row order in the
             // grid.
-            foreach (ColumnItem f in elementTypeElements.Columns())
+            foreach (SortColumn f in elementTypeElements.Fields)
             {
 
-                string upperName = f.Name().ToUpperInvariant();
+                string upperName = f.Key().ToUpperInvariant();
 
                 if (!fxPropertyNameList.Contains(upperName))
                     fxPropertyNameList.Add(upperName);
@@ -96,12 +96,12 @@ namespace App.Devices
 
             // Child nodes add their own names to the same list. The root node is skipped, so only
             // nested definitions contribute extra fields.
-            foreach (NodeDefinition n in (System.Collections.Generic.IEnumerable<DeviceClassItem>)this.SelectedElement)
+            foreach (INode n in (System.Collections.Generic.IEnumerable<INode>)this.C)
             {
 
-                if (!n.IsRoot())
+                if (!n.IsExpanded())
                 {
-                    string upperName = ((string)n.Property(StringTable.GetString2())).ToUpperInvariant();
+                    string upperName = ((string)n.GetValue(StringTable.GetString2())).ToUpperInvariant();
 
                     if (!fxPropertyNameList.Contains(upperName))
                         fxPropertyNameList.Add(upperName);
@@ -115,7 +115,7 @@ namespace App.Devices
                 // The existence check uses the name before the prefix rewrite below. The lookup
                 // afterwards uses the rewritten name, so both forms must be present in the schema
                 // cache.
-                if (((Lookup<string, CatalogItem>)schemaPropertiesCache.Properties()).ContainsKey(lvPropertyName))
+                if (schemaPropertiesCache.GetColumns().ContainsKey(lvPropertyName))
                 {
                     if (lvPropertyName.StartsWith(StringTable.GetString3()))
                     {
@@ -129,12 +129,12 @@ namespace App.Devices
                     // Names with this prefix never become rows, even when the schema knows them.
                     if (!lvPropertyName.StartsWith(StringTable.GetString7()))
                     {
-                        CatalogItem edArDescriptor = ((Lookup<string, CatalogItem>)schemaPropertiesCache.Properties()).Get(lvPropertyName);
+                        ColumnDefinition edArDescriptor = schemaPropertiesCache.GetColumns().Find(lvPropertyName);
 
                         // Only descriptors with categories are editable. A descriptor reached
                         // through two names is added once, because the list keeps row indexes
                         // unique per field.
-                        if (edArDescriptor.Categories() != null)
+                        if (edArDescriptor.PropertyGroup != null)
                         {
                             if (!_editableFields.Contains(edArDescriptor))
                                 _editableFields.Add(edArDescriptor);
@@ -146,11 +146,11 @@ namespace App.Devices
             // The combo column loads its items per cell through the event below. Dynamic items
             // must be switched on before the handler is attached, or the cells keep the empty
             // static list set in the designer.
-            gdcCategorie.ValueType = typeof(IColumnBuilder);
+            gdcCategorie.ValueType = typeof(SqlNode);
 
-            gdcCategorie.SetDynamicItems(true);
+            gdcCategorie.NullAsEmpty = true;
 
-            gdcCategorie.AddItemsRequested(new System.EventHandler(ElementPropertyCategoryColumn));
+            gdcCategorie.CellDropDownOpening += new System.EventHandler(ElementPropertyCategoryColumn);
 
             // The grid runs in virtual mode. Row i always shows _editableFields[i], so the row
             // count must match the list before any cell value is requested.
@@ -160,8 +160,8 @@ namespace App.Devices
             // it finishes are answered empty by the null check in CellValueNeeded.
             LoadEditorUI();
 
-            this.dpHeader.Text = Localizer.Format(StringTable.GetString9(), new object[] { elementType.Description() });
-            this.dpHeader.Values.Image = (System.Drawing.Image)ServiceLocator<ImageProvider>.Get().GetImage(elementType.IconGuid()).GetThumbnail(24, 24);
+            this.dpHeader.Text = AppBootstrap.FormatText(StringTable.GetString9(), new object[] { elementType.SingularName });
+            this.dpHeader.Values.Image = (System.Drawing.Image)Singleton<ImageStore>.GetInstance().GetImage(elementType.SingularImage).ToBitmap2(24, 24);
 
         }
 
@@ -175,10 +175,10 @@ namespace App.Devices
         {
             // A fresh data set drops all pushed edits. Undo and the reload after saving both
             // depend on this.
-            _currentRelatedFXAsset = new AssetDataSet();
+            _currentRelatedFXAsset = new ResultDataSet();
 
-            System.Guid item = (System.Guid)this.SelectedElement.Property(StringTable.GetString10());
-            _currentRelatedFXAsset.LoadData(item, (System.Collections.Generic.IList<CatalogItem>)_editableFields);
+            System.Guid item = (System.Guid)this.C.GetValue(StringTable.GetString10());
+            _currentRelatedFXAsset.FillTables(item, (System.Collections.Generic.IList<ColumnDefinition>)_editableFields);
 
             this.btnSave.Enabled = false;
             this.btnUndo.Enabled = false;
@@ -192,16 +192,16 @@ namespace App.Devices
         /// <summary>
         /// Asks to save pending changes and closes the editor.
         /// </summary>
-        public override void Close()
+        public override void ConfirmSave()
         {
             // The element is synchronized before the prompt. If the user answers Yes, the save
             // then runs against the synchronized element.
-            this.SelectedElement.Synchronize(StringTable.GetString11());
+            this.C.HasValue(StringTable.GetString11());
 
             //Ask to save before close
             if (_isTableDirty)
             {
-                if (System.Windows.Forms.MessageBox.Show(Localizer.Format(StringTable.GetString12(), new object[0]), Localizer.Format(StringTable.GetString13(), new object[0]), System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+                if (System.Windows.Forms.MessageBox.Show(AppBootstrap.FormatText(StringTable.GetString12(), new object[0]), AppBootstrap.FormatText(StringTable.GetString13(), new object[0]), System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
                 {
                     this.SaveButton_OnClick(this, System.EventArgs.Empty);
                 }
@@ -211,7 +211,7 @@ namespace App.Devices
             // pending changes.
             this._isTableDirty = false;
 
-            base.Close();
+            base.ConfirmSave();
         }
         #endregion
 
@@ -219,48 +219,48 @@ namespace App.Devices
 
         private void ElementPropertyCategoryColumn(object sender, System.EventArgs e)
         {
-            var lcCategorieCell = (CategoryComboBoxCell)sender;
+            var lcCategorieCell = (LookupCell)sender;
 
             // The owning row index doubles as the field index, which relies on the virtual-mode
             // mapping set up in LoadAssets.
             var sdEditableFields = _editableFields[lcCategorieCell.OwningRow.Index];
 
-            System.Collections.Generic.IList<LookupEntry> llLookupList = new System.Collections.Generic.List<LookupEntry>();
+            System.Collections.Generic.IList<EnumOption> llLookupList = new System.Collections.Generic.List<EnumOption>();
 
             // Boolean fields get a fixed false/true pair instead of the values found in the data.
-            if (sdEditableFields.DataType() == FieldSettings.Boolean)
+            if (sdEditableFields.DataType == ColumnDataType.BooleanType)
             {
-                llLookupList.Add(new LookupEntry(new LiteralValue(false), ServiceLocator<FileFilterProvider>.Get().GetText(StringTable.GetString14(), new object[0])));
-                llLookupList.Add(new LookupEntry(new LiteralValue(true), ServiceLocator<FileFilterProvider>.Get().GetText(StringTable.GetString15(), new object[0])));
+                llLookupList.Add(new EnumOption(new ConstantValue(false), Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString14(), new object[0])));
+                llLookupList.Add(new EnumOption(new ConstantValue(true), Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString15(), new object[0])));
             }
             else
             {
-                System.Collections.Generic.IEnumerable<LiteralValue> lcFXCategorieCollection = QueryDesignerForm.GetColumnValues(sdEditableFields.Name());
+                System.Collections.Generic.IEnumerable<ConstantValue> lcFXCategorieCollection = QueryDesignerForm.GetColumnValues(sdEditableFields.Name);
 
-                foreach (LiteralValue lcFXChildData in lcFXCategorieCollection)
+                foreach (ConstantValue lcFXChildData in lcFXCategorieCollection)
                 {
                     string displayText;
 
                     // String values are shown as they are. Other types go through the default
                     // formatter, so numbers and dates read the same as elsewhere.
-                    if (DataQuery.IsStringType(((IColumnBuilder)lcFXChildData).DataType))
+                    if (QueryFactory.IsTextType(((SqlNode)lcFXChildData).DataType))
                     {
                         displayText = (string)lcFXChildData.Value;
                     }
                     else
                     {
-                        displayText = ((IColumnBuilder)lcFXChildData).Format(ColumnBuilderFactory.Default());
+                        displayText = ((SqlNode)lcFXChildData).ToSql(SqlOptions.CreateDefault());
                     }
 
 
                     // A null display text is replaced so the combo never shows a null entry.
-                    llLookupList.Add(new LookupEntry(lcFXChildData, displayText ?? StringTable.GetString16()));
+                    llLookupList.Add(new EnumOption(lcFXChildData, displayText ?? StringTable.GetString16()));
                 }
             }
 
-            lcCategorieCell.SetItems(llLookupList);
-            lcCategorieCell.SetDisplayMember(LookupEntry.DisplayStringPropertyName);
-            lcCategorieCell.SetValueMember(LookupEntry.ValuePropertyName);
+            lcCategorieCell.DataSource = llLookupList;
+            lcCategorieCell.DisplayMember = EnumOption.DisplayStringPropertyName;
+            lcCategorieCell.ValueMember = EnumOption.ValuePropertyName;
         }
 
         private void DGV_FXAsset_CellValueNeeded(object sender, System.Windows.Forms.DataGridViewCellValueEventArgs e)
@@ -277,13 +277,13 @@ namespace App.Devices
 
             if (dbgvColumn.DataPropertyName == StringTable.GetString17())
             {
-                e.Value = Localizer.Format(elKryptonEditableField.CodeName(), new object[0]);
+                e.Value = AppBootstrap.FormatText(elKryptonEditableField.DisplayName, new object[0]);
                 return;
             }
 
             if (dbgvColumn.DataPropertyName == StringTable.GetString18())
             {
-                e.Value = ServiceLocator<ImageProvider>.Get().GetImage(elKryptonEditableField.IconGuid()).GetIcon(16, 16); 
+                e.Value = Singleton<ImageStore>.GetInstance().GetImage(elKryptonEditableField.DisplayImage).ToBitmap2(16, 16); 
                 return;
             }
 
@@ -295,17 +295,17 @@ namespace App.Devices
                     return;
                 }
 
-                object lvPropertyValue = _currentRelatedFXAsset.FXAssetFieldValue(elKryptonEditableField.TableName(), elKryptonEditableField.DbColumn(), false, false);
+                object lvPropertyValue = _currentRelatedFXAsset.ReadCell(elKryptonEditableField.Table, elKryptonEditableField.Column, false, false);
 
                 // Formatted fields are edited as plain text. Parsing and validation happen only on
                 // save.
-                if (elKryptonEditableField.DataType() == FieldSettings.Formatted)
+                if (elKryptonEditableField.DataType == ColumnDataType.IpAddressType)
                 {
-                    e.Value = new LiteralValue((object)(lvPropertyValue != null ? lvPropertyValue.ToString() : null), FieldSettings.String);
+                    e.Value = new ConstantValue((object)(lvPropertyValue != null ? lvPropertyValue.ToString() : null), ColumnDataType.StringType);
                 }
                 else
                 {
-                    e.Value = new LiteralValue(lvPropertyValue, elKryptonEditableField.DataType());
+                    e.Value = new ConstantValue(lvPropertyValue, elKryptonEditableField.DataType);
                 }
             }
         }
@@ -321,7 +321,7 @@ namespace App.Devices
 
             var sdEditableFields = _editableFields[e.RowIndex];
 
-            var sdValue = (LiteralValue)e.Value;
+            var sdValue = (ConstantValue)e.Value;
 
             string propertyValue = null;
 
@@ -330,21 +330,21 @@ namespace App.Devices
                 // Numbers are normalized through decimal and the invariant culture, so 1,5 entered
                 // under a comma locale is stored as "1.5". Values outside the decimal range make
                 // Convert.ToDecimal throw.
-                if (DataQuery.IsNumericType(((IColumnBuilder)sdValue).DataType))
+                if (QueryFactory.IsNumericType(((SqlNode)sdValue).DataType))
                 {
                     propertyValue = Convert.ToDecimal(sdValue.Value).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
-                else if (DataQuery.IsStringType(((IColumnBuilder)sdValue).DataType))
+                else if (QueryFactory.IsTextType(((SqlNode)sdValue).DataType))
                 {
                     propertyValue = (string)sdValue.Value;
                 }
-                else if (((IColumnBuilder)sdValue).DataType == FieldSettings.DateTime)
+                else if (((SqlNode)sdValue).DataType == ColumnDataType.DateType)
                 {
                     propertyValue = ((System.DateTime)sdValue.Value).ToString(StringTable.GetString19(), System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
 
-            _currentRelatedFXAsset.SetFXPropertyValue(sdEditableFields.TableName(), sdEditableFields.DbColumn(), 1, propertyValue);
+            _currentRelatedFXAsset.WriteCell(sdEditableFields.Table, sdEditableFields.Column, 1, propertyValue);
 
             // Any push marks the table dirty, even when the value is unchanged.
             _isTableDirty = true;
@@ -358,78 +358,78 @@ namespace App.Devices
             ExportContext context = new ExportContext();
             // The same id is used for the data set row and for the commit and entry writes in
             // ExportContext.
-            context.RequestId = (System.Guid)this.SelectedElement.Property(StringTable.GetString10());
+            context.RequestId = (System.Guid)this.C.GetValue(StringTable.GetString10());
 
             // Collect attributes
-            _currentRelatedFXAsset.SetFXPropertyValue
-                (StringTable.GetString20(), StringTable.GetString21(), 1, ProductInfo.ProductCode);
+            _currentRelatedFXAsset.WriteCell
+                (StringTable.GetString20(), StringTable.GetString21(), 1, CredentialMethods.UserEditable);
             // These metadata values are written before any validation. An early return below
             // leaves them in the data set until the next reload.
-            _currentRelatedFXAsset.SetFXPropertyValue
+            _currentRelatedFXAsset.WriteCell
                 (StringTable.GetString20(), StringTable.GetString22(), 1, StringTable.GetString23());
-            _currentRelatedFXAsset.SetFXPropertyValue(
+            _currentRelatedFXAsset.WriteCell(
                 StringTable.GetString20(),
                 StringTable.GetString24(),
                 1,
                 StringTable.GetString25());
 
-            _currentRelatedFXAsset.SetFXPropertyValue(StringTable.GetString20(), StringTable.GetString26(), 1,
+            _currentRelatedFXAsset.WriteCell(StringTable.GetString20(), StringTable.GetString26(), 1,
                 System.DateTime.Now.Date.ToString(StringTable.GetString19()));
 
-            _currentRelatedFXAsset.SetFXPropertyValue
+            _currentRelatedFXAsset.WriteCell
                 (StringTable.GetString20(), StringTable.GetString27(), 1, GetType().Assembly.GetName().Version.ToString());
-            _currentRelatedFXAsset.SetFXPropertyValue(StringTable.GetString20(), StringTable.GetString28(), 1, StringTable.GetString29());
+            _currentRelatedFXAsset.WriteCell(StringTable.GetString20(), StringTable.GetString28(), 1, StringTable.GetString29());
 
-            _currentRelatedFXAsset.SetFXPropertyValue(
-                StringTable.GetString30(), StringTable.GetString31(), 1, this.SelectedElement.Property(StringTable.GetString1()).ToString());
-            _currentRelatedFXAsset.SetFXPropertyValue(
+            _currentRelatedFXAsset.WriteCell(
+                StringTable.GetString30(), StringTable.GetString31(), 1, this.C.GetValue(StringTable.GetString1()).ToString());
+            _currentRelatedFXAsset.WriteCell(
                 StringTable.GetString32(), StringTable.GetString33(), 1, context.RequestId.ToString());
 
             // A missing code becomes an empty string, so a null and a blank code both fail the
             // same check.
-            string code = (_currentRelatedFXAsset.FXAssetFieldValue(StringTable.GetString32(), StringTable.GetString2(), false, false) ?? StringTable.GetString16()).Trim();
+            string code = (_currentRelatedFXAsset.ReadCell(StringTable.GetString32(), StringTable.GetString2(), false, false) ?? StringTable.GetString16()).Trim();
 
             if (code.Length == 0)
             {
-                ServiceLocator<GuiHost>.Get().ShowMessage(StringTable.GetString34(), StringTable.GetString13(), DialogOptions.Ok, DialogIcon.Warning);
+                Singleton<ErrorReporter>.GetInstance().ShowMessage(StringTable.GetString34(), StringTable.GetString13(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return;
             }
 
             // Make sure the code is not used by another product
-            LicenseStorage storage = Localizer.GetStorage();
+            DbSession storage = AppBootstrap.CurrentSession();
 
-            DataTable usedCodes = storage.ExecuteQuery((IColumnBuilder)new ColumnSelection(
-                new ColumnCollection(new string[] { StringTable.GetString35(), StringTable.GetString36() }),
-                new ColumnSortKey(StringTable.GetString0()),
-                (IColumnFilter)new ComparisonFilter(ComparisonOperator.Equal, (INamedNode)new ColumnNode(StringTable.GetString37()), (IColumnBuilder)new LiteralValue(code))));
+            DataTable usedCodes = storage.QueryTable((SqlNode)new SelectStatement(
+                new SelectColumnCollection(new string[] { StringTable.GetString35(), StringTable.GetString36() }),
+                new DerivedTable(StringTable.GetString0()),
+                (SqlCondition)new BinaryExpression(FilterOperator.Equal, (SqlDataSource)new ColumnRef(StringTable.GetString37()), (SqlNode)new ConstantValue(code))));
 
             // Every row holding this code must match the current product. A single match for
             // another product blocks the save.
             foreach (DataRow row in usedCodes.Rows)
             {
-                if (!PathMatcher.Matches((string)row[StringTable.GetString36()], ProductInfo.ProductCode))
+                if (!Helpers.MatchGlobPattern((string)row[StringTable.GetString36()], CredentialMethods.UserEditable))
                 {
-                    ServiceLocator<GuiHost>.Get().ShowMessage(Localizer.Format(StringTable.GetString38(), new object[] { code }), StringTable.GetString13(), DialogOptions.Ok, DialogIcon.Warning);
+                    Singleton<ErrorReporter>.GetInstance().ShowMessage(AppBootstrap.FormatText(StringTable.GetString38(), new object[] { code }), StringTable.GetString13(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                     return;
                 }
             }
 
             // The trimmed code is written back, so surrounding spaces are never stored.
-            _currentRelatedFXAsset.SetFXPropertyValue(StringTable.GetString32(), StringTable.GetString2(), 1, code);
+            _currentRelatedFXAsset.WriteCell(StringTable.GetString32(), StringTable.GetString2(), 1, code);
 
-            string primaryValue = _currentRelatedFXAsset.FXAssetFieldValue(StringTable.GetString39(), StringTable.GetString2(), false, false);
+            string primaryValue = _currentRelatedFXAsset.ReadCell(StringTable.GetString39(), StringTable.GetString2(), false, false);
             if (primaryValue != null)
             {
                 primaryValue = primaryValue.Trim();
             }
 
-            string prefixValue = _currentRelatedFXAsset.FXAssetFieldValue(StringTable.GetString39(), StringTable.GetString40(), false, false);
+            string prefixValue = _currentRelatedFXAsset.ReadCell(StringTable.GetString39(), StringTable.GetString40(), false, false);
             if (prefixValue != null)
             {
                 prefixValue = prefixValue.Trim();
             }
 
-            string extraValue = _currentRelatedFXAsset.FXAssetFieldValue(StringTable.GetString39(), StringTable.GetString41(), false, false);
+            string extraValue = _currentRelatedFXAsset.ReadCell(StringTable.GetString39(), StringTable.GetString41(), false, false);
             if (extraValue != null)
             {
                 extraValue = extraValue.Trim();
@@ -444,14 +444,14 @@ namespace App.Devices
 
                 // The entry table name carries the key, so each distinct prefix/primary pair
                 // writes to its own table, and the main row points at it by key.
-                _currentRelatedFXAsset.SetFXPropertyValue(StringTable.GetString43() + entryKey, StringTable.GetString2(), 1, primaryValue);
-                _currentRelatedFXAsset.SetFXPropertyValue(StringTable.GetString43() + entryKey, StringTable.GetString40(), 1, prefixValue);
-                _currentRelatedFXAsset.SetFXPropertyValue(StringTable.GetString43() + entryKey, StringTable.GetString41(), 1, extraValue);
-                _currentRelatedFXAsset.SetFXPropertyValue(StringTable.GetString32(), StringTable.GetString44(), 1, entryKey);
+                _currentRelatedFXAsset.WriteCell(StringTable.GetString43() + entryKey, StringTable.GetString2(), 1, primaryValue);
+                _currentRelatedFXAsset.WriteCell(StringTable.GetString43() + entryKey, StringTable.GetString40(), 1, prefixValue);
+                _currentRelatedFXAsset.WriteCell(StringTable.GetString43() + entryKey, StringTable.GetString41(), 1, extraValue);
+                _currentRelatedFXAsset.WriteCell(StringTable.GetString32(), StringTable.GetString44(), 1, entryKey);
             }
             else if (!string.IsNullOrEmpty(extraValue) || !string.IsNullOrEmpty(prefixValue))
             {
-                ServiceLocator<GuiHost>.Get().ShowMessage(StringTable.GetString45(), StringTable.GetString13(), DialogOptions.Ok, DialogIcon.Warning);
+                Singleton<ErrorReporter>.GetInstance().ShowMessage(StringTable.GetString45(), StringTable.GetString13(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return;
             }
 
@@ -462,42 +462,42 @@ namespace App.Devices
                 _currentRelatedFXAsset.Tables.Remove(StringTable.GetString39());
             }
 
-            context.Entries = new System.Collections.Generic.List<Pair<CatalogItem, LiteralValue>>();
+            context.Entries = new System.Collections.Generic.List<Pair<ColumnDefinition, ConstantValue>>();
 
-            foreach (CatalogItem field in _editableFields)
+            foreach (ColumnDefinition field in _editableFields)
             {
                 // Values of this table are captured into Entries before the table is removed
                 // below. They are written by WriteEntries instead of through the data set.
-                if (field.TableName() == StringTable.GetString46())
+                if (field.Table == StringTable.GetString46())
                 {
-                    string fieldValue = _currentRelatedFXAsset.FXAssetFieldValue(field.TableName(), field.DbColumn(), false, true);
-                    LiteralValue literal = new LiteralValue((object)fieldValue, field.DataType());
-                    context.Entries.Add(new Pair<CatalogItem, LiteralValue>(field, literal));
+                    string fieldValue = _currentRelatedFXAsset.ReadCell(field.Table, field.Column, false, true);
+                    ConstantValue literal = new ConstantValue((object)fieldValue, field.DataType);
+                    context.Entries.Add(new Pair<ColumnDefinition, ConstantValue>(field, literal));
                 }
 
-                if (field.DataType() == FieldSettings.Formatted)
+                if (field.DataType == ColumnDataType.IpAddressType)
                 {
-                    string formattedText = _currentRelatedFXAsset.FXAssetFieldValue(field.TableName(), field.DbColumn(), false, false);
-                    FormattedValue parsed = null;
+                    string formattedText = _currentRelatedFXAsset.ReadCell(field.Table, field.Column, false, false);
+                    IpAddressList parsed = null;
 
                     // Empty formatted text is stored as null rather than as an empty string.
                     if (string.IsNullOrEmpty(formattedText))
                     {
                         formattedText = null;
                     }
-                    else if (FormattedValue.TryParse(formattedText, out parsed))
+                    else if (IpAddressList.TryParse(formattedText, out parsed))
                     {
                         // Parsed values are stored in their canonical text form. Text that cannot
                         // be parsed stops the whole save with a warning.
-                        formattedText = parsed.ToText();
+                        formattedText = parsed.ToString();
                     }
                     else
                     {
-                        ServiceLocator<GuiHost>.Get().ShowMessage(Localizer.Format(StringTable.GetString47(), new object[] { formattedText }), StringTable.GetString13(), DialogOptions.Ok, DialogIcon.Warning);
+                        Singleton<ErrorReporter>.GetInstance().ShowMessage(AppBootstrap.FormatText(StringTable.GetString47(), new object[] { formattedText }), StringTable.GetString13(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                         return;
                     }
 
-                    _currentRelatedFXAsset.SetFXPropertyValue(field.TableName(), field.DbColumn(), 1, formattedText);
+                    _currentRelatedFXAsset.WriteCell(field.Table, field.Column, 1, formattedText);
                 }
             }
 
@@ -506,30 +506,30 @@ namespace App.Devices
                 _currentRelatedFXAsset.Tables.Remove(StringTable.GetString46());
             }
 
-            ServiceResponse response = new ServiceResponse((ServiceRequest)null);
+            ScanResultItem response = new ScanResultItem((ScanJob)null);
             response.DataSet = _currentRelatedFXAsset;
 
             // The service receives two callbacks: one that commits under RequestId and one that
             // writes the collected entries.
-            SaveResult result = ServiceLocator<AssetService>.Get().Submit(response, new System.Action<LicenseStorage>(context.Complete), new System.Action<LicenseStorage>(context.WriteEntries));
+            ScanCompletion result = Singleton<ImportSession>.GetInstance().Submit(response, new System.Action<DbSession>(context.Complete), new System.Action<DbSession>(context.WriteEntries));
 
             // A failed submit is rethrown, so the editor is not reloaded and the pending edits
             // stay in the grid.
-            if (result.Error() != null)
+            if (result.GetError() != null)
             {
-                throw result.Error();
+                throw result.GetError();
             }
 
             // Reloading after a successful save clears the dirty state and disables Save and Undo.
             LoadEditorUI();
 
-            this.SelectedElement.Reload();
+            this.C.Collapse();
 
-            System.Collections.Generic.List<DeviceClassItem> refreshedItems = new System.Collections.Generic.List<DeviceClassItem>();
-            refreshedItems.Add(this.SelectedElement);
+            System.Collections.Generic.List<INode> refreshedItems = new System.Collections.Generic.List<INode>();
+            refreshedItems.Add(this.C);
 
             // Only the edited element is refreshed in the tree.
-            ViewRefresher.Refresh<System.Guid>(refreshedItems, StringTable.GetString48(), GetTree());
+            EntitySynchronizer.Synchronize<System.Guid>(refreshedItems, StringTable.GetString48(), D());
 
             dgFXAssetList.Refresh();
         }
@@ -548,9 +548,9 @@ namespace App.Devices
         {
             // This closes by moving the tree selection back to the element. There is no save
             // prompt here, unlike Close.
-            this.SelectedElement.Synchronize(StringTable.GetString11());
+            this.C.HasValue(StringTable.GetString11());
 
-            GetTree().Select(this.SelectedElement);
+            D().Select(this.C);
         }
         #endregion
 
@@ -574,16 +574,16 @@ namespace App.Devices
         /// </summary>
         private void InitializeComponent()
         {
-            this.tbMaster = new LayoutPanel();
+            this.tbMaster = new App.Filtering.BufferedTableLayoutPanel();
             this.dpHeader = new ComponentFactory.Krypton.Toolkit.KryptonHeader();
             this.kryptonLabel1 = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
             this.kgAttributes = new ComponentFactory.Krypton.Toolkit.KryptonGroup();
-            this.dgFXAssetList = new AvailableRulesGrid();
+            this.dgFXAssetList = new App.Filtering.RowDragGrid();
             this.genericColumn = new System.Windows.Forms.DataGridViewImageColumn();
             this.fieldName = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.gdcCategorie = new CategoryComboBoxColumn();
+            this.gdcCategorie = new LookupColumn();
             this.dgCategorie = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.flMasterRightButton = new ButtonFlowPanel();
+            this.flMasterRightButton = new App.Filtering.DoubleBufferedFlowPanel();
             this.btnSave = new ComponentFactory.Krypton.Toolkit.KryptonButton();
             this.btnUndo = new ComponentFactory.Krypton.Toolkit.KryptonButton();
             this.btnClose = new ComponentFactory.Krypton.Toolkit.KryptonButton();
@@ -636,15 +636,15 @@ namespace App.Devices
             // gdcCategorie
             // 
             this.gdcCategorie.DataPropertyName = StringTable.GetString8();
-            this.gdcCategorie.SetDataSource((object)null);
-            this.gdcCategorie.SetDisplayMember((string)null);
-            this.gdcCategorie.SetSorted(false);
+            this.gdcCategorie.DataSource = null;
+            this.gdcCategorie.DisplayMember = null;
+            this.gdcCategorie.ShowCheckBox = false;
             this.gdcCategorie.HeaderText = StringTable.GetString59();
             this.gdcCategorie.Name = StringTable.GetString60();
             this.gdcCategorie.Resizable = System.Windows.Forms.DataGridViewTriState.True;
             this.gdcCategorie.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
-            this.gdcCategorie.SetValueMember((string)null);
-            this.gdcCategorie.SetDynamicItems(false);
+            this.gdcCategorie.ValueMember = null;
+            this.gdcCategorie.NullAsEmpty = false;
             this.gdcCategorie.Width = 200;
             // 
             // kryptonLabel1
@@ -686,8 +686,8 @@ namespace App.Devices
             this.dgFXAssetList.Margin = new System.Windows.Forms.Padding(6, 23, 6, 15);
             this.dgFXAssetList.Name = StringTable.GetString55();
             this.dgFXAssetList.RowHeadersVisible = false;
-            this.dgFXAssetList.SetAutoContextMenu(false);
-            this.dgFXAssetList.SetContextMenu((System.Windows.Forms.ContextMenuStrip)null);
+            this.dgFXAssetList.SetDragEnabled(false);
+            this.dgFXAssetList.SetRowContextMenu((System.Windows.Forms.ContextMenuStrip)null);
             this.dgFXAssetList.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
             this.dgFXAssetList.Size = new System.Drawing.Size(552, 387);
             this.dgFXAssetList.TabIndex = 2;
@@ -801,25 +801,25 @@ namespace App.Devices
             /// This is the asset's id, taken from the selected element when the save starts.
             /// </summary>
             public System.Guid RequestId;
-            public System.Collections.Generic.List<Pair<CatalogItem, LiteralValue>> Entries;
+            public System.Collections.Generic.List<Pair<ColumnDefinition, ConstantValue>> Entries;
 
             /// <summary>
             /// Commits the submitted changes for RequestId in the storage the service passes in.
             /// </summary>
-            public void Complete(LicenseStorage storage)
+            public void Complete(DbSession storage)
             {
-                ServiceLocator<AssetService>.Get().Commit(storage, RequestId, true);
+                Singleton<ImportSession>.GetInstance().ClearObject(storage, RequestId, true);
             }
 
-            public void WriteEntries(LicenseStorage storage)
+            public void WriteEntries(DbSession storage)
             {
-                DeviceClassWriter writer = new DeviceClassWriter();
+                ListGenRuleService writer = new ListGenRuleService();
 
                 // Each entry is written under the field's code name, using the value captured
                 // before its table was removed.
-                foreach (Pair<CatalogItem, LiteralValue> entry in Entries)
+                foreach (Pair<ColumnDefinition, ConstantValue> entry in Entries)
                 {
-                    writer.Write(storage, RequestId, entry.First().CodeName(), FieldSettings.None, (object)entry.Second().Value);
+                    writer.SetEntryValue(storage, RequestId, entry.First.DisplayName, ColumnDataType.NoneType, (object)entry.Second.Value);
                 }
             }
         }

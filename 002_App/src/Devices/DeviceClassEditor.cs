@@ -6,20 +6,19 @@
   using ComponentFactory.Krypton.Toolkit;
   using Renlaza.FXWF;
   using A;
-  using B;
+  using App.Bootstrap;
+  using App.Catalog;
+  using App.DeviceTree;
+  using App.Filtering;
+  using App.Import;
   using b;
-  using C;
-  using c;
-  using D;
-  using d;
-  using e;
-  using F;
-  using G;
-  using App.Devices.e;
+  using DataAccess;
+  using Reporting;
+  using Sql;
 
   namespace App.Devices
   {
-    [ControlName( "Tree.DeviceClassEditor" )]
+    [RegisteredName( "Tree.DeviceClassEditor" )]
     public class DeviceClassEditor : DesignerFormBase
     {
     #region Private Variables
@@ -33,7 +32,7 @@
     {
       InitializeComponent();
 
-      ( (GuiAbstractionWF)ServiceLocator<GuiHost>.a() ).A( this );
+      ( (GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance() ).LocalizeComponent( this );
     }
     #endregion
 
@@ -48,7 +47,7 @@
       set
       {
         _deviceClassIconFile = value;
-        _picDeviceClass.Image = (Image)ServiceLocator<ImageProvider>.a().a( value ).a( 32, 32 );
+        _picDeviceClass.Image = (Image)Singleton<ImageStore>.GetInstance().GetImage( value ).ToBitmap2( 32, 32 );
       }
     }
     private string ListIconFile
@@ -57,7 +56,7 @@
       set
       {
         _listIconFile = value;
-        _picList.Image = (Image)ServiceLocator<ImageProvider>.a().a( value ).a( 32, 32 );
+        _picList.Image = (Image)Singleton<ImageStore>.GetInstance().GetImage( value ).ToBitmap2( 32, 32 );
       }
     }
     #endregion
@@ -71,15 +70,15 @@
     public override void PrepareView()
     {
       // Initialize the column editor
-      _wizColumns.A( (ImageList)EntryService.b() );
-      _wizColumns.A( ServiceLocator<ImageProvider>.a() );
-      _wizColumns.A( ReportTreeForm.BuildReportItems( false ) );
+      _wizColumns.Icons = (ImageList)DeviceTreeCommands.GetSharedState();
+      _wizColumns.Preferences = Singleton<ImageStore>.GetInstance();
+      _wizColumns.RootItems = ReportTreeForm.BuildReportItems( false );
 
       // Set title
-      _header.Text = Localizer.A( StringTable.GetString206(), new object[] { Localizer.A( (string)base.C.A( StringTable.GetString207() ), new object[0] ) } );
+      _header.Text = AppBootstrap.FormatText( StringTable.GetString206(), new object[] { AppBootstrap.FormatText( (string)base.C.GetValue( StringTable.GetString207() ), new object[0] ) } );
       // Classes whose type id string starts with this prefix keep fixed names and icons, so their
       // name boxes and icon links are disabled.
-      if ( ( (Guid)base.C.A( StringTable.GetString208() ) ).ToString( StringTable.GetString209() ).StartsWith( StringTable.GetString210() ) )
+      if ( ( (Guid)base.C.GetValue( StringTable.GetString208() ) ).ToString( StringTable.GetString209() ).StartsWith( StringTable.GetString210() ) )
       {
         // Disable the device class type name and list name edit boxes
         _txtTypeName.Enabled = false;
@@ -101,7 +100,7 @@
     {
       // The node's state is reset before the question, which matches the step Revert takes before
       // reselecting the node.
-      base.C.a( StringTable.GetString11() );
+      base.C.HasValue( StringTable.GetString11() );
 
       // Ask whether to apply the pending changes
       if ( _modified )
@@ -110,7 +109,7 @@
         // question is not asked again for them.
         _modified = false;
 
-        if ( MessageBox.Show( Localizer.A( StringTable.GetString211(), new object[0] ), Localizer.A( StringTable.GetString212(), new object[0] ), MessageBoxButtons.YesNo ) == DialogResult.Yes )
+        if ( MessageBox.Show( AppBootstrap.FormatText( StringTable.GetString211(), new object[0] ), AppBootstrap.FormatText( StringTable.GetString212(), new object[0] ), MessageBoxButtons.YesNo ) == DialogResult.Yes )
           _btnApply_Click( this, EventArgs.Empty );
       }
 
@@ -126,16 +125,16 @@
     private void ReinitializeData()
     {
       // Load all fields
-      _txtTypeName.Text                      = Localizer.A( (string)base.C.A( StringTable.GetString213() ), new object[0] );
-      _txtListName.Text                      = Localizer.A( (string)base.C.A( StringTable.GetString207() ), new object[0] );
-      this.DeviceClassIconFile               = (string)base.C.A( StringTable.GetString214() );
-      this.ListIconFile                      = (string)base.C.A( StringTable.GetString215() );
-      ColumnCollection col = new ColumnCollection();
+      _txtTypeName.Text                      = AppBootstrap.FormatText( (string)base.C.GetValue( StringTable.GetString213() ), new object[0] );
+      _txtListName.Text                      = AppBootstrap.FormatText( (string)base.C.GetValue( StringTable.GetString207() ), new object[0] );
+      this.DeviceClassIconFile               = (string)base.C.GetValue( StringTable.GetString214() );
+      this.ListIconFile                      = (string)base.C.GetValue( StringTable.GetString215() );
+      SelectColumnCollection col = new SelectColumnCollection();
       // A column whose value from B() equals the marker string is added without a value from a().
-      foreach ( ColumnItem duic in base.C.d().a() )
-        ( (IItemCollection<ColumnEntry>)col ).Add( new ColumnEntry( new ColumnNode( duic.A() ), ( duic.B() != StringTable.GetString216() ) ? duic.a() : null ) );
-      ColumnSelection selection = new ColumnSelection( col, new ColumnSortKey( StringTable.GetString0() ), (IColumnFilter)null );
-      _wizColumns.A( ( (IColumnBuilder)selection ).A( ColumnBuilderFactory.A() ) );
+      foreach ( SortColumn duic in base.C.Icon().Fields )
+        col.Add( new SelectColumn( new ColumnRef( duic.Key() ), ( duic.Expression() != StringTable.GetString216() ) ? duic.Expression() : null ) );
+      SelectStatement selection = new SelectStatement( col, new DerivedTable( StringTable.GetString0() ), (SqlCondition)null );
+      _wizColumns.Filter = ( (SqlNode)selection ).ToSql( SqlOptions.CreateDefault() );
 
       _btnRefresh.Enabled = false;
       _modified = false;
@@ -160,10 +159,10 @@
       if ( ( (CommonDialog)_wizIcon ).ShowDialog() == DialogResult.OK )
       {
         // Store the bitmap
-        using ( ImageWriter imageWriter = new ImageWriter( _wizIcon.A() ) )
+        using ( IconFileLoader imageWriter = new IconFileLoader( _wizIcon.SelectedPath ) )
         {
           System.IO.MemoryStream ms = new System.IO.MemoryStream();
-          imageWriter.A( _wizIcon.a() ).Save( ms );
+          imageWriter.Get( _wizIcon.SelectedIconIndex ).Save( ms );
           ms.Seek( 0, System.IO.SeekOrigin.Begin );
           // The icon is stored inline as a prefixed Base64 string of the saved image rather than
           // as a file path, so the same property setters render it.
@@ -184,7 +183,7 @@
     private void _btnRevert_Click( object sender, EventArgs e )
     {
       // Revert the changes by reselecting the node
-      base.C.a( StringTable.GetString11() );
+      base.C.HasValue( StringTable.GetString11() );
       base.D().Select( base.C );
     }
 
@@ -199,75 +198,75 @@
       // Error checking
       if ( _txtTypeName.Text.Length == 0 || _txtListName.Text.Length == 0 )
       {
-        MessageBox.Show( Localizer.A( StringTable.GetString96(), new object[0] ), Localizer.A( StringTable.GetString218(), new object[0] ), MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
+        MessageBox.Show( AppBootstrap.FormatText( StringTable.GetString96(), new object[0] ), AppBootstrap.FormatText( StringTable.GetString218(), new object[0] ), MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
         return;
       }
 
       // Collect the selected columns
-      ColumnSelection selection = ColumnTreeBuilder.a( _wizColumns.D() );
+      SelectStatement selection = Expressions.SqlStatementParser.ParseAsNode( _wizColumns.Filter );
 
       // Check the column names for duplicates
       List<string> columnName = new List<string>();
       // Only ColumnNode entries are checked. The first repeated name stops the save, reporting
       // that column's catalog display name, and nothing is written.
-      foreach ( ColumnEntry entry in (IItemCollection<ColumnEntry>)selection.SelectColumnList )
+      foreach ( SelectColumn entry in selection.SelectColumnList )
       {
-        ColumnNode duic = entry.Node as ColumnNode;
+        ColumnRef duic = entry.Node as ColumnRef;
         if ( duic != null )
         {
           if ( columnName.Contains( duic.ColumnName ) )
           {
-            string displayName = Localizer.A( ( (Lookup<string, CatalogItem>)( (Lookup<string, CatalogStore>)ServiceLocator<CatalogService>.a() ).A( StringTable.GetString0() ).a() ).A( duic.ColumnName ).B(), new object[0] );
-            MessageBox.Show( Localizer.A( StringTable.GetString219(), new object[] { displayName } ), Localizer.A( StringTable.GetString218(), new object[0] ), MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
+            string displayName = AppBootstrap.FormatText( Singleton<MetadataSchema>.GetInstance().Find( StringTable.GetString0() ).GetColumns().Find( duic.ColumnName ).DisplayName, new object[0] );
+            MessageBox.Show( AppBootstrap.FormatText( StringTable.GetString219(), new object[] { displayName } ), AppBootstrap.FormatText( StringTable.GetString218(), new object[0] ), MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
             return;
           }
           columnName.Add( duic.ColumnName );
         }
       }
 
-      Guid deviceClassTypeId = (Guid)base.C.A( StringTable.GetString208() );
-      using ( ContextSession session = new ContextSession( Localizer.A() ) )
+      Guid deviceClassTypeId = (Guid)base.C.GetValue( StringTable.GetString208() );
+      using ( ScopedHandle session = new ScopedHandle( AppBootstrap.CurrentSession() ) )
       {
-        string tableName = (string)base.C.A( StringTable.GetString220() );
-        DataSource dataSource;
+        string tableName = (string)base.C.GetValue( StringTable.GetString220() );
+        ReportDefinition dataSource;
         // When the stored table name lacks the expected prefix, a new data source is created,
         // named after the class type id, and its name is written back to the node before saving.
         if ( !tableName.StartsWith( StringTable.GetString221() ) )
         {
           tableName  = deviceClassTypeId.ToString( StringTable.GetString209() );
-          dataSource = DataSource.A( StringTable.GetString222(), tableName, session.A() );
-          base.C.A( StringTable.GetString220(), tableName );
+          dataSource = ReportDefinition.CreateNamed( StringTable.GetString222(), tableName, session.GetInner() );
+          base.C.SetValue( StringTable.GetString220(), tableName );
         }
         else
-          dataSource = base.C.d();
+          dataSource = base.C.Icon();
 
         // Replace the stored column set with the selected one
-        List<ColumnItem> columns = new List<ColumnItem>( base.C.E() );
-        ( (Collection<ColumnItem>)dataSource.a() ).Clear();
-        dataSource.a().A().Clear();
+        List<SortColumn> columns = new List<SortColumn>( base.C.Details() );
+        ( (Collection<SortColumn>)dataSource.Fields ).Clear();
+        dataSource.Fields.Columns().Clear();
         // The previous column set is cleared first, so the saved set holds only the columns chosen
         // in the editor, carrying settings over from the copy taken before the clear.
-        QueryDesignerForm.CopyColumnSettings( dataSource.a(), selection, columns, true );
-        dataSource.B( session.A() );
+        QueryDesignerForm.CopyColumnSettings( dataSource.Fields, selection, columns, true );
+        dataSource.SaveToDatabase( session.GetInner() );
 
         // Store the device class
         bool keepStoredNames = deviceClassTypeId.ToString( StringTable.GetString209() ).StartsWith( StringTable.GetString210() );
-        string deviceClassTypeName = keepStoredNames ? (string)base.C.A( StringTable.GetString213() ) : _txtTypeName.Text;
-        string listName            = keepStoredNames ? (string)base.C.A( StringTable.GetString207() ) : _txtListName.Text;
-        DeviceClassWriter deviceClass = new DeviceClassWriter();
-        deviceClass.A( session.A(), deviceClassTypeId, tableName, deviceClassTypeName, listName, this.DeviceClassIconFile, this.ListIconFile, null );
+        string deviceClassTypeName = keepStoredNames ? (string)base.C.GetValue( StringTable.GetString213() ) : _txtTypeName.Text;
+        string listName            = keepStoredNames ? (string)base.C.GetValue( StringTable.GetString207() ) : _txtListName.Text;
+        ListGenRuleService deviceClass = new ListGenRuleService();
+        deviceClass.SaveListGenRule( session.GetInner(), deviceClassTypeId, tableName, deviceClassTypeName, listName, this.DeviceClassIconFile, this.ListIconFile, null );
 
         // The data source and the class record are written in one session, committed here once
         // both have been stored; an earlier exception leaves this call unreached.
-        session.a();
+        session.Release();
       }
 
       // After saving, the node is flagged, the view is refreshed for this class, and the tree is
       // redrawn, so the new names and icons appear.
-      base.C.a( true );
-      List<DeviceClassItem> selectedNodes = new List<DeviceClassItem>();
+      base.C.IsValid( true );
+      List<INode> selectedNodes = new List<INode>();
       selectedNodes.Add( base.C );
-      ViewRefresher.A<Guid>( selectedNodes, StringTable.GetString48(), base.D() );
+      EntitySynchronizer.Synchronize<Guid>( selectedNodes, StringTable.GetString48(), base.D() );
 
       // Refresh tree
       base.D().Refresh( base.C );
@@ -300,7 +299,7 @@
     /// </summary>
     private void InitializeComponent()
     {
-      this._tlpMain = new FormLayoutPanel();
+      this._tlpMain = new BufferedTableLayoutPanel();
       this._header = new ComponentFactory.Krypton.Toolkit.KryptonHeader();
       this._grpDeviceHierarchyEditor = new ComponentFactory.Krypton.Toolkit.KryptonGroup();
       this._tlpDeviceHierarchyEditor = new System.Windows.Forms.TableLayoutPanel();
@@ -315,13 +314,13 @@
       this._lnkChangeListIcon = new ComponentFactory.Krypton.Toolkit.KryptonLinkLabel();
       this._lnkChangeTypeIcon = new ComponentFactory.Krypton.Toolkit.KryptonLinkLabel();
       this._lblColumnSelect = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
-      this._wizColumns = new ColumnTreeView();
-      this._fpnButtons = new ButtonFlowPanel();
+      this._wizColumns = new DataTableGridControl();
+      this._fpnButtons = new DoubleBufferedFlowPanel();
       this._btnApply = new ComponentFactory.Krypton.Toolkit.KryptonButton();
       this._btnRefresh = new ComponentFactory.Krypton.Toolkit.KryptonButton();
       this._btnRevert = new ComponentFactory.Krypton.Toolkit.KryptonButton();
       this._dgvColumnPreview = new BoundEntryGrid();
-      this._wizIcon = new ImageOpenDialog();
+      this._wizIcon = new ShellPathDialog();
       this._splt = new ComponentFactory.Krypton.Toolkit.KryptonSplitContainer();
       this._tlpMain.SuspendLayout();
       ( (System.ComponentModel.ISupportInitialize)( this._grpDeviceHierarchyEditor ) ).BeginInit();
@@ -529,16 +528,16 @@
       // _wizColumns
       // 
       this._wizColumns.Dock = System.Windows.Forms.DockStyle.Fill;
-      this._wizColumns.A( (System.Windows.Forms.ImageList)null );
+      this._wizColumns.Icons = null;
       this._wizColumns.Location = new System.Drawing.Point( 10, 139 );
       this._wizColumns.Margin = new System.Windows.Forms.Padding( 0 );
       this._wizColumns.Name = StringTable.GetString242();
-      this._wizColumns.A( (ImageProvider)null );
+      this._wizColumns.Preferences = null;
       this._wizColumns.Size = new System.Drawing.Size( 726, 207 );
-      this._wizColumns.A( (string)null );
+      this._wizColumns.Filter = null;
       this._wizColumns.TabIndex = 37;
-      this._wizColumns.A( false );
-      this._wizColumns.A( new System.EventHandler( this._wizColumns_ColumnsChanged ) );
+      this._wizColumns.AdvancedColumns = false;
+      this._wizColumns.ContentChanged += new System.EventHandler( this._wizColumns_ColumnsChanged );
       // 
       // _fpnButtons
       // 
@@ -598,14 +597,14 @@
       this._dgvColumnPreview.AllowUserToResizeRows = false;
       this._dgvColumnPreview.Dock = System.Windows.Forms.DockStyle.Fill;
       this._dgvColumnPreview.EditMode = System.Windows.Forms.DataGridViewEditMode.EditProgrammatically;
-      this._dgvColumnPreview.A( (DeviceClassItem)null );
+      this._dgvColumnPreview.SetParentItem( null );
       this._dgvColumnPreview.Location = new System.Drawing.Point( 0, 0 );
       this._dgvColumnPreview.Margin = new System.Windows.Forms.Padding( 0 );
       this._dgvColumnPreview.Name = StringTable.GetString244();
       this._dgvColumnPreview.RowHeadersVisible = false;
-      ( (AvailableRulesGrid)this._dgvColumnPreview ).A( false );
-      this._dgvColumnPreview.A( (ContextMenuBuilder)null );
-      ( (AvailableRulesGrid)this._dgvColumnPreview ).A( (System.Windows.Forms.ContextMenuStrip)null );
+      this._dgvColumnPreview.SetEditable( false );
+      this._dgvColumnPreview.SetContextMenuBuilder( null );
+      this._dgvColumnPreview.SetContextMenu( null );
       this._dgvColumnPreview.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
       this._dgvColumnPreview.Size = new System.Drawing.Size( 746, 125 );
       this._dgvColumnPreview.TabIndex = 38;
@@ -663,9 +662,9 @@
 
     #region Private Members
     private System.ComponentModel.IContainer components;
-    private FormLayoutPanel _tlpMain;
+    private BufferedTableLayoutPanel _tlpMain;
     private ComponentFactory.Krypton.Toolkit.KryptonHeader _header;
-    private ButtonFlowPanel _fpnButtons;
+    private DoubleBufferedFlowPanel _fpnButtons;
     private ComponentFactory.Krypton.Toolkit.KryptonButton _btnApply;
     private ComponentFactory.Krypton.Toolkit.KryptonButton _btnRefresh;
     private ComponentFactory.Krypton.Toolkit.KryptonButton _btnRevert;
@@ -679,10 +678,10 @@
     private ComponentFactory.Krypton.Toolkit.KryptonLinkLabel _lnkChangeTypeIcon;
     private System.Windows.Forms.PictureBox _picList;
     private ComponentFactory.Krypton.Toolkit.KryptonLinkLabel _lnkChangeListIcon;
-    private ImageOpenDialog _wizIcon;
+    private ShellPathDialog _wizIcon;
     private System.Windows.Forms.PictureBox _picDeviceClass;
     private ComponentFactory.Krypton.Toolkit.KryptonGroup _grpDeviceHierarchyEditor;
-    private ColumnTreeView _wizColumns;
+    private DataTableGridControl _wizColumns;
     private BoundEntryGrid _dgvColumnPreview;
     private ComponentFactory.Krypton.Toolkit.KryptonLabel _lblColumnSelect;
     private ComponentFactory.Krypton.Toolkit.KryptonSplitContainer _splt;

@@ -6,49 +6,51 @@ using System.Data.Common;
 using System.Drawing;
 using System.Windows.Forms;
 using A;
-using B;
+using App.Bootstrap;
+using App.Catalog;
+using App.DeviceTree;
+using App.Filtering;
+using App.Import;
+using App.Storage.Xml;
 using b;
-using c;
-using C;
 using ComponentFactory.Krypton.Toolkit;
-using D;
-using d;
-using E;
-using e;
-using F;
-using G;
+using Expressions;
+using Renlaza.FXWF;
+using Sql;
+using FilterOperator = Expressions.FilterOperator;
+using SortOrder = Expressions.SortOrder;
 
 namespace App.Devices
 {
-    [ControlName("Tree.QueryDesigner")]
+    [RegisteredName("Tree.QueryDesigner")]
     public class QueryDesignerForm : DesignerFormBase
     {
         private bool isDirty;
         private IContainer components;
         private BoundEntryGrid resultGrid;
         private KryptonSplitContainer splitContainer;
-        private LayoutPanel mainLayout;
-        private SectionTabControl tabControl;
+        private BufferedTableLayoutPanel mainLayout;
+        private FlickerFreeTabControl tabControl;
         private TabPage selectTabPage;
-        private ColumnTreeView columnTree;
+        private DataTableGridControl columnTree;
         private TabPage timeTabPage;
         private KryptonButton applyButton;
         private KryptonButton revertButton;
         private KryptonButton selectButton;
-        private LayoutPanel rangeLayout;
-        private LayoutPanel timeLayout;
+        private BufferedTableLayoutPanel rangeLayout;
+        private BufferedTableLayoutPanel timeLayout;
         private KryptonTextBox sqlTextBox;
         private KryptonRadioButton allTimeRadio;
         private KryptonRadioButton lastNRadio;
-        private eM lastNUpDown;
+        private NumericInputBox lastNUpDown;
         private KryptonRadioButton sinceDateRadio;
         private KryptonRadioButton latestRadio;
         private KryptonRadioButton rangeRadio;
         private KryptonLabel fromLabel;
         private KryptonLabel toLabel;
         private KryptonLabel timeLabel;
-        private ButtonFlowPanel buttonPanel;
-        private ButtonFlowPanel modePanel;
+        private DoubleBufferedFlowPanel buttonPanel;
+        private DoubleBufferedFlowPanel modePanel;
         private KryptonCheckButton selectModeButton;
         private KryptonCheckButton timeModeButton;
         private KryptonCheckSet modeCheckSet;
@@ -57,49 +59,49 @@ namespace App.Devices
         private KryptonDateTimePicker toPicker;
         private KryptonDateTimePicker sincePicker;
         private KryptonRadioButton lastNDaysRadio;
-        private eM lastNDaysUpDown;
+        private NumericInputBox lastNDaysUpDown;
         private KryptonLabel lastNDaysUnitLabel;
         private TableLayoutPanel lastNDaysLayout;
         private TableLayoutPanel lastNLayout;
         private KryptonLabel lastNUnitLabel;
         private KryptonCheckButton fieldModeButton;
         private TabPage fieldTabPage;
-        private LayoutPanel fieldLayout;
+        private BufferedTableLayoutPanel fieldLayout;
         private KryptonCheckBox addFieldCheckBox;
-        private LayoutPanel fieldAliasLayout;
+        private BufferedTableLayoutPanel fieldAliasLayout;
         private KryptonLabel fieldAliasLabel;
         private KryptonTextBox fieldAliasTextBox;
         private KryptonGroup tabGroup;
         private KryptonCheckButton whereModeButton;
         private TabPage whereTabPage;
-        private ValueSelector whereSelector;
+        private FilterGrid whereSelector;
         private KryptonCheckButton havingModeButton;
         private TabPage havingTabPage;
-        private ValueSelector havingSelector;
+        private FilterGrid havingSelector;
         private KryptonCheckBox ingestTimeCheckBox;
 
         public QueryDesignerForm()
         {
             this.InitializeComponent();
-            ((Renlaza.FXWF.GuiAbstractionWF)ServiceLocator<GuiHost>.a()).A(this);
+            ((Renlaza.FXWF.GuiAbstractionWF)Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
         }
 
-        public override void BindEvents()
+        public override void Initialize()
         {
-            base.BindEvents();
-            columnTree.A(true);
+            base.Initialize();
+            columnTree.AdvancedColumns = true;
 
-            resultGrid.A(new EventHandler(this.OnResultGridChanged));
-            whereSelector.A(new ValueSelector.ei(this.GetWhereValues));
-            havingSelector.A(new ValueSelector.ei(this.GetHavingValues));
+            resultGrid.AddItemsChanged(new EventHandler(this.OnResultGridChanged));
+            whereSelector.AddValueLookupHandler(new FilterGrid.ValueLookupHandler(this.GetWhereValues));
+            havingSelector.AddValueLookupHandler(new FilterGrid.ValueLookupHandler(this.GetHavingValues));
         }
 
         private void OnResultGridChanged(object i, EventArgs j)
         {
-            ColumnSelection k = ColumnTreeBuilder.a(columnTree.D());
+            SelectStatement k = SqlStatementParser.ParseAsNode(columnTree.Filter);
             // Sorting is dropped before the query is applied after a grid change.
             k.OrderBy = null;
-            base.C.E().A(k);
+            base.C.Details().ApplyOrdering(k);
             this.ApplyQuery(k);
         }
 
@@ -113,7 +115,7 @@ namespace App.Devices
             this.fromPicker.Enabled = this.rangeRadio.Checked;
             this.toPicker.Enabled = this.rangeRadio.Checked;
             // Recomputing is skipped while the tree has no query text, as during loading.
-            if (this.columnTree.D() != null)
+            if (this.columnTree.Filter != null)
             {
                 this.OnQueryChanged(null, EventArgs.Empty);
             }
@@ -123,30 +125,30 @@ namespace App.Devices
         {
             this.components = new Container();
             this.splitContainer = new KryptonSplitContainer();
-            this.mainLayout = new LayoutPanel();
+            this.mainLayout = new BufferedTableLayoutPanel();
             this.header = new KryptonHeader();
-            this.modePanel = new ButtonFlowPanel();
+            this.modePanel = new DoubleBufferedFlowPanel();
             this.selectModeButton = new KryptonCheckButton();
             this.whereModeButton = new KryptonCheckButton();
             this.havingModeButton = new KryptonCheckButton();
             this.timeModeButton = new KryptonCheckButton();
             this.fieldModeButton = new KryptonCheckButton();
             this.tabGroup = new KryptonGroup();
-            this.tabControl = new SectionTabControl(this.components);
+            this.tabControl = new FlickerFreeTabControl(this.components);
             this.selectTabPage = new TabPage();
-            this.columnTree = new ColumnTreeView();
+            this.columnTree = new DataTableGridControl();
             this.whereTabPage = new TabPage();
-            this.whereSelector = new ValueSelector();
+            this.whereSelector = new FilterGrid();
             this.havingTabPage = new TabPage();
-            this.havingSelector = new ValueSelector();
+            this.havingSelector = new FilterGrid();
             this.timeTabPage = new TabPage();
-            this.timeLayout = new LayoutPanel();
+            this.timeLayout = new BufferedTableLayoutPanel();
             this.timeLabel = new KryptonLabel();
             this.allTimeRadio = new KryptonRadioButton();
             this.lastNRadio = new KryptonRadioButton();
             this.sinceDateRadio = new KryptonRadioButton();
             this.latestRadio = new KryptonRadioButton();
-            this.rangeLayout = new LayoutPanel();
+            this.rangeLayout = new BufferedTableLayoutPanel();
             this.fromLabel = new KryptonLabel();
             this.fromPicker = new KryptonDateTimePicker();
             this.toLabel = new KryptonLabel();
@@ -155,19 +157,19 @@ namespace App.Devices
             this.rangeRadio = new KryptonRadioButton();
             this.lastNDaysRadio = new KryptonRadioButton();
             this.lastNDaysLayout = new TableLayoutPanel();
-            this.lastNDaysUpDown = new eM();
+            this.lastNDaysUpDown = new NumericInputBox();
             this.lastNDaysUnitLabel = new KryptonLabel();
             this.lastNLayout = new TableLayoutPanel();
             this.lastNUnitLabel = new KryptonLabel();
-            this.lastNUpDown = new eM();
+            this.lastNUpDown = new NumericInputBox();
             this.fieldTabPage = new TabPage();
-            this.fieldLayout = new LayoutPanel();
+            this.fieldLayout = new BufferedTableLayoutPanel();
             this.addFieldCheckBox = new KryptonCheckBox();
-            this.fieldAliasLayout = new LayoutPanel();
+            this.fieldAliasLayout = new BufferedTableLayoutPanel();
             this.fieldAliasLabel = new KryptonLabel();
             this.fieldAliasTextBox = new KryptonTextBox();
             this.sqlTextBox = new KryptonTextBox();
-            this.buttonPanel = new ButtonFlowPanel();
+            this.buttonPanel = new DoubleBufferedFlowPanel();
             this.applyButton = new KryptonButton();
             this.revertButton = new KryptonButton();
             this.selectButton = new KryptonButton();
@@ -348,17 +350,17 @@ namespace App.Devices
             this.selectTabPage.UseVisualStyleBackColor = true;
             this.columnTree.AutoSize = true;
             this.columnTree.Dock = DockStyle.Fill;
-            this.columnTree.A((ImageList)null);
+            this.columnTree.Icons = null;
             this.columnTree.Location = new Point(0, 0);
             this.columnTree.Margin = new Padding(0);
             this.columnTree.Name = StringTable.GetString242();
-            this.columnTree.A((ImageProvider)null);
+            this.columnTree.Preferences = null;
             this.columnTree.Padding = new Padding(15);
             this.columnTree.Size = new Size(732, 296);
-            this.columnTree.A((string)null);
+            this.columnTree.Filter = null;
             this.columnTree.TabIndex = 1;
-            this.columnTree.A(false);
-            this.columnTree.A(new EventHandler(this.OnQueryChanged));
+            this.columnTree.AdvancedColumns = false;
+            this.columnTree.ContentChanged += new EventHandler(this.OnQueryChanged);
             this.whereTabPage.BackColor = SystemColors.Window;
             this.whereTabPage.Controls.Add(this.whereSelector);
             this.whereTabPage.Location = new Point(4, 22);
@@ -370,15 +372,15 @@ namespace App.Devices
             this.whereTabPage.UseVisualStyleBackColor = true;
             this.whereSelector.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.whereSelector.Dock = DockStyle.Fill;
-            this.whereSelector.A((ImageList)null);
+            this.whereSelector.IconList = null;
             this.whereSelector.Location = new Point(0, 0);
             this.whereSelector.Name = StringTable.GK();
-            this.whereSelector.A((ImageProvider)null);
+            this.whereSelector.IconSource = null;
             this.whereSelector.Padding = new Padding(15);
             this.whereSelector.Size = new Size(732, 296);
-            this.whereSelector.A((string)null);
+            this.whereSelector.SetDataSource(null);
             this.whereSelector.TabIndex = 0;
-            this.whereSelector.A(new EventHandler(this.OnQueryChanged));
+            this.whereSelector.AddChangedHandler(new EventHandler(this.OnQueryChanged));
             this.havingTabPage.BackColor = SystemColors.Window;
             this.havingTabPage.Controls.Add(this.havingSelector);
             this.havingTabPage.Location = new Point(4, 22);
@@ -390,15 +392,15 @@ namespace App.Devices
             this.havingTabPage.UseVisualStyleBackColor = true;
             this.havingSelector.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.havingSelector.Dock = DockStyle.Fill;
-            this.havingSelector.A((ImageList)null);
+            this.havingSelector.IconList = null;
             this.havingSelector.Location = new Point(0, 0);
             this.havingSelector.Name = StringTable.GL();
-            this.havingSelector.A((ImageProvider)null);
+            this.havingSelector.IconSource = null;
             this.havingSelector.Padding = new Padding(15);
             this.havingSelector.Size = new Size(732, 296);
-            this.havingSelector.A((string)null);
+            this.havingSelector.SetDataSource(null);
             this.havingSelector.TabIndex = 1;
-            this.havingSelector.A(new EventHandler(this.OnQueryChanged));
+            this.havingSelector.AddChangedHandler(new EventHandler(this.OnQueryChanged));
             this.timeTabPage.BackColor = SystemColors.Window;
             this.timeTabPage.Controls.Add(this.timeLayout);
             this.timeTabPage.Location = new Point(4, 22);
@@ -712,14 +714,14 @@ namespace App.Devices
             this.resultGrid.AllowUserToResizeRows = false;
             this.resultGrid.Dock = DockStyle.Fill;
             this.resultGrid.EditMode = DataGridViewEditMode.EditProgrammatically;
-            this.resultGrid.A((DeviceClassItem)null);
+            this.resultGrid.SetParentItem(null);
             this.resultGrid.Location = new Point(0, 0);
             this.resultGrid.Margin = new Padding(0);
             this.resultGrid.Name = StringTable.GetString244();
             this.resultGrid.RowHeadersVisible = false;
-            ((AvailableRulesGrid)this.resultGrid).A(false);
-            this.resultGrid.A((ContextMenuBuilder)null);
-            ((AvailableRulesGrid)this.resultGrid).A((ContextMenuStrip)null);
+            this.resultGrid.SetEditable(false);
+            this.resultGrid.SetContextMenuBuilder(null);
+            this.resultGrid.SetContextMenu(null);
             this.resultGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.resultGrid.Size = new Size(748, 265);
             this.resultGrid.TabIndex = 3;
@@ -786,16 +788,16 @@ namespace App.Devices
 
         public override void LoadData()
         {
-            this.header.Values.Description = Localizer.A(StringTable.GetString332(), new object[] { base.C.A(StringTable.GetString17()) });
-            this.columnTree.A((ImageList) EntryService.b());
-            this.columnTree.A(ServiceLocator<ImageProvider>.a());
-            this.whereSelector.A((ImageList) EntryService.b());
-            this.whereSelector.A(ServiceLocator<ImageProvider>.a());
-            this.havingSelector.A((ImageList) EntryService.b());
-            this.havingSelector.A(ServiceLocator<ImageProvider>.a());
-            base.C.d().e();
-            base.C.d().a(Localizer.A());
-            this.columnTree.A(BuildReportItems(base.C.d().b().b(), false, false));
+            this.header.Values.Description = AppBootstrap.FormatText(StringTable.GetString332(), new object[] { base.C.GetValue(StringTable.GetString17()) });
+            this.columnTree.Icons = (ImageList) DeviceTreeCommands.GetSharedState();
+            this.columnTree.Preferences = Singleton<Reporting.ImageStore>.GetInstance();
+            this.whereSelector.IconList = (ImageList) DeviceTreeCommands.GetSharedState();
+            this.whereSelector.IconSource = Singleton<Reporting.ImageStore>.GetInstance();
+            this.havingSelector.IconList = (ImageList) DeviceTreeCommands.GetSharedState();
+            this.havingSelector.IconSource = Singleton<Reporting.ImageStore>.GetInstance();
+            base.C.Icon().OpenDesigner();
+            base.C.Icon().LoadFromDatabase(AppBootstrap.CurrentSession());
+            this.columnTree.RootItems = BuildReportItems(base.C.Icon().GetMainSection().GetValueType(), false, false);
             this.ReadQuery();
             this.isDirty = false;
 
@@ -804,15 +806,15 @@ namespace App.Devices
             base.LoadData();
         }
 
-        public override void PromptSaveChanges()
+        public override void ConfirmSave()
         {
-            base.C.a(StringTable.GetString11());
+            base.C.HasValue(StringTable.GetString11());
             // The save prompt only appears when the form is dirty. Whatever the answer, the flag
             // is cleared afterwards.
             if (this.isDirty)
             {
                 if (
-                    MessageBox.Show(Localizer.A(StringTable.GetString333(), new object[0]), Localizer.A(StringTable.GetString334(), new object[0]), MessageBoxButtons.YesNo) ==
+                    MessageBox.Show(AppBootstrap.FormatText(StringTable.GetString333(), new object[0]), AppBootstrap.FormatText(StringTable.GetString334(), new object[0]), MessageBoxButtons.YesNo) ==
                     DialogResult.Yes)
                 {
                     this.OnApplyClick(this, EventArgs.Empty);
@@ -820,30 +822,30 @@ namespace App.Devices
             }
             this.isDirty = false;
 
-            base.PromptSaveChanges();
+            base.ConfirmSave();
         }
 
         private void ReadQuery()
         {
-            ColumnSelection n = (ColumnSelection) base.C.d().b().b().Clone();
-            base.C.E().a(n);
+            SelectStatement n = (SelectStatement) base.C.Icon().GetMainSection().GetValueType().Clone();
+            base.C.Details().RestoreSorting(n);
             this.allTimeRadio.Checked = true;
 
             // The loop runs over a copy because matching entries are removed from SelectColumnList
             // during it. Entries whose alias has the reserved prefix, and their GroupBy twins,
             // were injected by ApplyQuery and are stripped here.
-            foreach (ColumnEntry si in new List<ColumnEntry>(n.SelectColumnList))
+            foreach (SelectColumn si in new List<SelectColumn>(n.SelectColumnList))
             {
                 if (si.Alias != null && si.Alias.StartsWith(StringTable.fn()))
                 {
                     n.SelectColumnList.Remove(si);
                     if (n.GroupBy != null)
                     {
-                        foreach (INamedNode j in new List<INamedNode>(n.GroupBy))
+                        foreach (SqlDataSource j in new List<SqlDataSource>(n.GroupBy))
                         {
                             // Group-by items are matched to the removed column by comparing their
                             // generated text, not by reference.
-                            if (j.A(ColumnBuilderFactory.A()) == si.Node.A(ColumnBuilderFactory.A()))
+                            if (j.ToSql(SqlOptions.CreateDefault()) == si.Node.ToSql(SqlOptions.CreateDefault()))
                             {
                                 n.GroupBy.Remove(j);
                             }
@@ -852,39 +854,39 @@ namespace App.Devices
                 }
             }
 
-            TimeCondition k = this.FindTimeCondition(n.Where);
+            SqlDateExpression k = this.FindTimeCondition(n.Where);
             // The time radio is chosen from the kind of condition. For Since and Between, a
             // numeric first expression means a relative count and a date means an absolute point.
-            switch (k.JZ)
+            switch (k.Function)
             {
-                case cp.All:
+                case LineStyle.Thisday:
                     this.allTimeRadio.Checked = true;
                     break;
-                case cp.Since:
-                    if (DataQuery.a(k.TimeExpression1.DataType))
+                case LineStyle.Today:
+                    if (QueryFactory.IsNumericType(k.TimeExpression1.DataType))
                     {
                         this.lastNRadio.Checked = true;
                         // The stored literal is negative, so it is negated for display. A stored
                         // -7 shows as 7, which matches how ApplyQuery writes it.
-                        this.lastNUpDown.Value = -Convert.ToDecimal(((LiteralValue) k.TimeExpression1).Value);
+                        this.lastNUpDown.Value = -Convert.ToDecimal(((ConstantValue) k.TimeExpression1).Value);
                     }
                     else
                     {
                         this.sinceDateRadio.Checked = true;
-                        this.sincePicker.Value = (DateTime) ((LiteralValue) k.TimeExpression1).Value;
+                        this.sincePicker.Value = (DateTime) ((ConstantValue) k.TimeExpression1).Value;
                     }
                     break;
-                case cp.Latest:
+                case LineStyle.Column:
                     this.latestRadio.Checked = true;
                     break;
-                case cp.Between:
-                    if (DataQuery.a(k.TimeExpression1.DataType))
+                case LineStyle.Range:
+                    if (QueryFactory.IsNumericType(k.TimeExpression1.DataType))
                     {
                         this.lastNDaysRadio.Checked = true;
-                        this.lastNDaysUpDown.Value = -Convert.ToDecimal(((LiteralValue) k.TimeExpression1).Value);
+                        this.lastNDaysUpDown.Value = -Convert.ToDecimal(((ConstantValue) k.TimeExpression1).Value);
                         // Only a window that ends at 0 can be shown by the days option. Any other
                         // end value throws, because the form has no control for it.
-                        if (Convert.ToDecimal(((LiteralValue) k.TimeExpression2).Value) != 0)
+                        if (Convert.ToDecimal(((ConstantValue) k.TimeExpression2).Value) != 0)
                         {
                             throw new Exception(StringTable.fO());
                         }
@@ -892,8 +894,8 @@ namespace App.Devices
                     else
                     {
                         this.rangeRadio.Checked = true;
-                        this.fromPicker.Value = (DateTime) ((LiteralValue) k.TimeExpression1).Value;
-                        this.toPicker.Value = (DateTime) ((LiteralValue) k.TimeExpression2).Value;
+                        this.fromPicker.Value = (DateTime) ((ConstantValue) k.TimeExpression1).Value;
+                        this.toPicker.Value = (DateTime) ((ConstantValue) k.TimeExpression2).Value;
                     }
                     break;
                 default:
@@ -907,27 +909,27 @@ namespace App.Devices
                 // This reverses the Contains/Match wrapping that ExpandTimeConditions builds. Each
                 // wrapper is replaced by a clone of the right side of its inner Or, which is the
                 // original comparison.
-                foreach (IColumnBuilder gVar in n.Where.A(typeof (De), true))
+                foreach (SqlNode gVar in n.Where.FindDescendants(typeof (BinaryExpression), true))
                 {
-                    De df = (De) gVar;
-                    if (df.Type == DE.Match)
+                    BinaryExpression df = (BinaryExpression) gVar;
+                    if (df.Type == FilterOperator.In)
                     {
-                        DC dc = df.LeftArgument as DC;
-                        if (dc != null && dc.Function == Db.Contains)
+                        DateFunctionNode dc = df.LeftArgument as DateFunctionNode;
+                        if (dc != null && dc.Function == ExpressionKind.NewId)
                         {
-                            ColumnSelection nj = (ColumnSelection) df.RightArgument;
+                            SelectStatement nj = (SelectStatement) df.RightArgument;
                             // The call is made for its side effect on the inner time condition. It
                             // also throws if that filter holds more than one time condition.
                             this.FindTimeCondition(nj.Where);
                             if (nj.SelectColumnList.Count == 1)
                             {
-                                dc = nj.SelectColumnList[0].Node as DC;
-                                if (dc != null && dc.Function == Db.Contains)
+                                dc = nj.SelectColumnList[0].Node as DateFunctionNode;
+                                if (dc != null && dc.Function == ExpressionKind.NewId)
                                 {
-                                    Df dg = nj.Where as Df;
-                                    if (dg != null && dg.OPType == DF.Or)
+                                    BinaryCondition dg = nj.Where as BinaryCondition;
+                                    if (dg != null && dg.OPType == SortOrder.Or)
                                     {
-                                        df.ParentNode.A(df, (IColumnBuilder) ((IColumnBuilder) dg.RightCondition).Clone());
+                                        df.ParentNode.ReplaceChild(df, (SqlNode) ((SqlNode) dg.RightCondition).Clone());
                                     }
                                 }
                             }
@@ -935,11 +937,11 @@ namespace App.Devices
                     }
                 }
             }
-            De condition = new De(DE.Equal, new ColumnNode(StringTable.GetString335()));
+            BinaryExpression condition = new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.GetString335()));
             this.ingestTimeCheckBox.Checked = false;
-            foreach (Ff feed in base.C.d().b().c())
+            foreach (BindingCondition feed in base.C.Icon().GetMainSection().GetChildren())
             {
-                if (feed.B() && !feed.A() && feed.a().A(ColumnBuilderFactory.A()) == condition.A(ColumnBuilderFactory.A()))
+                if (feed.Distinct && !feed.Qualified && feed.DistinctOn.ToSql(SqlOptions.CreateDefault()) == condition.ToSql(SqlOptions.CreateDefault()))
                 {
                     this.ingestTimeCheckBox.Checked = true;
                 }
@@ -947,19 +949,19 @@ namespace App.Devices
 
             if (n.Where != null)
             {
-                foreach (IColumnBuilder parameter in n.Where.A(typeof (cP), true))
+                foreach (SqlNode parameter in n.Where.FindDescendants(typeof (SqlIdentifier), true))
                 {
                     // Each parameter found in the where tree is passed with false. This is the
                     // same call FindTimeCondition makes on the time condition.
-                    GM.A((cP) parameter, false);
+                    RowFilterRewriter.DetachCondition((SqlIdentifier) parameter, false);
                 }
             }
             if (n.OrderBy != null)
             {
                 foreach (OrderByItem item in new List<OrderByItem>(n.OrderBy))
                 {
-                    DC function = item.Column as DC;
-                    if (function != null && (function.Function == Db.Now || function.Function == Db.Today))
+                    DateFunctionNode function = item.Column as DateFunctionNode;
+                    if (function != null && (function.Function == ExpressionKind.Now || function.Function == ExpressionKind.Date))
                     {
                         n.OrderBy.Remove(item);
                     }
@@ -967,39 +969,39 @@ namespace App.Devices
             }
             this.UpdateTimeControls();
 
-            string tableName = ((cM) n.SelectTableList.A(typeof (cM))[0]).TableName;
+            string tableName = ((TableIdentifier) n.SelectTableList.FindDescendants(typeof (TableIdentifier))[0]).TableName;
             // The time tab is only offered for the one table name that ApplyQuery gives time
             // handling.
             this.timeModeButton.Visible = tableName == StringTable.GetString0();
-            this.columnTree.A(n.A(ColumnBuilderFactory.A()));
-            this.sqlTextBox.Text = this.columnTree.D();
+            this.columnTree.Filter = n.ToSql(SqlOptions.CreateDefault());
+            this.sqlTextBox.Text = this.columnTree.Filter;
             if (n.Where != null)
             {
-                this.whereSelector.A(n.Where.A(ColumnBuilderFactory.A()));
+                this.whereSelector.SetDataSource(n.Where.ToSql(SqlOptions.CreateDefault()));
             }
             else
             {
-                this.whereSelector.A((string) null);
+                this.whereSelector.SetDataSource((string) null);
             }
-            this.whereSelector.A(BuildReportItems(n, false, true));
-            this.havingSelector.A(BuildReportItems(n, true, true));
+            this.whereSelector.SetRootNode(BuildReportItems(n, false, true));
+            this.havingSelector.SetRootNode(BuildReportItems(n, true, true));
             if (n.Having != null)
             {
-                this.havingSelector.A(n.Having.A(ColumnBuilderFactory.A()));
+                this.havingSelector.SetDataSource(n.Having.ToSql(SqlOptions.CreateDefault()));
             }
             else
             {
-                this.havingSelector.A((string) null);
+                this.havingSelector.SetDataSource((string) null);
             }
-            this.havingModeButton.Enabled = this.columnTree.C();
+            this.havingModeButton.Enabled = this.columnTree.Table.HasAggregates();
             // In read-only mode the extra-field option is forced off and disabled, whatever is
             // stored.
-            if (Localizer.A().D() != ce.ReadOnly)
+            if (AppBootstrap.CurrentSession().ProviderKind != ProviderKind.RenlazaProvider)
             {
-                if (!string.IsNullOrEmpty(base.C.d().c().A()))
+                if (!string.IsNullOrEmpty(base.C.Icon().Settings.SqlView))
                 {
                     this.addFieldCheckBox.Checked = true;
-                    this.fieldAliasTextBox.Text = base.C.d().c().A();
+                    this.fieldAliasTextBox.Text = base.C.Icon().Settings.SqlView;
                 }
                 else
                 {
@@ -1017,15 +1019,15 @@ namespace App.Devices
             this.OnAddFieldCheckedChanged(this.addFieldCheckBox, EventArgs.Empty);
         }
 
-        private TimeCondition FindTimeCondition(IColumnFilter i)
+        private SqlDateExpression FindTimeCondition(SqlCondition i)
         {
             // A missing filter, or one with no time condition, counts as all time.
-            TimeCondition j = new TimeCondition(cp.All);
+            SqlDateExpression j = new SqlDateExpression(LineStyle.Thisday);
             if (i == null)
             {
                 return j;
             }
-            IColumnBuilder[] hVarArray = i.A(typeof (TimeCondition));
+            SqlNode[] hVarArray = i.FindDescendants(typeof (SqlDateExpression));
             // More than one time condition in one filter is rejected. Exactly one is needed so the
             // form can map it to a single radio.
             if (hVarArray.Length > 1)
@@ -1034,81 +1036,81 @@ namespace App.Devices
             }
             if (hVarArray.Length == 1)
             {
-                j = (TimeCondition) hVarArray[0];
-                GM.A(j, false);
+                j = (SqlDateExpression) hVarArray[0];
+                RowFilterRewriter.DetachCondition(j, false);
             }
             return j;
         }
 
         /// <summary>
-        /// j allows aggregate (DB) select columns as items, which the having list needs. k adds the
+        /// j allows aggregate (SqlFunctionCall) select columns as items, which the having list needs. k adds the
         /// current select columns before the catalog groups.
         /// </summary>
-        private static ReportItemList BuildReportItems(ColumnSelection i, bool j, bool k = true)
+        private static TreeItemCollection BuildReportItems(SelectStatement i, bool j, bool k = true)
         {
-            string l = ((cM) i.SelectTableList[0].TableRef.Table).TableName;
-            ReportItemList m = new ReportItemList();
+            string l = ((TableIdentifier) i.SelectTableList[0].TableRef.Table).TableName;
+            TreeItemCollection m = new TreeItemCollection();
             if (k)
             {
-                foreach (ColumnEntry si in i.SelectColumnList)
+                foreach (SelectColumn si in i.SelectColumnList)
                 {
                     // The reserved placeholder alias is skipped. Only select columns whose first
                     // column node is in the catalog give an item.
                     if (si.Alias != StringTable.fp())
                     {
-                        string key = si.Node.A(ColumnBuilderFactory.A());
-                        DB db = si.Node as DB;
+                        string key = si.Node.ToSql(SqlOptions.CreateDefault());
+                        SqlFunctionCall db = si.Node as SqlFunctionCall;
                         if (db == null || j)
                         {
-                            INamedNode nti = (INamedNode) si.Node.Clone();
-                            IColumnBuilder[] daArray = nti.A(typeof (ColumnNode), true);
+                            SqlDataSource nti = (SqlDataSource) si.Node.Clone();
+                            SqlNode[] daArray = nti.FindDescendants(typeof (ColumnRef), true);
                             if (daArray.Length > 0)
                             {
-                                ColumnNode nda = (ColumnNode) daArray[0];
-                                if (ServiceLocator<CatalogService>.a().A(l).a().a(nda.ColumnName))
+                                ColumnRef nda = (ColumnRef) daArray[0];
+                                if (Singleton<MetadataSchema>.GetInstance().Find(l).GetColumns().ContainsKey(nda.ColumnName))
                                 {
-                                    CatalogItem nfq = ServiceLocator<CatalogService>.a().A(l).a().A(nda.ColumnName);
+                                    App.Catalog.ColumnDefinition nfq = Singleton<MetadataSchema>.GetInstance().Find(l).GetColumns().Find(nda.ColumnName);
                                     // The column name is set on the clone, so the displayed
                                     // expression uses the localized label and the query is left
                                     // unchanged.
-                                    nda.ColumnName = Localizer.A(nfq.B(), new object[0]);
-                                    m.Add(new ReportItem(key, (db != null) ? db.DataType : nfq.D(),
-                                                 (nti is ColumnNode)
-                                                     ? Localizer.A(nfq.B(), new object[0])
-                                                     : nti.A(ColumnBuilderFactory.A()), nfq.b(),
-                                                 nfq.b()));
+                                    nda.ColumnName = AppBootstrap.FormatText(nfq.DisplayName, new object[0]);
+                                    m.Add(new TreeItem(key, (db != null) ? db.DataType : nfq.DataType,
+                                                 (nti is ColumnRef)
+                                                     ? AppBootstrap.FormatText(nfq.DisplayName, new object[0])
+                                                     : nti.ToSql(SqlOptions.CreateDefault()), nfq.DisplayImage,
+                                                 nfq.DisplayImage));
                                 }
                             }
                         }
                     }
                 }
             }
-            foreach (ItemInfo hcVar2 in ServiceLocator<CatalogService>.a().A(l).B())
+            foreach (GroupDefinition hcVar2 in Singleton<MetadataSchema>.GetInstance().Find(l).GetGroups())
             {
-                ReportItemList v;
+                TreeItemCollection v;
                 // Catalog groups other than the root group get their own parent item. Root-group
                 // columns are added at the top level.
-                if (hcVar2.A() != StringTable.GetString100())
+                if (hcVar2.Name != StringTable.GetString100())
                 {
-                    ReportItem item = new ReportItem(null, FieldSettings.DBNull, Localizer.A(hcVar2.a(), new object[0]), hcVar2.B(), hcVar2.B());
+                    TreeItem item = new TreeItem(null, ColumnDataType.NoneType, AppBootstrap.FormatText(hcVar2.DisplayName, new object[0]), hcVar2.DisplayImage, hcVar2.DisplayImage);
                     m.Add(item);
-                    v = item.c();
+                    v = item.Children;
                 }
                 else
                 {
                     v = m;
                 }
-                foreach (CatalogItem hcVar3 in ServiceLocator<CatalogService>.a().A(l).a())
+                foreach (App.Catalog.ColumnDefinition hcVar3 in Singleton<MetadataSchema>.GetInstance().Find(l).GetColumns())
                 {
-                    if (hcVar3.c() == hcVar2.A())
+                    if (hcVar3.PropertyGroup == hcVar2.Name)
                     {
-                        string str3 = new ColumnNode(hcVar3.A()).A(ColumnBuilderFactory.A());
+                        string str3 = new ColumnRef(hcVar3.Name).ToSql(SqlOptions.CreateDefault());
                         // A column key already present in the target list is not added again. This
                         // avoids a duplicate of a selected column that the first loop added.
-                        if (v.A(str3) == null)
+                        if (v.FindItem(str3) == null)
                         {
-                            ReportItem eHVar3 = new ReportItem(str3, hcVar3.D(), Localizer.A(hcVar3.B(), new object[0]), hcVar3.b(),
-                                               hcVar3.b());
+                            TreeItem eHVar3 = new TreeItem(str3, hcVar3.DataType, AppBootstrap.FormatText(hcVar3.DisplayName, new object[0]), hcVar3.DisplayImage,
+                                               hcVar3.DisplayImage);
                             v.Add(eHVar3);
                         }
                     }
@@ -1119,8 +1121,8 @@ namespace App.Devices
 
         private void OnQueryChanged(object i, EventArgs j)
         {
-            this.sqlTextBox.Text = this.columnTree.D();
-            ColumnSelection nqj = ColumnTreeBuilder.a(this.columnTree.D());
+            this.sqlTextBox.Text = this.columnTree.Filter;
+            SelectStatement nqj = SqlStatementParser.ParseAsNode(this.columnTree.Filter);
             // A query made only of the placeholder column counts as not dirty. Any other content
             // marks the form dirty.
             if (nqj.SelectColumnList.Count == 1 && nqj.SelectColumnList[0].Alias == StringTable.fp())
@@ -1131,45 +1133,45 @@ namespace App.Devices
             {
                 this.isDirty = true;
             }
-            this.whereSelector.A(BuildReportItems(nqj, false, true));
-            this.havingSelector.A(BuildReportItems(nqj, true, true));
+            this.whereSelector.SetRootNode(BuildReportItems(nqj, false, true));
+            this.havingSelector.SetRootNode(BuildReportItems(nqj, true, true));
             // The having values are refreshed after the item list changes, so they stay consistent
             // with the new columns.
-            this.havingSelector.C();
-            this.havingModeButton.Enabled = this.columnTree.C();
+            this.havingSelector.RemoveUnmatchedRows();
+            this.havingModeButton.Enabled = this.columnTree.Table.HasAggregates();
             this.revertButton.Enabled = true;
         }
 
-        internal static IEnumerable<LiteralValue> GetColumnValues(string i)
+        internal static IEnumerable<ConstantValue> GetColumnValues(string i)
         {
             return QueryDistinctValues(StringTable.GetString0(), i);
         }
 
-        internal static IEnumerable<LiteralValue> QueryDistinctValues(string i, string j)
+        internal static IEnumerable<ConstantValue> QueryDistinctValues(string i, string j)
         {
-            ColumnCollection wVar = new ColumnCollection(new string[] {j});
-            ColumnSortKey wVar2 = new ColumnSortKey(i);
-            ColumnSelection k = new ColumnSelection(wVar, wVar2, null, null, new SortCollection(new OrderByItem[] {new OrderByItem(new ColumnNode(j))}), null);
+            SelectColumnCollection wVar = new SelectColumnCollection(new string[] {j});
+            DerivedTable wVar2 = new DerivedTable(i);
+            SelectStatement k = new SelectStatement(wVar, wVar2, null, null, new OrderByList(new OrderByItem[] {new OrderByItem(new ColumnRef(j))}), null);
 
-            DataTable dataTable = Localizer.A().B(k);
-            List<LiteralValue> list = new List<LiteralValue>();
+            DataTable dataTable = AppBootstrap.CurrentSession().QueryTable(k);
+            List<ConstantValue> list = new List<ConstantValue>();
             // The column's type info comes from the DataTable's extended properties. This assumes
             // the query result always carries it under the Dr type key.
-            Dr dr = (Dr) dataTable.Columns[j].ExtendedProperties[typeof (Dr)];
+            Expressions.ColumnDefinition dr = (Expressions.ColumnDefinition) dataTable.Columns[j].ExtendedProperties[typeof (Expressions.ColumnDefinition)];
             Dictionary<string, bool> dictionary = new Dictionary<string, bool>();
             foreach (DataRow dataRow in dataTable.Rows)
             {
-                LiteralValue nvrp = new LiteralValue(dataRow[j], dr.c());
+                ConstantValue nvrp = new ConstantValue(dataRow[j], dr.Table);
                 string str;
                 // Text values wrapped in dG are turned into plain string literals.
-                if (nvrp.DataType == FieldSettings.Text && nvrp.Value is dG)
+                if (nvrp.DataType == ColumnDataType.TextType && nvrp.Value is string)
                 {
-                    str = ((dG) nvrp.Value).A();
-                    nvrp = new LiteralValue(str);
+                    str = (string) nvrp.Value;
+                    nvrp = new ConstantValue(str);
                 }
                 else
                 {
-                    str = nvrp.A(ColumnBuilderFactory.A());
+                    str = nvrp.ToSql(SqlOptions.CreateDefault());
                 }
                 // Duplicates are removed by their generated text, and the order of first
                 // appearance is kept. The query sorts by the column, so the list comes out
@@ -1185,59 +1187,59 @@ namespace App.Devices
 
         private void OnApplyClick(object i, EventArgs j)
         {
-            ColumnSelection k = ColumnTreeBuilder.a(this.columnTree.D());
+            SelectStatement k = SqlStatementParser.ParseAsNode(this.columnTree.Filter);
 
-            string str3 = this.whereSelector.b();
+            string str3 = this.whereSelector.GetSourceName();
             // A where or having text that is null or only whitespace gives no clause at all.
             k.Where = ((str3 != null) && ((str3.Trim().Length > 0)))
-                          ? ColumnTreeBuilder.B(this.whereSelector.b())
+                          ? SqlStatementParser.CloneWhereClause(this.whereSelector.GetSourceName())
                           : null;
 
             // Having is only set when the column tree reports C(), the same flag that enables the
             // having tab. Otherwise the having built by the tree is kept as it is.
-            if (this.columnTree.C())
+            if (this.columnTree.Table.HasAggregates())
             {
-                string str2 = this.havingSelector.b();
+                string str2 = this.havingSelector.GetSourceName();
                 k.Having = ((str2 != null) && ((str2.Trim().Length > 0)))
-                               ? ColumnTreeBuilder.B(this.havingSelector.b())
+                               ? SqlStatementParser.CloneWhereClause(this.havingSelector.GetSourceName())
                                : null;
             }
 
             this.ApplyQuery(k);
         }
 
-        private void ApplyQuery(ColumnSelection i)
+        private void ApplyQuery(SelectStatement i)
         {
-            string str = ((cM) i.SelectTableList[0].TableRef.Table).TableName;
+            string str = ((TableIdentifier) i.SelectTableList[0].TableRef.Table).TableName;
             // Any column node missing from the table's catalog stops the apply before anything
             // changes and shows a warning.
-            foreach (IColumnBuilder gVar in i.A(typeof (ColumnNode)))
+            foreach (SqlNode gVar in i.FindDescendants(typeof (ColumnRef)))
             {
-                ColumnNode dda = (ColumnNode) gVar;
-                if (!ServiceLocator<CatalogService>.a().A(str).a().a(dda.ColumnName))
+                ColumnRef dda = (ColumnRef) gVar;
+                if (!Singleton<MetadataSchema>.GetInstance().Find(str).GetColumns().ContainsKey(dda.ColumnName))
                 {
-                    ServiceLocator<GuiHost>.a().A(StringTable.fQ(), StringTable.GetString334(), DialogOptions.OK, DialogIcon.Warning);
+                    Singleton<ErrorReporter>.GetInstance().ShowMessage(StringTable.fQ(), StringTable.GetString334(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
             }
 
-            var fsList = new List<ColumnItem>(base.C.E());
-            base.C.E().Clear();
-            base.C.E().A().Clear();
+            var fsList = new List<SortColumn>(base.C.Details());
+            base.C.Details().Clear();
+            base.C.Details().Columns().Clear();
             if (str == StringTable.GetString0())
             {
-                ColumnNode nda = null;
+                ColumnRef nda = null;
                 if (this.rangeRadio.Checked || this.latestRadio.Checked || this.lastNDaysRadio.Checked)
                 {
-                    nda = new ColumnNode(StringTable.fq());
-                    foreach (ColumnEntry nse in i.SelectColumnList)
+                    nda = new ColumnRef(StringTable.fq());
+                    foreach (SelectColumn nse in i.SelectColumnList)
                     {
-                        ColumnNode nda2 = nse.Node as ColumnNode;
-                        if (nda2 != null && !PathMatcher.A(nda2.ColumnName, StringTable.fR()) &&
-                            !PathMatcher.A(nda2.ColumnName, StringTable.fr()))
+                        ColumnRef nda2 = nse.Node as ColumnRef;
+                        if (nda2 != null && !Helpers.MatchGlobPattern(nda2.ColumnName, StringTable.fR()) &&
+                            !Helpers.MatchGlobPattern(nda2.ColumnName, StringTable.fr()))
                         {
-                            CatalogItem nfq2 = ServiceLocator<CatalogService>.a().A(str).a().A(nda2.ColumnName);
-                            if (string.IsNullOrEmpty(nfq2.E()) || !ServiceLocator<CatalogService>.a().d().A(nfq2.E()).d())
+                            App.Catalog.ColumnDefinition nfq2 = Singleton<MetadataSchema>.GetInstance().Find(str).GetColumns().Find(nda2.ColumnName);
+                            if (string.IsNullOrEmpty(nfq2.Table) || !Singleton<MetadataSchema>.GetInstance().GetTables().Find(nfq2.Table).KeepsHistory)
                             {
                                 // Only the first plain select column that is not one of the two
                                 // special path columns is looked at. If its catalog entry has no
@@ -1250,33 +1252,33 @@ namespace App.Devices
                         }
                     }
                 }
-                TimeCondition pqm = new TimeCondition(cp.All);
+                SqlDateExpression pqm = new SqlDateExpression(LineStyle.Thisday);
                 if (this.rangeRadio.Checked)
                 {
-                    pqm.JZ = cp.Between;
+                    pqm.Function = LineStyle.Range;
                     // nda is assigned only inside the range, latest or days branch above. Those
                     // are the only branches that clone it here, so it is not null at this point.
-                    pqm.ColRef = (ColumnNode) nda.Clone();
-                    pqm.TimeExpression1 = new LiteralValue(this.fromPicker.Value);
-                    pqm.TimeExpression2 = new LiteralValue(this.toPicker.Value);
+                    pqm.ColRef = (ColumnRef) nda.Clone();
+                    pqm.TimeExpression1 = new ConstantValue(this.fromPicker.Value);
+                    pqm.TimeExpression2 = new ConstantValue(this.toPicker.Value);
                 }
                 else if (this.latestRadio.Checked)
                 {
-                    pqm.JZ = cp.Latest;
-                    pqm.ColRef = (ColumnNode) nda.Clone();
+                    pqm.Function = LineStyle.Column;
+                    pqm.ColRef = (ColumnRef) nda.Clone();
                 }
                 else if (this.sinceDateRadio.Checked)
                 {
-                    pqm.JZ = cp.Since;
-                    pqm.TimeExpression1 = new LiteralValue(this.sincePicker.Value);
+                    pqm.Function = LineStyle.Today;
+                    pqm.TimeExpression1 = new ConstantValue(this.sincePicker.Value);
                 }
                 else if (this.lastNRadio.Checked)
                 {
-                    pqm.JZ = cp.Since;
+                    pqm.Function = LineStyle.Today;
                     decimal count = this.lastNUpDown.Value;
                     // The count is stored negated, so 7 in the box becomes -7 in the condition;
                     // ReadQuery negates it again when loading, giving 7 back.
-                    pqm.TimeExpression1 = new LiteralValue(-count);
+                    pqm.TimeExpression1 = new ConstantValue(-count);
                     // Setting the value one step away and back forces a ValueChanged notification
                     // even when the number is unchanged, which re-runs UpdateTimeControls and
                     // refreshes the query text.
@@ -1285,39 +1287,39 @@ namespace App.Devices
                 }
                 else if (this.lastNDaysRadio.Checked)
                 {
-                    pqm.JZ = cp.Between;
-                    pqm.ColRef = (ColumnNode) nda.Clone();
+                    pqm.Function = LineStyle.Range;
+                    pqm.ColRef = (ColumnRef) nda.Clone();
                     decimal times = this.lastNDaysUpDown.Value;
                     // The start of the days window is the negated count and the end is fixed at 0,
                     // so 30 in the box becomes a Between from -30 to 0.
-                    pqm.TimeExpression1 = new LiteralValue(-times);
-                    pqm.TimeExpression2 = new LiteralValue(0);
+                    pqm.TimeExpression1 = new ConstantValue(-times);
+                    pqm.TimeExpression2 = new ConstantValue(0);
                     // Same nudge as for the last-N box: step to times + 1 and back so the up-down
                     // raises ValueChanged and the dependent controls refresh.
                     this.lastNDaysUpDown.Value = times + 1;
                     this.lastNDaysUpDown.Value = times;
                 }
-                IColumnFilter where = i.Where;
+                SqlCondition where = i.Where;
                 // Where is cleared before it is passed back in. This detaches the old filter tree
                 // from the selection before DataQuery.A combines it with the new condition.
                 i.Where = null;
-                i.Where = DataQuery.A(where, pqm);
+                i.Where = QueryFactory.AndConditions(where, pqm);
                 // These kinds of time condition need the two special path columns in the output.
                 // Any that the user did not select are put at the front.
-                if (pqm.JZ == cp.Latest || pqm.JZ == cp.Between || pqm.JZ == cp.Until)
+                if (pqm.Function == LineStyle.Column || pqm.Function == LineStyle.Range || pqm.Function == LineStyle.Intodays)
                 {
                     bool en = true;
                     bool flag = true;
-                    foreach (ColumnEntry nse in i.SelectColumnList)
+                    foreach (SelectColumn nse in i.SelectColumnList)
                     {
-                        ColumnNode column = nse.Node as ColumnNode;
+                        ColumnRef column = nse.Node as ColumnRef;
                         if (column != null)
                         {
-                            if (PathMatcher.A(column.ColumnName, StringTable.fR()))
+                            if (Helpers.MatchGlobPattern(column.ColumnName, StringTable.fR()))
                             {
                                 en = false;
                             }
-                            if (PathMatcher.A(column.ColumnName, StringTable.fr()))
+                            if (Helpers.MatchGlobPattern(column.ColumnName, StringTable.fr()))
                             {
                                 flag = false;
                             }
@@ -1325,63 +1327,63 @@ namespace App.Devices
                     }
                     if (flag)
                     {
-                        this.AddSelectColumn(i, null, new ColumnNode(StringTable.fS()), true);
+                        this.AddSelectColumn(i, null, new ColumnRef(StringTable.fS()), true);
                     }
                     if (en)
                     {
-                        this.AddSelectColumn(i, null, new ColumnNode(StringTable.fs()), true);
+                        this.AddSelectColumn(i, null, new ColumnRef(StringTable.fs()), true);
                     }
                     // The column tree text is cleared after columns are injected. That way the
                     // next edit regenerates it from the tree rather than from stale text.
                     if (en | flag)
                     {
-                        this.columnTree.A((string) null);
+                        this.columnTree.Filter = null;
                     }
                 }
-                IColumnFilter nch13 = i.Where;
+                SqlCondition nch13 = i.Where;
                 i.Where = null;
-                i.Where = DataQuery.A(nch13, new cP(StringTable.fT()));
-                INamedNode pqr = new LiteralValue(StringTable.GetString359());
+                i.Where = QueryFactory.AndConditions(nch13, new SqlIdentifier(StringTable.fT()));
+                SqlDataSource pqr = new ConstantValue(StringTable.GetString359());
                 bool flag3 = false;
                 bool hnx = false;
                 bool flag5 = true;
                 bool pqs = false;
                 bool flag7 = false;
-                foreach (ColumnEntry nse in i.SelectColumnList)
+                foreach (SelectColumn nse in i.SelectColumnList)
                 {
-                    ColumnNode column = nse.Node as ColumnNode;
+                    ColumnRef column = nse.Node as ColumnRef;
                     if (column != null &&
-                        ServiceLocator<CatalogService>.a().A(StringTable.GetString0()).a().a(column.ColumnName))
+                        Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0()).GetColumns().ContainsKey(column.ColumnName))
                     {
-                        CatalogItem nfq2 = ServiceLocator<CatalogService>.a().A(StringTable.GetString0()).a().A(column.ColumnName);
+                        App.Catalog.ColumnDefinition nfq2 = Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0()).GetColumns().Find(column.ColumnName);
                         // Only the first catalogued select column that is not one of the two
                         // injected columns decides the extra field's value. flag5 closes the check
                         // after that first match.
-                        if (flag5 && ((nfq2.A() != StringTable.fs()) && (nfq2.A() != StringTable.fS())))
+                        if (flag5 && ((nfq2.Name != StringTable.fs()) && (nfq2.Name != StringTable.fS())))
                         {
                             flag5 = false;
-                            if (((nfq2.A() == StringTable.GetString37()) || (nfq2.A() == StringTable.GetString35())))
+                            if (((nfq2.Name == StringTable.GetString37()) || (nfq2.Name == StringTable.GetString35())))
                             {
                                 flag3 = true;
-                                pqr = new ColumnNode(StringTable.ft());
+                                pqr = new ColumnRef(StringTable.ft());
                                 hnx = true;
                             }
-                            else if (nfq2.c() == StringTable.fU())
+                            else if (nfq2.PropertyGroup == StringTable.fU())
                             {
                                 pqs = true;
                             }
-                            else if (!string.IsNullOrEmpty(nfq2.c()))
+                            else if (!string.IsNullOrEmpty(nfq2.PropertyGroup))
                             {
-                                ItemInfo hcVar26 = ServiceLocator<CatalogService>.a().A(StringTable.GetString0()).B().A(nfq2.c());
-                                if (!string.IsNullOrEmpty(hcVar26.B()))
+                                GroupDefinition hcVar26 = Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0()).GetGroups().Find(nfq2.PropertyGroup);
+                                if (!string.IsNullOrEmpty(hcVar26.DisplayImage))
                                 {
-                                    pqr = new LiteralValue(hcVar26.B());
+                                    pqr = new ConstantValue(hcVar26.DisplayImage);
                                 }
                             }
                         }
                         // flag7 is tested against every catalogued column, not only the first. It
                         // only matters when pqs is also set.
-                        if (nfq2.c() == StringTable.GetString100() || nfq2.c() == StringTable.GetString32())
+                        if (nfq2.PropertyGroup == StringTable.GetString100() || nfq2.PropertyGroup == StringTable.GetString32())
                         {
                             flag7 = true;
                         }
@@ -1395,14 +1397,14 @@ namespace App.Devices
                     }
                     // Each injected column is inserted at index 0, so the last one added ends up
                     // first in the select list.
-                    this.AddSelectColumn(i, StringTable.fu(), new DC(Db.DateDiff, new ColumnNode(StringTable.fV())), true);
-                    pqr = new ColumnNode(StringTable.fv());
+                    this.AddSelectColumn(i, StringTable.fu(), new DateFunctionNode(ExpressionKind.ColumnIndex, new ColumnRef(StringTable.fV())), true);
+                    pqr = new ColumnRef(StringTable.fv());
                 }
                 if (hnx)
                 {
-                    this.AddSelectColumn(i, StringTable.GetString10(), new ColumnNode(StringTable.GetString35()), true);
-                    this.AddSelectColumn(i, StringTable.GetString1(), new ColumnNode(StringTable.fW()), true);
-                    this.AddSelectColumn(i, StringTable.fw(), new ColumnNode(StringTable.GetString37()), true);
+                    this.AddSelectColumn(i, StringTable.GetString10(), new ColumnRef(StringTable.GetString35()), true);
+                    this.AddSelectColumn(i, StringTable.GetString1(), new ColumnRef(StringTable.fW()), true);
+                    this.AddSelectColumn(i, StringTable.fw(), new ColumnRef(StringTable.GetString37()), true);
                 }
                 // This column is always added, because pqr keeps its literal default when no
                 // branch above replaced it.
@@ -1415,56 +1417,56 @@ namespace App.Devices
                 {
                     if (i.OrderBy == null)
                     {
-                        i.OrderBy = new SortCollection();
+                        i.OrderBy = new OrderByList();
                     }
                     // A descending sort on the current time is added for range and latest.
                     // ReadQuery removes Now and Today sort items when loading, so this sort never
                     // shows in the designer.
-                    i.OrderBy.Add(new OrderByItem(new DC(Db.Now), cs.Descending));
+                    i.OrderBy.Add(new OrderByItem(new DateFunctionNode(ExpressionKind.Now), QueryMode.ModeSecond));
                 }
 
                 bool ingestTime = false;
                 ingestTime = this.ingestTimeCheckBox.Checked;
-                De condition = new De(DE.Equal, new ColumnNode(StringTable.GetString335()));
+                BinaryExpression condition = new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.GetString335()));
                 // The list is copied so that matching feeds can be removed while it is being
                 // walked. At most one feed for the condition is then added back, according to the
                 // check box.
-                foreach (Ff feed in new List<Ff>(base.C.d().b().c()))
+                foreach (BindingCondition feed in new List<BindingCondition>(base.C.Icon().GetMainSection().GetChildren()))
                 {
-                    if (feed.B() && !feed.A() && feed.a().A(ColumnBuilderFactory.A()) == condition.A(ColumnBuilderFactory.A()))
+                    if (feed.Distinct && !feed.Qualified && feed.DistinctOn.ToSql(SqlOptions.CreateDefault()) == condition.ToSql(SqlOptions.CreateDefault()))
                     {
-                        base.C.d().b().c().Remove(feed);
+                        base.C.Icon().GetMainSection().GetChildren().Remove(feed);
                     }
                 }
                 if (ingestTime)
                 {
-                    base.C.d().b().c().Add(new Ff(false, true, condition));
+                    base.C.Icon().GetMainSection().GetChildren().Add(new BindingCondition(false, true, condition));
                 }
             }
             else if (str == StringTable.fx())
             {
-                this.AddSelectColumn(i, StringTable.fX(), new LiteralValue(StringTable.fY()), true);
-                this.AddSelectColumn(i, StringTable.fy(), new ColumnNode(StringTable.fZ()), true);
-                IColumnFilter formerWhere = i.Where;
+                this.AddSelectColumn(i, StringTable.fX(), new ConstantValue(StringTable.fY()), true);
+                this.AddSelectColumn(i, StringTable.fy(), new ColumnRef(StringTable.fZ()), true);
+                SqlCondition formerWhere = i.Where;
                 i.Where = null;
-                i.Where = DataQuery.A(formerWhere, new De(DE.Greater, new cq(StringTable.fz()), new ColumnNode(StringTable.GA())));
+                i.Where = QueryFactory.AndConditions(formerWhere, new BinaryExpression(FilterOperator.Greater, new SqlNamedExpression(StringTable.fz()), new ColumnRef(StringTable.GA())));
             }
             // The old column list was copied before it was cleared. That copy lets
             // CopyColumnSettings keep each column's previous width when its key matches.
-            CopyColumnSettings(base.C.E(), i, fsList, false);
-            base.C.d().a().A(i);
-            base.C.d().b().A(i);
+            CopyColumnSettings(base.C.Details(), i, fsList, false);
+            base.C.Icon().Fields.ApplyOrdering(i);
+            base.C.Icon().GetMainSection().SetValueType(i);
             // The current value is passed back into itself before the new alias is set.
-            base.C.d().c().a(base.C.d().c().A());
-            base.C.d().c().A(this.addFieldCheckBox.Checked ? this.fieldAliasTextBox.Text : null);
-            base.C.d().B(Localizer.A());
+            base.C.Icon().Settings.SqlViewText = base.C.Icon().Settings.SqlView;
+            base.C.Icon().Settings.SqlView = this.addFieldCheckBox.Checked ? this.fieldAliasTextBox.Text : null;
+            base.C.Icon().SaveToDatabase(AppBootstrap.CurrentSession());
             // Dirty and revert are reset before the refresh. A refresh that fails still leaves the
             // new query stored and the form clean.
             this.isDirty = false;
             this.revertButton.Enabled = false;
             try
             {
-                using (ServiceLocator<GuiHost>.a().a())
+                using (Singleton<ErrorReporter>.GetInstance().CreateBusyCursor())
                 {
                     base.D().Refresh(base.C);
                 }
@@ -1475,37 +1477,37 @@ namespace App.Devices
                 // through the generic reporter.
                 if (typeof (DbException).IsAssignableFrom(e.GetType()))
                 {
-                    ErrorReporter.A(e, Localizer.A(StringTable.GetString334(), new object[0]), this);
+                    ErrorDialog.ShowErrorWithSource(e, AppBootstrap.FormatText(StringTable.GetString334(), new object[0]), this);
                 }
                 else
                 {
-                    ErrorReporter.A(e, false, this);
+                    ErrorDialog.ShowFatalError(e, false, this);
                 }
             }
         }
 
-        internal static void CopyColumnSettings(ew i, ColumnSelection eqVar, List<ColumnItem> olds, bool isIngestTime)
+        internal static void CopyColumnSettings(SortableColumnList i, SelectStatement eqVar, List<SortColumn> olds, bool isIngestTime)
         {
-            DR pqh;
-            ColumnSelection nde = (ColumnSelection) Localizer.A().A(eqVar, out pqh);
+            ColumnDefinitionCollection pqh;
+            SelectStatement nde = (SelectStatement) AppBootstrap.CurrentSession().RewriteStatementWithFilter(eqVar, out pqh);
             int index = 0;
-            foreach (Dr pqj in pqh)
+            foreach (Expressions.ColumnDefinition pqj in pqh)
             {
                 // Columns with the reserved prefix are hidden, except for the two keys that get
                 // fixed headers. index still advances for hidden columns so it stays aligned with
                 // SelectColumnList.
-                if (!pqj.A().StartsWith(StringTable.fn()) || pqj.A() == StringTable.Ga() || pqj.A() == StringTable.GB())
+                if (!pqj.Name.StartsWith(StringTable.fn()) || pqj.Name == StringTable.Ga() || pqj.Name == StringTable.GB())
                 {
                     int width = 100;
                     string headerText = StringTable.GetString216();
-                    ColumnEntry rlObj = eqVar.SelectColumnList[index];
-                    ColumnNode rdaObj = eqVar.SelectColumnList[index].Node as ColumnNode;
-                    if (pqj.A() == StringTable.Ga())
+                    SelectColumn rlObj = eqVar.SelectColumnList[index];
+                    ColumnRef rdaObj = eqVar.SelectColumnList[index].Node as ColumnRef;
+                    if (pqj.Name == StringTable.Ga())
                     {
                         headerText = StringTable.Gb();
                         width = 130;
                     }
-                    else if (pqj.A() == StringTable.GB())
+                    else if (pqj.Name == StringTable.GB())
                     {
                         headerText = StringTable.GC();
                         width = 130;
@@ -1514,43 +1516,43 @@ namespace App.Devices
                     {
                         headerText = nde.SelectColumnList[index].Alias;
                     }
-                    foreach (ColumnItem old in olds)
+                    foreach (SortColumn old in olds)
                     {
-                        if (old.A() == pqj.A())
+                        if (old.Key() == pqj.Name)
                         {
-                            width = old.b();
+                            width = old.Position();
                             break;
                         }
                     }
                     string str3 = null;
-                    if (DataQuery.a(pqj.c()))
+                    if (QueryFactory.IsNumericType(pqj.Table))
                     {
                         str3 = StringTable.Gc();
                     }
                     // With isIngestTime the key is taken from the plain column name. This assumes
-                    // every shown entry is a bare ColumnNode.
-                    ColumnItem column = new ColumnItem(isIngestTime ? rdaObj.ColumnName : pqj.A());
-                    column.a(headerText);
-                    column.A(width);
-                    column.b(str3);
+                    // every shown entry is a bare ColumnRef.
+                    SortColumn column = new SortColumn(isIngestTime ? rdaObj.ColumnName : pqj.Name);
+                    column.SetExpression(headerText);
+                    column.SetPosition(width);
+                    column.SetTooltip(str3);
                     i.Add(column);
                 }
                 index++;
             }
         }
 
-        private void AddSelectColumn(ColumnSelection i, string j, INamedNode k, bool isIndex)
+        private void AddSelectColumn(SelectStatement i, string j, SqlDataSource k, bool isIndex)
         {
-            ColumnEntry node = new ColumnEntry(k, j);
+            SelectColumn node = new SelectColumn(k, j);
             // When the select already aggregates, a new plain column must also go into GroupBy, or
             // the query would mix aggregated and ungrouped columns.
-            if (k.A(typeof (ColumnNode), true).Length > 0 && i.SelectColumnList.A(typeof (DB), true).Length > 0)
+            if (k.FindDescendants(typeof (ColumnRef), true).Length > 0 && i.SelectColumnList.FindDescendants(typeof (SqlFunctionCall), true).Length > 0)
             {
                 if (i.GroupBy == null)
                 {
-                    i.GroupBy = new IGrouping(new INamedNode[0]);
+                    i.GroupBy = new ExpressionList(new SqlDataSource[0]);
                 }
-                i.GroupBy.Add((INamedNode) k.Clone());
+                i.GroupBy.Add((SqlDataSource) k.Clone());
             }
 
             if (isIndex)
@@ -1563,14 +1565,14 @@ namespace App.Devices
             }
         }
 
-        private void ExpandTimeConditions(ColumnSelection i, TimeCondition pqcObj)
+        private void ExpandTimeConditions(SelectStatement i, SqlDateExpression pqcObj)
         {
-            var dictionary = this.CollectTimeColumns((IColumnBuilder) i.Where);
-            var list = this.CollectTimeColumns((IColumnBuilder) i.SelectColumnList);
-            var enumerator = this.CollectTimeColumns((IColumnBuilder) i.GroupBy);
-            var enumerator2 = this.CollectTimeColumns((IColumnBuilder) i.OrderBy);
-            var enumerator3 = this.CollectTimeColumns((IColumnBuilder) i.Having);
-            foreach (KeyValuePair<string, IList<ColumnNode>> keyValuePair in dictionary)
+            var dictionary = this.CollectTimeColumns((SqlNode) i.Where);
+            var list = this.CollectTimeColumns((SqlNode) i.SelectColumnList);
+            var enumerator = this.CollectTimeColumns((SqlNode) i.GroupBy);
+            var enumerator2 = this.CollectTimeColumns((SqlNode) i.OrderBy);
+            var enumerator3 = this.CollectTimeColumns((SqlNode) i.Having);
+            foreach (KeyValuePair<string, IList<ColumnRef>> keyValuePair in dictionary)
             {
                 string key = keyValuePair.Key;
                 // A time column is only rewritten when it appears in the where clause alone, and
@@ -1578,20 +1580,20 @@ namespace App.Devices
                 if (!list.ContainsKey(key) && !enumerator.ContainsKey(key) && !enumerator2.ContainsKey(key) &&
                     !enumerator3.ContainsKey(key))
                 {
-                    IList<ColumnNode> value = keyValuePair.Value;
+                    IList<ColumnRef> value = keyValuePair.Value;
                     bool flag = true;
-                    foreach (ColumnNode obj in value)
+                    foreach (ColumnRef obj in value)
                     {
-                        De de = obj.ParentNode as De;
+                        BinaryExpression de = obj.ParentNode as BinaryExpression;
                         // Every use must be the left side of a >=, < or = against a value with no
                         // column. One other use keeps the whole group unchanged.
                         if (de != null && (object) de.LeftArgument == obj && (de.RightArgument == null ||
-                                                                     de.RightArgument.A(typeof (ColumnNode)).Length <= 0))
+                                                                     de.RightArgument.FindDescendants(typeof (ColumnRef)).Length <= 0))
                         {
-                            List<DE> list2 = new List<DE>();
-                            list2.Add(DE.GreaterOrEqual);
-                            list2.Add(DE.Less);
-                            list2.Add(DE.Equal);
+                            List<FilterOperator> list2 = new List<FilterOperator>();
+                            list2.Add(FilterOperator.GreaterOrEqual);
+                            list2.Add(FilterOperator.Less);
+                            list2.Add(FilterOperator.Equal);
                             if (list2.Contains(de.Type))
                             {
                                 continue;
@@ -1601,47 +1603,47 @@ namespace App.Devices
                     }
                     if (flag)
                     {
-                        foreach (ColumnNode obj2 in value)
+                        foreach (ColumnRef obj2 in value)
                         {
                             // Each comparison is wrapped as Match(Contains, sub-select Where
                             // (Or(comparison) AND time condition)). ReadQuery later unwraps this
                             // back to the comparison.
-                            IColumnFilter df = new Df(DF.Or, (IColumnFilter) obj2.ParentNode.Clone());
-                            df = DataQuery.A(df, (IColumnFilter) pqcObj.Clone());
-                            De arg = new De(DE.Match, new DC(Db.Contains), new ColumnSelection(new ColumnCollection(new[]
+                            SqlCondition df = new BinaryCondition(SortOrder.Or, (SqlCondition) obj2.ParentNode.Clone());
+                            df = QueryFactory.AndConditions(df, (SqlCondition) pqcObj.Clone());
+                            BinaryExpression arg = new BinaryExpression(FilterOperator.In, new DateFunctionNode(ExpressionKind.NewId), new SelectStatement(new SelectColumnCollection(new[]
                                                                                             {
-                                                                                                new ColumnEntry(
-                                                                                                    new DC(Db.Contains))
+                                                                                                new SelectColumn(
+                                                                                                    new DateFunctionNode(ExpressionKind.NewId))
                                                                                             }),
-                                                                                  new ColumnSortKey(StringTable.GetString0()),
+                                                                                  new DerivedTable(StringTable.GetString0()),
                                                                                   df));
-                            obj2.ParentNode.ParentNode.A(obj2.ParentNode, arg);
+                            obj2.ParentNode.ParentNode.ReplaceChild(obj2.ParentNode, arg);
                         }
                     }
                 }
             }
         }
 
-        private Dictionary<string, IList<ColumnNode>> CollectTimeColumns(IColumnBuilder i)
+        private Dictionary<string, IList<ColumnRef>> CollectTimeColumns(SqlNode i)
         {
-            Dictionary<string, IList<ColumnNode>> dictionary = new Dictionary<string, IList<ColumnNode>>();
+            Dictionary<string, IList<ColumnRef>> dictionary = new Dictionary<string, IList<ColumnRef>>();
             if (i != null)
             {
-                foreach (IColumnBuilder node in i.A(typeof (ColumnNode), true))
+                foreach (SqlNode node in i.FindDescendants(typeof (ColumnRef), true))
                 {
-                    ColumnNode nda = (ColumnNode) node;
-                    if (ServiceLocator<CatalogService>.a().A(StringTable.GetString0()).a().a(nda.ColumnName))
+                    ColumnRef nda = (ColumnRef) node;
+                    if (Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0()).GetColumns().ContainsKey(nda.ColumnName))
                     {
-                        CatalogItem nfq2 = ServiceLocator<CatalogService>.a().A(StringTable.GetString0()).a().A(nda.ColumnName);
+                        App.Catalog.ColumnDefinition nfq2 = Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0()).GetColumns().Find(nda.ColumnName);
                         // Columns are grouped by their linked time column, but only when that
                         // linked entry reports b().
-                        if (!string.IsNullOrEmpty(nfq2.E()) && ServiceLocator<CatalogService>.a().d().A(nfq2.E()).b())
+                        if (!string.IsNullOrEmpty(nfq2.Table) && Singleton<MetadataSchema>.GetInstance().GetTables().Find(nfq2.Table).IsNotSingle())
                         {
-                            IList<ColumnNode> list;
-                            if (!dictionary.TryGetValue(nfq2.E(), out list))
+                            IList<ColumnRef> list;
+                            if (!dictionary.TryGetValue(nfq2.Table, out list))
                             {
-                                list = new List<ColumnNode>();
-                                dictionary.Add(nfq2.E(), list);
+                                list = new List<ColumnRef>();
+                                dictionary.Add(nfq2.Table, list);
                             }
                             list.Add(nda);
                         }
@@ -1653,7 +1655,7 @@ namespace App.Devices
 
         private void OnRevertClick(object i, EventArgs j)
         {
-            this.columnTree.d();
+            this.columnTree.ClearRows();
             try
             {
                 base.D().Refresh(base.C);
@@ -1662,11 +1664,11 @@ namespace App.Devices
             {
                 if (typeof (DbException).IsAssignableFrom(e.GetType()))
                 {
-                    ErrorReporter.A(e, Localizer.A(StringTable.GetString334(), new object[0]), this);
+                    ErrorDialog.ShowErrorWithSource(e, AppBootstrap.FormatText(StringTable.GetString334(), new object[0]), this);
                 }
                 else
                 {
-                    ErrorReporter.A(e, false, this);
+                    ErrorDialog.ShowFatalError(e, false, this);
                 }
                 // The query is only reloaded when the refresh fails. That restores the controls
                 // from the stored query.
@@ -1681,7 +1683,7 @@ namespace App.Devices
 
         private void OnSelectClick(object i, EventArgs j)
         {
-            base.C.a(StringTable.GetString11());
+            base.C.HasValue(StringTable.GetString11());
             base.D().Select(base.C);
         }
 
@@ -1728,14 +1730,14 @@ namespace App.Devices
             base.Dispose(disposing);
         }
 
-        private IEnumerable<LiteralValue> GetWhereValues(string i)
+        private IEnumerable<ConstantValue> GetWhereValues(string i)
         {
-            return QueryDistinctValues(this.columnTree.A().b(), i);
+            return QueryDistinctValues(this.columnTree.Table.GetSourceTableName(), i);
         }
 
-        private IEnumerable<LiteralValue> GetHavingValues(string i)
+        private IEnumerable<ConstantValue> GetHavingValues(string i)
         {
-            return QueryDistinctValues(this.columnTree.A().b(), i);
+            return QueryDistinctValues(this.columnTree.Table.GetSourceTableName(), i);
         }
     }
 }

@@ -6,22 +6,25 @@ using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using Renlaza.FXWF;
 using A;
-using B;
-using C;
-using D;
+using App.Bootstrap;
+using App.Catalog;
+using App.DeviceTree;
+using App.Filtering;
+using App.Import;
+using App.Storage.Xml;
 using b;
-using Items;
-using Scopes;
-using Services;
-using Widgets;
+using DataAccess;
+using Expressions;
+using Sql;
+using FilterOperator = Expressions.FilterOperator;
 
 namespace App.Devices
 {
-	[ControlName( "Tree.ReportTree" )]
+	[RegisteredName( "Tree.ReportTree" )]
 	public class ReportTreeForm : DesignerFormBase
 	{
 		private KryptonHeader headerControl;
-		private ReportTreeView tv;
+		private CheckableTreeView tv;
 		private KryptonButton btnSave;
 		private KryptonButton btnCancel;
 		private KryptonButton btnSaveAs;
@@ -29,14 +32,14 @@ namespace App.Devices
 		private bool dirty = false;
 		
 		
-		private LayoutPanel tableLayoutPanel1;
-		private ButtonFlowPanel topicPanel;
-		private SectionTabControl tabControl1;
+		private BufferedTableLayoutPanel tableLayoutPanel1;
+		private DoubleBufferedFlowPanel topicPanel;
+		private FlickerFreeTabControl tabControl1;
 		private KryptonTextBox dataCells;
-		private ButtonFlowPanel buttonPanel;
-		private LayoutPanel tableLayoutPanel2;
+		private DoubleBufferedFlowPanel buttonPanel;
+		private BufferedTableLayoutPanel tableLayoutPanel2;
 		private KryptonGroup kryptonGroup1;
-		private ValueSelector topicSelector;
+		private FilterGrid topicSelector;
 		private KryptonLabel lblTopicDescription;
 		private KryptonGroup kryptonGroup2;
 		private TabPage tabPage1;
@@ -46,7 +49,7 @@ namespace App.Devices
 		{
 		
 			InitializeComponent();
-			( ( GuiAbstractionWF )ServiceLocator<GuiHost>.a() ).A( this );
+			( ( GuiAbstractionWF )Singleton<ErrorReporter>.GetInstance() ).LocalizeComponent( this );
 		}
 		
 		/// <summary>
@@ -55,40 +58,40 @@ namespace App.Devices
 		/// The relation named by GetString100 adds its members directly at the root. Members named
 		/// in GetString331 are skipped.
 		/// </summary>
-		public static ReportItemList BuildReportItems( bool includeCurrent )
+		public static TreeItemCollection BuildReportItems( bool includeCurrent )
 		{
 			//Get the topics selected
 			var currentTopics = new List<string>( StringTable.GetString330().Split( StringTable.GetString95().ToCharArray() ) );
 			if( includeCurrent ) currentTopics.Add( StringTable.GetString20() );
 			var unionTopics = new List<string>( StringTable.GetString331().Split( StringTable.GetString95().ToCharArray() ) );
 			
-			var reports = new ReportItemList();
-			foreach( ItemInfo reportRelation in ServiceLocator<CatalogService>.a().A( StringTable.GetString0() ).B() )   //Goes through all Reports
+			var reports = new TreeItemCollection();
+			foreach( GroupDefinition reportRelation in Singleton<MetadataSchema>.GetInstance().Find( StringTable.GetString0() ).GetGroups() )   //Goes through all Reports
 			{
 				//Is Top Level Report in Current List?
-				if( currentTopics.Contains( reportRelation.A() ) )
+				if( currentTopics.Contains( reportRelation.Name ) )
 				{
 					//Top Level Current
-					ReportItemList topTopic = null;
-					if( reportRelation.A() != StringTable.GetString100() )
+					TreeItemCollection topTopic = null;
+					if( reportRelation.Name != StringTable.GetString100() )
 					{
 					
-						var topItem = new ReportItem( null, FieldSettings.None, Localizer.A( reportRelation.a(), new object[0] ), reportRelation.B(), reportRelation.B() );
+						var topItem = new TreeItem( null, ColumnDataType.NoneType, AppBootstrap.FormatText( reportRelation.DisplayName, new object[0] ), reportRelation.DisplayImage, reportRelation.DisplayImage );
 						reports.Add( topItem );
-						topTopic = topItem.c();
+						topTopic = topItem.Children;
 					
 					}
 					else
 					{
 						topTopic = reports;
 					}
-					foreach( CatalogItem union in ServiceLocator<CatalogService>.a().A( StringTable.GetString0() ).a() )
+					foreach( App.Catalog.ColumnDefinition union in Singleton<MetadataSchema>.GetInstance().Find( StringTable.GetString0() ).GetColumns() )
 					{
-						if( union.c() == reportRelation.A() && !unionTopics.Contains( union.A() ) )
+						if( union.PropertyGroup == reportRelation.Name && !unionTopics.Contains( union.Name ) )
 						{
 						
-							var title = ( ( IColumnBuilder )new ColumnNode( union.A() ) ).A( ColumnBuilderFactory.A() );
-							var unionItem = new ReportItem( title, union.D(), Localizer.A( union.B(), new object[0] ), union.b(), union.b() ) ;
+							var title = ( ( SqlNode )new ColumnRef( union.Name ) ).ToSql( SqlOptions.CreateDefault() );
+							var unionItem = new TreeItem( title, union.DataType, AppBootstrap.FormatText( union.DisplayName, new object[0] ), union.DisplayImage, union.DisplayImage ) ;
 							topTopic.Add( unionItem );
 						}
 					}
@@ -102,89 +105,89 @@ namespace App.Devices
 		
 		public override void Initialize()
 		{
-			topicSelector.A( new ValueSelector.ei( QueryDesignerForm.GetColumnValues ) );
+			topicSelector.AddValueLookupHandler( new FilterGrid.ValueLookupHandler( QueryDesignerForm.GetColumnValues ) );
 			base.Initialize();
 		}
 		
-		public override void Activate()
+		public override void LoadData()
 		{
-			headerControl.Values.Description = Localizer.A( StringTable.GetString332(), new object[] { base.C.A( StringTable.GetString17() ) } );
-			topicSelector.A( ( ImageList )EntryService.b() );
-			topicSelector.A( ServiceLocator<ImageProvider>.a() );
+			headerControl.Values.Description = AppBootstrap.FormatText( StringTable.GetString332(), new object[] { base.C.GetValue( StringTable.GetString17() ) } );
+			topicSelector.IconList = ( ImageList )DeviceTreeCommands.GetSharedState();
+			topicSelector.IconSource = Singleton<Reporting.ImageStore>.GetInstance();
 			
-			base.C.d().e();
-			base.C.d().a( Localizer.A() );
+			base.C.Icon().OpenDesigner();
+			base.C.Icon().LoadFromDatabase( AppBootstrap.CurrentSession() );
 			
 			// Reloading the value lists and the tree resets the form to the saved report, so the
 			// edit state starts clean and Cancel is disabled.
-			topicSelector.A( BuildReportItems( true ) );
+			topicSelector.SetRootNode( BuildReportItems( true ) );
 			dirty = false;
 			btnCancel.Enabled = false;
 			LoadTopics();
-			base.Activate();
+			base.LoadData();
 		}
 		
-		public override void ConfirmClose()
+		public override void ConfirmSave()
 		{
-			base.C.a( StringTable.GetString11() );
+			base.C.HasValue( StringTable.GetString11() );
 			// The prompt appears only for unapplied edits. dirty is cleared even when the user
 			// answers No, so the base close does not see stale state.
-			if( dirty && MessageBox.Show( Localizer.A( StringTable.GetString333(), new object[0] ), Localizer.A( StringTable.GetString334(), new object[0] ), MessageBoxButtons.YesNo ) == DialogResult.Yes )
+			if( dirty && MessageBox.Show( AppBootstrap.FormatText( StringTable.GetString333(), new object[0] ), AppBootstrap.FormatText( StringTable.GetString334(), new object[0] ), MessageBoxButtons.YesNo ) == DialogResult.Yes )
 			{
 				Save( this, EventArgs.Empty );
 			}
 			dirty = false;
-			base.ConfirmClose();
+			base.ConfirmSave();
 		}
 		
 		private void LoadTopics()
 		{
-			IColumnFilter topicConditionRestriction = null;
-			De unionConditionRestriction = null;
-			De unionRestriction = null;
+			SqlCondition topicConditionRestriction = null;
+			BinaryExpression unionConditionRestriction = null;
+			BinaryExpression unionRestriction = null;
 			
 			// When several filters have B() true, the last one wins here, matching the filter Save
 			// writes to.
-			foreach( FG filter in base.C.d().B() )
+			foreach( FilterCriteria filter in base.C.Icon().Sections )
 			{
-				if( filter.B() )
+				if( filter.GetIsAnd() )
 				{
-					foreach( Ff condition in filter.c() )
+					foreach( BindingCondition condition in filter.GetChildren() )
 					{
-						// Conditions whose a() is a cP, or whose B() is true, belong to other
+						// Conditions whose a() is a SqlIdentifier, or whose B() is true, belong to other
 						// features and are left alone. Of the rest, A() false is the topic
 						// expression and A() true is the exclude list that Save writes.
-						if( !( condition.a() is cP ) && !condition.B() )
+						if( !( condition.DistinctOn is SqlIdentifier ) && !condition.Distinct )
 						{
-							if( !condition.A() )
+							if( !condition.Qualified )
 							{
-								topicConditionRestriction = condition.a();
+								topicConditionRestriction = condition.DistinctOn;
 							}
 							else
 							{
-								 unionConditionRestriction = condition.a() as De;
+								 unionConditionRestriction = condition.DistinctOn as BinaryExpression;
 							}
 						}
 					}
-					unionRestriction = filter.b().Where as De;
+					unionRestriction = filter.GetValueType().Where as BinaryExpression;
 					// Only an In restriction is the include list Save writes; any other Where
 					// clause is ignored so the tree falls back to its defaults.
-					if( unionRestriction != null && unionRestriction.Type != DE.In )
+					if( unionRestriction != null && unionRestriction.Type != FilterOperator.In )
 					{
 						unionRestriction = null;
 					}
 				}
 			}
 			
-			IColumnFilter descriptionQuery = new De( DE.NotNull, new ColumnNode( StringTable.GetString335() ) );
+			SqlCondition descriptionQuery = new BinaryExpression( FilterOperator.IsNotNull, new ColumnRef( StringTable.GetString335() ) );
 			if( topicConditionRestriction != null )
 			{
-				descriptionQuery = DataQuery.A( descriptionQuery, ( IColumnFilter )( ( IColumnBuilder )topicConditionRestriction ).Clone() );
+				descriptionQuery = QueryFactory.AndConditions( descriptionQuery, ( SqlCondition )( ( SqlNode )topicConditionRestriction ).Clone() );
 			}
-			DataTable descriptionTable = Localizer.A().B( ( IColumnBuilder )DataQuery.A( StringTable.GetString0(), descriptionQuery ) );
+			DataTable descriptionTable = AppBootstrap.CurrentSession().QueryTable( ( SqlNode )QueryFactory.CreateSelect( StringTable.GetString0(), descriptionQuery ) );
 			if( descriptionTable.Rows.Count > 0 )
 			{
-				lblTopicDescription.Text = Localizer.A( StringTable.GetString336(), new object[] { descriptionTable.Rows[0][StringTable.GetString337()] } );
+				lblTopicDescription.Text = AppBootstrap.FormatText( StringTable.GetString336(), new object[] { descriptionTable.Rows[0][StringTable.GetString337()] } );
 			}
 			else
 			{
@@ -193,79 +196,79 @@ namespace App.Devices
 			
 			// Works on a clone so that the rest of the loading below, which sets flags and clears
 			// children, does not change the repository's shared tree.
-			var root = ( DeviceClassItem )( ( ICloneable )ServiceLocator<DeviceRepository>.a().A() ).Clone();
-			var items = new List<DeviceClassItem>();
+			var root = ( INode )( ( ICloneable )Singleton<TemplateProcessor>.GetInstance().GetRoot() ).Clone();
+			var items = new List<INode>();
 			
-			var allClasses = new NodeDefinition();
-			allClasses.A( StringTable.GetString220(), StringTable.GetString338() );
-			allClasses.A( StringTable.GetString17(), StringTable.GetString339() );
-			allClasses.A( StringTable.GetString18(), StringTable.GetString340() );
-			allClasses.A( StringTable.GetString341(), true );
-			allClasses.A( StringTable.GetString342(), new Guid( StringTable.GetString343() ) );
+			var allClasses = new DataNode();
+			allClasses.SetValue( StringTable.GetString220(), StringTable.GetString338() );
+			allClasses.SetValue( StringTable.GetString17(), StringTable.GetString339() );
+			allClasses.SetValue( StringTable.GetString18(), StringTable.GetString340() );
+			allClasses.SetValue( StringTable.GetString341(), true );
+			allClasses.SetValue( StringTable.GetString342(), new Guid( StringTable.GetString343() ) );
 			items.Add( allClasses );
 			
 			// Builds the top-level list in a fixed order: the synthetic "all classes" node, then
 			// the top class, then the project class, then the filtered class.
-			items.AddRange( root.A( ( Predicate<DeviceClassItem> )null, new Predicate<DeviceClassItem>[] { IsTopClass, AnyClass } ) );
-			items.AddRange( root.A( ( Predicate<DeviceClassItem> )null, new Predicate<DeviceClassItem>[] { IsProjectClass } ) );
-			items.AddRange( root.A( ( Predicate<DeviceClassItem> )null, new Predicate<DeviceClassItem>[] { IsFilteredClass } ) );
+			items.AddRange( root.FindAll( ( Predicate<INode> )null, new Predicate<INode>[] { IsTopClass, AnyClass } ) );
+			items.AddRange( root.FindAll( ( Predicate<INode> )null, new Predicate<INode>[] { IsProjectClass } ) );
+			items.AddRange( root.FindAll( ( Predicate<INode> )null, new Predicate<INode>[] { IsFilteredClass } ) );
 			
 			foreach( var item in items )
 			{
-				var classId = ( Guid )item.A( StringTable.GetString344() );
+				var classId = ( Guid )item.GetValue( StringTable.GetString344() );
 				if( classId == new Guid( StringTable.GetString345() ) )
 				{
-					item.A( StringTable.GetString17(), StringTable.GetString346() );
+					item.SetValue( StringTable.GetString17(), StringTable.GetString346() );
 				}
 				else if( classId == new Guid( StringTable.GetString347() ) )
 				{
 					// The project class is re-populated for the report's own id. It is forced
 					// checked only when that produces children.
-					root.A( StringTable.GetString348(), base.C.A( StringTable.GetString342() ) );
-					item.F();
-					if( ( ( ICollection<DeviceClassItem> )item ).Count > 0 )
+					root.SetValue( StringTable.GetString348(), base.C.GetValue( StringTable.GetString342() ) );
+					item.Collapse();
+					if( ( ( ICollection<INode> )item ).Count > 0 )
 					{
-						item.A( StringTable.GetString349(), true );
+						item.SetValue( StringTable.GetString349(), true );
 					}
 				}
 				else if( classId == new Guid( StringTable.GetString350() ) )
 				{
 					// Children of this class are cleared, so it shows as a single node.
-					item.a( false );
-					item.d().B().Clear();
+					item.IsValid( false );
+					item.Icon().Sections.Clear();
 				}
 			}
 			
-			var unassigned = new NodeDefinition();
-			unassigned.A( StringTable.GetString220(), StringTable.GetString351() );
-			unassigned.A( StringTable.GetString17(), StringTable.GetString352() );
-			unassigned.A( StringTable.GetString18(), StringTable.GetString340() );
-			unassigned.A( StringTable.GetString341(), true );
-			unassigned.A( StringTable.GetString353(), true );
-			unassigned.A( StringTable.GetString342(), new Guid( StringTable.GetString354() ) );
+			var unassigned = new DataNode();
+			unassigned.SetValue( StringTable.GetString220(), StringTable.GetString351() );
+			unassigned.SetValue( StringTable.GetString17(), StringTable.GetString352() );
+			unassigned.SetValue( StringTable.GetString18(), StringTable.GetString340() );
+			unassigned.SetValue( StringTable.GetString341(), true );
+			unassigned.SetValue( StringTable.GetString353(), true );
+			unassigned.SetValue( StringTable.GetString342(), new Guid( StringTable.GetString354() ) );
 			items.Add( unassigned );
 			
-			var other = new NodeDefinition();
-			other.A( StringTable.GetString220(), StringTable.GetString355() );
-			other.A( StringTable.GetString17(), StringTable.GetString356() );
-			other.A( StringTable.GetString18(), StringTable.GetString32() );
-			other.A( StringTable.GetString341(), true );
-			other.A( StringTable.GetString353(), true );
-			other.A( StringTable.GetString342(), new Guid( StringTable.GetString357() ) );
+			var other = new DataNode();
+			other.SetValue( StringTable.GetString220(), StringTable.GetString355() );
+			other.SetValue( StringTable.GetString17(), StringTable.GetString356() );
+			other.SetValue( StringTable.GetString18(), StringTable.GetString32() );
+			other.SetValue( StringTable.GetString341(), true );
+			other.SetValue( StringTable.GetString353(), true );
+			other.SetValue( StringTable.GetString342(), new Guid( StringTable.GetString357() ) );
 			items.Add( other );
 			
 			var unionRestrictions = new List<Guid>();
-			if( unionRestriction != null && unionRestriction.Type == DE.In )
+			if( unionRestriction != null && unionRestriction.Type == FilterOperator.In )
 			{
-				foreach( LiteralValue restriction in ( IItemCollection<INamedNode> )( cr )unionRestriction.RightArgument )
+				foreach( ConstantValue restriction in ( ExpressionList )unionRestriction.RightArgument )
 				{
 					unionRestrictions.Add( ( Guid )restriction.Value );
 				}
 			}
 			var unionFilterRestrictions = new List<Guid>();
-			if( unionConditionRestriction != null && unionConditionRestriction.Type == DE.NotIn )
+			if( unionConditionRestriction != null && unionConditionRestriction.Type == FilterOperator.NotIn )
 			{
-				foreach( LiteralValue restriction in ( IItemCollection<INamedNode> )( cr )unionConditionRestriction.RightArgument )
+				foreach( ConstantValue restriction in ( ExpressionList )unionConditionRestriction.RightArgument )
 				{
 					unionFilterRestrictions.Add( ( Guid )restriction.Value );
 				}
@@ -277,54 +280,54 @@ namespace App.Devices
 			foreach( var myEntry in items )
 			{
 				// Every top-level entry gets the GetString358 flag before its node is built.
-				myEntry.A( StringTable.GetString358(), true );
+				myEntry.SetValue( StringTable.GetString358(), true );
 				AddListNode( tv.Nodes, myEntry, unionRestrictions, unionFilterRestrictions, false );
 			}
 			tv.DrawMode = TreeViewDrawMode.OwnerDrawText;
 			
 			Refresh();
 			
-			topicSelector.A( topicConditionRestriction != null ? ( ( IColumnBuilder )topicConditionRestriction ).A( ColumnBuilderFactory.A() ) : null );
+			topicSelector.SetDataSource( topicConditionRestriction != null ? ( ( SqlNode )topicConditionRestriction ).ToSql( SqlOptions.CreateDefault() ) : null );
 		}
 		
-		private static void AddListNode( TreeNodeCollection nodes, DeviceClassItem myListEntry, IList<Guid> unionRestrictions, IList<Guid> unionFilterRestrictions, bool parentChecked )
+		private static void AddListNode( TreeNodeCollection nodes, INode myListEntry, IList<Guid> unionRestrictions, IList<Guid> unionFilterRestrictions, bool parentChecked )
 		{
 			var myTreeNode = new TreeNode();
-			myTreeNode.Text = DeviceRepository.A( myListEntry, StringTable.GetString280() );
-			var myNodeTag = new NodeTag( myListEntry );
-			if( TextParser.B( myListEntry.A( StringTable.GetString353() ) ) )
+			myTreeNode.Text = TemplateProcessor.FormatNode( myListEntry, StringTable.GetString280() );
+			var myNodeTag = new CheckNodeData( myListEntry );
+			if( Helpers.ToBoolean( myListEntry.GetValue( StringTable.GetString353() ) ) )
 			{
-				myNodeTag.A( new bool?( false ) );
+				myNodeTag.SetCheckedState( new bool?( false ) );
 			}
 			myTreeNode.Tag = myNodeTag;
-			myTreeNode.ImageKey = DeviceRepository.a( myListEntry ) ?? StringTable.GetString359();
+			myTreeNode.ImageKey = TemplateProcessor.GetIconName( myListEntry ) ?? StringTable.GetString359();
 			
-			var id = ( Guid )myListEntry.A( StringTable.GetString342() );
+			var id = ( Guid )myListEntry.GetValue( StringTable.GetString342() );
 			//Only Check if Top Level or in the Union Restrictor
-			if( TextParser.B( myListEntry.A( StringTable.GetString349() ) ) )
+			if( Helpers.ToBoolean( myListEntry.GetValue( StringTable.GetString349() ) ) )
 			{
 				myTreeNode.Checked = true;
-				myNodeTag.a( true );
-				myNodeTag.A( true );
+				myNodeTag.SetIsLocked( true );
+				myNodeTag.SetShowCheckBox( true );
 			}
 			else
 			{
 				// Mirrors GetChecked: a node is checked if its parent is checked and it is not in
 				// the exclude list, if it is named in the include list, or if it carries the
 				// GetString353 flag.
-				myTreeNode.Checked = parentChecked && !unionFilterRestrictions.Contains( id ) || unionRestrictions.Contains( id ) || TextParser.B( myListEntry.A( StringTable.GetString353() ) );
+				myTreeNode.Checked = parentChecked && !unionFilterRestrictions.Contains( id ) || unionRestrictions.Contains( id ) || Helpers.ToBoolean( myListEntry.GetValue( StringTable.GetString353() ) );
 			}
 			//Continue Recursively
-			if( TextParser.B( myListEntry.A( StringTable.GetString341() ) ) )
+			if( Helpers.ToBoolean( myListEntry.GetValue( StringTable.GetString341() ) ) )
 			{
-				if( myListEntry.d() == null )
+				if( myListEntry.Icon() == null )
 				{
-					myListEntry.a( false );
+					myListEntry.IsValid( false );
 				}
 				bool useReports = false;
-				foreach( FG fo in myListEntry.d().B() )
+				foreach( FilterCriteria fo in myListEntry.Icon().Sections )
 				{
-					if( fo.B() )
+					if( fo.GetIsAnd() )
 					{
 						useReports = true;
 					}
@@ -334,7 +337,7 @@ namespace App.Devices
 				if( useReports )
 				{
 				
-					foreach( DeviceClassItem listEntry in ( IEnumerable<DeviceClassItem> )myListEntry )
+					foreach( INode listEntry in ( IEnumerable<INode> )myListEntry )
 					{
 						AddListNode( myTreeNode.Nodes, listEntry, unionRestrictions, unionFilterRestrictions, myTreeNode.Checked );
 					}
@@ -352,10 +355,10 @@ namespace App.Devices
 		///</summary>
 		private void Save( object sender, EventArgs e )
 		{
-			FG selectedFilter = null;
-			foreach( FG filter in base.C.d().B() )
+			FilterCriteria selectedFilter = null;
+			foreach( FilterCriteria filter in base.C.Icon().Sections )
 			{
-				if( filter.B() )
+				if( filter.GetIsAnd() )
 				{
 					selectedFilter = filter;
 				}
@@ -367,31 +370,31 @@ namespace App.Devices
 				throw new Exception( StringTable.GetString360() );
 			}
 			
-			IColumnFilter topicConditionRestriction = null;
-			if( !string.IsNullOrEmpty( topicSelector.b() ) )
+			SqlCondition topicConditionRestriction = null;
+			if( !string.IsNullOrEmpty( topicSelector.GetSourceName() ) )
 			{
-				topicConditionRestriction = ColumnTreeBuilder.B( topicSelector.b() );
+				topicConditionRestriction = SqlStatementParser.CloneWhereClause( topicSelector.GetSourceName() );
 			}
 			
 			// Iterates over a copy because items are removed from the live collection. This drops
 			// the old topic expression and the old exclude list before they are rebuilt, and keeps
-			// conditions whose a() is a cP or whose B() is true.
-			foreach( var condition in new List<Ff>( selectedFilter.c() ) )
+			// conditions whose a() is a SqlIdentifier or whose B() is true.
+			foreach( var condition in new List<BindingCondition>( selectedFilter.GetChildren() ) )
 			{
-				if( !condition.A() && !condition.B() && !( condition.a() is cP ) )
+				if( !condition.Qualified && !condition.Distinct && !( condition.DistinctOn is SqlIdentifier ) )
 				{
-					selectedFilter.c().Remove( condition );
+					selectedFilter.GetChildren().Remove( condition );
 				}
-				if( condition.A() )
+				if( condition.Qualified )
 				{
-					selectedFilter.c().Remove( condition );
+					selectedFilter.GetChildren().Remove( condition );
 				}
 			}
 			
 			//Turn Selected Filter back On.
 			if( topicConditionRestriction != null )
 			{
-				selectedFilter.c().Add( new Ff( false, false, topicConditionRestriction ) );
+				selectedFilter.GetChildren().Add( new BindingCondition( false, false, topicConditionRestriction ) );
 			}
 			
 			
@@ -405,48 +408,48 @@ namespace App.Devices
 			// GetString361 stands in when nothing is checked.
 			if( unionTopics.Count == 0 ) unionTopics.Add( new Guid( StringTable.GetString361() ) );
 			
-			var topicValues = new cr();
+			var topicValues = new ExpressionList();
 			foreach( var topicId in unionTopics )
 			{
-				( ( IItemCollection<INamedNode> )topicValues ).Add( new LiteralValue( topicId ) );
+				topicValues.Add( new ConstantValue( topicId ) );
 			}
-			var unionRestriction = new De( DE.In, new ColumnNode( StringTable.GetString342() ), topicValues );
-			selectedFilter.b().Where = unionRestriction;
+			var unionRestriction = new BinaryExpression( FilterOperator.In, new ColumnRef( StringTable.GetString342() ), topicValues );
+			selectedFilter.GetValueType().Where = unionRestriction;
 			
 			//add Not restriction for checked then unchecked items.
-			var notValues = new cr();
+			var notValues = new ExpressionList();
 			// The NotIn condition is added only when something is excluded. LoadTopics recognises
 			// it by A() being true.
 			if( unionTopicsNot.Count > 0 )
 			{
 				foreach( var topicId in unionTopicsNot )
 				{
-					( ( IItemCollection<INamedNode> )notValues ).Add( new LiteralValue( topicId ) );
+					notValues.Add( new ConstantValue( topicId ) );
 				}
-				selectedFilter.c().Add( new Ff( true, false, new De( DE.NotIn, new ColumnNode( StringTable.GetString342() ), notValues ) ) );
+				selectedFilter.GetChildren().Add( new BindingCondition( true, false, new BinaryExpression( FilterOperator.NotIn, new ColumnRef( StringTable.GetString342() ), notValues ) ) );
 			}
 			
 			// The GetString348 parameter is always removed first and re-added only when the
 			// project class is included, so clearing that class leaves no stale parameter.
-			foreach( var parameter in new List<FF>( base.C.d().D() ) )
+			foreach( var parameter in new List<BindingParameter>( base.C.Icon().Elements ) )
 			{
-				if( PathMatcher.A( parameter.A(), StringTable.GetString348() ) )
+				if( Helpers.MatchGlobPattern( parameter.Name, StringTable.GetString348() ) )
 				{
-					base.C.d().D().Remove( parameter );
+					base.C.Icon().Elements.Remove( parameter );
 				}
 			}
 			if( unionTopics.Contains( new Guid( StringTable.GetString347() ) ) )
 			{
-				base.C.d().D().Add( new FF( StringTable.GetString348(), new LiteralValue( ( Guid )base.C.A( StringTable.GetString342() ) ) ) );
+				base.C.Icon().Elements.Add( new BindingParameter( StringTable.GetString348(), new ConstantValue( ( Guid )base.C.GetValue( StringTable.GetString342() ) ) ) );
 			}
 			
 			// The report is saved within a session and then refreshed, and dirty is cleared so
 			// ConfirmClose does not prompt again.
-			base.C.F();
-			using( var session = new ContextSession( Localizer.A() ) )
+			base.C.Collapse();
+			using( var session = new ScopedHandle( AppBootstrap.CurrentSession() ) )
 			{
-				base.C.d().B( session.A() );
-				session.a();
+				base.C.Icon().SaveToDatabase( session.GetInner() );
+				session.Release();
 			}
 			dirty = false;
 			base.D().Refresh( base.C );
@@ -459,15 +462,15 @@ namespace App.Devices
 		{
 			foreach( TreeNode myTreeNode in treeNode )
 			{
-				var myNodeTag = myTreeNode.Tag as NodeTag;
+				var myNodeTag = myTreeNode.Tag as CheckNodeData;
 				if( myNodeTag != null )
 				{
-					var myListEntry = myNodeTag.A() as DeviceClassItem;
+					var myListEntry = myNodeTag.GetValue() as INode;
 					if( myListEntry != null )
 					{
-						if( !TextParser.B( myListEntry.A( StringTable.GetString353() ) ) )
+						if( !Helpers.ToBoolean( myListEntry.GetValue( StringTable.GetString353() ) ) )
 						{
-							var topicId = ( Guid )myListEntry.A( StringTable.GetString342() );
+							var topicId = ( Guid )myListEntry.GetValue( StringTable.GetString342() );
 							if( myTreeNode.Checked )
 							{
 								// Children of a checked node are covered by the parent's include
@@ -506,7 +509,7 @@ namespace App.Devices
 		/// </summary>
 		private void topicSelector_Changed( object sender, EventArgs e )
 		{
-			dataCells.Text = topicSelector.b();
+			dataCells.Text = topicSelector.GetSourceName();
 			dirty = true;
 			btnCancel.Enabled = true;
 			lblTopicDescription.Text = StringTable.GetString16();
@@ -575,20 +578,20 @@ namespace App.Devices
 		/// <param name="checkParents">Force the node checked when a child is checked or mixed</param>
 		private bool? CheckValue( TreeNode treeNode, bool checkParents )
 		{
-			var nt = treeNode.Tag as NodeTag;
+			var nt = treeNode.Tag as CheckNodeData;
 			bool? includesUbiquitus = treeNode.Checked;
 			if( nt != null )
 			{
 			
-				var myEntry = nt.A() as DeviceClassItem;
+				var myEntry = nt.GetValue() as INode;
 				
 				foreach( TreeNode childNode in treeNode.Nodes )
 				{
 					
 					if( includesUbiquitus.HasValue && includesUbiquitus.Value != childNode.Checked )
 					{
-						var ilw = nt.b();
-						if( !ilw.HasValue || nt.b().Value )
+						var ilw = nt.GetCheckedState();
+						if( !ilw.HasValue || nt.GetCheckedState().Value )
 						{
 							includesUbiquitus = null;
 						}
@@ -611,9 +614,9 @@ namespace App.Devices
 						includesUbiquitus = null;
 					}
 				}
-				if( myEntry == null || !TextParser.B( myEntry.A( StringTable.GetString349() ) ) )
+				if( myEntry == null || !Helpers.ToBoolean( myEntry.GetValue( StringTable.GetString349() ) ) )
 				{
-					nt.A( !includesUbiquitus.HasValue );
+					nt.SetShowCheckBox( !includesUbiquitus.HasValue );
 				}
 			}
 			return includesUbiquitus;
@@ -622,7 +625,7 @@ namespace App.Devices
 		
 		private void SaveAs( object sender, EventArgs e )
 		{
-			base.C.a( StringTable.GetString11() );
+			base.C.HasValue( StringTable.GetString11() );
 			base.D().Select( base.C );
 		}
 		
@@ -641,21 +644,21 @@ namespace App.Devices
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			this.tableLayoutPanel1 = new Widgets.LayoutPanel();
-			this.topicPanel = new Widgets.ButtonFlowPanel();
+			this.tableLayoutPanel1 = new BufferedTableLayoutPanel();
+			this.topicPanel = new DoubleBufferedFlowPanel();
 			this.ckTopic = new ComponentFactory.Krypton.Toolkit.KryptonCheckButton();
 			this.kryptonGroup1 = new ComponentFactory.Krypton.Toolkit.KryptonGroup();
-			this.tabControl1 = new Widgets.SectionTabControl( this.components );
+			this.tabControl1 = new FlickerFreeTabControl( this.components );
 			this.tabPage1 = new System.Windows.Forms.TabPage();
-			this.tableLayoutPanel2 = new Widgets.LayoutPanel();
+			this.tableLayoutPanel2 = new BufferedTableLayoutPanel();
 			this.label1 = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
-			this.topicSelector = new Widgets.ValueSelector();
+			this.topicSelector = new FilterGrid();
 			this.kryptonGroup2 = new ComponentFactory.Krypton.Toolkit.KryptonGroup();
-			this.tv = new Widgets.ReportTreeView();
+			this.tv = new CheckableTreeView();
 			this.lblTopicDescription = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
 			this.headerControl = new ComponentFactory.Krypton.Toolkit.KryptonHeader();
 			this.dataCells = new ComponentFactory.Krypton.Toolkit.KryptonTextBox();
-			this.buttonPanel = new Widgets.ButtonFlowPanel();
+			this.buttonPanel = new DoubleBufferedFlowPanel();
 			this.btnSave = new ComponentFactory.Krypton.Toolkit.KryptonButton();
 			this.btnCancel = new ComponentFactory.Krypton.Toolkit.KryptonButton();
 			this.btnSaveAs = new ComponentFactory.Krypton.Toolkit.KryptonButton();
@@ -795,16 +798,16 @@ namespace App.Devices
             // topicSelector
             // 
             this.topicSelector.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.topicSelector.A( ( System.Windows.Forms.ImageList )null );
+            this.topicSelector.IconList = null;
             this.topicSelector.Location = new System.Drawing.Point( 0, 30 );
             this.topicSelector.Margin = new System.Windows.Forms.Padding( 0 );
             this.topicSelector.Name = StringTable.GetString368();
-            this.topicSelector.A( ( ImageProvider )null );
+            this.topicSelector.IconSource = null;
             this.topicSelector.Padding = new System.Windows.Forms.Padding( 15, 10, 15, 15 );
             this.topicSelector.Size = new System.Drawing.Size( 713, 101 );
-            this.topicSelector.A( ( string )null );
+            this.topicSelector.SetDataSource( null );
             this.topicSelector.TabIndex = 0;
-            this.topicSelector.A( new System.EventHandler( this.topicSelector_Changed ) );
+            this.topicSelector.AddChangedHandler( new System.EventHandler( this.topicSelector_Changed ) );
             // 
             // kryptonGroup2
             // 
@@ -945,24 +948,24 @@ namespace App.Devices
 		}
 		#endregion
 		
-		private static bool IsTopClass( DeviceClassItem item )
+		private static bool IsTopClass( INode item )
 		{
-			return ( Guid )item.A( StringTable.GetString342() ) == new Guid( StringTable.GetString376() );
+			return ( Guid )item.GetValue( StringTable.GetString342() ) == new Guid( StringTable.GetString376() );
 		}
 		
-		private static bool AnyClass( DeviceClassItem item )
+		private static bool AnyClass( INode item )
 		{
 			return true;
 		}
 		
-		private static bool IsProjectClass( DeviceClassItem item )
+		private static bool IsProjectClass( INode item )
 		{
-			return ( Guid )item.A( StringTable.GetString342() ) == new Guid( StringTable.GetString347() );
+			return ( Guid )item.GetValue( StringTable.GetString342() ) == new Guid( StringTable.GetString347() );
 		}
 		
-		private static bool IsFilteredClass( DeviceClassItem item )
+		private static bool IsFilteredClass( INode item )
 		{
-			return ( Guid )item.A( StringTable.GetString342() ) == new Guid( StringTable.GetString350() );
+			return ( Guid )item.GetValue( StringTable.GetString342() ) == new Guid( StringTable.GetString350() );
 		}
 	}
 }

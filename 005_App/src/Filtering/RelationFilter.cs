@@ -63,7 +63,7 @@ namespace App.Filtering
  remove { Events.RemoveHandler(EventContentChanged, value); }
  }
 
- private TreeItemCollection RootItems
+ public TreeItemCollection RootItems
  {
  get { return _rootItems; }
  set { _rootItems = value; }
