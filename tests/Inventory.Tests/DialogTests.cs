@@ -17,6 +17,7 @@ namespace Inventory.Tests
     /// The 002 dialogs as the 003 handlers open them: by registered name through the UI service,
     /// seen through the 003 interfaces, filled, shown and accepted with their OK button.
     /// </summary>
+    [Collection("App services")]
     public class DialogTests
     {
         public DialogTests()

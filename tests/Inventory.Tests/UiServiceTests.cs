@@ -23,6 +23,7 @@ namespace Inventory.Tests
     /// The 005 windows under the X display, with GuiAbstractionWF registered as the UI service.
     /// Texts read through hidden accessors are the accessors' own names.
     /// </summary>
+    [Collection("App services")]
     public class UiServiceTests
     {
         public UiServiceTests()
