@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using App.Bootstrap;
 using App.Catalog;
 using App.Import;
@@ -102,6 +103,73 @@ namespace Reporting
         }
 
         /// <summary>
+        /// Deletes the records kept for one user account: the rows of every catalog table that
+        /// holds user data, by their user id. (003's removeuserinfo calls it.)
+        /// </summary>
+        public void ClearUser(DbSession connection, string userName)
+        {
+            foreach (TableDefinition table in Singleton<MetadataSchema>.GetInstance().GetTables())
+            {
+                if (table.HoldsUserData)
+                {
+                    connection.ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table.Name), new BinaryExpression(FilterOperator.Equal, new ColumnRef(RxColumnKeys.UserIdKey), new ConstantValue(userName))));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The catalog property of a device's name, as 003's custom commands map "computername".
+        /// </summary>
+        private const string DeviceNameProperty = "DEVICE_NAME";
+
+        /// <summary>
+        /// Copies one object to a new object of the given name (003's duplicate asset): the
+        /// object's rows in every catalog table, of the tables that keep history the rows still
+        /// valid, are inserted again under a new id, valid from the given date; the name goes to
+        /// the column of the device name property. Returns the new id.
+        /// </summary>
+        public Guid CopyObject(DbSession connection, Guid objectId, string name, DateTime date)
+        {
+            Guid copyId = Guid.NewGuid();
+            ColumnView properties = Singleton<MetadataSchema>.GetInstance().Find(StringTable.K()).GetColumns();
+            App.Catalog.ColumnDefinition nameProperty = properties.ContainsKey(DeviceNameProperty) ? properties.Find(DeviceNameProperty) : null;
+            foreach (TableDefinition table in Singleton<MetadataSchema>.GetInstance().GetTables())
+            {
+                string keyColumn = table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
+                SqlCondition condition = new BinaryExpression(FilterOperator.Equal, new ColumnRef(keyColumn), new ConstantValue(objectId));
+                if (table.KeepsHistory)
+                {
+                    condition = QueryFactory.AndConditions(condition, new BinaryExpression(FilterOperator.Equal, new ColumnRef(RxColumnKeys.ValidToKey), new ConstantValue(RecordStore.OpenEndDate)));
+                }
+                DataTable rows = connection.QueryTable(QueryFactory.CreateSelect(table.Name, condition));
+                DataTable copies = connection.LoadTable(table.Name);
+                foreach (DataRow row in rows.Rows)
+                {
+                    DataRow copy = copies.NewRow();
+                    foreach (DataColumn column in rows.Columns)
+                    {
+                        if (copies.Columns.Contains(column.ColumnName))
+                        {
+                            copy[column.ColumnName] = row[column];
+                        }
+                    }
+                    copy[keyColumn] = copyId;
+                    if (table.KeepsHistory)
+                    {
+                        copy[RxColumnKeys.ValidFromKey] = date;
+                    }
+                    if (nameProperty != null && NameComparer.A(nameProperty.Table, table.Name))
+                    {
+                        copy[nameProperty.Column] = name;
+                    }
+                    copies.Rows.Add(copy);
+                }
+                connection.SaveChanges(copies);
+            }
+            return copyId;
+        }
+
+        /// <summary>
         /// Stand-in: a job of the import service over the whole database, reporting progress, that
         /// is not in the recovered code (its only caller, the Configuration tool's StringValue103
         /// option, names it A). It refuses.
@@ -109,6 +177,16 @@ namespace Reporting
         public void A(DbSession connection, ProgressReporter progress)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Inserts one result at once, outside the queue (003 creates an asset from a data set of
+        /// its own through it). Like the queued insert, a stand-in: it ends with the result's own
+        /// error, or with NotSupportedException.
+        /// </summary>
+        public ScanCompletion Insert(ScanResult2 result)
+        {
+            return new ScanCompletion(Guid.Empty, false, Guid.Empty, result.Exception ?? new NotSupportedException(), result);
         }
 
         public IAsyncResult BeginInsert(ScanResultItem item, AsyncCallback callback, object state)

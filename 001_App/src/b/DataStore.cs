@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Xml;
@@ -113,6 +114,64 @@ namespace b
         public static bool IsEmbedded()
         {
             return false;
+        }
+
+        /// <summary>
+        /// The program folders of this machine. The custom-command editor (002 EntryEditorForm)
+        /// stores a program path under one of them with the folder replaced by the marker
+        /// StringTable.GetString85(), so that the command runs where the folder is named otherwise.
+        /// </summary>
+        public static IList<string> GetProgramFolders()
+        {
+            List<string> folders = new List<string>();
+            foreach (Environment.SpecialFolder folder in new Environment.SpecialFolder[] { Environment.SpecialFolder.ProgramFilesX86, Environment.SpecialFolder.ProgramFiles, Environment.SpecialFolder.CommonProgramFilesX86, Environment.SpecialFolder.CommonProgramFiles })
+            {
+                string path = Environment.GetFolderPath(folder);
+                if (!string.IsNullOrEmpty(path) && !folders.Contains(path))
+                {
+                    folders.Add(path);
+                }
+            }
+            return folders;
+        }
+
+        /// <summary>
+        /// A stored program path as it is run (003's custom commands): a leading program-folder
+        /// marker becomes the first program folder that holds the rest of the path (else the
+        /// first one), a leading StringTable.GetString87() the folder in the environment variable
+        /// StringTable.GetString86(), and %name% variables are expanded.
+        /// </summary>
+        public static string ExpandPath(string path)
+        {
+            if (path.StartsWith(StringTable.GetString85()))
+            {
+                string rest = path.Substring(StringTable.GetString85().Length);
+                IList<string> folders = GetProgramFolders();
+                string expanded = folders.Count > 0 ? folders[0] + rest : rest;
+                foreach (string folder in folders)
+                {
+                    if (File.Exists(folder + rest))
+                    {
+                        expanded = folder + rest;
+                        break;
+                    }
+                }
+                path = expanded;
+            }
+            else if (path.StartsWith(StringTable.GetString87()))
+            {
+                path = Environment.GetEnvironmentVariable(StringTable.GetString86()) + path.Substring(StringTable.GetString87().Length);
+            }
+            return Environment.ExpandEnvironmentVariables(path);
+        }
+
+        /// <summary>
+        /// Checks a program path as the custom-command editor takes it: throws when the expanded
+        /// path is no valid path.
+        /// </summary>
+        public static void CheckPath(string path)
+        {
+            Path.GetFullPath(ExpandPath(path));
         }
 
         /// <summary>

@@ -6,15 +6,27 @@ using System.Windows.Forms;
 
 using ComponentFactory.Krypton.Toolkit;
 
-using B;
+using App.Bootstrap;
+using App.Catalog;
+using App.DeviceTree;
+using App.Filtering;
+using App.Storage.Xml;
 using b;
-using C;
-using Services;
-using D;
-using d;
-using Widgets;
-using Scopes;
-using Items;
+using Expressions;
+using Mapping;
+using Reporting;
+using Sql;
+using CatalogItem = App.Catalog.ColumnDefinition;
+using CommandContext = App.Import.RuleNode;
+using CommandItem = App.DeviceTree.ActionItem;
+using DialogIcon = System.Windows.Forms.MessageBoxIcon;
+using DialogOptions = System.Windows.Forms.MessageBoxButtons;
+using EntryService = App.DeviceTree.DeviceTreeCommands;
+using GuiHost = b.ErrorReporter;
+using ImageOpenDialog = App.Filtering.ShellPathDialog;
+using ItemInfo = App.Catalog.GroupDefinition;
+using ItemTree = App.Filtering.TreeDropDown;
+using LayoutPanel = App.Filtering.BufferedTableLayoutPanel;
 
 namespace App.Devices
 {
@@ -119,7 +131,7 @@ namespace App.Devices
             // Inicializar los componentes.
             this.InitializeComponent();
             // Agregar componentes de diseño al contenedor.
-            ServiceLocator<GuiHost>.a().A((Component)this);
+            ((Renlaza.FXWF.GuiAbstractionWF)Singleton<GuiHost>.GetInstance()).LocalizeComponent((Component)this);
         }
 
         /// <summary>
@@ -146,19 +158,19 @@ namespace App.Devices
         private void OnFormLoad(object f, System.EventArgs g)
         {
             // Mostrar los datos.
-            this.nameTextBox.Text = this.Entry.A();
-            this.pathTextBox.Text = this.Entry.B();
-            this.argumentsTextBox.Text = this.Entry.b();
-            this.SetIconKey(this.Entry.C());
+            this.nameTextBox.Text = this.Entry.Label;
+            this.pathTextBox.Text = this.Entry.Command;
+            this.argumentsTextBox.Text = this.Entry.Arguments;
+            this.SetIconKey(this.Entry.Icon);
 
             // Si el icono es un recurso personalizado impedir cambiar.
-            if (this.Entry.C() != null && !this.Entry.C().StartsWith(StringTable.GetString83()))
+            if (this.Entry.Icon != null && !this.Entry.Icon.StartsWith(StringTable.GetString83()))
             {
                 this.changeIconLink.Enabled = false;
             }
 
             // Mostrar si es un componente de interfaz.
-            this.interfaceCheckBox.Checked = this.Entry.c();
+            this.interfaceCheckBox.Checked = this.Entry.IsSeparator;
         }
 
         /// <summary>
@@ -210,7 +222,7 @@ namespace App.Devices
                     this.openFileDialog.FileName = StringTable.GetString16();
                 }
                 // Mostrar sólo los archivos con soporte.
-                this.openFileDialog.Filter = ServiceLocator<FileFilterProvider>.a().A(StringTable.GetString84(), new object[0]);
+                this.openFileDialog.Filter = Singleton<StringLocalizer>.GetInstance().Translate(StringTable.GetString84(), new object[0]);
                 if (this.openFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     string arg = this.openFileDialog.FileName;
@@ -218,7 +230,7 @@ namespace App.Devices
                     if (Path.IsPathRooted(arg))
                     {
                         // Archivos comunes.
-                        foreach (string commonPath in ConfigStore.c())
+                        foreach (string commonPath in DataStore.GetProgramFolders())
                         {
                             // Only the first matching common folder is replaced. After that, the
                             // environment-variable prefix is tested against the already rewritten
@@ -242,7 +254,7 @@ namespace App.Devices
             }
             catch (Exception e)
             {
-                ServiceLocator<GuiHost>.a().A(e, StringTable.GetString88());
+                Singleton<GuiHost>.GetInstance().A(e, StringTable.GetString88());
             }
         }
 
@@ -263,7 +275,7 @@ namespace App.Devices
                 this.browseButton.Enabled = ButtonEnabled.False;
             }
             // Permitir escribir únicamente si no es ejecutable.
-            if (PathMatcher.A(value, StringTable.GetString91()))
+            if (Helpers.MatchGlobPattern(value, StringTable.GetString91()))
             {
                 this.argumentsTextBox.Text = StringTable.GetString16();
                 this.argumentsTextBox.Enabled = false;
@@ -293,12 +305,12 @@ namespace App.Devices
                 offset = 0;
             }
             // Cambiar icono.
-            this.iconDialog.A(text);
-            this.iconDialog.A(offset);
+            this.iconDialog.SelectedPath = text;
+            this.iconDialog.SelectedIconIndex = offset;
             if (this.iconDialog.ShowDialog() == DialogResult.OK)
             {
                 // Asignar el icono del archivo.
-                this.SetIcon(this.iconDialog.A(), this.iconDialog.a());
+                this.SetIcon(this.iconDialog.SelectedPath, this.iconDialog.SelectedIconIndex);
             }
         }
 
@@ -311,7 +323,7 @@ namespace App.Devices
             {
                 // An empty value resets to the default image and clears iconName, so TryApply
                 // stores a null icon.
-                this.iconPictureBox.Image = ServiceLocator<ImageProvider>.a().a(StringTable.GetString94()).a(32, 32);
+                this.iconPictureBox.Image = Singleton<ImageStore>.GetInstance().GetImage(StringTable.GetString94()).ToBitmap2(32, 32);
                 this.iconName = null;
             }
             else
@@ -319,12 +331,12 @@ namespace App.Devices
                 // The icon is changed only when the provider confirms the composed key. If it does
                 // not, iconName and the picture keep their previous values rather than being
                 // cleared.
-                if (ServiceLocator<ImageProvider>.a().A(StringTable.GetString83() + value + StringTable.GetString95() + icon))
+                if (Singleton<ImageStore>.GetInstance().ContainsImage(StringTable.GetString83() + value + StringTable.GetString95() + icon))
                 {
                     // The key is built as prefix + file + separator + index. ParseIconKey has to
                     // split this same shape back apart, so change both together.
                     this.iconName = StringTable.GetString83() + value + StringTable.GetString95() + icon;
-                    this.iconPictureBox.Image = ServiceLocator<ImageProvider>.a().a(this.iconName).a(32, 32);
+                    this.iconPictureBox.Image = Singleton<ImageStore>.GetInstance().GetImage(this.iconName).ToBitmap2(32, 32);
                 }
             }
         }
@@ -335,7 +347,7 @@ namespace App.Devices
         private void SetIconKey(string icon)
         {
             this.iconName = icon;
-            this.iconPictureBox.Image = ServiceLocator<ImageProvider>.a().a(icon).a(32, 32);
+            this.iconPictureBox.Image = Singleton<ImageStore>.GetInstance().GetImage(icon).ToBitmap2(32, 32);
         }
 
         /// <summary>
@@ -347,7 +359,7 @@ namespace App.Devices
             if (this.nameTextBox.Text.Length == 0 || this.pathTextBox.Text.Trim().Length == 0 || ((!this.pathTextBox.Text.StartsWith(StringTable.GetString89()) || !this.pathTextBox.Text.EndsWith(StringTable.GetString90())) && this.argumentsTextBox.Text.Length == 0))
             {
                 // Mostrar mensaje.
-                ServiceLocator<GuiHost>.a().A(StringTable.GetString96(), StringTable.GetString88(), DialogOptions.OK, DialogIcon.Warning);
+                Singleton<GuiHost>.GetInstance().A(StringTable.GetString96(), StringTable.GetString88(), DialogOptions.OK, DialogIcon.Warning);
                 return false;
             }
             // Validar valores ingresados.
@@ -361,22 +373,22 @@ namespace App.Devices
             {
                 try
                 {
-                    ConfigStore.d(path);
+                    DataStore.CheckPath(path);
                 }
                 catch (Exception e)
                 {
-                    ServiceLocator<GuiHost>.a().A(e, StringTable.GetString88());
+                    Singleton<GuiHost>.GetInstance().A(e, StringTable.GetString88());
                     return false;
                 }
             }
             // Editar configuración.
-            config.A(this.nameTextBox.Text.Trim());
-            config.B(path);
-            config.b(this.argumentsTextBox.Text.Trim());
-            config.C(this.iconName);
+            config.Label = this.nameTextBox.Text.Trim();
+            config.Command = path;
+            config.Arguments = this.argumentsTextBox.Text.Trim();
+            config.Icon = this.iconName;
             // This overload takes a bool, so it sets the interface flag, not the name set two
             // lines above.
-            config.A(this.interfaceCheckBox.Checked);
+            config.IsSeparator = this.interfaceCheckBox.Checked;
             return true;
         }
 
@@ -430,28 +442,28 @@ namespace App.Devices
             List<string> icons = new List<string>();
             // Categories not on the allowed list are skipped. One particular category is added at
             // root level instead of as a child node.
-            foreach (ItemInfo category in (Lookup<string, ItemInfo>)ServiceLocator<CatalogService>.a().A(StringTable.GetString0()).B())
+            foreach (ItemInfo category in (DataViewCollection<string, ItemInfo>)Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0()).GetGroups())
             {
                 // Sólo categorías disponibles.
-                if (!groups.Contains(category.A()))
+                if (!groups.Contains(category.Name))
                 {
                     continue;
                 }
                 // Añadir nodo.
                 TreeNodeCollection nodes;
-                if (category.A() != StringTable.GetString100())
+                if (category.Name != StringTable.GetString100())
                 {
                     // Añadir categoria.
-                    int num = icons.IndexOf(category.B());
+                    int num = icons.IndexOf(category.DisplayImage);
                     // Icons are added to the list once and shared by index, so the ImageList built
                     // below must be in this same order.
                     if (num < 0)
                     {
-                        icons.Add(category.B());
+                        icons.Add(category.DisplayImage);
                         num = icons.Count - 1;
                     }
                     // Nodo de la categoría.
-                    TreeNode treeNode = candidates.Nodes.Add(category.A(), Localizer.A(category.a(), new object[0]), num, num);
+                    TreeNode treeNode = candidates.Nodes.Add(category.Name, AppBootstrap.FormatText(category.DisplayName, new object[0]), num, num);
                     nodes = treeNode.Nodes;
                 }
                 else
@@ -459,29 +471,29 @@ namespace App.Devices
                     nodes = candidates.Nodes;
                 }
                 // Listado de componentes.
-                foreach (CatalogItem current in (Lookup<string, CatalogItem>)ServiceLocator<CatalogService>.a().A(StringTable.GetString0()).a())
+                foreach (CatalogItem current in (DataViewCollection<string, CatalogItem>)Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0()).GetColumns())
                 {
                     // Sólo categorías disponibles.
-                    if (current.c() != category.A() || items.Contains(current.A()))
+                    if (current.PropertyGroup != category.Name || items.Contains(current.Name))
                     {
                         continue;
                     }
                     // Añadir nodo.
-                    int num = icons.IndexOf(category.B());
+                    int num = icons.IndexOf(category.DisplayImage);
                     if (num < 0)
                     {
-                        icons.Add(category.B());
+                        icons.Add(category.DisplayImage);
                         num = icons.Count - 1;
                     }
                     // Nodo del componente.
-                    TreeNode treeNode = nodes.Add(current.A(), Localizer.A(current.B(), new object[0]), num);
+                    TreeNode treeNode = nodes.Add(current.Name, AppBootstrap.FormatText(current.DisplayName, new object[0]), num);
                     // The Tag holds the catalog item, and the double-click handler uses it to tell
                     // item nodes from category nodes.
                     treeNode.Tag = current;
                 }
             }
             // Lista de iconos.
-            candidates.ImageList = (ImageList)ServiceLocator<GuiHost>.a().A(ServiceLocator<ImageProvider>.a(), icons, 16, 16);
+            candidates.ImageList = (ImageList)Singleton<GuiHost>.GetInstance().A(Singleton<ImageStore>.GetInstance(), icons, 16, 16);
         }
 
         /// <summary>
@@ -500,7 +512,7 @@ namespace App.Devices
                     // The item name is wrapped in the same delimiter on both sides and replaces
                     // the current selection, or is inserted at the caret. Double-clicking a
                     // category does nothing.
-                    this.argumentsTextBox.SelectedText = StringTable.GetString101() + component.A() + StringTable.GetString101();
+                    this.argumentsTextBox.SelectedText = StringTable.GetString101() + component.Name + StringTable.GetString101();
                     // Cerrar diálogo.
                     nodeControl.Dispose();
                 }
@@ -517,11 +529,11 @@ namespace App.Devices
             if (TryApply(config))
             {
                 // Crear menú.
-                IList<string> list = EntryService.A(this.Scope, config);
+                IList<string> list = EntryService.ResolveCommandLines(this.Scope, config);
                 // Mensajes de error.
                 if (list != null && list.Count > 0)
                 {
-                    MessageBox.Show(Localizer.A(StringTable.GetString102(), new object[0]) + Environment.NewLine + list[0], Localizer.A(StringTable.GetString88(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(AppBootstrap.FormatText(StringTable.GetString102(), new object[0]) + Environment.NewLine + list[0], AppBootstrap.FormatText(StringTable.GetString88(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
         }
@@ -536,11 +548,11 @@ namespace App.Devices
             if (TryApply(config))
             {
                 // Crear menú.
-                IList<string> list = EntryService.A(this.Scope, config);
+                IList<string> list = EntryService.ResolveCommandLines(this.Scope, config);
                 // Guardar menú creado.
                 if (list != null && list.Count > 0)
                 {
-                    EntryService.A(config, list);
+                    EntryService.RunCustomCommands(config, list);
                 }
             }
         }

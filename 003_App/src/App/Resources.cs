@@ -474,6 +474,7 @@ namespace App
         public static string dl() { return "dl"; }
         public static string dm() { return "dm"; }
         public static string dn() { return "dn"; }
+        public static string @do() { return "do"; }
         public static string dp() { return "dp"; }
         public static string dq() { return "dq"; }
         public static string dr() { return "dr"; }

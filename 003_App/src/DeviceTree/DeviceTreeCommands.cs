@@ -10,14 +10,48 @@ namespace App.DeviceTree
     using System.Runtime.CompilerServices;
     using System.Xml;
 
-    using b;
-    using c;
-    using d;
-    using e;
+    using System.Windows.Forms;
+    using App.Bootstrap;
+    using App.Catalog;
     using App.Explorer;
-    using B;
-    using D;
-    using F;
+    using App.Import;
+    using App.Storage.Xml;
+    using b;
+    using DataAccess;
+    using Expressions;
+    using Mapping;
+    using Reporting;
+    using Sql;
+    using ActionContext = App.Import.ITreeView;
+    using ColumnDefinition = App.Catalog.ColumnDefinition;
+    using CellName = Sql.ColumnRef;
+    using CellText = Sql.SqlDataSource;
+    using CellValue = Sql.SqlNode;
+    using CellWrapper = Sql.ConstantValue;
+    using CommandAttribute = App.Bootstrap.HandlerAttribute;
+    using CommandBase = App.Import.ProviderBase;
+    using CommandCollection = App.Import.DocumentRepository;
+    using CommandContext = App.Import.RuleNode;
+    using CommandItem = App.Import.Document;
+    using CommandValue = App.Import.LabelHolder;
+    using ConfirmDialog = b.ErrorReporter;
+    using Connector = App.Bootstrap.DataNode;
+    using DataRow2 = App.Bootstrap.INode;
+    using DataSession = DataAccess.DbSession;
+    using DataSession2 = DataAccess.ScopedHandle;
+    using DialogFlags = System.Windows.Forms.MessageBoxButtons;
+    using DialogIcon = System.Windows.Forms.MessageBoxIcon;
+    using DialogOptions = System.Windows.Forms.MessageBoxDefaultButton;
+    using Executor = App.Bootstrap.TemplateProcessor;
+    using FilterClause = Sql.SqlCondition;
+    using FilterExpression = Expressions.BinaryExpression;
+    using FilterFactory = Expressions.QueryFactory;
+    using ItemKind = App.Import.TreeIconKind;
+    using LicenseState = App.Storage.Xml.Helpers;
+    using MenuContainer = App.Import.GroupNode;
+    using RefreshMode = App.Import.RefreshOptions;
+    using ResourceHelper = App.Bootstrap.AppBootstrap;
+    using ResultKind = Expressions.ColumnDataType;
 
     public partial class DeviceTreeCommands : CommandBase
     {
@@ -49,7 +83,7 @@ namespace App.DeviceTree
         }
 
         [SpecialName]
-        public override string GetDescription()
+        public override string GetName()
         {
             return Resources.Cw();
         }
@@ -58,34 +92,34 @@ namespace App.DeviceTree
         {
             base.Initialize();
             Dictionary<string, bool> devicePropertiesInUse = new Dictionary<string, bool>();
-            foreach (G.GQ prop in (d.dB<string, G.GQ>)((d.dB<string, G.GS>)ServiceLocator<G.Gs>.a()).A(Resources.Bu()).a())
+            foreach (ColumnDefinition prop in (DataViewCollection<string, ColumnDefinition>)((DataViewCollection<string, ObjectType>)Singleton<MetadataSchema>.GetInstance()).Find(Resources.Bu()).GetColumns())
             {
-                if (!string.IsNullOrEmpty(prop.b()))
+                if (!string.IsNullOrEmpty(prop.DisplayImage))
                 {
-                    devicePropertiesInUse[prop.b()] = true;
+                    devicePropertiesInUse[prop.DisplayImage] = true;
                 }
             }
-            foreach (G.GR prop in (d.dB<string, G.GR>)((d.dB<string, G.GS>)ServiceLocator<G.Gs>.a()).A(Resources.Bu()).B())
+            foreach (GroupDefinition prop in (DataViewCollection<string, GroupDefinition>)((DataViewCollection<string, ObjectType>)Singleton<MetadataSchema>.GetInstance()).Find(Resources.Bu()).GetGroups())
             {
-                if (!string.IsNullOrEmpty(prop.B()))
+                if (!string.IsNullOrEmpty(prop.DisplayImage))
                 {
-                    devicePropertiesInUse[prop.B()] = true;
+                    devicePropertiesInUse[prop.DisplayImage] = true;
                 }
             }
-            SetEditorForm(ServiceLocator<ConfirmDialog>.a().A(ServiceLocator<C.Ci>.a(), (IEnumerable<string>)devicePropertiesInUse.Keys, 16, 16));
+            SetEditorForm(Singleton<ConfirmDialog>.GetInstance().A(Singleton<ImageStore>.GetInstance(), (IEnumerable<string>)devicePropertiesInUse.Keys, 16, 16));
 
-            ServiceLocator<Executor>.a().A().A(Resources.CX(), (object)new CellWrapper(true));
-            ServiceLocator<Executor>.a().A().A(Resources.Cx(), (object)new CellWrapper(false));
+            Singleton<Executor>.GetInstance().A().A(Resources.CX(), (object)new CellWrapper(true));
+            Singleton<Executor>.GetInstance().A().A(Resources.Cx(), (object)new CellWrapper(false));
             {
-                int n = (int)ServiceLocator<B.Br>.a().A(Resources.CY(), typeof(int));
+                int n = (int)Singleton<DataStore>.GetInstance().GetSetting(Resources.CY(), typeof(int));
                 if (n == 0) n = 30;
-                ServiceLocator<Executor>.a().A().A(Resources.Cy(), (object)new CellWrapper(n));
+                Singleton<Executor>.GetInstance().A().A(Resources.Cy(), (object)new CellWrapper(n));
             }
         }
 
-        public override CommandContext ConfigureCommand(CommandContext command, bool recursive)
+        public override CommandContext Resolve(CommandContext command, bool recursive)
         {
-            if (command.D()[0].d() == null)
+            if (command.D()[0].Icon() == null)
             {
                 command.D()[0].a(false);
             }
@@ -185,7 +219,7 @@ namespace App.DeviceTree
             {
                 return null;
             }
-            command.A(new CommandContext.CommandCallback(ExecuteCommand));
+            command.A(new CommandContext.RuleHandler(ExecuteCommand));
             return command;
         }
 
@@ -195,14 +229,14 @@ namespace App.DeviceTree
             if (actionId == Resources.Cz() || actionId == Resources.cA())
             {
                 DataRow2 parent = command.D()[0];
-                if (parent.d() == null)
+                if (parent.Icon() == null)
                 {
                     parent.a(false);
                 }
                 Guid parentId = (Guid)parent.A(Resources.CZ());
-                Guid queryId = ServiceLocator<f.fe>.a().A(parentId, (string)null, command.a() == Resources.cA()
-                    ? f.fe.fF.Delete
-                    : f.fe.fF.Add, (XmlElement)null, default(Guid?));
+                Guid queryId = Singleton<NodeService>.GetInstance().CreateNode(parentId, (string)null, command.a() == Resources.cA()
+                    ? NodeService.NodeKind.Group
+                    : NodeService.NodeKind.Labeled, (XmlElement)null, default(Guid?));
                 tree.Refresh(parent);
                 foreach (DataRow2 child in (IEnumerable<DataRow2>)parent)
                 {
@@ -219,15 +253,15 @@ namespace App.DeviceTree
             if (actionId == Resources.ca() || actionId == Resources.cB())
             {
                 DataRow2 parent = command.D()[0];
-                if (parent.d() == null)
+                if (parent.Icon() == null)
                 {
                     parent.a(false);
                 }
                 Guid parentId = (Guid)parent.A(Resources.CZ());
                 bool isFolder = command.a() == Resources.cB();
-                Guid newId = ServiceLocator<f.fe>.a().A(parentId, (string)null, isFolder
-                    ? f.fe.fF.Folder
-                    : f.fe.fF.Query, (XmlElement)null, default(Guid?));
+                Guid newId = Singleton<NodeService>.GetInstance().CreateNode(parentId, (string)null, isFolder
+                    ? NodeService.NodeKind.Single
+                    : NodeService.NodeKind.Plain, (XmlElement)null, default(Guid?));
                 tree.Refresh(parent);
                 foreach (DataRow2 child in (IEnumerable<DataRow2>)parent)
                 {
@@ -251,7 +285,7 @@ namespace App.DeviceTree
                 string newName = (string)node.A(Resources.aA());
                 if (!string.IsNullOrEmpty(newName))
                 {
-                    ServiceLocator<f.fe>.a().A(nodeId, newName);
+                    Singleton<NodeService>.GetInstance().RenameNode(nodeId, newName);
                 }
                 return true;
             }
@@ -262,15 +296,15 @@ namespace App.DeviceTree
                     Guid? nodeId = (Guid?)node.A(Resources.az());
                     if (nodeId.HasValue)
                     {
-                        DataTable references = ResourceHelper.A().B((CellValue)FilterFactory.a(Resources.af(), (FilterClause)new FilterExpression(D.DE.Equal, (CellText)new CellName(Resources.aZ()), (CellValue)new CellWrapper(nodeId.Value))));
+                        DataTable references = ResourceHelper.CurrentSession().QueryTable((CellValue)FilterFactory.CreateSelect(Resources.af(), (FilterClause)new FilterExpression(FilterOperator.Equal, (CellText)new CellName(Resources.aZ()), (CellValue)new CellWrapper(nodeId.Value))));
                         if (references.Rows.Count > 0)
                         {
-                            ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.cT(), new object[] { Executor.A(node, Resources.ct()) }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning);
+                            Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.cT(), new object[] { Executor.FormatNode(node, Resources.ct()) }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning);
                             return false;
                         }
                     }
                 }
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.cU(), new object[] { (object)command.D().Count }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.cU(), new object[] { (object)command.D().Count }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -279,7 +313,7 @@ namespace App.DeviceTree
                 {
                     queryIds.Add((Guid)node.A(Resources.az()));
                 }
-                ServiceLocator<f.fe>.a().A((IEnumerable<Guid>)queryIds);
+                Singleton<NodeService>.GetInstance().RemoveNodes((IEnumerable<Guid>)queryIds);
                 tree.Refresh(command.D()[0].D());
                 return true;
             }
@@ -288,18 +322,18 @@ namespace App.DeviceTree
                 string path;
                 if (command.D().Count == 1)
                 {
-                    path = LicenseState.A(ResourceHelper.A((string)command.D()[0].A(Resources.aA()), new object[0]), '_');
+                    path = LicenseState.ReplaceInvalidFileNameChars(ResourceHelper.FormatText((string)command.D()[0].A(Resources.aA()), new object[0]), '_');
                 }
                 else
                 {
-                    path = ResourceHelper.A(Resources.cu(), new object[0]);
+                    path = ResourceHelper.FormatText(Resources.cu(), new object[0]);
                 }
-                if (ServiceLocator<ConfirmDialog>.a().A(ref path, ResourceHelper.A(Resources.cV(), new object[0]), Resources.cv(), true) == DialogResult.OK)
+                if (Singleton<ConfirmDialog>.GetInstance().A(ref path, ResourceHelper.FormatText(Resources.cV(), new object[0]), Resources.cv(), true) == DialogResult.OK)
                 {
                     XmlDocument document = new XmlDocument();
                     XmlElement root = document.CreateElement(Resources.cW());
                     root.SetAttribute(Resources.cw(), typeof(DeviceTreeCommands).Assembly.GetName().Version.ToString());
-                    root.SetAttribute(Resources.cX(), LicenseState.a(DateTime.Now));
+                    root.SetAttribute(Resources.cX(), LicenseState.FormatDateTimeLong(DateTime.Now));
                     ExportNodes(root, (IEnumerable<DataRow2>)command.D());
                     document.AppendChild(root);
                     document.Save(path);
@@ -310,7 +344,7 @@ namespace App.DeviceTree
             if (actionId == Resources.cd())
             {
                 string selectedFile = null;
-                if (ServiceLocator<ConfirmDialog>.a().A(ref selectedFile, ResourceHelper.A(Resources.cV(), new object[0]), Resources.cv(), false) == DialogResult.OK)
+                if (Singleton<ConfirmDialog>.GetInstance().A(ref selectedFile, ResourceHelper.FormatText(Resources.cV(), new object[0]), Resources.cv(), false) == DialogResult.OK)
                 {
                     try
                     {
@@ -319,12 +353,12 @@ namespace App.DeviceTree
                         document.Load(selectedFile);
                         DataRow2 parent = command.D()[0];
                         Guid parentId = (Guid)parent.A(Resources.az());
-                        ServiceLocator<f.fe>.a().A(parentId, document);
+                        Singleton<NodeService>.GetInstance().ImportNodes(parentId, document);
                         tree.Refresh(parent);
                     }
                     catch (Exception exception)
                     {
-                        ServiceLocator<ConfirmDialog>.a().A(exception, ResourceHelper.A(Resources.cx(), new object[0]));
+                        Singleton<ConfirmDialog>.GetInstance().A(exception, ResourceHelper.FormatText(Resources.cx(), new object[0]));
                     }
                     return true;
                 }
@@ -355,7 +389,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.aI());
                 command.B(Resources.cY());
                 command.A(Resources.aJ(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(PasteQueryOrFolderExecute));
+                command.A(new CommandContext.RuleHandler(PasteQueryOrFolderExecute));
                 return command;
             }
             return null;
@@ -387,7 +421,7 @@ namespace App.DeviceTree
                     {
                         targetParent = target.D();
                     }
-                    ServiceLocator<f.fe>.a().A((Guid)source.A(Resources.az()), GetEffectiveId(targetParent), GetEffectiveId(target), command.E());
+                    Singleton<NodeService>.GetInstance().MoveNode((Guid)source.A(Resources.az()), GetEffectiveId(targetParent), GetEffectiveId(target), command.E());
                 }
             }
             if (checkOnly)
@@ -428,13 +462,13 @@ namespace App.DeviceTree
         {
             List<Predicate<DataRow2>> predicates = new List<Predicate<DataRow2>>();
             DataRow2 n;
-            for (n = node; (object)n != (object)ServiceLocator<Executor>.a().A(); n = n.D())
+            for (n = node; (object)n != (object)Singleton<Executor>.GetInstance().A(); n = n.D())
             {
                 NodeIdMatcher matcher = new NodeIdMatcher();
                 matcher.NodeId = (Guid)n.A(Resources.aK());
                 predicates.Insert(0, new Predicate<DataRow2>(matcher.MatchesNodeId));
             }
-            DataRow2 result = ServiceLocator<Executor>.a().A().a((Predicate<DataRow2>)null, predicates.ToArray());
+            DataRow2 result = Singleton<Executor>.GetInstance().A().a((Predicate<DataRow2>)null, predicates.ToArray());
             return result;
         }
 
@@ -455,7 +489,7 @@ namespace App.DeviceTree
                     command.B(Resources.cR());
                 }
                 command.A(Resources.cr(), (string)null);
-                command.A(new CommandContext.CommandCallback(ToggleSelected));
+                command.A(new CommandContext.RuleHandler(ToggleSelected));
                 return command;
             }
             return null;
@@ -485,7 +519,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.Da());
                 command.B(Resources.DB());
                 command.A(Resources.bu(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(DeleteDeviceExecute));
+                command.A(new CommandContext.RuleHandler(DeleteDeviceExecute));
                 return command;
             }
             return null;
@@ -496,15 +530,15 @@ namespace App.DeviceTree
             SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
             if (selection.Count > 0)
             {
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.Db(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Db(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                 {
                     return false;
                 }
                 foreach (SelectionItem<bool> item in selection)
                 {
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
-                        ServiceLocator<F.FQ>.a().A(session.A(), item.DeviceId, false);
+                        Singleton<ImportSession>.GetInstance().ClearObject(session.A(), item.DeviceId, false);
                         session.a();
                     }
                 }
@@ -540,14 +574,14 @@ namespace App.DeviceTree
                     ((CommandValue)command).A(Resources.Dc());
                     command.B(Resources.DD());
                     command.A(Resources.Dd(), Resources.t());
-                    command.A(new CommandContext.CommandCallback(ArchiveDeviceExecute));
+                    command.A(new CommandContext.RuleHandler(ArchiveDeviceExecute));
                 }
                 else if (archived > 0 && active == 0)
                 {
                     ((CommandValue)command).A(Resources.DE());
                     command.B(Resources.De());
                     command.A(Resources.Dd(), Resources.aD());
-                    command.A(new CommandContext.CommandCallback(UnarchiveDeviceExecute));
+                    command.A(new CommandContext.RuleHandler(UnarchiveDeviceExecute));
                     return command;
                 }
                 return command;
@@ -560,7 +594,7 @@ namespace App.DeviceTree
             SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
             if (selection.Count > 0)
             {
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.DF(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DF(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -568,10 +602,10 @@ namespace App.DeviceTree
                 Dictionary<Guid, bool> groups = new Dictionary<Guid, bool>();
                 foreach (SelectionItem<bool> item in selection)
                 {
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
-                        G.GJ store = new G.GJ();
-                        store.a(session.A(), item.DeviceId);
+                        ListGenRuleService store = new ListGenRuleService();
+                        store.SetModifiedDate(session.A(), item.DeviceId);
                         session.a();
                     }
                     groups[item.NodeGuid] = true;
@@ -588,7 +622,7 @@ namespace App.DeviceTree
             SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
             if (selection.Count > 0)
             {
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.Df(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Df(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -596,10 +630,10 @@ namespace App.DeviceTree
                 Dictionary<Guid, bool> groups = new Dictionary<Guid, bool>();
                 foreach (SelectionItem<bool> item in selection)
                 {
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
-                        G.GJ store = new G.GJ();
-                        store.B(session.A(), item.DeviceId);
+                        ListGenRuleService store = new ListGenRuleService();
+                        store.ClearModifiedDate(session.A(), item.DeviceId);
                         session.a();
                     }
                     groups[item.NodeGuid] = true;
@@ -619,7 +653,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.aI());
                 command.B(Resources.DG());
                 command.A(Resources.aJ(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(PasteArchiveExecute));
+                command.A(new CommandContext.RuleHandler(PasteArchiveExecute));
                 return command;
             }
             return null;
@@ -667,16 +701,16 @@ namespace App.DeviceTree
                 }
                 if (!checkOnly)
                 {
-                    G.GJ store = new G.GJ();
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    ListGenRuleService store = new ListGenRuleService();
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
                         if (unarchive)
                         {
-                            store.B(ResourceHelper.A(), deviceId);
+                            store.ClearModifiedDate(ResourceHelper.CurrentSession(), deviceId);
                         }
                         else
                         {
-                            store.a(ResourceHelper.A(), deviceId);
+                            store.SetModifiedDate(ResourceHelper.CurrentSession(), deviceId);
                         }
                         session.a();
                     }
@@ -701,7 +735,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.Dh());
                 command.B(Resources.DI());
                 command.A(Resources.Di(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(DeleteScanExecute));
+                command.A(new CommandContext.RuleHandler(DeleteScanExecute));
                 return command;
             }
             return null;
@@ -718,7 +752,7 @@ namespace App.DeviceTree
                 {
                     foreach (DataRow2 scan in item.Nodes)
                     {
-                        if ((DateTime)scan.A(Resources.DJ()) == f.fc.XH)
+                        if ((DateTime)scan.A(Resources.DJ()) == RecordStore.OpenEndDate)
                         {
                             hasCurrentScan = true;
                         }
@@ -729,31 +763,31 @@ namespace App.DeviceTree
                 {
                     if (count > 1)
                     {
-                        ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.Dj(), new object[] { selection.SelectedCount }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning, DialogOptions.DefaultButton1);
+                        Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dj(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning, DialogOptions.Button1);
                         return false;
                     }
                     if (((ICollection<DataRow2>)command.D()[0].D()).Count > 1)
                     {
-                        if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.DK(), new object[] { selection.SelectedCount }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.No)
+                        if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DK(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                         {
                             return false;
                         }
                     }
                     else
                     {
-                        ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.Dk(), new object[] { selection.SelectedCount }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning, DialogOptions.DefaultButton1);
+                        Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dk(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning, DialogOptions.Button1);
                         return false;
                     }
                 }
-                else if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.DL(), new object[] { selection.SelectedCount }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.No)
+                else if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DL(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                 {
                     return false;
                 }
                 foreach (SelectionItem<DateTime> item in selection)
                 {
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
-                        ServiceLocator<F.FQ>.a().A(session.A(), item.DeviceId, (IEnumerable<DateTime>)item.Values);
+                        Singleton<ImportSession>.GetInstance().DeleteScans(session.A(), item.DeviceId, (IEnumerable<DateTime>)item.Values);
                         session.a();
                     }
                 }
@@ -768,25 +802,25 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.Dl());
             command.B(Resources.DM());
             command.A(Resources.Dm(), Resources.aD());
-            command.A(new CommandContext.CommandCallback(RemoveUserInfoExecute));
+            command.A(new CommandContext.RuleHandler(RemoveUserInfoExecute));
             return command;
         }
 
         public bool RemoveUserInfoExecute(CommandContext command, ActionContext tree)
         {
             string firstUser = (string)command.D()[0].A(Resources.Dn());
-            if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.DN(), new object[] { command.D().Count, firstUser }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) != DialogResult.Yes)
+            if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DN(), new object[] { command.D().Count, firstUser }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) != DialogResult.Yes)
             {
                 return false;
             }
-            using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+            using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
             {
                 foreach (DataRow2 item in command.D())
                 {
                     string userName = (string)item.A(Resources.Dn());
                     if (userName != null)
                     {
-                        ServiceLocator<F.FQ>.a().A(session.A(), userName);
+                        Singleton<ImportSession>.GetInstance().ClearUser(session.A(), userName);
                     }
                 }
                 session.a();
@@ -804,7 +838,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.Do());
                 command.B(Resources.DP());
                 command.A(Resources.Dp(), Resources.t());
-                command.A(new CommandContext.CommandCallback(EditUserDefinedPropertyExecute));
+                command.A(new CommandContext.RuleHandler(EditUserDefinedPropertyExecute));
                 return command;
             }
             return null;
@@ -819,7 +853,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.DQ());
                 command.B(Resources.DQ());
                 command.A(Resources.Dp(), Resources.ap());
-                command.A(new CommandContext.CommandCallback(EditUserDefinedPropertyExecute));
+                command.A(new CommandContext.RuleHandler(EditUserDefinedPropertyExecute));
                 return command;
             }
             return null;
@@ -827,9 +861,9 @@ namespace App.DeviceTree
 
         public bool EditUserDefinedPropertyExecute(CommandContext command, ActionContext tree)
         {
-            G.GJ store = new G.GJ();
+            ListGenRuleService store = new ListGenRuleService();
             SelectionSet<string> selection = new SelectionSet<string>(command, Resources.DO());
-            IBindable editor = (IBindable)ServiceLocator<ConfirmDialog>.a().A(Resources.Dq());
+            IBindable editor = (IBindable)Singleton<ConfirmDialog>.GetInstance().A(Resources.Dq());
             editor.Name = selection.JoinedNames();
             if (command.a() == Resources.DR())
             {
@@ -840,13 +874,13 @@ namespace App.DeviceTree
                     editor.Payload = node.A(Resources.DS());
                 }
             }
-            if (ServiceLocator<ConfirmDialog>.a().A((object)editor) == DialogResult.OK)
+            if (Singleton<ConfirmDialog>.GetInstance().A((object)editor) == DialogResult.OK)
             {
-                using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                 {
                     foreach (SelectionItem<string> item in selection)
                     {
-                        store.A(session.A(), item.DeviceId, editor.Key, editor.Binding, editor.Payload);
+                        store.SetEntryValue(session.A(), item.DeviceId, editor.Key, editor.Binding, editor.Payload);
                     }
                     session.a();
                 }
@@ -878,7 +912,7 @@ namespace App.DeviceTree
             {
                 ((CommandValue)command).A(Resources.Ds());
                 command.B(Resources.Ds());
-                command.A(new CommandContext.CommandCallback(DeleteUserDefinedPropertyExecute));
+                command.A(new CommandContext.RuleHandler(DeleteUserDefinedPropertyExecute));
                 return command;
             }
             return null;
@@ -886,17 +920,17 @@ namespace App.DeviceTree
 
         public bool DeleteUserDefinedPropertyExecute(CommandContext command, ActionContext tree)
         {
-            G.GJ store = new G.GJ();
+            ListGenRuleService store = new ListGenRuleService();
             SelectionSet<string> selection = new SelectionSet<string>(command, Resources.DO());
             if (selection.Count == 1)
             {
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.DT(), new object[] { selection[0].Values.Count, selection[0].DeviceName, selection[0].Values[0] }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.Yes)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DT(), new object[] { selection[0].Values.Count, selection[0].DeviceName, selection[0].Values[0] }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.Yes)
                 {
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
                         foreach (string propertyName in selection[0].Values)
                         {
-                            store.A(ResourceHelper.A(), selection[0].DeviceId, propertyName, ResultKind.None, (object)null);
+                            store.SetEntryValue(ResourceHelper.CurrentSession(), selection[0].DeviceId, propertyName, ResultKind.NoneType, (object)null);
                         }
                         session.a();
                     }
@@ -918,7 +952,7 @@ namespace App.DeviceTree
                     ((CommandValue)command).A(Resources.DU());
                     command.B(Resources.DU());
                     command.A(Resources.Dp(), Resources.aD());
-                    command.A(new CommandContext.CommandCallback(DropPropertyExecute));
+                    command.A(new CommandContext.RuleHandler(DropPropertyExecute));
                     return command;
                 }
                 return null;
@@ -935,7 +969,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.DV());
                 command.B(Resources.DV());
                 command.A(Resources.Dv(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(DropPropertyExecute));
+                command.A(new CommandContext.RuleHandler(DropPropertyExecute));
                 return command;
             }
             return null;
@@ -950,7 +984,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.Dw());
                 command.B(Resources.Dw());
                 command.A(Resources.Dv(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(DropPropertyExecute));
+                command.A(new CommandContext.RuleHandler(DropPropertyExecute));
                 foreach (DataRow2 node in command.D())
                 {
                     if ((string)node.A(Resources.N()) == Resources.DX())
@@ -965,37 +999,37 @@ namespace App.DeviceTree
 
         public bool DropPropertyExecute(CommandContext command, ActionContext tree)
         {
-            F.Fo kind;
+            SearchScope kind;
             string column;
             string actionId = command.a();
             if (actionId == Resources.Dx())
             {
-                kind = F.Fo.UserDefined;
+                kind = SearchScope.Subtree;
                 column = Resources.DO();
             }
             else if (actionId == Resources.DY())
             {
-                kind = F.Fo.Scripted;
+                kind = SearchScope.Self;
                 column = Resources.Du();
             }
             else if (actionId == Resources.Dy())
             {
-                kind = F.Fo.ScriptedUser;
+                kind = SearchScope.Children;
                 column = Resources.DW();
             }
             else
             {
                 throw new Exception(Resources.DZ());
             }
-            G.GJ store = new G.GJ();
+            ListGenRuleService store = new ListGenRuleService();
             SelectionSet<string> selection = new SelectionSet<string>(command, column);
-            if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.Dz(), new object[] { command.D().Count }), ResourceHelper.A(Resources.dA(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.No)
+            if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dz(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.dA(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
             {
                 return false;
             }
             foreach (string propertyName in selection[0].Values)
             {
-                store.a(ResourceHelper.A(), kind, propertyName);
+                store.RemoveEntry(ResourceHelper.CurrentSession(), kind, propertyName);
             }
             tree.Refresh(selection[0].Nodes[0].D());
             return true;
@@ -1010,7 +1044,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.da());
                 command.B(Resources.da());
                 command.A(Resources.dB(), Resources.ap());
-                command.A(new CommandContext.CommandCallback(SetDeviceClassExecute));
+                command.A(new CommandContext.RuleHandler(SetDeviceClassExecute));
                 return command;
             }
             return null;
@@ -1018,28 +1052,28 @@ namespace App.DeviceTree
 
         public bool SetDeviceClassExecute(CommandContext command, ActionContext tree)
         {
-            G.GJ store = new G.GJ();
+            ListGenRuleService store = new ListGenRuleService();
             SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
             if (selection.Count > 0)
             {
-                IIdentifiable picker = (IIdentifiable)ServiceLocator<ConfirmDialog>.a().A(Resources.db());
+                IIdentifiable picker = (IIdentifiable)Singleton<ConfirmDialog>.GetInstance().A(Resources.db());
                 picker.Label = selection.JoinedNames();
                 picker.Id = selection.FirstGuid;
-                DialogResult result = ServiceLocator<ConfirmDialog>.a().A((object)picker);
+                DialogResult result = Singleton<ConfirmDialog>.GetInstance().A((object)picker);
                 if (result == DialogResult.OK)
                 {
                     Guid deviceClassGuid = picker.Id;
                     DataRow2 devParent = selection[0].Node.D();
                     if (picker.IsActive)
                     {
-                        DataRow2 classFolder = ServiceLocator<Executor>.a().A().A((Predicate<DataRow2>)null, new Predicate<DataRow2>[] { new Predicate<DataRow2>(IsClassRootNode), new Predicate<DataRow2>(IsCustomClassFolder) })[0];
+                        DataRow2 classFolder = Singleton<Executor>.GetInstance().A().A((Predicate<DataRow2>)null, new Predicate<DataRow2>[] { new Predicate<DataRow2>(IsClassRootNode), new Predicate<DataRow2>(IsCustomClassFolder) })[0];
                         deviceClassGuid = this.CreateDeviceClass(classFolder, tree).Value;
                     }
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
                         foreach (SelectionItem<bool> item in selection)
                         {
-                            store.A(ResourceHelper.A(), item.DeviceId, deviceClassGuid);
+                            store.SetEntryType(ResourceHelper.CurrentSession(), item.DeviceId, deviceClassGuid);
                         }
                         session.a();
                     }
@@ -1072,7 +1106,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.aI());
                 command.B(Resources.dC());
                 command.A(Resources.aJ(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(PasteDeviceInClassExecute));
+                command.A(new CommandContext.RuleHandler(PasteDeviceInClassExecute));
                 return command;
             }
             return null;
@@ -1116,10 +1150,10 @@ namespace App.DeviceTree
                 }
                 if (!checkOnly)
                 {
-                    G.GJ store = new G.GJ();
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    ListGenRuleService store = new ListGenRuleService();
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
-                        store.A(ResourceHelper.A(), deviceId, classId);
+                        store.SetEntryType(ResourceHelper.CurrentSession(), deviceId, classId);
                         session.a();
                     }
                     groups[groupId] = true;
@@ -1153,7 +1187,7 @@ namespace App.DeviceTree
                     command.B(Resources.cR());
                 }
                 command.A(Resources.cr(), (string)null);
-                command.A(new CommandContext.CommandCallback(EditDeviceClassExecute));
+                command.A(new CommandContext.RuleHandler(EditDeviceClassExecute));
                 return command;
             }
             return null;
@@ -1186,7 +1220,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.dF());
                 command.B(Resources.dF());
                 command.A(Resources.dB(), Resources.t());
-                command.A(new CommandContext.CommandCallback(NewDeviceClassExecute));
+                command.A(new CommandContext.RuleHandler(NewDeviceClassExecute));
                 command.A(ItemKind.Normal);
                 return command;
             }
@@ -1197,10 +1231,10 @@ namespace App.DeviceTree
         {
             NewClassIdMatcher matcher = new NewClassIdMatcher();
             matcher.NewClassId = Guid.NewGuid();
-            using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+            using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
             {
-                G.GJ store = new G.GJ();
-                store.A(session.A(), matcher.NewClassId, Resources.df(), ResourceHelper.A(Resources.dG(), new object[0]), ResourceHelper.A(Resources.dg(), new object[0]), Resources.dH(), Resources.dH(), default(int?));
+                ListGenRuleService store = new ListGenRuleService();
+                store.SaveListGenRule(session.A(), matcher.NewClassId, Resources.df(), ResourceHelper.FormatText(Resources.dG(), new object[0]), ResourceHelper.FormatText(Resources.dg(), new object[0]), Resources.dH(), Resources.dH(), default(int?));
                 session.a();
             }
             RefreshDeviceClasses(tree);
@@ -1216,7 +1250,7 @@ namespace App.DeviceTree
         public static void RefreshDeviceClasses(ActionContext tree)
         {
             List<DataRow2> nodes = new List<DataRow2>();
-            CollectNodesById(ServiceLocator<Executor>.a().A(), new Guid(Resources.Cu()), nodes);
+            CollectNodesById(Singleton<Executor>.GetInstance().A(), new Guid(Resources.Cu()), nodes);
             foreach (DataRow2 p in nodes)
             {
                 tree.Refresh(p, RefreshMode.Children);
@@ -1230,7 +1264,7 @@ namespace App.DeviceTree
             {
                 DataRow2 o = command.D()[0];
                 Guid classId = (Guid)o.A(Resources.dc());
-                foreach (KeyValuePair<string, Guid> pair in f.fc.Xh)
+                foreach (KeyValuePair<string, Guid> pair in RecordStore.FieldIds)
                 {
                     if (pair.Value == classId)
                     {
@@ -1240,7 +1274,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.dh());
                 command.B(Resources.dh());
                 command.A(Resources.dB(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(DeleteDeviceClassExecute));
+                command.A(new CommandContext.RuleHandler(DeleteDeviceClassExecute));
                 return command;
             }
             return null;
@@ -1252,21 +1286,21 @@ namespace App.DeviceTree
             {
                 DataRow2 p = command.D()[0];
                 Guid classId = (Guid)p.A(Resources.dc());
-                DataSession dataSession = ResourceHelper.A();
-                DataTable members = dataSession.B((CellValue)new c.cK(new c.cl(new string[] { Resources.BV() }), new c.cm(Resources.Bu()), (FilterClause)new FilterExpression(D.DE.Equal, (CellText)new CellName(Resources.BU()), (CellValue)new CellWrapper(classId))));
+                DataSession dataSession = ResourceHelper.CurrentSession();
+                DataTable members = dataSession.QueryTable((CellValue)new SelectStatement(new SelectColumnCollection(new string[] { Resources.BV() }), new DerivedTable(Resources.Bu()), (FilterClause)new FilterExpression(FilterOperator.Equal, (CellText)new CellName(Resources.BU()), (CellValue)new CellWrapper(classId))));
                 if (members.Rows.Count > 0)
                 {
-                    ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.dI(), new object[] { members.Rows.Count }), ResourceHelper.A(Resources.di(), new object[0]), DialogFlags.OK, DialogIcon.Warning);
+                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dI(), new object[] { members.Rows.Count }), ResourceHelper.FormatText(Resources.di(), new object[0]), DialogFlags.OK, DialogIcon.Warning);
                     return true;
                 }
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.dJ(), new object[0]), ResourceHelper.A(Resources.di(), new object[0]), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dJ(), new object[0]), ResourceHelper.FormatText(Resources.di(), new object[0]), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.No)
                 {
                     return false;
                 }
-                using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                 {
-                    G.GJ store = new G.GJ();
-                    store.A(session.A(), classId);
+                    ListGenRuleService store = new ListGenRuleService();
+                    store.DeleteListGenRule(session.A(), classId);
                     session.a();
                 }
                 RefreshDeviceClasses(tree);
@@ -1283,7 +1317,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.aI());
                 command.B(Resources.dj());
                 command.A(Resources.aJ(), Resources.aD());
-                command.A(new CommandContext.CommandCallback(PasteDeviceClassExecute));
+                command.A(new CommandContext.RuleHandler(PasteDeviceClassExecute));
                 return command;
             }
             return null;
@@ -1317,7 +1351,7 @@ namespace App.DeviceTree
             {
                 return false;
             }
-            G.GJ store = new G.GJ();
+            ListGenRuleService store = new ListGenRuleService();
             foreach (DataRow2 source in command.d())
             {
                 if (source.A(Resources.dc()) == null)
@@ -1326,9 +1360,9 @@ namespace App.DeviceTree
                 }
                 if (!checkOnly)
                 {
-                    using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                    using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
-                        store.a(session.A(), (Guid)source.A(Resources.dc()), parentClassId);
+                        store.MoveClassOrder(session.A(), (Guid)source.A(Resources.dc()), parentClassId);
                         session.a();
                     }
                 }
@@ -1351,7 +1385,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.dk());
                 command.B(Resources.dk());
                 command.A(Resources.dL(), Resources.t());
-                command.A(new CommandContext.CommandCallback(SaveJournalEntry));
+                command.A(new CommandContext.RuleHandler(SaveJournalEntry));
                 return command;
             }
             return null;
@@ -1366,7 +1400,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.dM());
                 command.B(Resources.dM());
                 command.A(Resources.dL(), Resources.ap());
-                command.A(new CommandContext.CommandCallback(SaveJournalEntry));
+                command.A(new CommandContext.RuleHandler(SaveJournalEntry));
                 return command;
             }
             return null;
@@ -1375,10 +1409,10 @@ namespace App.DeviceTree
         public bool SaveJournalEntry(CommandContext command, ActionContext tree)
         {
             bool isEdit = command.a() == Resources.dm();
-            G.GJ store = new G.GJ();
+            ListGenRuleService store = new ListGenRuleService();
             SelectionSet<Guid> arguments = new SelectionSet<Guid>(command, Resources.dl());
             Guid entryId = Guid.Empty;
-            IDated editor = (IDated)ServiceLocator<ConfirmDialog>.a().A(Resources.dN());
+            IDated editor = (IDated)Singleton<ConfirmDialog>.GetInstance().A(Resources.dN());
             foreach (SelectionItem<Guid> item in arguments)
             {
                 if (isEdit)
@@ -1392,15 +1426,15 @@ namespace App.DeviceTree
                         throw new Exception(Resources.dO());
                     }
                     entryId = item.Values[0];
-                    c.cK query = new c.cK(new c.cl(new string[] { Resources.@do(), Resources.dP(), Resources.dp() }), new c.cm(Resources.Bu()), (FilterClause)new FilterExpression(D.DE.Equal, (CellText)new D.DC(D.Db.Identifier, (CellText)new CellName(Resources.dP())), (CellValue)new CellWrapper(entryId)));
-                    DataTable entries = ResourceHelper.A().B((CellValue)query);
+                    SelectStatement query = new SelectStatement(new SelectColumnCollection(new string[] { Resources.@do(), Resources.dP(), Resources.dp() }), new DerivedTable(Resources.Bu()), (FilterClause)new FilterExpression(FilterOperator.Equal, (CellText)new DateFunctionNode(ExpressionKind.ColumnIndex, (CellText)new CellName(Resources.dP())), (CellValue)new CellWrapper(entryId)));
+                    DataTable entries = ResourceHelper.CurrentSession().QueryTable((CellValue)query);
                     if (entries.Rows.Count == 0)
                     {
                         return true;
                     }
                     DataRow row = entries.Rows[0];
                     editor.Created = (DateTime)row[Resources.dP()];
-                    editor.Note = LicenseState.A(row[Resources.@do()]);
+                    editor.Note = LicenseState.ToNullableString(row[Resources.@do()]);
                     editor.Expires = row[Resources.dp()] as DateTime?;
                 }
                 else
@@ -1410,11 +1444,11 @@ namespace App.DeviceTree
                 }
             }
             editor.Title = arguments.JoinedNames();
-            if (ServiceLocator<ConfirmDialog>.a().A((object)editor) == DialogResult.OK)
+            if (Singleton<ConfirmDialog>.GetInstance().A((object)editor) == DialogResult.OK)
             {
                 foreach (SelectionItem<Guid> item in arguments)
                 {
-                    store.A(ResourceHelper.A(), item.DeviceId, entryId, editor.Created, editor.Note, editor.Expires);
+                    store.SaveRecordHeader(ResourceHelper.CurrentSession(), item.DeviceId, entryId, editor.Created, editor.Note, editor.Expires);
                 }
                 if (arguments.Count == 1)
                 {
@@ -1443,19 +1477,19 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.dQ());
             command.B(Resources.dQ());
             command.A(Resources.dL(), Resources.aD());
-            command.A(new CommandContext.CommandCallback(DeleteJournalEntryExecute));
+            command.A(new CommandContext.RuleHandler(DeleteJournalEntryExecute));
             return command;
         }
 
         public bool DeleteJournalEntryExecute(CommandContext command, ActionContext tree)
         {
-            G.GJ store = new G.GJ();
+            ListGenRuleService store = new ListGenRuleService();
             SelectionSet<Guid> selection = new SelectionSet<Guid>(command, Resources.dl());
             if (selection.Count == 0)
             {
                 return true;
             }
-            if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.dq(), new object[] { selection.SelectedCount }), ResourceHelper.A(Resources.dR(), new object[0]), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.No)
+            if (Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dq(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.dR(), new object[0]), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.No)
             {
                 return false;
             }
@@ -1463,7 +1497,7 @@ namespace App.DeviceTree
             {
                 foreach (Guid entryId in item.Values)
                 {
-                    store.B(ResourceHelper.A(), item.DeviceId, entryId);
+                    store.SetRecordIndex(ResourceHelper.CurrentSession(), item.DeviceId, entryId);
                 }
             }
             if (selection.Count == 1)
@@ -1495,7 +1529,7 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.dr());
             command.B(Resources.dS());
             command.A(Resources.ds(), Resources.dT());
-            command.A(new CommandContext.CommandCallback(UpdateUninstalledDevices));
+            command.A(new CommandContext.RuleHandler(UpdateUninstalledDevices));
             command.A(command.D()[0].A(Resources.CX()) != null ? ItemKind.Checked : ItemKind.Normal);
             return command;
         }
@@ -1517,7 +1551,7 @@ namespace App.DeviceTree
                 if (!showing)
                 {
                     filter = (string.IsNullOrEmpty(filter) ? Resources.T() : filter) + Resources.dV();
-                    caption = ResourceHelper.A(caption, new object[0]) + Resources.dv() + ResourceHelper.A(Resources.dW(), new object[0]);
+                    caption = ResourceHelper.FormatText(caption, new object[0]) + Resources.dv() + ResourceHelper.FormatText(Resources.dW(), new object[0]);
                     node.A(Resources.CX(), (object)new CellWrapper(showing));
                 }
                 else
@@ -1526,7 +1560,7 @@ namespace App.DeviceTree
                 }
                 node.A(Resources.du(), (object)(string.IsNullOrEmpty(filter) ? null : filter));
                 node.A(Resources.aA(), (object)caption);
-                tree.Refresh(node, RefreshMode.Children | RefreshMode.Self | RefreshMode.Columns);
+                tree.Refresh(node, RefreshMode.Children | RefreshMode.Siblings | RefreshMode.Details);
             }
             tree.Select(command.D()[0]);
             return true;
@@ -1542,7 +1576,7 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.dw());
             command.B(Resources.dX());
             command.A(Resources.dx(), Resources.dY());
-            command.A(new CommandContext.CommandCallback(UpdateHiddenPackages));
+            command.A(new CommandContext.RuleHandler(UpdateHiddenPackages));
             command.A(command.D()[0].A(Resources.Cx()) != null ? ItemKind.Checked : ItemKind.Normal);
             return command;
         }
@@ -1568,7 +1602,7 @@ namespace App.DeviceTree
                     node.a(Resources.Cx());
                 }
                 node.A(Resources.du(), (object)(string.IsNullOrEmpty(filter) ? null : filter));
-                tree.Refresh(node, RefreshMode.Children | RefreshMode.Self | RefreshMode.Columns);
+                tree.Refresh(node, RefreshMode.Children | RefreshMode.Siblings | RefreshMode.Details);
             }
             return true;
         }
@@ -1583,7 +1617,7 @@ namespace App.DeviceTree
             bool hasVisible = false;
             foreach (DataRow2 node in command.D())
             {
-                if (!LicenseState.B((object)node.A(Resources.dZ())))
+                if (!LicenseState.ToBoolean((object)node.A(Resources.dZ())))
                 {
                     hasVisible = true;
                 }
@@ -1593,7 +1627,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.dz());
                 command.B(Resources.EA());
                 command.A(Resources.dx(), Resources.cJ());
-                command.A(new CommandContext.CommandCallback(HidePackageExecute));
+                command.A(new CommandContext.RuleHandler(HidePackageExecute));
                 return command;
             }
             return null;
@@ -1609,7 +1643,7 @@ namespace App.DeviceTree
             bool hasHidden = false;
             foreach (DataRow2 node in command.D())
             {
-                if (LicenseState.B((object)node.A(Resources.dZ())))
+                if (LicenseState.ToBoolean((object)node.A(Resources.dZ())))
                 {
                     hasHidden = true;
                 }
@@ -1619,7 +1653,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.Ea());
                 command.B(Resources.EB());
                 command.A(Resources.dx(), Resources.cJ());
-                command.A(new CommandContext.CommandCallback(UnhidePackageExecute));
+                command.A(new CommandContext.RuleHandler(UnhidePackageExecute));
                 return command;
             }
             return null;
@@ -1628,20 +1662,20 @@ namespace App.DeviceTree
         public bool LinkAssetDocuments(CommandContext command, ActionContext tree, bool add)
         {
             Guid ownerId = (Guid)command.D()[0].A(Resources.v());
-            c.cr ids = new c.cr();
+            ExpressionList ids = new ExpressionList();
             Dictionary<Guid, bool> pending = new Dictionary<Guid, bool>();
             foreach (DataRow2 node in command.D())
             {
                 Guid id = (Guid)node.A(Resources.q());
-                ((ResultCollection<CellText>)ids).Add((CellText)new CellWrapper(id));
+                ((StatementCollection<CellText>)ids).Add((CellText)new CellWrapper(id));
                 if (!pending.ContainsKey(id))
                 {
                     pending.Add(id, true);
                 }
             }
-            using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+            using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
             {
-                DataTable table = session.A().B((CellValue)FilterFactory.a(Resources.Eb(), (FilterClause)new D.Df(D.DF.And, (FilterClause)new FilterExpression(D.DE.Equal, (CellText)new CellName(Resources.aZ()), (CellValue)new CellWrapper(ownerId)), (FilterClause)new FilterExpression(D.DE.In, (CellText)new CellName(Resources.EC()), (CellValue)ids))));
+                DataTable table = session.A().QueryTable((CellValue)FilterFactory.CreateSelect(Resources.Eb(), (FilterClause)new BinaryCondition(Expressions.SortOrder.And, (FilterClause)new FilterExpression(FilterOperator.Equal, (CellText)new CellName(Resources.aZ()), (CellValue)new CellWrapper(ownerId)), (FilterClause)new FilterExpression(FilterOperator.In, (CellText)new CellName(Resources.EC()), (CellValue)ids))));
                 if (add)
                 {
                     foreach (DataRow row in table.Rows)
@@ -1663,14 +1697,14 @@ namespace App.DeviceTree
                         row.Delete();
                     }
                 }
-                session.A().a(table);
+                session.A().SaveChanges(table);
                 session.a();
             }
             if (command.D().Count == 1)
             {
-                tree.Refresh(command.D()[0], RefreshMode.Self);
+                tree.Refresh(command.D()[0], RefreshMode.Siblings);
             }
-            SelectionHelper.A<Guid>((IEnumerable<DataRow2>)command.D(), Resources.q(), tree);
+            SelectionHelper.Reselect<Guid>((IEnumerable<DataRow2>)command.D(), Resources.q(), tree);
             return true;
         }
 
@@ -1683,7 +1717,7 @@ namespace App.DeviceTree
             }
             DataRow2 node = command.D()[0];
             Guid classId = (Guid)node.A(Resources.dc());
-            foreach (KeyValuePair<string, Guid> pair in f.fc.Xh)
+            foreach (KeyValuePair<string, Guid> pair in RecordStore.FieldIds)
             {
                 if (pair.Value == classId)
                 {
@@ -1693,7 +1727,7 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.Ec());
             command.B(Resources.ED());
             command.A(Resources.dH(), Resources.t());
-            command.A(new CommandContext.CommandCallback(CreateAssetExecute));
+            command.A(new CommandContext.RuleHandler(CreateAssetExecute));
             return command;
         }
 
@@ -1701,19 +1735,19 @@ namespace App.DeviceTree
         {
             DataRow2 node = command.D()[0];
             Guid classId = (Guid)node.A(Resources.dc());
-            F.Fr data = new F.Fr();
-            data.A(Resources.bu(), Resources.N(), 1, ResourceHelper.A(Resources.Ec(), new object[0]));
-            data.A(Resources.Ed(), Resources.EE(), 1, f.fM.xs);
-            data.A(Resources.Ed(), Resources.Ee(), 1, Resources.EF());
-            data.A(Resources.Ed(), Resources.Ef(), 1, Resources.EG());
-            data.A(Resources.Ed(), Resources.Eg(), 1, DateTime.Now.Date.ToString(Resources.EH()));
-            data.A(Resources.Ed(), Resources.Eh(), 1, GetType().Assembly.GetName().Version.ToString());
-            data.A(Resources.Ed(), Resources.CJ(), 1, Resources.EI());
-            data.A(Resources.Ei(), Resources.EJ(), 1, classId.ToString());
-            data.A(Resources.bu(), Resources.CI(), 1, Guid.NewGuid().ToString());
-            f.fP import = new f.fP((f.fO)null);
+            ResultDataSet data = new ResultDataSet();
+            data.WriteCell(Resources.bu(), Resources.N(), 1, ResourceHelper.FormatText(Resources.Ec(), new object[0]));
+            data.WriteCell(Resources.Ed(), Resources.EE(), 1, CredentialMethods.UserEditable);
+            data.WriteCell(Resources.Ed(), Resources.Ee(), 1, Resources.EF());
+            data.WriteCell(Resources.Ed(), Resources.Ef(), 1, Resources.EG());
+            data.WriteCell(Resources.Ed(), Resources.Eg(), 1, DateTime.Now.Date.ToString(Resources.EH()));
+            data.WriteCell(Resources.Ed(), Resources.Eh(), 1, GetType().Assembly.GetName().Version.ToString());
+            data.WriteCell(Resources.Ed(), Resources.CJ(), 1, Resources.EI());
+            data.WriteCell(Resources.Ei(), Resources.EJ(), 1, classId.ToString());
+            data.WriteCell(Resources.bu(), Resources.CI(), 1, Guid.NewGuid().ToString());
+            ScanResult2 import = new ScanResult2((ScanJob)null);
             import.DataSet = data;
-            F.Fp result = ServiceLocator<F.FQ>.a().A(import);
+            ScanCompletion result = Singleton<ImportSession>.GetInstance().Insert(import);
             tree.Refresh(node);
             foreach (DataRow2 child in (IEnumerable<DataRow2>)node)
             {
@@ -1753,7 +1787,7 @@ namespace App.DeviceTree
                     command.B(Resources.cR());
                 }
                 command.A(Resources.cr(), (string)null);
-                command.A(new CommandContext.CommandCallback(EditAssetExecute));
+                command.A(new CommandContext.RuleHandler(EditAssetExecute));
                 return command;
             }
             return null;
@@ -1794,7 +1828,7 @@ namespace App.DeviceTree
                 ((CommandValue)command).A(Resources.El());
                 command.B(Resources.EM());
                 command.A(Resources.Em(), Resources.EN());
-                command.A(new CommandContext.CommandCallback(DuplicateAssetExecute));
+                command.A(new CommandContext.RuleHandler(DuplicateAssetExecute));
                 return command;
             }
             return null;
@@ -1810,9 +1844,9 @@ namespace App.DeviceTree
             {
                 Guid assetId = (Guid)node.A(Resources.aw());
                 string name = (string)node.A(Resources.En());
-                using (DataSession2 session = new DataSession2(ResourceHelper.A()))
+                using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                 {
-                    Guid copyId = ServiceLocator<F.FQ>.a().A(ResourceHelper.A(), assetId, name + Resources.BT() + ResourceHelper.A(Resources.EO(), new object[0]), DateTime.Now.Date);
+                    Guid copyId = Singleton<ImportSession>.GetInstance().CopyObject(ResourceHelper.CurrentSession(), assetId, name + Resources.BT() + ResourceHelper.FormatText(Resources.EO(), new object[0]), DateTime.Now.Date);
                     session.a();
                     if (!matcher.AssetId.HasValue)
                     {
@@ -1840,7 +1874,7 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.Eo());
             command.B(Resources.EP());
             command.A(Resources.T(), (string)null);
-            command.A(new CommandContext.CommandCallback(OpenDocumentExecute));
+            command.A(new CommandContext.RuleHandler(OpenDocumentExecute));
             return command;
         }
 
@@ -1848,9 +1882,9 @@ namespace App.DeviceTree
         {
             DataRow2 node = command.D()[0];
             Guid ownerId = (Guid)node.A(Resources.ah());
-            CommandCollection documents = new CommandCollection(ResourceHelper.A());
-            ((DataTable2<Guid, CommandItem>)documents).A(Resources.ah(), (object)ownerId, new Predicate<string>(ExcludeContentColumnForOpen));
-            ((DataTable2<Guid, CommandItem>)documents).A((Guid)node.A(Resources.CI())).E();
+            CommandCollection documents = new CommandCollection(ResourceHelper.CurrentSession());
+            ((MappedCollection<Guid, CommandItem>)documents).LoadWhere(Resources.ah(), (object)ownerId, new Predicate<string>(ExcludeContentColumnForOpen));
+            ((MappedCollection<Guid, CommandItem>)documents).A((Guid)node.A(Resources.CI())).Open();
             return true;
         }
 
@@ -1865,8 +1899,8 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.Ep());
             command.B(Resources.EQ());
             command.A(Resources.T(), (string)null);
-            command.A(new CommandContext.CommandCallback(ExportDocumentExecute));
-            if (LicenseState.B((object)node.A(Resources.Eq())))
+            command.A(new CommandContext.RuleHandler(ExportDocumentExecute));
+            if (LicenseState.ToBoolean((object)node.A(Resources.Eq())))
             {
                 command.A(ItemKind.Disabled);
             }
@@ -1877,29 +1911,29 @@ namespace App.DeviceTree
         {
             DataRow2 node = command.D()[0];
             Guid ownerId = (Guid)node.A(Resources.ah());
-            CommandCollection documents = new CommandCollection(ResourceHelper.A());
-            ((DataTable2<Guid, CommandItem>)documents).A(Resources.ah(), (object)ownerId, new Predicate<string>(ExcludeContentColumnForExport));
-            CommandItem document = ((DataTable2<Guid, CommandItem>)documents).A((Guid)node.A(Resources.CI()));
-            using (ServiceLocator<ConfirmDialog>.a().a())
+            CommandCollection documents = new CommandCollection(ResourceHelper.CurrentSession());
+            ((MappedCollection<Guid, CommandItem>)documents).LoadWhere(Resources.ah(), (object)ownerId, new Predicate<string>(ExcludeContentColumnForExport));
+            CommandItem document = ((MappedCollection<Guid, CommandItem>)documents).A((Guid)node.A(Resources.CI()));
+            using (Singleton<ConfirmDialog>.GetInstance().a())
             {
-                document.A(ResourceHelper.A());
+                document.LoadData(ResourceHelper.CurrentSession());
             }
-            string path = document.B() + document.b();
-            if (ServiceLocator<ConfirmDialog>.a().A(ref path, Resources.ER(), (string)null, true) == DialogResult.OK)
+            string path = document.Name + document.Extension;
+            if (Singleton<ConfirmDialog>.GetInstance().A(ref path, Resources.ER(), (string)null, true) == DialogResult.OK)
             {
                 try
                 {
                     using (Stream stream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
                     {
-                        stream.Write(document.D(), 0, document.D().Length);
+                        stream.Write(document.Data, 0, document.Data.Length);
                     }
                 }
                 catch (Exception exception)
                 {
-                    ServiceLocator<ConfirmDialog>.a().A(exception, Resources.BL());
+                    Singleton<ConfirmDialog>.GetInstance().A(exception, Resources.BL());
                 }
             }
-            document.d();
+            document.ClearData();
             return true;
         }
 
@@ -1909,7 +1943,7 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.Er());
             command.B(Resources.ES());
             command.A(Resources.Es(), Resources.t());
-            command.A(new CommandContext.CommandCallback(AddDocumentExecute));
+            command.A(new CommandContext.RuleHandler(AddDocumentExecute));
             return command;
         }
 
@@ -1919,27 +1953,27 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.ET());
             command.B(Resources.Et());
             command.A(Resources.T(), Resources.t());
-            command.A(new CommandContext.CommandCallback(AddDocumentExecute));
+            command.A(new CommandContext.RuleHandler(AddDocumentExecute));
             return command;
         }
 
         public bool AddDocumentExecute(CommandContext command, ActionContext tree)
         {
-            CommandCollection documents = new CommandCollection(ResourceHelper.A());
-            ((DataTable2<Guid, CommandItem>)documents).A(Resources.ah(), (object)Guid.Empty, new Predicate<string>(ExcludeContentColumnForAdd));
+            CommandCollection documents = new CommandCollection(ResourceHelper.CurrentSession());
+            ((MappedCollection<Guid, CommandItem>)documents).LoadWhere(Resources.ah(), (object)Guid.Empty, new Predicate<string>(ExcludeContentColumnForAdd));
             bool isLink = command.a() == Resources.EU();
             string path = Resources.Bs();
             string link = Resources.Bs();
             DialogResult result;
             if (isLink)
             {
-                INamedValue input = (INamedValue)ServiceLocator<ConfirmDialog>.a().A(Resources.Eu());
-                result = ServiceLocator<ConfirmDialog>.a().A((object)input);
+                INamedValue input = (INamedValue)Singleton<ConfirmDialog>.GetInstance().A(Resources.Eu());
+                result = Singleton<ConfirmDialog>.GetInstance().A((object)input);
                 link = input.Name;
             }
             else
             {
-                result = ServiceLocator<ConfirmDialog>.a().A(ref path, Resources.ER(), (string)null, false);
+                result = Singleton<ConfirmDialog>.GetInstance().A(ref path, Resources.ER(), (string)null, false);
             }
             if (result == DialogResult.OK)
             {
@@ -1972,12 +2006,12 @@ namespace App.DeviceTree
                         firstTarget = documentsNode;
                     }
                     Guid ownerId = (Guid)owner.A(Resources.aK());
-                    CommandItem document = CommandItem.A(isLink ? link : path, isLink, ownerId);
+                    CommandItem document = CommandItem.Create(isLink ? link : path, isLink, ownerId);
                     if (document != null)
                     {
                         ((Collection<CommandItem>)documents).Add(document);
-                        ((DataTable2<Guid, CommandItem>)documents).C();
-                        document.d();
+                        ((MappedCollection<Guid, CommandItem>)documents).C();
+                        document.ClearData();
                         GC.Collect();
                     }
                 }
@@ -1988,7 +2022,7 @@ namespace App.DeviceTree
                 }
                 else
                 {
-                    ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(isLink ? Resources.EW() : Resources.Ev(), new object[] { command.D().Count }), ResourceHelper.A(Resources.Ew(), new object[0]), DialogFlags.OK, DialogIcon.Information);
+                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(isLink ? Resources.EW() : Resources.Ev(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.Ew(), new object[0]), DialogFlags.OK, DialogIcon.Information);
                 }
             }
             return true;
@@ -2004,7 +2038,7 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.EX());
             command.B(Resources.Et());
             command.A(Resources.T(), Resources.aD());
-            command.A(new CommandContext.CommandCallback(DeleteDocumentExecute));
+            command.A(new CommandContext.RuleHandler(DeleteDocumentExecute));
             return command;
         }
 
@@ -2012,18 +2046,18 @@ namespace App.DeviceTree
         {
             if (command.D().Count > 0)
             {
-                if (ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.Ex(), new object[] { command.D().Count }), ResourceHelper.A(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.DefaultButton2) == DialogResult.Yes)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Ex(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.Yes)
                 {
-                    CommandCollection documents = new CommandCollection(ResourceHelper.A());
-                    ((DataTable2<Guid, CommandItem>)documents).A(Resources.ah(), (object)(Guid)command.D()[0].A(Resources.ah()), new Predicate<string>(ExcludeContentColumnForDelete));
-                    using (ServiceLocator<ConfirmDialog>.a().a())
+                    CommandCollection documents = new CommandCollection(ResourceHelper.CurrentSession());
+                    ((MappedCollection<Guid, CommandItem>)documents).LoadWhere(Resources.ah(), (object)(Guid)command.D()[0].A(Resources.ah()), new Predicate<string>(ExcludeContentColumnForDelete));
+                    using (Singleton<ConfirmDialog>.GetInstance().a())
                     {
                         foreach (DataRow2 node in command.D())
                         {
-                            CommandItem document = ((DataTable2<Guid, CommandItem>)documents).A((Guid)node.A(Resources.CI()));
+                            CommandItem document = ((MappedCollection<Guid, CommandItem>)documents).A((Guid)node.A(Resources.CI()));
                             ((Collection<CommandItem>)documents).Remove(document);
                         }
-                        ((DataTable2<Guid, CommandItem>)documents).C();
+                        ((MappedCollection<Guid, CommandItem>)documents).C();
                     }
                 }
             }
@@ -2035,7 +2069,7 @@ namespace App.DeviceTree
         {
             foreach (DataRow2 child in (IEnumerable<DataRow2>)node)
             {
-                if (child.A() && child.B())
+                if (child.HasChildren() && child.IsExpanded())
                 {
                     CollectNodesById(child, id, result);
                 }
@@ -2051,7 +2085,7 @@ namespace App.DeviceTree
         {
             IdListMatcher matcher = new IdListMatcher();
             matcher.IdList = new List<Guid>(ids);
-            DataRow2 root = ServiceLocator<Executor>.a().A();
+            DataRow2 root = Singleton<Executor>.GetInstance().A();
             List<Guid> groupIds = new List<Guid>();
             groupIds.Add(new Guid(Resources.Cu()));
             if (includeArchive)
@@ -2064,7 +2098,7 @@ namespace App.DeviceTree
                 CollectNodesById(root, groupId, groups);
                 foreach (DataRow2 group in groups)
                 {
-                    if (group.A())
+                    if (group.HasChildren())
                     {
                         if (tree.IsExpandedOnce(group))
                         {
@@ -2073,7 +2107,7 @@ namespace App.DeviceTree
                             {
                                 tree.Refresh(match, RefreshMode.Children);
                             }
-                            SelectionHelper.A<Guid>((IEnumerable<DataRow2>)matches, Resources.dc(), tree);
+                            SelectionHelper.Reselect<Guid>((IEnumerable<DataRow2>)matches, Resources.dc(), tree);
                         }
                         else
                         {
@@ -2088,7 +2122,7 @@ namespace App.DeviceTree
         {
             ClassIdsMatcher matcher = new ClassIdsMatcher();
             matcher.ClassIds = new List<Guid>(ids);
-            DataRow2 assetRoot = ServiceLocator<Executor>.a().A().A((Predicate<DataRow2>)null, new Predicate<DataRow2>[] { new Predicate<DataRow2>(IsAssetRootNode) })[0];
+            DataRow2 assetRoot = Singleton<Executor>.GetInstance().A().A((Predicate<DataRow2>)null, new Predicate<DataRow2>[] { new Predicate<DataRow2>(IsAssetRootNode) })[0];
             DataRow2 devices = assetRoot.A((Predicate<DataRow2>)null, new Predicate<DataRow2>[] { new Predicate<DataRow2>(IsDeviceGroupNode) })[0];
             DataRow2 archive = assetRoot.A((Predicate<DataRow2>)null, new Predicate<DataRow2>[] { new Predicate<DataRow2>(IsArchiveGroupNode) })[0];
             if (tree.IsExpandedOnce(devices))
@@ -2098,7 +2132,7 @@ namespace App.DeviceTree
                 {
                     tree.Refresh(match, RefreshMode.Children);
                 }
-                SelectionHelper.A<Guid>((IEnumerable<DataRow2>)matches, Resources.dc(), tree);
+                SelectionHelper.Reselect<Guid>((IEnumerable<DataRow2>)matches, Resources.dc(), tree);
             }
             else
             {
@@ -2117,9 +2151,9 @@ namespace App.DeviceTree
                 node.a(false);
                 string nodeType = (string)node.A(Resources.BB());
                 bool hasCustomColumns = false;
-                foreach (F.FG column in node.d().B())
+                foreach (FilterCriteria column in node.Icon().Sections)
                 {
-                    if (!column.B())
+                    if (!column.GetIsAnd())
                     {
                         hasCustomColumns = true;
                     }
@@ -2142,7 +2176,7 @@ namespace App.DeviceTree
                 element.SetAttribute(Resources.du(), (string)node.A(Resources.du()));
                 if (nodeType.StartsWith(Resources.cZ()))
                 {
-                    node.d().A(element);
+                    node.Icon().AppendContentXml(element);
                     parent.AppendChild(element);
                 }
                 else
@@ -2163,14 +2197,14 @@ namespace App.DeviceTree
             }
         }
 
-        public override void BuildCustomCommands(XmlElement element, MenuContainer menu, EntryCallback<string, CommandContext> factory)
+        public override void Process(XmlElement element, MenuContainer menu, App.Storage.Xml.Converter<string, CommandContext> factory)
         {
-            ActionList actions = (ActionList)ServiceLocator<B.Br>.a().A(Resources.eA(), typeof(ActionList));
+            ActionList actions = (ActionList)Singleton<DataStore>.GetInstance().GetSetting(Resources.eA(), typeof(ActionList));
             if (!actions.PresetsLoaded)
             {
                 this.AddDefaultCommands(actions);
                 actions.PresetsLoaded = true;
-                ServiceLocator<B.Br>.a().A(Resources.eA(), (object)actions);
+                Singleton<DataStore>.GetInstance().SetSetting(Resources.eA(), (object)actions);
             }
             int index = 0;
             MenuContainer group = null;
@@ -2178,7 +2212,7 @@ namespace App.DeviceTree
             {
                 CustomCommandInvoker invoker = new CustomCommandInvoker();
                 invoker.Owner = this;
-                CommandContext command = factory.Invoke(GetDescription() + Resources.ea() + index);
+                CommandContext command = factory.Invoke(GetName() + Resources.ea() + index);
                 SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
                 if (selection.Count == 0)
                 {
@@ -2188,7 +2222,7 @@ namespace App.DeviceTree
                 command.B(((CommandValue)command).A());
                 command.A(action.Icon, (string)null);
                 invoker.CommandInfo = action;
-                command.A(new CommandContext.CommandCallback(invoker.InvokeCustomCommand));
+                command.A(new CommandContext.RuleHandler(invoker.InvokeCustomCommand));
                 if (action.IsSeparator)
                 {
                     group = new MenuContainer(menu);
@@ -2217,15 +2251,15 @@ namespace App.DeviceTree
             ((CommandValue)command).A(Resources.eB());
             command.B(Resources.eB());
             command.A(Resources.eb(), Resources.ap());
-            command.A(new CommandContext.CommandCallback(SaveCustomCommands));
+            command.A(new CommandContext.RuleHandler(SaveCustomCommands));
             return command;
         }
 
         public bool SaveCustomCommands(CommandContext command, ActionContext tree)
         {
-            IFactoryHost editor = (IFactoryHost)ServiceLocator<ConfirmDialog>.a().A(Resources.eC());
+            IFactoryHost editor = (IFactoryHost)Singleton<ConfirmDialog>.GetInstance().A(Resources.eC());
             editor.Factory = command;
-            ServiceLocator<ConfirmDialog>.a().A((object)editor);
+            Singleton<ConfirmDialog>.GetInstance().A((object)editor);
             tree.UpdateToolbar(command.D());
             return true;
         }
@@ -2235,20 +2269,20 @@ namespace App.DeviceTree
             ColumnCollector collector = new ColumnCollector();
             List<string> output = new List<string>();
             SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
-            c.cr deviceIds = new c.cr();
+            ExpressionList deviceIds = new ExpressionList();
             foreach (SelectionItem<bool> item in selection)
             {
-                ((ResultCollection<CellText>)deviceIds).Add((CellText)new CellWrapper(item.DeviceId));
+                ((StatementCollection<CellText>)deviceIds).Add((CellText)new CellWrapper(item.DeviceId));
             }
             collector.Columns = new List<string>();
             collector.Columns.Add(Resources.ec());
             string format = action.Arguments;
-            if (B.BQ.A(action.Command, Resources.eD()))
+            if (NameComparer.A(action.Command, Resources.eD()))
             {
                 format = Resources.ed();
             }
-            LicenseState.A(format, '%', '%', new EntryCallback<string, string>(collector.CollectColumn));
-            c.cl columns = new c.cl();
+            LicenseState.ReplaceDelimitedTokens(format, '%', '%', new App.Storage.Xml.Converter<string, string>(collector.CollectColumn));
+            SelectColumnCollection columns = new SelectColumnCollection();
             foreach (string column in collector.Columns)
             {
                 string propertyName = column;
@@ -2256,22 +2290,22 @@ namespace App.DeviceTree
                 {
                     propertyName = devicePropertyMapping[column];
                 }
-                G.GQ property = null;
-                if (((d.dB<string, G.GQ>)((d.dB<string, G.GS>)ServiceLocator<G.Gs>.a()).A(Resources.Bu()).a()).a(propertyName))
+                ColumnDefinition property = null;
+                if (((DataViewCollection<string, ColumnDefinition>)((DataViewCollection<string, ObjectType>)Singleton<MetadataSchema>.GetInstance()).Find(Resources.Bu()).GetColumns()).ContainsKey(propertyName))
                 {
-                    property = ((d.dB<string, G.GQ>)((d.dB<string, G.GS>)ServiceLocator<G.Gs>.a()).A(Resources.Bu()).a()).A(propertyName);
-                    if (property.E() != null && ((d.dB<string, G.GP>)ServiceLocator<G.Gs>.a().d()).A(property.E()).b())
+                    property = ((DataViewCollection<string, ColumnDefinition>)((DataViewCollection<string, ObjectType>)Singleton<MetadataSchema>.GetInstance()).Find(Resources.Bu()).GetColumns()).Find(propertyName);
+                    if (property.Table != null && ((DataViewCollection<string, TableDefinition>)Singleton<MetadataSchema>.GetInstance().GetTables()).Find(property.Table).IsNotSingle())
                     {
                         property = null;
                     }
                 }
                 if (property == null)
                 {
-                    ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.eE(), new object[] { column }), Resources.ee(), DialogFlags.OK, DialogIcon.Warning);
+                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.eE(), new object[] { column }), Resources.ee(), DialogFlags.OK, DialogIcon.Warning);
                     return null;
                 }
                 bool alreadyAdded = false;
-                foreach (c.cL existing in (ResultCollection<c.cL>)columns)
+                foreach (SelectColumn existing in (StatementCollection<SelectColumn>)columns)
                 {
                     if (existing.Alias == column)
                     {
@@ -2280,22 +2314,22 @@ namespace App.DeviceTree
                 }
                 if (!alreadyAdded)
                 {
-                    ((ResultCollection<c.cL>)columns).Add(new c.cL((CellText)new CellName(propertyName), column));
+                    ((StatementCollection<SelectColumn>)columns).Add(new SelectColumn((CellText)new CellName(propertyName), column));
                 }
             }
-            FilterClause filter = new FilterExpression(D.DE.In, (CellText)new CellName(Resources.Bt()), (CellValue)deviceIds);
-            c.cK query = new c.cK(columns, new c.cm(Resources.Bu()), filter);
-            foreach (DataRow row in ResourceHelper.A().B((CellValue)query).Rows)
+            FilterClause filter = new FilterExpression(FilterOperator.In, (CellText)new CellName(Resources.Bt()), (CellValue)deviceIds);
+            SelectStatement query = new SelectStatement(columns, new DerivedTable(Resources.Bu()), filter);
+            foreach (DataRow row in ResourceHelper.CurrentSession().QueryTable((CellValue)query).Rows)
             {
                 ColumnValueResolver resolver = new ColumnValueResolver();
                 resolver.ColumnSet = collector;
                 resolver.Row = row;
                 string rowFormat = action.Arguments;
-                if (B.BQ.A(action.Command, Resources.eD()))
+                if (NameComparer.A(action.Command, Resources.eD()))
                 {
                     rowFormat = Resources.ed();
                 }
-                string result = LicenseState.A(rowFormat, '%', '%', new EntryCallback<string, string>(resolver.ResolveColumnValue));
+                string result = LicenseState.ReplaceDelimitedTokens(rowFormat, '%', '%', new App.Storage.Xml.Converter<string, string>(resolver.ResolveColumnValue));
                 output.Add(result);
             }
             return output;
@@ -2306,14 +2340,14 @@ namespace App.DeviceTree
             int number = 0;
             foreach (string text in commandLines)
             {
-                if (B.BQ.A(action.Command, Resources.eD()))
+                if (NameComparer.A(action.Command, Resources.eD()))
                 {
                     string[] parts = text.Split(Resources.dv().ToCharArray());
                     try
                     {
                         if (parts.Length == 2 && parts[0].Length > 0 && parts[1].Length > 0)
                         {
-                            G.GT.A(d.df.A(parts[1]), G.GT.A(parts[0]));
+                            WakeOnLan.SendMagicPacket(PrefixedIpAddress.Parse(parts[1]), WakeOnLan.ParseMacAddress(parts[0]));
                             number++;
                         }
                         continue;
@@ -2326,7 +2360,7 @@ namespace App.DeviceTree
                 try
                 {
                     ProcessStartInfo startInfo;
-                    if (B.BQ.A(action.Command, Resources.eF()))
+                    if (NameComparer.A(action.Command, Resources.eF()))
                     {
                         startInfo = new ProcessStartInfo();
                         startInfo.FileName = text.ToString();
@@ -2334,19 +2368,19 @@ namespace App.DeviceTree
                     }
                     else
                     {
-                        startInfo = new ProcessStartInfo(B.Br.c(action.Command), text.ToString());
+                        startInfo = new ProcessStartInfo(DataStore.ExpandPath(action.Command), text.ToString());
                     }
-                    Process.Start(startInfo);
+                    System.Diagnostics.Process.Start(startInfo);
                 }
                 catch (Exception exception)
                 {
                     string content = string.Concat(new string[] { action.Command, Resources.dv(), text, Environment.NewLine, Environment.NewLine, exception.Message });
-                    ServiceLocator<ConfirmDialog>.a().A(content, Resources.ee(), DialogFlags.OK, DialogIcon.Warning);
+                    Singleton<ConfirmDialog>.GetInstance().A(content, Resources.ee(), DialogFlags.OK, DialogIcon.Warning);
                 }
             }
-            if (B.BQ.A(action.Command, Resources.eD()))
+            if (NameComparer.A(action.Command, Resources.eD()))
             {
-                ServiceLocator<ConfirmDialog>.a().A(ResourceHelper.A(Resources.eG(), new object[] { number }), Resources.eg(), DialogFlags.OK, DialogIcon.Information);
+                Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.eG(), new object[] { number }), Resources.eg(), DialogFlags.OK, DialogIcon.Information);
             }
         }
 
@@ -2444,17 +2478,17 @@ namespace App.DeviceTree
 
         private static bool ExcludeContentColumnForOpen(string column)
         {
-            return !B.BQ.A(column, Resources.Ba());
+            return !NameComparer.A(column, Resources.Ba());
         }
 
         private static bool ExcludeContentColumnForExport(string column)
         {
-            return !B.BQ.A(column, Resources.Ba());
+            return !NameComparer.A(column, Resources.Ba());
         }
 
         private static bool ExcludeContentColumnForAdd(string column)
         {
-            return !B.BQ.A(column, Resources.Ba());
+            return !NameComparer.A(column, Resources.Ba());
         }
 
         private static bool IsDocumentNode(DataRow2 node)
@@ -2464,7 +2498,7 @@ namespace App.DeviceTree
 
         private static bool ExcludeContentColumnForDelete(string column)
         {
-            return !B.BQ.A(column, Resources.Ba());
+            return !NameComparer.A(column, Resources.Ba());
         }
 
         private static bool IsAssetRootNode(DataRow2 node)
@@ -2497,7 +2531,7 @@ namespace App.DeviceTree
             }
         }
 
-        private partial class SelectionSet<T0> : KeySelector<Guid, SelectionItem<T0>>
+        private partial class SelectionSet<T0> : CloneableKeyedCollection<Guid, SelectionItem<T0>>
         {
             public bool HasError;
             public int SelectedCount;
@@ -2621,7 +2655,7 @@ namespace App.DeviceTree
                 bool known = false;
                 foreach (string existing in Columns)
                 {
-                    if (B.BQ.A(existing, column))
+                    if (NameComparer.A(existing, column))
                     {
                         known = true;
                     }
@@ -2664,21 +2698,21 @@ namespace App.DeviceTree
                 {
                     return Resources.Bs();
                 }
-                d.dG values;
-                if (B.BQ.A(column, Resources.eu()))
+                IpAddressList values;
+                if (NameComparer.A(column, Resources.eu()))
                 {
-                    values = (d.dG)Row[Resources.eu()];
-                    if (((Collection<d.df>)values).Count > 0)
+                    values = (IpAddressList)Row[Resources.eu()];
+                    if (values.Count > 0)
                     {
-                        return ((object)((Collection<d.df>)values)[0].C()).ToString();
+                        return ((object)values[0].Broadcast()).ToString();
                     }
                     return Resources.Bs();
                 }
                 object value = Row[column];
-                values = value as d.dG;
-                if (values != null && ((Collection<d.df>)values).Count > 0)
+                values = value as IpAddressList;
+                if (values != null && values.Count > 0)
                 {
-                    return ((object)((Collection<d.df>)values)[0]).ToString();
+                    return ((object)values[0]).ToString();
                 }
                 return Row[column].ToString();
             }
