@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Xml;
 using App.Bootstrap;
+using App.DeviceTree;
 using App.Explorer;
 using App.Import;
 using App.Storage.Xml;
@@ -84,6 +85,44 @@ namespace Inventory.Tests
             Assert.NotNull(save.Handler());
         }
 
+        [Fact]
+        public void DeviceTreeCommands_OffersTheStoredCustomCommandsForSelectedDevices()
+        {
+            // No commands stored yet: the five presets are stored, then offered for the devices.
+            Singleton<b.DataStore>.Reset();
+            Singleton<b.DataStore>.SetFactory(() => new b.DataStore(AppServices.Folder, Path.GetRandomFileName()));
+            DataNode device = new DataNode();
+            device.SetValue("aw", System.Guid.NewGuid());
+            GroupNode menu = new GroupNode(null);
+            new DeviceTreeCommands().Process(null, menu, name => Command(name, device));
+
+            Assert.Equal(new[] { "Cwea0", "Cwea1", "Cwea2", "Cwea3", "Cwea4" }, Names(menu));
+            Assert.Equal("eM", ((LabelHolder)menu.GetText()[2]).GetText());
+            Assert.True(((ActionList)Singleton<b.DataStore>.GetInstance().GetSetting("eA", typeof(ActionList))).PresetsLoaded);
+
+            // A row of no device gets no commands.
+            GroupNode none = new GroupNode(null);
+            new DeviceTreeCommands().Process(null, none, name => Command(name, new DataNode()));
+            Assert.Empty(none.GetText());
+        }
+
+        [Fact]
+        public void DeviceTreeCommands_EditReportTreeTogglesTheNodesEditMode()
+        {
+            DataNode query = new DataNode();
+            RuleNode item = registry.ResolveWithHandler("Cw", Command("editreporttree", query), false);
+            Assert.Equal("cz", ((LabelHolder)item).GetText());
+            Assert.True(item.Evaluate(tree));
+            Assert.Equal("cs", query.GetValue("cP"));
+            Assert.Equal(new INode[] { query }, tree.Selected);
+
+            // In edit mode the entry is checked, and leaves it.
+            item = registry.ResolveWithHandler("Cw", Command("editreporttree", query), false);
+            Assert.Equal(TreeIconKind.Checked, item.Flags());
+            Assert.True(item.Evaluate(tree));
+            Assert.Null(query.GetValue("cP"));
+        }
+
         private static List<string> Names(GroupNode menu)
         {
             List<string> names = new List<string>();
@@ -95,10 +134,11 @@ namespace Inventory.Tests
         private class Tree : ITreeView
         {
             public readonly List<INode> Refreshed = new List<INode>();
+            public readonly List<INode> Selected = new List<INode>();
 
             public void UpdateToolbar(IList<INode> nodes) { }
             public void ReloadAnimatedItems() { }
-            public INode Select(INode node) { return node; }
+            public INode Select(INode node) { Selected.Add(node); return node; }
             public void SelectResultViewNode(INode node, bool focus) { }
             public void PutInRenameMode() { }
             public void Refresh(INode node) { Refreshed.Add(node); }
