@@ -6,7 +6,7 @@ using System.Text;
 /// own numbered accessor.
 /// </summary>
 [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-internal class Resources
+internal partial class Resources
 {
     /// <summary>
     /// Transformed in place by the static constructor. Every read in Decode assumes that transform

@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using App.Storage.Xml;
 using DataAccess;
 using Microsoft.Win32;
+using Sql;
 
 namespace b
 {
@@ -121,6 +122,25 @@ namespace b
         public static string GetRegistryValue(RegistryKey key, string valueName)
         {
             return key == null ? null : key.GetValue(valueName) as string;
+        }
+
+        /// <summary>
+        /// Makes sure the store's folder exists before the program reads or writes its settings
+        /// (the snap-in calls it ConnectionStore.Prepare at its start).
+        /// </summary>
+        public static void Prepare()
+        {
+            Directory.CreateDirectory(Singleton<DataStore>.GetInstance().directory);
+        }
+
+        /// <summary>
+        /// Whether the program's installation is known to be fully updated. No record of a
+        /// completed update is kept, so it never is, and the snap-in's licence notice shows
+        /// whenever a restriction applies.
+        /// </summary>
+        public bool FullyUpdated()
+        {
+            return false;
         }
 
         /// <summary>

@@ -743,10 +743,11 @@ namespace DirectoryBrowsing
             public int Index;
             public uint Flags;
             /// <summary>
-            /// This field is an interface reference, so the default marshaling passes it as an
-            /// interface pointer inside the struct.
+            /// Mended: the item's parameter (lParam) was typed as the data-node interface, which
+            /// would be marshaled as an interface pointer inside the struct; it is a pointer-sized
+            /// value.
             /// </summary>
-            public IDataNode Image;
+            public IntPtr Image;
             public int Level;
         }
 

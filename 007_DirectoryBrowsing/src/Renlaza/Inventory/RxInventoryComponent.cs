@@ -5,14 +5,30 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using C;
-using D;
+using App.Bootstrap;
+using App.Import;
+using App.Storage.Xml;
 using DirectoryBrowsing;
 using E;
-using F;
+using Expressions;
 using Renlaza.Inventory.Native;
+using Sql;
 using c;
-using e;
+using ActionKind = App.Import.TreeIconKind;
+using ConnectionStore = b.DataStore;
+using DataNodeManager = App.Bootstrap.TemplateProcessor;
+using DataTypeKind = Expressions.ColumnDataType;
+using DataValue = Sql.ConstantValue;
+using GridContext = App.Import.ITreeView;
+using IAction = App.Import.RuleNode;
+using IActionGroup = App.Import.GroupNode;
+using IActionNode = App.Import.LabelHolder;
+using IDataColumn = App.Bootstrap.SortColumn;
+using IDataNode = App.Bootstrap.INode;
+using ListBoxHost = System.Windows.Forms.ListBox;
+using RefreshMode = App.Import.RefreshOptions;
+using ResourceStrings = App.Bootstrap.AppBootstrap;
+using SchemaService = Expressions.StringLocalizer;
 
 namespace Renlaza.Inventory {
 
@@ -86,15 +102,15 @@ namespace Renlaza.Inventory {
 
       string iconId;
 
-      if (CurrentDataNode.IsListViewInterface()) {
-        if (LayoutRow.ObjectChecks.IsTrue(CurrentDataNode.GetAux("Report"))) {
+      if (CurrentDataNode.IsVisible()) {
+        if (Helpers.ToBoolean(CurrentDataNode.GetValue("Report"))) {
           resultData.Configure(4, 0);
         } else {
           resultData.Configure(0, 4);
         }
         resultData.Configure(4);
 
-        iconId = ResourceStrings.L10nGetText("listview-icon", CurrentDataNode.GetTopnodeResource());
+        iconId = ResourceStrings.FormatText("listview-icon", DataNodeManager.GetIconName(CurrentDataNode));
 
         Console.Configure(iconId);
 
@@ -121,16 +137,18 @@ namespace Renlaza.Inventory {
       int col = 0;
 
       //header columns
-      foreach (IDataColumn column in CurrentDataNode.Columns) {
+      foreach (IDataColumn column in CurrentDataNode.Details()) {
+        // 001's SortColumn has no data type, so the type tests below find none.
+        string columnType = null;
         // Widths are clamped to 0..600; for example, -20 becomes 0 and 900 becomes 600.
-        int width = Math.Min(Math.Max(column.Width, 0), 600);
-        string text = column.Header;
+        int width = Math.Min(Math.Max(column.Position(), 0), 600);
+        string text = column.DisplayText();
         int listcolumnsIndex = -1;
-        if (CurrentDataNode.Columns.Listcolumns.Contains(column)) {
+        if (CurrentDataNode.Details().Columns().Contains(column)) {
           // Listed columns get a 1-based prefix showing their position in Listcolumns. For
           // example, the third listed column with header "Name" shows as "3.Name".
           listcolumnsIndex = 1;
-          foreach (IDataColumn x in CurrentDataNode.Columns.Listcolumns) {
+          foreach (IDataColumn x in CurrentDataNode.Details().Columns()) {
             if (x == column) {
               break;
             }
@@ -140,8 +158,8 @@ namespace Renlaza.Inventory {
         }
         // The "*" marker on numeric listed columns is added only while the header hook reports
         // fewer than six paint attempts.
-        if (HeaderWindow.PaintAttempts() < 6 && !String.IsNullOrEmpty(column.Type) &&
-            listcolumnsIndex > 0 && StringMatcher.IsValueMatching(column.Type, "int,currency")) {
+        if (HeaderWindow.PaintAttempts() < 6 && !String.IsNullOrEmpty(columnType) &&
+            listcolumnsIndex > 0 && StringMatcher.IsValueMatching(columnType, "int,currency")) {
           text += "*";
         }
 
@@ -154,11 +172,11 @@ namespace Renlaza.Inventory {
           headerCtrl.Configure(col, text, 0, width);
         }
 
-        if (CurrentDataNode.IsListViewInterface()) {
+        if (CurrentDataNode.IsVisible()) {
           // The filter text is copied to COM task memory only for the duration of the call and
           // freed right after it, so the header must not keep the pointer.
           filterData.Handle = Marshal.StringToCoTaskMemAuto(
-            String.IsNullOrEmpty(column.Action) ? "" : column.Action);
+            String.IsNullOrEmpty(column.Label()) ? "" : column.Label());
 
           headerCtrl.Configure((uint)col, 0u, ref filterData);
 
@@ -168,15 +186,15 @@ namespace Renlaza.Inventory {
         lvColumn.Mask = 4;
         lvColumn.Format = 16384;
 
-        if (CurrentDataNode.Columns.Listcolumns.Contains(column)) {
+        if (CurrentDataNode.Details().Columns().Contains(column)) {
           // Only listed columns get a sort flag: 512 when sortable, 1024 when not.
-          lvColumn.Format |= (column.Sortable ? 512 : 1024);
+          lvColumn.Format |= (!column.IsDescending() ? 512 : 1024);
         }
 
-        if (!String.IsNullOrEmpty(column.Type)) {
-          if (StringMatcher.IsValueMatching(column.Type, "int,currency")) {
+        if (!String.IsNullOrEmpty(columnType)) {
+          if (StringMatcher.IsValueMatching(columnType, "int,currency")) {
             lvColumn.Format |= 1;
-          } else if (StringMatcher.IsValueMatching(column.Type, "data,datetime")) {
+          } else if (StringMatcher.IsValueMatching(columnType, "data,datetime")) {
             lvColumn.Format |= 2;
           }
         }
@@ -212,7 +230,7 @@ namespace Renlaza.Inventory {
       if (CurrentDataNode != null) {
         // Nodes shown in the container control take their selection from that control's active
         // items rather than from the list.
-        if (CurrentDataNode.GetAux("item") != null) {
+        if (CurrentDataNode.GetValue("item") != null) {
           return ContainerControl.GetActiveItems();
         }
         return multiSelectedNodes;
@@ -231,7 +249,7 @@ namespace Renlaza.Inventory {
     private IActionGroup GetActionGroup(IList<IDataNode> dataNodeList) {
       /* Get the actions by inserting the nodes into the actions templates */
       bool isCurrentNode = dataNodeList.Count == 1 && dataNodeList[0] == CurrentDataNode;
-      return ServiceLocator<DataNodeManager>.Current.GetActionGroup(dataNodeList, null, isCurrentNode);
+      return Singleton<DataNodeManager>.GetInstance().BuildGroup(dataNodeList, null, isCurrentNode);
     }
 
     private IList<IAction> GetActions(IList<IDataNode> dataNodeList) {
@@ -241,12 +259,12 @@ namespace Renlaza.Inventory {
     private IList<IAction> GetActions(IList<IDataNode> dataNodeList, IList<IDataNode> pasteSourceNodes) {
       /* Get the actions by inserting the nodes into the actions templates */
       bool isCurrentNode = dataNodeList.Count == 1 && dataNodeList[0] == CurrentDataNode;
-      return ServiceLocator<DataNodeManager>.Current.GetActions(dataNodeList, pasteSourceNodes, isCurrentNode);
+      return Singleton<DataNodeManager>.GetInstance().ResolveNodes(dataNodeList, pasteSourceNodes, isCurrentNode);
     }
 
     private IList<IAction> GetActions(IDataNode dataNode) {
       bool isCurrentNode = dataNode == CurrentDataNode;
-      return ServiceLocator<DataNodeManager>.Current.GetActions(dataNode, isCurrentNode);
+      return Singleton<DataNodeManager>.GetInstance().ResolveNode(dataNode, isCurrentNode);
     }
 
 
@@ -296,17 +314,19 @@ namespace Renlaza.Inventory {
         foreach (IAction action in actions) {
           // A zero verb means the action has no console verb equivalent; such actions go to the
           // toolbar and context menu instead.
-          ContainerBrowser.CommandCodes verb = componentData.GetMMCConsoleVerb(action.ActionType);
+          ContainerBrowser.CommandCodes verb = componentData.GetMMCConsoleVerb(action.Flags());
           if (verb != 0) {
             consoleVerb.Perform(verb, ContainerBrowser.MessageFlags.Tertiary, 0);
             // Bit 0 of the insertion point picks the value 0 or 1 for this flag, so the same
             // action can set it differently depending on where it is placed.
-            consoleVerb.Perform(verb, (ContainerBrowser.MessageFlags)1, (((int)action.InsertionPoint & 1) == 0) ? 0 : 1);
+            consoleVerb.Perform(verb, (ContainerBrowser.MessageFlags)1, (((int)action.Evaluator() & 1) == 0) ? 0 : 1);
           }
         }
         // The verb interface comes out of a COM call, so it is released here rather than left for
-        // the finalizer.
-        Marshal.ReleaseComObject(consoleVerb);
+        // the finalizer. (A console written in managed code hands out a managed object, which
+        // ReleaseComObject refuses.)
+        if (Marshal.IsComObject(consoleVerb))
+          Marshal.ReleaseComObject(consoleVerb);
       }
     }
 
@@ -316,8 +336,8 @@ namespace Renlaza.Inventory {
       }
       int i = 0;
       ContainerBrowser.IColumnHost headerCtrl = Console as ContainerBrowser.IColumnHost;
-      foreach (IDataColumn column in CurrentDataNode.Columns) {
-        headerCtrl.Configure(i++, column.Width);
+      foreach (IDataColumn column in CurrentDataNode.Details()) {
+        headerCtrl.Configure(i++, column.Position());
       }
       if (HeaderWindow != null) {
         HeaderWindow.SetUpdating(false);
@@ -328,22 +348,22 @@ namespace Renlaza.Inventory {
       IList<IAction> actions = GetActions(dataNodeList);
 
       foreach (IAction action in actions) {
-        if (action.ActionType == ActionKind.AT_COPY) {
-          return action.Invoke(this);
+        if (action.Flags() == ActionKind.Computer) {
+          return action.Evaluate(this);
         }
       }
       return false;
     }
 
     private void openHelpFile() {
-      string helpFileIsoLang = StringMatcher.IsValueMatching(ServiceLocator<SchemaService>.Current.GetCulture().TwoLetterISOLanguageName, "no nb nn") ? "no" : "en";
+      string helpFileIsoLang = StringMatcher.IsValueMatching(Singleton<SchemaService>.GetInstance().Culture.TwoLetterISOLanguageName, "no nb nn") ? "no" : "en";
 
-      string cod = ServiceLocator<ConnectionStore>.Current.ResourceFile(helpFileIsoLang);
+      string cod = Singleton<ConnectionStore>.GetInstance().GetPath(b.DataStore.MessageKind.DataFile, helpFileIsoLang);
 
       if (!File.Exists(cod)) {
         MessageBox.Show(
-          ResourceStrings.L10nGetText("No_help_file_for_inventory_console_extension"),
-          ResourceStrings.L10nGetText("Inventory Console"),
+          ResourceStrings.FormatText("No_help_file_for_inventory_console_extension"),
+          ResourceStrings.FormatText("Inventory Console"),
           MessageBoxButtons.OK,
           MessageBoxIcon.Error
         );
@@ -356,11 +376,11 @@ namespace Renlaza.Inventory {
           }
 
         } catch (Exception) {
-          ServiceLocator<LayoutRow.ErrorReporter>.Current.ShowUserNotificationMessage(
-              ResourceStrings.L10nGetText("Cand_start_help_file"),
-              ResourceStrings.L10nGetText("Inventory Console"),
-              LayoutRow.MessageBoxType.Ok,
-              LayoutRow.MessageBoxStyle.Warning);
+          Singleton<b.ErrorReporter>.GetInstance().ShowMessage(
+              ResourceStrings.FormatText("Cand_start_help_file"),
+              ResourceStrings.FormatText("Inventory Console"),
+              MessageBoxButtons.OK,
+              MessageBoxIcon.Warning);
         }
       }
     }
@@ -369,6 +389,80 @@ namespace Renlaza.Inventory {
     public void Initialize(object lpConsole) {
       Console = (ContainerBrowser.IPropertyHost)lpConsole;
       consoleNameSpace = (ContainerBrowser.IColumnSettings)lpConsole;
+    }
+
+    /// <summary>
+    /// The console's notifications for this view. ADD_IMAGES hands over the result pane's image
+    /// list; INITOCX the control the console made for a window view (the container control, or a
+    /// browser); SHOW (arg non-zero) shows a selected scope node: a list node gets its columns and
+    /// item count, a window node its window; SELECT sets the verbs for the selection; VIEW_CHANGE
+    /// (from UpdateAllViews, param 1 for a full refresh) redraws the shown node; the help events
+    /// open the help file. Other events are left to the console (1).
+    /// </summary>
+    public int Notify(IntPtr lpDataObject, uint aevent, IntPtr arg, IntPtr param) {
+      try {
+        switch ((ContainerBrowser.ControlCommands)aevent) {
+          case ContainerBrowser.ControlCommands.Item2:
+            resultItemImagelist = (ContainerBrowser.IItemStateHost)Marshal.GetObjectForIUnknown(arg);
+            resultItemIconList.Clear();
+            break;
+          case ContainerBrowser.ControlCommands.Item26:
+            object control = Marshal.GetObjectForIUnknown(param);
+            if (control is ContainerControl) {
+              ContainerControl = (ContainerControl)control;
+            } else if (control is SHDocVw.IWebBrowser2) {
+              webBrowser2 = control;
+            }
+            break;
+          case ContainerBrowser.ControlCommands.Item22:
+            if (arg != IntPtr.Zero) {
+              IDataNode shown;
+              RxInventoryDataObject shownData;
+              componentData.GetObject(lpDataObject, out shown, out shownData);
+              CurrentDataNode = shown;
+              multiSelectedNodes.Clear();
+              ShowCurrent(true);
+            }
+            break;
+          case ContainerBrowser.ControlCommands.Item21:
+            if (((int)arg >> 16 & 0xFFFF) != 0) {
+              isScopeAndNotResultActive = ((short)(int)arg != 0);
+              UpdateConsoleVerbs(GetSelectedNodesFromDataObject(lpDataObject));
+            }
+            break;
+          case ContainerBrowser.ControlCommands.Item23:
+            RxInventoryDataObject changed = GetDataObject(lpDataObject);
+            if (CurrentDataNode != null && changed != null && changed.DataNode == CurrentDataNode) {
+              ShowCurrent((int)param == 1);
+            }
+            break;
+          case ContainerBrowser.ControlCommands.Item24:
+          case ContainerBrowser.ControlCommands.Item25:
+            openHelpFile();
+            break;
+          default:
+            return 1;
+        }
+      } catch (Exception e) {
+        Singleton<b.ErrorReporter>.GetInstance().ShowErrorDetails(e, typeof(System.Data.Common.DbException).IsAssignableFrom(e.GetType()));
+      }
+      return 0;
+    }
+
+    /// <summary>
+    /// A list node gets its header and item count anew (full), or its column widths only; a window
+    /// node shows its window in the container control.
+    /// </summary>
+    private void ShowCurrent(bool full) {
+      if (CurrentDataNode.GetValue("item") != null) {
+        if (ContainerControl != null) {
+          ContainerControl.UpdateActiveControl(CurrentDataNode, false);
+        }
+      } else if (full) {
+        Show();
+      } else {
+        UpdateHeader();
+      }
     }
 
     public void Destroy(int cookie) {
@@ -401,7 +495,7 @@ namespace Renlaza.Inventory {
           multiSelectedNodes.Add(CurrentDataNode[resultDataItem.Width]);
         }
 
-        RxInventoryDataObject dataObject = new RxInventoryDataObject(ServiceLocator<DataNodeManager>.Current.GetRootNode(), this);
+        RxInventoryDataObject dataObject = new RxInventoryDataObject(Singleton<DataNodeManager>.GetInstance().GetRoot(), this);
         dataObject.MultiSelectedNodes = multiSelectedNodes;
         ppDataObject = dataObject;
       } else {
@@ -415,16 +509,16 @@ namespace Renlaza.Inventory {
       IDataNode dataNode;
 
       if (cookie == 0) {// root
-        dataNode = ServiceLocator<DataNodeManager>.Current.GetRootNode();
+        dataNode = Singleton<DataNodeManager>.GetInstance().GetRoot();
       } else {
         dataNode = ComObjectHandle.FromHandle(cookie).Target();
       }
-      if (dataNode.Conf == null) {
-        dataNode.FullRefreshRq = false;
+      if (dataNode.Icon() == null) {
+        dataNode.IsValid(false);
       }
 
-      string viewExCLSID = (string)dataNode.GetAux("default-view-extension");
-      string isWebView = (string)dataNode.GetAux("item");
+      string viewExCLSID = (string)dataNode.GetValue("default-view-extension");
+      string isWebView = (string)dataNode.GetValue("item");
 
       if (viewExCLSID != null) {
         pViewOptions = 1;
@@ -454,10 +548,10 @@ namespace Renlaza.Inventory {
       }
       if ((resultdataitem.Mask & 2) > 0) {
         // Height carries the column index; indexes past the parent's column count are ignored.
-        if (resultdataitem.Height >= node.ParentDataNode.Columns.Count) {
+        if (resultdataitem.Height >= node.NextSibling().Details().Count) {
           return;
         }
-        object nodeVal = node.GetAux(node.ParentDataNode.Columns[resultdataitem.Height].Value);
+        object nodeVal = node.GetValue(node.NextSibling().Details()[resultdataitem.Height].Key());
         // Empty values are shown as a non-breaking space.
         string s = DataNodeManager.FormatValue(nodeVal, "\xa0");
         resultdataitem.Handle = Marshal.StringToCoTaskMemAuto(s);
@@ -465,9 +559,9 @@ namespace Renlaza.Inventory {
       if ((resultdataitem.Mask & 4) > 0) {
         // The report layout of the list interface uses 16-pixel icons; the other layout uses
         // 32-pixel ones.
-        int size = CurrentDataNode.IsListViewInterface() ? 16 : 32;
+        int size = CurrentDataNode.IsVisible() ? 16 : 32;
         resultdataitem.Index = componentData.GetItemImageIndex(
-            DataNodeManager.GetNodeIcon(node),
+            DataNodeManager.GetIconName(node),
             resultItemIconList,
             resultItemImagelist,
             size);
@@ -475,7 +569,7 @@ namespace Renlaza.Inventory {
         // node icon is used instead.
         if (resultdataitem.Index == 0) {
           resultdataitem.Index = componentData.GetItemImageIndex(
-              node.GetAux("divider") != null ? "_default_divider" : "_default_datanode_icon",
+              node.GetValue("divider") != null ? "_default_divider" : "_default_datanode_icon",
               resultItemIconList,
               resultItemImagelist,
               size);
@@ -500,16 +594,16 @@ namespace Renlaza.Inventory {
     public int GetResultViewType2(IntPtr cookie, ref ContainerBrowser.ResultViewInfo pResultViewType) {
       IDataNode dataNode;
       if (cookie == IntPtr.Zero) {// root
-        dataNode = ServiceLocator<DataNodeManager>.Current.GetRootNode();
+        dataNode = Singleton<DataNodeManager>.GetInstance().GetRoot();
       } else {
         dataNode = ComObjectHandle.FromHandle((int)cookie).Target();
       }
-      if (dataNode.Conf == null) {
-        dataNode.FullRefreshRq = false;
+      if (dataNode.Icon() == null) {
+        dataNode.IsValid(false);
       }
 
-      string viewExCLSID = (string)dataNode.GetAux("default-view-extension");
-      string isWebView = (string)dataNode.GetAux("item");
+      string viewExCLSID = (string)dataNode.GetValue("default-view-extension");
+      string isWebView = (string)dataNode.GetValue("item");
 
       if (viewExCLSID != null) {
         // Extension views are only handled by GetResultViewType; this path rejects them.
@@ -518,8 +612,8 @@ namespace Renlaza.Inventory {
       if (isWebView != null) {
         pResultViewType.Pointer = Marshal.StringToCoTaskMemAuto("list view title");
         pResultViewType.Kind = ContainerBrowser.ViewKind.Extended;
-        pResultViewType.FirstFlags = ContainerBrowser.ViewFlags.Icon;
-        pResultViewType.SecondFlags = ContainerBrowser.ViewFlags.None;
+        pResultViewType.FirstFlags = ContainerBrowser.ResultViewInfo.ViewFlags.Icon;
+        pResultViewType.SecondFlags = ContainerBrowser.ResultViewInfo.ViewFlags.None;
         ContainerControl containerControl = ContainerControl;
         if (containerControl == null) {
           containerControl = new ContainerControl();
@@ -532,8 +626,8 @@ namespace Renlaza.Inventory {
       } else {
         pResultViewType.Pointer = Marshal.StringToCoTaskMemAuto("list view title");
         pResultViewType.Kind = ContainerBrowser.ViewKind.Normal;
-        pResultViewType.FirstFlags = ContainerBrowser.ViewFlags.Icon;
-        pResultViewType.SecondFlags = (ContainerBrowser.ViewFlags)270;
+        pResultViewType.FirstFlags = ContainerBrowser.ResultViewInfo.ViewFlags.Icon;
+        pResultViewType.SecondFlags = (ContainerBrowser.ResultViewInfo.ViewFlags)270;
       }
       return 0;
     }
@@ -546,14 +640,14 @@ namespace Renlaza.Inventory {
     #region IResultDataCompare Members
 
     public int FindItem(ref ContainerBrowser.FindItemKey FindInfo, out int pnFoundIndex) {
-      string key = CurrentDataNode.Columns[0].Value;
+      string key = CurrentDataNode.Details()[0].Key();
       // The search looks, case-insensitively, for the text as a substring of the first column's
       // value, starting at the given index. It returns 1 when nothing matches through to the last
       // child.
       string search = Marshal.PtrToStringAuto(FindInfo.Handle);
       pnFoundIndex = FindInfo.Index;
       while (pnFoundIndex < CurrentDataNode.Count) {
-        string test = (string)CurrentDataNode[pnFoundIndex].GetAux(key);
+        string test = (string)CurrentDataNode[pnFoundIndex].GetValue(key);
         if (test != null && test.IndexOf(search, StringComparison.InvariantCultureIgnoreCase) > -1) {
           return 0;
         }
@@ -573,25 +667,25 @@ namespace Renlaza.Inventory {
     #region IExtendContextMenu Members
     private void fillMenuRecursively(IActionGroup actionGroup, ContainerBrowser.IStatusBarHost piCallback,
         uint insertionPointID, bool isSubMenu, ref int subMenuIdCounter) {
-      foreach (IActionNode action in actionGroup.Actions) {
+      foreach (IActionNode action in actionGroup.GetText()) {
         IAction singleAction = action as IAction;
         IActionGroup subActionGroup = action as IActionGroup;
         ContainerBrowser.MenuItemInfo contextMenuItem = new ContainerBrowser.MenuItemInfo();
         contextMenuItem.Type = insertionPointID;
 
         if (singleAction != null) {
-          if (singleAction.ActionType == ActionKind.AT_NORMAL) {
-            string name = singleAction.Title;
-            if (isSubMenu && !String.IsNullOrEmpty(singleAction.MenuTitle)) {
-              name = singleAction.MenuTitle;
+          if (singleAction.Flags() == ActionKind.Folder) {
+            string name = ((IActionNode)singleAction).GetText();
+            if (isSubMenu && !String.IsNullOrEmpty(singleAction.Path())) {
+              name = singleAction.Path();
             }
             contextMenuItem.Name = name;
-            contextMenuItem.Text = singleAction.Description;
+            contextMenuItem.Text = singleAction.Filter();
             contextMenuItem.Id = componentData.GetCommandIdByAction(singleAction);
 
-            if (singleAction.InsertionPoint == ActionPlacement.ActionMenu) {
+            if (singleAction.Evaluator() == NodeFlags.None) {
               contextMenuItem.State = 3;
-            } else if (singleAction.InsertionPoint == ActionPlacement.All) {
+            } else if (singleAction.Evaluator() == (NodeFlags.Exclusive | NodeFlags.Shared)) {
               contextMenuItem.State = 8;
             } else {
               contextMenuItem.State = 0;
@@ -599,8 +693,8 @@ namespace Renlaza.Inventory {
             piCallback.SetStatusInfo(ref contextMenuItem);
           }
         } else if (subActionGroup != null) {
-          if (subActionGroup.IsSubMenu) {
-            contextMenuItem.Name = subActionGroup.Title;
+          if (!subActionGroup.IsExpanded()) {
+            contextMenuItem.Name = ((IActionNode)subActionGroup).GetText();
             contextMenuItem.State = 16;
             // Submenu IDs start at 240 and are numbered through the shared counter, so nested
             // submenus never reuse an ID within one menu.
@@ -627,7 +721,7 @@ namespace Renlaza.Inventory {
 
         IList<IDataNode> dataNodeList = GetSelectedNodesFromDataObject(lpDataObject);
 
-        IActionGroup actionGroup = ServiceLocator<DataNodeManager>.Current.GetActionGroup(dataNodeList, null, false);
+        IActionGroup actionGroup = Singleton<DataNodeManager>.GetInstance().BuildGroup(dataNodeList, null, false);
 
         int subMenuIdCounter = 0;
 
@@ -641,11 +735,11 @@ namespace Renlaza.Inventory {
       try {
         foreach (IAction action in GetActions(GetSelectedNodesFromDataObject(lpDataObject))) {
           if (componentData.GetCommandIdByAction(action) == lCommandID) { // actions are unique
-            action.Invoke(this);
+            action.Evaluate(this);
           }
         }
       } catch (Exception e) {
-        ServiceLocator<LayoutRow.ErrorReporter>.Current.ShowUserNotificationMessage(e, true);
+        Singleton<b.ErrorReporter>.GetInstance().ShowErrorDetails(e, true);
       }
     }
     #endregion
@@ -691,7 +785,7 @@ namespace Renlaza.Inventory {
             return 1;
         }
       } catch (Exception e) {
-        ServiceLocator<LayoutRow.ErrorReporter>.Current.ShowUserNotificationMessage(e, true);
+        Singleton<b.ErrorReporter>.GetInstance().ShowErrorDetails(e, true);
       }
       return 0;
     }
@@ -759,27 +853,27 @@ namespace Renlaza.Inventory {
 
       IList<ContainerBrowser.ContainerFilter> toolbarButtons = new List<ContainerBrowser.ContainerFilter>();
 
-      foreach (IActionNode actionitem in dataNodeActionGroup.Actions) {
+      foreach (IActionNode actionitem in dataNodeActionGroup.GetText()) {
         IAction action = actionitem as IAction;
         if (action != null) {
 
-          ContainerBrowser.CommandCodes v = componentData.GetMMCConsoleVerb(action.ActionType);
+          ContainerBrowser.CommandCodes v = componentData.GetMMCConsoleVerb(action.Flags());
           if (v == 0) { // is not a console verb
 
             ContainerBrowser.ContainerFilter mmcButton = new ContainerBrowser.ContainerFilter();
             mmcButton.Order = componentData.GetCommandIdByAction(action);
             mmcButton.SecondKind = 0;
-            if (action.InsertionPoint == ActionPlacement.ActionMenu) {
+            if (action.Evaluator() == NodeFlags.None) {
               mmcButton.FirstKind = 0;
-            } else if (action.InsertionPoint == ActionPlacement.All) {
+            } else if (action.Evaluator() == (NodeFlags.Exclusive | NodeFlags.Shared)) {
               mmcButton.FirstKind = 5;
             } else {
               mmcButton.FirstKind = 4;
             }
-            mmcButton.Title = action.Title;
-            mmcButton.Caption = action.Description ?? "";
-            mmcButton.Id = iconMaker.AddIcon(action.Flags,
-              action.InsertionPoint == ActionPlacement.ActionMenu);
+            mmcButton.Title = ((IActionNode)action).GetText();
+            mmcButton.Caption = action.Filter() ?? "";
+            mmcButton.Id = iconMaker.AddIcon(action.Condition(),
+              action.Evaluator() == NodeFlags.None);
 
             toolbarButtons.Add(mmcButton);
           }
@@ -811,7 +905,7 @@ namespace Renlaza.Inventory {
       }
 
       // Nested action groups each get their own toolbar, built depth first after their parent.
-      foreach (IActionNode action in dataNodeActionGroup.Actions) {
+      foreach (IActionNode action in dataNodeActionGroup.GetText()) {
         IActionGroup subAction = action as IActionGroup;
         if (subAction != null) {
           insertDataNodeActionGroup(subAction);
@@ -830,30 +924,30 @@ namespace Renlaza.Inventory {
       IDataNode masterDataNode = null;
       // Walks up the parent chain to the nearest node with a scope ID and expands that ancestor. A
       // node with no such ancestor in its chain would recurse into a null parent.
-      if (dataNode.GetAux("expand") == null) {
-        masterDataNode = expandNode(dataNode.ParentDataNode, true);
+      if (dataNode.GetValue("expand") == null) {
+        masterDataNode = expandNode(dataNode.NextSibling(), true);
       }
-      if (dataNode.GetAux("expand") != null) {
+      if (dataNode.GetValue("expand") != null) {
         if (expandSelf) {
-          Console.Configure((uint)dataNode.GetAux("expand"), 1);
+          Console.Configure((uint)dataNode.GetValue("expand"), 1);
         }
         return dataNode;
       }
 
-      if (masterDataNode != null && masterDataNode.Conf != null) {
+      if (masterDataNode != null && masterDataNode.Icon() != null) {
         bool changed = false;
         // Clears column filters on the ancestor so that a node hidden by a filter can show up
         // after the namespace refresh.
-        foreach (IDataColumn column in masterDataNode.Columns) {
-          if (!String.IsNullOrEmpty(column.Action)) {
-            column.Action = null;
+        foreach (IDataColumn column in masterDataNode.Details()) {
+          if (!String.IsNullOrEmpty(column.Label())) {
+            column.SetLabel(null);
             changed = true;
           }
         }
         if (changed) {
-          masterDataNode.ResetTime();
+          masterDataNode.Expand();
           componentData.RefreshNameSpace(masterDataNode);
-          if (dataNode.GetAux("expand") != null) {
+          if (dataNode.GetValue("expand") != null) {
             return dataNode;
           }
         }
@@ -871,15 +965,15 @@ namespace Renlaza.Inventory {
       IDataNode current = expandNode(dataNode, expand);
 
       if (CurrentDataNode != dataNode) {
-        Console.Configure((uint)current.GetAux("expand"));
+        Console.Configure((uint)current.GetValue("expand"));
       } else {
-        bool isList = !(CurrentDataNode.GetAux("item") == null);
+        bool isList = !(CurrentDataNode.GetValue("item") == null);
         bool isResultPaneShown = (ContainerControl.GetActiveControl() != null && ContainerControl.GetActiveControl().Visible);
 
         // The view is reselected only when the node's kind (container list or plain) differs from
         // what the result pane currently shows.
         if (isList != isResultPaneShown) {
-          Console.Configure((uint)current.GetAux("expand"));
+          Console.Configure((uint)current.GetValue("expand"));
         }
       }
       return current;
@@ -901,32 +995,32 @@ namespace Renlaza.Inventory {
     }
 
     public void Refresh(IDataNode dataNode) {
-      Refresh(dataNode, RefreshMode.Reset | RefreshMode.Select);
+      Refresh(dataNode, RefreshMode.Children | RefreshMode.Siblings);
     }
 
     public void Refresh(IDataNode dataNode, RefreshMode refreshMode) {
       // select node in tree
-      if ((refreshMode & RefreshMode.Select) != 0) {
+      if ((refreshMode & RefreshMode.Siblings) != 0) {
         Select(dataNode, false);
       }
       // force data refetch in every view 
-      if ((refreshMode & RefreshMode.Reset) != 0) {
-        dataNode.FullRefreshRq = false;
-        dataNode.Reset();
+      if ((refreshMode & RefreshMode.Children) != 0) {
+        dataNode.IsValid(false);
+        dataNode.Collapse();
         UpdateAllViews(dataNode, 1);
       }
       // update only scope icon
-      if ((refreshMode & RefreshMode.ScopeIcon) != 0) {
-        object nodeId = dataNode.GetAux("expand");
+      if ((refreshMode & RefreshMode.Details) != 0) {
+        object nodeId = dataNode.GetValue("expand");
         if (nodeId != null) {
           ContainerBrowser.ColumnInfo item = new ContainerBrowser.ColumnInfo();
           item.Flags = 12;
           item.Reserved = (uint)nodeId;
-          componentData.SetScopeItemImage(DataNodeManager.GetNodeIcon(dataNode), ref item);
+          componentData.SetScopeItemImage(DataNodeManager.GetIconName(dataNode), ref item);
           consoleNameSpace.SetColumn(ref item);
         }
       }
-      if ((refreshMode & RefreshMode.ResultPane) != 0) {
+      if ((refreshMode & RefreshMode.Recursive) != 0) {
         if (ListWindow != null) {
           NativeInput.RedrawWindow(ListWindow.Handle, IntPtr.Zero, IntPtr.Zero, 1);
         }
@@ -935,7 +1029,7 @@ namespace Renlaza.Inventory {
     }
 
     public bool IsExpandedOnce(IDataNode node) {
-      object nodeId = node.GetAux("expand");
+      object nodeId = node.GetValue("expand");
       if (nodeId == null) {
         return false;
       }
@@ -949,7 +1043,9 @@ namespace Renlaza.Inventory {
     public void TotalRestart() {
       ContainerControl.ClearCache();
       componentData.TotalRestart(this);
-      ServiceLocator<DataNodeManager>.Current.GetActions(this, null);
+      // Mended: the call named GetActions, with no overload for a view and a null list; the
+      // providers are given the view again, as at the start (CreateComponent).
+      Singleton<DataNodeManager>.GetInstance().ApplyToProviders(this, null);
     }
 
     public bool ShowSelectDatabaseDialog() {
@@ -996,12 +1092,12 @@ namespace Renlaza.Inventory {
           KeyValuePair<object, string> entry = list[index];
           if (entry.Key != null) {
             string term;
-            DataTypeKind kind = DataValue.GetKind(entry.Key.GetType());
-            if (kind == DataTypeKind.String) {
+            DataTypeKind kind = DataValue.A(entry.Key.GetType());
+            if (kind == DataTypeKind.StringType) {
               term = Resources.aS() + entry.Key.ToString() + Resources.@as();
             } else {
               DataValue value = new DataValue(entry.Key, kind);
-              if (DataTypeChecks.IsText(kind) && string.IsNullOrEmpty((string)value.Value)) {
+              if (QueryFactory.IsTextType(kind) && string.IsNullOrEmpty((string)value.Value)) {
                 term = Resources.aT();
               } else {
                 term = Resources.at() + value.ToString();
@@ -1010,10 +1106,10 @@ namespace Renlaza.Inventory {
             // The filter is capped near 500 characters. Once adding a term would pass that, the
             // user is told and the terms added so far are kept.
             if (filter != null && filter.Length + term.Length + 4 > 500) {
-              ServiceLocator<LayoutRow.ErrorReporter>.Current.Invoke(new MethodInvoker(() => {
+              Singleton<b.ErrorReporter>.GetInstance().InvokeOnUi(new MethodInvoker(() => {
                 MessageBox.Show(
-                    ResourceStrings.L10nGetText(Resources.au()),
-                    ResourceStrings.L10nGetText(Resources.aV()),
+                    ResourceStrings.FormatText(Resources.au()),
+                    ResourceStrings.FormatText(Resources.aV()),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Asterisk);
               }), new object[0]);
@@ -1033,8 +1129,8 @@ namespace Renlaza.Inventory {
         // The list box is disposed on every path, before the filter is applied and all views
         // refresh.
         listBox.Dispose();
-        column.Action = filter;
-        owner.CurrentDataNode.ResetTime();
+        column.SetLabel(filter);
+        owner.CurrentDataNode.Expand();
         owner.UpdateAllViews(owner.CurrentDataNode, 1);
       }
     }

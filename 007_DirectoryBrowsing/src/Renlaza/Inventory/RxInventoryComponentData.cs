@@ -4,22 +4,44 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using App.Bootstrap;
+using App.Catalog;
+using App.Filtering;
+using App.Import;
+using App.Storage.Xml;
 using b;
 using c;
-using C;
 using d;
-using D;
+using DataAccess;
 using DirectoryBrowsing;
-using e;
 using E;
-using f;
-using F;
-using G;
 using Microsoft.Win32;
+using Reporting;
 using Renlaza.FXWF;
 using Renlaza.Inventory.Native;
+using Sql;
+using ActionKind = App.Import.TreeIconKind;
+using CacheService = Reporting.ImageStore;
+using CancelledException = Reporting.StopRequestedException;
+using ConfigService = Reporting.NodeService;
+using ConnectionConfiguration = DataAccess.ConnectionSettings;
+using ConnectionStore = b.DataStore;
+using DatabaseCopier = DataAccess.DatabaseManager;
+using DataNodeManager = App.Bootstrap.TemplateProcessor;
+using DbConnection = DataAccess.DbSession;
+using IAction = App.Import.RuleNode;
+using IconProvider = Reporting.ImageStore;
+using IDataNode = App.Bootstrap.INode;
+using IRuleResult = App.Import.ItemHolder;
+using LicenseInfo = App.Import.LicenseException;
+using RequirementException = App.Bootstrap.SerializableException;
+using ResourceStrings = App.Bootstrap.AppBootstrap;
+using SchemaService = Expressions.StringLocalizer;
+using ServiceStatus = b.LicenseList;
+using UpdateRequiredException = App.Bootstrap.InvariantFormatException;
 
 namespace Renlaza.Inventory
 {
@@ -42,7 +64,7 @@ namespace Renlaza.Inventory
 			{
 				LicenseChecker deployeupdate = new LicenseChecker(Resources.UpdatePackageName());
 
-				if (ServiceLocator<global::b.ErrorReporter>.GetCurrent().ExecuteShow(e.Message, Resources.UpdateCaption(), MessageBoxType.YesNo, MessageBoxStyle.Warning, MessageBoxDefault.Button1) == MessageBoxResult.Yes)
+				if (Singleton<global::b.ErrorReporter>.GetInstance().ShowMessage(e.Message, Resources.UpdateCaption(), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 				{
 					if (deployeupdate.CheckForUpdateAvailable(typeof(ResourceStrings).Assembly))
 					{
@@ -50,33 +72,33 @@ namespace Renlaza.Inventory
 					}
 					else
 					{
-						ServiceLocator<global::b.ErrorReporter>.GetCurrent().ExecuteShow(ResourceStrings.GetLocalizedResourceString(Resources.NoNewerUpdate()), ResourceStrings.GetLocalizedResourceString(Resources.UpdateCaption()), MessageBoxType.Ok, MessageBoxStyle.Information);
+						Singleton<global::b.ErrorReporter>.GetInstance().ShowMessage(ResourceStrings.FormatText(Resources.NoNewerUpdate()), ResourceStrings.FormatText(Resources.UpdateCaption()), MessageBoxButtons.OK, MessageBoxIcon.Information);
 					}
 				}
 			}
 			catch (System.Net.WebException ex)
 			{
-				global::E.ErrorReporter.ShowError(ex, ResourceStrings.GetLocalizedResourceString(Resources.UpdateCaption()), null);
+				ErrorDialog.ShowErrorWithSource(ex, ResourceStrings.FormatText(Resources.UpdateCaption()), null);
 			}
 		}
 
 		private static void createRequiredSingletons()
 		{
-			ServiceLocator<SchemaService>.Initialize();
-			ServiceLocator<DatabaseSchema>.Initialize();
-			ServiceLocator<ConfigService>.Initialize();
-			ServiceLocator<CacheService>.Initialize();
+			Singleton<SchemaService>.GetInstance();
+			Singleton<MetadataSchema>.GetInstance();
+			Singleton<ConfigService>.GetInstance();
+			Singleton<CacheService>.GetInstance();
 		}
 
 		public static bool SelectDatabaseDialog()
 		{
 			ConnectionConfiguration connectionconfiguration =
-				(ConnectionConfiguration)ServiceLocator<ConnectionStore>.GetCurrent().GetAppSetting(Resources.DatabaseConfigurationKey(), typeof(ConnectionConfiguration));
+				(ConnectionConfiguration)Singleton<ConnectionStore>.GetInstance().GetSetting(StringTable.J(), typeof(ConnectionConfiguration));
 			// The configuration is read a second time to keep a separate object, so the copier and
 			// the rollbacks below can use the settings as they were before the dialog edited
 			// connectionconfiguration.
 			ConnectionConfiguration oldconnectionconfiguration =
-				(ConnectionConfiguration)ServiceLocator<ConnectionStore>.GetCurrent().GetAppSetting(Resources.DatabaseConfigurationKey(), typeof(ConnectionConfiguration));
+				(ConnectionConfiguration)Singleton<ConnectionStore>.GetInstance().GetSetting(StringTable.J(), typeof(ConnectionConfiguration));
 			ConnectionDialog dialog = new ConnectionDialog();
 			dialog.SetConnectionConfiguration(connectionconfiguration);
 			dialog.SetValidating(delegate(DbConnection dbConnection)
@@ -85,18 +107,18 @@ namespace Renlaza.Inventory
 				// software table exist; if either is missing the user is asked whether to create
 				// them.
 				if (
-					!dbConnection.DBInfo().Tables().Contains(
+					!dbConnection.TableMap.Tables.Contains(
 						Resources.AssetInfoTable())
 					||
-					!dbConnection.DBInfo().Tables().Contains(
+					!dbConnection.TableMap.Tables.Contains(
 						Resources.SoftwareTable())
 				)
 				{
 					DialogResult dr = MessageBox.Show(
-						ResourceStrings.GetLocalizedResourceString(
+						ResourceStrings.FormatText(
 							Resources.CreateDatabaseQuestion()
 							),
-						ResourceStrings.GetLocalizedResourceString(Resources.CreateDatabaseCaption()),
+						ResourceStrings.FormatText(Resources.CreateDatabaseCaption()),
 						MessageBoxButtons.YesNoCancel,
 						MessageBoxIcon.Question,
 						MessageBoxDefaultButton.Button1
@@ -109,7 +131,7 @@ namespace Renlaza.Inventory
 					{
 						ProgressDialog progress = new ProgressDialog(null);
 						progress.BackColor = SystemColors.Window;
-						Exception error = progress.ExecuteExtendedProgress
+						Exception error = progress.RunWithProgress
 							(
 								delegate
 								{
@@ -123,11 +145,11 @@ namespace Renlaza.Inventory
 												new DatabaseCopier(connectionconfiguration)
 										)
 										{
-											DatabaseSchema schema = DatabaseSchema.ForDatabase(dataProvider.DBInfo());
-											schema.GetDataOf(dataProvider.DBInfo());
-											DatabaseCopier.AdaptXdbStructure(dataProvider,
+											DatabaseSchema schema = dataProvider.Schema;
+											dataProvider.RefreshSchema();
+											DatabaseCopier.CopyTables(dataProvider,
 											                                 dataProviderNew,
-											                                 progress.WorkProgress());
+											                                 progress.GetProgressScope());
 										}
 									}
 								}
@@ -138,7 +160,7 @@ namespace Renlaza.Inventory
 							return false;
 						if (error != null)
 						{
-							global::E.ErrorReporter.ShowError(error, false, null);
+							ErrorDialog.ShowFatalError(error, false, null);
 							return false;
 						}
 					}
@@ -152,40 +174,40 @@ namespace Renlaza.Inventory
 				// The new configuration is stored before connecting, because the data provider and
 				// the schema are built from the stored setting; on any failure the old setting is
 				// put back.
-				ServiceLocator<ConnectionStore>.GetCurrent().SetAppSetting(Resources.DatabaseConfigurationKey(), connectionconfiguration);
+				Singleton<ConnectionStore>.GetInstance().SetSetting(StringTable.J(), connectionconfiguration);
 				try
 				{
-					using (ServiceLocator<global::b.ErrorReporter>.GetCurrent().WaitCursor())
+					using (Singleton<global::b.ErrorReporter>.GetInstance().CreateBusyCursor())
 					{
-						ResourceStrings.ConnectDataProvider();
-						ServiceLocator<DatabaseSchema>.Initialize();
+						Singleton<DatabaseManager>.GetInstance();
+						Singleton<MetadataSchema>.GetInstance();
 					}
 				}
 				catch (UpdateRequiredException e)
 				{
 					handleUpdateRequired(e);
-					ServiceLocator<ConnectionStore>.GetCurrent().SetAppSetting(Resources.DatabaseConfigurationKey(), oldconnectionconfiguration);
+					Singleton<ConnectionStore>.GetInstance().SetSetting(StringTable.J(), oldconnectionconfiguration);
 					return false;
 				}
 				catch (Exception e)
 				{
-					ServiceLocator<ConnectionStore>.GetCurrent().SetAppSetting(Resources.DatabaseConfigurationKey(), oldconnectionconfiguration);
-					ServiceLocator<global::b.ErrorReporter>.GetCurrent().ShowError(e, false);
+					Singleton<ConnectionStore>.GetInstance().SetSetting(StringTable.J(), oldconnectionconfiguration);
+					Singleton<global::b.ErrorReporter>.GetInstance().ShowErrorDetails(e, false);
 					try
 					{
 						// After a failed connect the provider is reset and the singletons are
 						// built again so the add-in goes on working with the old database.
-						ResourceStrings.ResetDataProvider();
+						ResourceStrings.RegisterServices();
 						createRequiredSingletons();
 						return false;
 					}
 					catch (Exception e2)
 					{
-						ServiceLocator<global::b.ErrorReporter>.GetCurrent().ShowError(e2, true);
+						Singleton<global::b.ErrorReporter>.GetInstance().ShowErrorDetails(e2, true);
 						return false;
 					}
 				}
-				ServiceLocator<ConnectionStore>.GetCurrent().SetAppSetting(Resources.DatabaseConfigurationKey(), connectionconfiguration);
+				Singleton<ConnectionStore>.GetInstance().SetSetting(StringTable.J(), connectionconfiguration);
 				return true;
 			}
 			return false;
@@ -195,22 +217,22 @@ namespace Renlaza.Inventory
 		{
 			// The console item handle of the root is saved across the reset, because the new root
 			// would otherwise not know its tree position and Refresh could not rebuild the tree.
-			object classdef = ServiceLocator<DataNodeManager>.GetCurrent().RootDataNode().GetValue(Resources.ConsoleItemTag());
-			ResourceStrings.ResetDataProvider();
+			object classdef = Singleton<DataNodeManager>.GetInstance().GetRoot().GetValue(Resources.ConsoleItemTag());
+			ResourceStrings.RegisterServices();
 			createRequiredSingletons();
-			ServiceLocator<DataNodeManager>.GetCurrent().RootDataNode().SetValue(Resources.ConsoleItemTag(), classdef);
-			rxInventoryComponent.Refresh(ServiceLocator<DataNodeManager>.GetCurrent().RootDataNode());
+			Singleton<DataNodeManager>.GetInstance().GetRoot().SetValue(Resources.ConsoleItemTag(), classdef);
+			rxInventoryComponent.Refresh(Singleton<DataNodeManager>.GetInstance().GetRoot());
 
-			LicenseInfo license = ServiceLocator<DataNodeManager>.GetCurrent().LicenseRestriction();
+			LicenseInfo license = Singleton<DataNodeManager>.GetInstance().GetOptions();
 			if (license != null)
 			{
 				// The licence message appears only when the store is not fully updated or when
 				// additional licensing settings exist.
-				if (!ServiceLocator<ConnectionStore>.GetCurrent().FullyUpdated() || ServiceLocator<ServiceStatus>.GetCurrent().AdditionalLicensingSettings().Count() > 0)
+				if (!Singleton<ConnectionStore>.GetInstance().FullyUpdated() || Singleton<ServiceStatus>.GetInstance().Count() > 0)
 					MessageBox.Show
 						(null,
-						 ResourceStrings.GetLocalizedResourceString(license.Message()),
-						 ResourceStrings.GetLocalizedResourceString(Resources.LicenseCaption()),
+						 ResourceStrings.FormatText(license.GetMessage()),
+						 ResourceStrings.FormatText(Resources.LicenseCaption()),
 						 MessageBoxButtons.OK,
 						 MessageBoxIcon.Exclamation,
 						 MessageBoxDefaultButton.Button1,
@@ -226,12 +248,13 @@ namespace Renlaza.Inventory
 			numberOfInstances++;
 			// With more than 8 bits of colour and XP theming active, icons are requested with a
 			// bit count of 8; otherwise -1 is passed on to GetIcon.
-			if (GuiAbstractionWF.GetColorResolution() > 8 && NativeInput.IsXpThemingActive())
+			if (GuiAbstractionWF.GetColorDepth() > 8 && NativeInput.IsXpThemingActive())
 				IconBitcount = 8;
 			else
 				IconBitcount = -1;
 			Application.EnableVisualStyles();
-			ResourceStrings.GetLocalizedResourceString(false);
+			ResourceStrings.RunWithMode(false);
+			GuiAbstractionWF.Register();
 
 			// check console requirements
 			try
@@ -243,9 +266,9 @@ namespace Renlaza.Inventory
 				// query is ignored so startup still goes on.
 				if (major == 2)
 				{
-					MessageBox.Show(ResourceStrings.GetLocalizedResourceString(
+					MessageBox.Show(ResourceStrings.FormatText(
 						"«Microsoft Management Console Version 3.0 is required! You can download it separately from Microsoft or install Windows XP SP3 resp. Windows 2003 Server SP2.»"),
-						ResourceStrings.GetLocalizedResourceString("«Requirements»"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+						ResourceStrings.FormatText("«Requirements»"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					Process.GetCurrentProcess().Kill();
 				}
 			}
@@ -257,7 +280,7 @@ namespace Renlaza.Inventory
 			// make sure the needed ie-classes are registered
 			fixIeRegistrations();
 
-			ServiceLocator<global::b.ErrorReporter>.GetCurrent().SetProgrammingErrorHandler(delegate(Exception e) { ServiceLocator<global::b.ErrorReporter>.GetCurrent().ShowError(e, true); });
+			Singleton<global::b.ErrorReporter>.GetInstance().SetUnhandledErrorHandler(delegate(Exception e) { Singleton<global::b.ErrorReporter>.GetInstance().ShowErrorDetails(e, true); });
 			ConnectionStore.Prepare();
 			Init = true;
 			scopeItemIconList = new List<string>();
@@ -276,7 +299,7 @@ namespace Renlaza.Inventory
 							splashWindow = new SplashForm(Resources.SplashLogo(), typeof(RxInventoryComponentData).Assembly, 500, -1, 1000);
 							Application.Run(splashWindow);
 						}
-						catch (Exception e) { global::E.ErrorReporter.ShowError(e, true, null); }
+						catch (Exception e) { ErrorDialog.ShowFatalError(e, true, null); }
 					});
 				thread.Start();
 
@@ -294,11 +317,11 @@ namespace Renlaza.Inventory
 					// A display duration of 0 hides the splash so the error box and the database
 					// dialog are not covered by it.
 					splashWindow.SetDisplayDuration(0);
-					global::E.ErrorReporter.ShowError(e, ResourceStrings.GetLocalizedResourceString("«rxInventory»"), null);
+					ErrorDialog.ShowErrorWithSource(e, ResourceStrings.FormatText("«rxInventory»"), null);
 					// After a failed connection the user may pick another database, and the
 					// singletons are built again against whatever the store now holds.
 					SelectDatabaseDialog();
-					ResourceStrings.ResetDataProvider();
+					ResourceStrings.RegisterServices();
 					createRequiredSingletons();
 				}
 				catch (UpdateRequiredException e)
@@ -311,22 +334,22 @@ namespace Renlaza.Inventory
 				}
 				catch (RequirementException e)
 				{
-					global::E.ErrorReporter.ShowError(e, ResourceStrings.GetLocalizedResourceString("«rxInventory»"), null);
+					ErrorDialog.ShowErrorWithSource(e, ResourceStrings.FormatText("«rxInventory»"), null);
 					Process.GetCurrentProcess().Kill();
 				}
 				catch (Exception e)
 				{
-					global::E.ErrorReporter.ShowError(e, true, null);
+					ErrorDialog.ShowFatalError(e, true, null);
 				}
-				LicenseInfo cln = ServiceLocator<DataNodeManager>.GetCurrent().LicenseRestriction();
+				LicenseInfo cln = Singleton<DataNodeManager>.GetInstance().GetOptions();
 				if (cln != null)
 				{
-					if (!ServiceLocator<ConnectionStore>.GetCurrent().FullyUpdated() || ServiceLocator<ServiceStatus>.GetCurrent().AdditionalLicensingSettings().Count() > 0)
+					if (!Singleton<ConnectionStore>.GetInstance().FullyUpdated() || Singleton<ServiceStatus>.GetInstance().Count() > 0)
 					{
 						splashWindow.SetDisplayDuration(0);
 						MessageBox.Show(null,
-						           ResourceStrings.GetLocalizedResourceString(cln.Message()),
-						           ResourceStrings.GetLocalizedResourceString("«License»"),
+						           ResourceStrings.FormatText(cln.GetMessage()),
+						           ResourceStrings.FormatText("«License»"),
 						           MessageBoxButtons.OK,
 						           MessageBoxIcon.Exclamation,
 						           MessageBoxDefaultButton.Button1,
@@ -348,7 +371,7 @@ namespace Renlaza.Inventory
 			catch (Exception e)
 			{
 				splashWindow.SetDisplayDuration(0);
-				global::E.ErrorReporter.ShowError(e, true, null);
+				ErrorDialog.ShowFatalError(e, true, null);
 			}
 		}
 
@@ -386,7 +409,7 @@ namespace Renlaza.Inventory
 							resultItem.Image = animationImageIndexList[animationImageIndex];
 							resultItem.SelectedImage = resultItem.Image;
 							resultItem.Item = ai.Key;
-							if (ai.Mode.BusyFlag)
+							if (ai.Mode.isSelected)
 							{
 								// alternate between its configured icon and busy icon
 								if (alternateAnimatedItem)
@@ -402,7 +425,7 @@ namespace Renlaza.Inventory
 						// and indexing it throws, which ends the thread through the catch below.
 						if (animationImageIndex == animationImageIndexList.Count) animationImageIndex = 0;
 					});
-					ResourceStrings.BusyInvoker(method);
+					Singleton<global::b.ErrorReporter>.GetInstance().InvokeOnUi(method);
 
 					Thread.Sleep(24);
 					// Blocks while the event is reset, which queryAnimatedItems does when no
@@ -419,20 +442,20 @@ namespace Renlaza.Inventory
 		internal void queryAnimatedItems()
 		{
 			lastQueryOfAnimatedItems = DateTime.Now;
-			animationRuleList = ServiceLocator<DataNodeManager>.GetCurrent().GetAnimationRules();
+			animationRuleList = Singleton<DataNodeManager>.GetInstance().GetProviderPairs();
 			// remove from list
 			foreach (ListViewPaintHook.HookEntry ai in new List<ListViewPaintHook.HookEntry>(ListViewPaintHook.Entries()))
 			{
 				bool found = false;
 				// Entries whose node has lost its console tag are detached without checking the
 				// rules.
-				if (ai.Mode.DataNode.GetValue(Resources.ConsoleItemTag()) != null)
+				if (ai.Mode.item.GetValue(Resources.ConsoleItemTag()) != null)
 				{
 					// Every matching rule is attached in turn, so when several rules match the
 					// last one wins.
-					foreach (ItemRuleDelegate<IDataNode, IRuleResult> rule in animationRuleList)
+					foreach (App.Storage.Xml.Converter<IDataNode, IRuleResult> rule in animationRuleList)
 					{
-						IRuleResult frameInterface = rule(ai.Mode.DataNode);
+						IRuleResult frameInterface = rule(ai.Mode.item);
 						if (frameInterface != null)
 						{
 							ListViewPaintHook.Attach(ai, frameInterface);
@@ -482,12 +505,12 @@ namespace Renlaza.Inventory
 			if ((ScopeDataItem.Style & 3) == 0)
 				return;
 
-			using (ServiceLocator<global::b.ErrorReporter>.GetCurrent().WaitCursor())
+			using (Singleton<global::b.ErrorReporter>.GetInstance().CreateBusyCursor())
 			{
 				RxInventoryComponent activecomp;
 				activecomp = GetActiveComponent();
 				if (activecomp != null)
-					activecomp.Console.SetStatusText(ResourceStrings.GetLocalizedResourceString(Resources.ReloadingNamespaceText()));
+					activecomp.Console.Configure(ResourceStrings.FormatText(Resources.ReloadingNamespaceText()));
 
 				uint child = 0;
 				uint previous_child = 0;
@@ -505,8 +528,8 @@ namespace Renlaza.Inventory
 				bool dataAdded = false;
 				try
 				{
-					List<NodeHandlePair<IDataNode, uint>> frameInterfaceList = new List<NodeHandlePair<IDataNode, uint>>(128);
-					using (IEnumerator<IDataNode> en = iface.GetChildren(false))
+					List<KeyValuePair<IDataNode, uint>> frameInterfaceList = new List<KeyValuePair<IDataNode, uint>>(128);
+					using (IEnumerator<IDataNode> en = iface.EnumerateDescendants(false))
 					{
 						bool wasDataNodeAvailable;
 						// The loop walks the data children and the existing console children side
@@ -519,11 +542,11 @@ namespace Renlaza.Inventory
 								IDataNode current = en.Current;
 
 								// DataNodes marked as orphaned are skipped
-								if (!ObjectChecks.IsNot(current.GetValue(Resources.OrphanedTag()), true))
+								if (!!Helpers.ToBoolean(current.GetValue(Resources.OrphanedTag())))
 									continue;
 								if (child != 0)
 								{
-									if (current.IsPresent())
+									if (current.IsLeaf())
 									{
 										if (current.GetValue(Resources.DisplayNameTag()) != null)
 										{
@@ -533,14 +556,14 @@ namespace Renlaza.Inventory
 
 											ScopeDataItem.Flags = MASK_UPDATE;
 											ScopeDataItem.Format = child;
-											ScopeDataItem.Order = ObjectChecks.IsTrue(current.GetValue(Resources.ChildrenTag())) ? 1 : 0;
+											ScopeDataItem.Order = Helpers.ToBoolean(current.GetValue(Resources.ChildrenTag())) ? 1 : 0;
 											ComObjectHandle itemHandle = ComObjectHandle.FromHandle((int)scMaskForExpand.Cookie);
-											string previousdisplayimage = DataNodeManager.CalculateDataImage(itemHandle.Target());
-											string displayimage = DataNodeManager.CalculateDataImage(current);
+											string previousdisplayimage = DataNodeManager.GetIconName(itemHandle.Target());
+											string displayimage = DataNodeManager.GetIconName(current);
 											// The console item's handle is moved from the old node
 											// to the new one, and the old node loses its tag so it
 											// is no longer treated as shown.
-											itemHandle.Target().RemoveValue(Resources.ConsoleItemTag());
+											itemHandle.Target().HasValue(Resources.ConsoleItemTag());
 											itemHandle.SetTarget(current);
 											ScopeDataItem.Cookie = scMaskForExpand.Cookie;
 											SetScopeItemImage(displayimage, ref ScopeDataItem);
@@ -565,7 +588,7 @@ namespace Renlaza.Inventory
 												consoleNameSpace.SetColumn(ref ScopeDataItem);
 											}
 
-											frameInterfaceList.Add(new NodeHandlePair<IDataNode, uint>(current, child));
+											frameInterfaceList.Add(new KeyValuePair<IDataNode, uint>(current, child));
 
 											// move to the next node
 											uint previous = child;
@@ -588,32 +611,32 @@ namespace Renlaza.Inventory
 									else
 									{
 										// a DataNode which is no longer present loses its console tag
-										current.RemoveValue(Resources.ConsoleItemTag());
+										current.HasValue(Resources.ConsoleItemTag());
 									}
 								}
 								else
 								{
 									// insert element after the last child
-									if (current.IsPresent())
+									if (current.IsLeaf())
 									{
 										if (current.GetValue(Resources.DisplayNameTag()) != null)
 										{
 											ScopeDataItem.Flags = MASK_INSERT;
 											ScopeDataItem.Format = hParent;
-											ScopeDataItem.Order = ObjectChecks.IsTrue(current.GetValue(Resources.ChildrenTag())) ? 1 : 0;
+											ScopeDataItem.Order = Helpers.ToBoolean(current.GetValue(Resources.ChildrenTag())) ? 1 : 0;
 											int itemCookie = ComObjectHandle.ToHandle(new ComObjectHandle(current));
 											ScopeDataItem.Cookie = (IntPtr)itemCookie;
 
-											SetScopeItemImage(DataNodeManager.CalculateDataImage(current), ref ScopeDataItem);
+											SetScopeItemImage(DataNodeManager.GetIconName(current), ref ScopeDataItem);
 											consoleNameSpace.GetColumn(ref ScopeDataItem);
-											frameInterfaceList.Add(new NodeHandlePair<IDataNode, uint>(current, ScopeDataItem.Reserved));
+											frameInterfaceList.Add(new KeyValuePair<IDataNode, uint>(current, ScopeDataItem.Reserved));
 											dataAdded = true;
 										}
 									}
 									else
 									{
 										// a DataNode which is no longer present loses its console tag
-										current.RemoveValue(Resources.ConsoleItemTag());
+										current.HasValue(Resources.ConsoleItemTag());
 									}
 								}
 							}
@@ -645,9 +668,9 @@ namespace Renlaza.Inventory
 					}
 					// associate DataNode with its new ID in the console
 					// this is done after all the namespace-rebuilding is finished
-					foreach (NodeHandlePair<IDataNode, uint> cd in frameInterfaceList)
+					foreach (KeyValuePair<IDataNode, uint> cd in frameInterfaceList)
 					{
-						cd.First().SetValue(Resources.ConsoleItemTag(), cd.Second());
+						cd.Key.SetValue(Resources.ConsoleItemTag(), cd.Value);
 					}
 					// Animated items are queried again only when no items were added and the
 					// animation thread exists.
@@ -657,7 +680,7 @@ namespace Renlaza.Inventory
 				finally
 				{
 					if (activecomp != null)
-						activecomp.Console.SetStatusText(Resources.EmptyStatusText());
+						activecomp.Console.Configure(Resources.EmptyStatusText());
 				}
 			}
 		}
@@ -674,7 +697,7 @@ namespace Renlaza.Inventory
 			while (child != 0)
 			{
 				IDataNode current = ComObjectHandle.FromHandle(coObject).Target();
-				current.RemoveValue(Resources.ConsoleItemTag());
+				current.HasValue(Resources.ConsoleItemTag());
 				ComObjectHandle.ReleaseHandle(coObject);
 				recursivelyReleaseDataNodeContainers(child);
 				consoleNameSpace.EnumColumns(child, ref child, ref coObject);
@@ -765,16 +788,16 @@ namespace Renlaza.Inventory
 
 		public void QueryDataObject(int cookie, uint type, out ContainerBrowser.IDataTransfer ppDataObject)
 		{
-			if (ServiceLocator<DataNodeManager>.GetCurrent() == null)
+			if (Singleton<DataNodeManager>.GetInstance() == null)
 			{
-				MessageBox.Show(ResourceStrings.GetLocalizedResourceString(Resources.NoDataModelMessage()), ResourceStrings.GetLocalizedResourceString(Resources.ErrorCaption()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(ResourceStrings.FormatText(Resources.NoDataModelMessage()), ResourceStrings.FormatText(Resources.ErrorCaption()), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				throw new Exception();
 			}
 			// A cookie of 0 stands for the root node; other cookies are ComObjectHandle handles
 			// made during insertion.
 			if (cookie == 0)
 			{
-				ppDataObject = new RxInventoryDataObject(ServiceLocator<DataNodeManager>.GetCurrent().RootDataNode(), GetActiveComponent());
+				ppDataObject = new RxInventoryDataObject(Singleton<DataNodeManager>.GetInstance().GetRoot(), GetActiveComponent());
 				return;
 			}
 			ppDataObject = new RxInventoryDataObject(ComObjectHandle.FromHandle(cookie).Target(), GetActiveComponent());
@@ -789,10 +812,10 @@ namespace Renlaza.Inventory
 			{
 				// The field is copied to a local because the animation thread may replace the list
 				// between the null check and the loop.
-				IList<ItemRuleDelegate<IDataNode, IRuleResult>> localAnimationRuleList = animationRuleList;
+				IList<App.Storage.Xml.Converter<IDataNode, IRuleResult>> localAnimationRuleList = animationRuleList;
 				if (localAnimationRuleList != null)
 				{
-					foreach (ItemRuleDelegate<IDataNode, IRuleResult> rule in localAnimationRuleList)
+					foreach (App.Storage.Xml.Converter<IDataNode, IRuleResult> rule in localAnimationRuleList)
 					{
 						IRuleResult frameInterface = rule(activeIFace);
 						if (frameInterface != null)
@@ -805,7 +828,7 @@ namespace Renlaza.Inventory
 					}
 				}
 			}
-			string formattedElement = DataNodeManager.CalculateDataAttribute(activeIFace, Resources.ListingTextAttribute());
+			string formattedElement = DataNodeManager.FormatValue(activeIFace.GetValue(Resources.ListingTextAttribute()), null);
 			if (formattedElement != null)
 			{
 				// The caller receives CoTaskMem memory; nothing here frees it.
@@ -911,20 +934,20 @@ namespace Renlaza.Inventory
 			ActionKind cfa = builtinAction;
 			switch (cfa)
 			{
-				case ActionKind.Redo:
+				case ActionKind.Script:
 					return ContainerBrowser.CommandCodes.Redo;
-				case ActionKind.Base:
+				case ActionKind.Database:
 					return ContainerBrowser.CommandCodes.Base;
-				case ActionKind.Close:
+				case ActionKind.Group:
 					return ContainerBrowser.CommandCodes.Close;
-				case ActionKind.Rename:
+				case ActionKind.User:
 					// Rename maps to the console's Undo code.
 					return ContainerBrowser.CommandCodes.Undo;
-				case ActionKind.Open:
+				case ActionKind.Computer:
 					return ContainerBrowser.CommandCodes.Open;
-				case ActionKind.Copy:
+				case ActionKind.Unknown:
 					return ContainerBrowser.CommandCodes.Copy;
-				case ActionKind.Save:
+				case ActionKind.Device:
 					return ContainerBrowser.CommandCodes.Save;
 				default:
 					return ContainerBrowser.CommandCodes.Nothing;
@@ -934,7 +957,7 @@ namespace Renlaza.Inventory
 		internal int GetCommandIdByAction(IAction action)
 		{
 			// format the action into an unique string
-			var actionInfo = action.OwnerDataNode().GetBackendFingerPrint() + Resources.ActionKeySeparator() + action.ActionName();
+			var actionInfo = action.Items()[0].GetValue(Resources.FingerprintTag()) + Resources.ActionKeySeparator() + action.Name();
 			// try to get id for the action
 			int id;
 			if (!actionToCommandIdMap.TryGetValue(actionInfo, out id))
@@ -957,7 +980,7 @@ namespace Renlaza.Inventory
 		private DateTime lastQueryOfAnimatedItems;
 		private ManualResetEvent animationThreadRunEvent = new ManualResetEvent(true);
 		private bool leaveAnimationThread;
-		private IList<ItemRuleDelegate<IDataNode, IRuleResult>> animationRuleList;
+		private IList<App.Storage.Xml.Converter<IDataNode, IRuleResult>> animationRuleList;
 
 		internal int SetScopeItemImage(string displayimage, ref ContainerBrowser.ColumnInfo ScopeDataItem)
 		{
@@ -984,7 +1007,7 @@ namespace Renlaza.Inventory
 			int iconindex = iconlist.IndexOf(displayimage) + 1;	// indexOf returns -1 on notfound
 			if (iconindex == 0)
 			{
-				Icon icon = ServiceLocator<IconProvider>.GetCurrent().GetIcon(displayimage).GetIcon(size, size, IconBitcount);
+				Icon icon = Singleton<IconProvider>.GetInstance().GetImage(displayimage).ToIconFrame(size, size, IconBitcount);
 				if (icon != null)
 				{
 					iconlist.Add(displayimage);
@@ -1023,7 +1046,7 @@ namespace Renlaza.Inventory
 				NativeHandles.SetMainWindow(hwnd);
 				NativeWindow parentWindow = new NativeWindow();
 				parentWindow.AssignHandle(hwnd);
-				((GuiAbstractionWF)ServiceLocator<global::b.ErrorReporter>.GetCurrent()).SetDefaultParentWindow(parentWindow);	// used for msgbox etc
+				((GuiAbstractionWF)Singleton<global::b.ErrorReporter>.GetInstance()).Owner = parentWindow;	// used for msgbox etc
 
 				// the splash-screen window sometimes appears in the back of the main-window
 				NativeInput.SafeSetForegroundWindow(hwnd);
@@ -1031,7 +1054,7 @@ namespace Renlaza.Inventory
 			}
 			catch (Exception e)
 			{
-				global::E.ErrorReporter.ShowError(e, true, null);
+				ErrorDialog.ShowFatalError(e, true, null);
 			}
 		}
 
@@ -1054,7 +1077,7 @@ namespace Renlaza.Inventory
 					// skipped, so the list may hold fewer than 31.
 					for (int frame = 1; frame < 32; frame++)
 					{
-						Icon scripticon = ServiceLocator<IconProvider>.GetCurrent().GetIcon(String.Format(Resources.BusyIconFormat(), frame)).GetIcon(16, 16, IconBitcount);
+						Icon scripticon = Singleton<IconProvider>.GetInstance().GetImage(String.Format(Resources.BusyIconFormat(), frame)).ToIconFrame(16, 16, IconBitcount);
 						int iconindex = NativeInput.PutImageFor(monitorimage, -1, scripticon.Handle.ToInt32());
 						if (0 < iconindex)
 							animationImageIndexList.Add(iconindex);
@@ -1065,15 +1088,15 @@ namespace Renlaza.Inventory
 					// load animated stuff only after the mmc window is running
 					ThreadPool.QueueUserWorkItem( delegate
 						{
-							ServiceLocator<global::b.ErrorReporter>.GetCurrent().InvokeAction(new MethodInvoker(() =>
-								ServiceLocator<DataNodeManager>.GetCurrent().LoadFromCommandLine(component, Environment.GetCommandLineArgs())
+							Singleton<global::b.ErrorReporter>.GetInstance().InvokeOnUi(new MethodInvoker(() =>
+								Singleton<DataNodeManager>.GetInstance().ApplyToProviders(component, Environment.GetCommandLineArgs())
 								));
 						});
 				}
 			}
 			catch (Exception e)
 			{
-				global::E.ErrorReporter.ShowError(e, true, null);
+				ErrorDialog.ShowFatalError(e, true, null);
 			}
 		}
 
@@ -1090,16 +1113,16 @@ namespace Renlaza.Inventory
 				{
 					case ContainerBrowser.ControlCommands.Item11:
 						IDataNode iface = activeDataNode;
-						if (iface.Expanded() == null)
+						if (iface.Icon() == null)
 						{
-							iface.SetExpanded(false);
+							iface.IsValid(false);
 						}
 						// The scope item handle given in param is stored as the node's console
 						// tag, which RefreshNameSpace needs before it can enumerate.
 						iface.SetValue(Resources.ConsoleItemTag(), (uint)(int)param);
 						try
 						{
-							if (activeDataNode == activeDataNode.Root())
+							if (activeDataNode == activeDataNode.Parent())
 							{
 								ContainerBrowser.ColumnInfo tviit = new ContainerBrowser.ColumnInfo();
 								tviit.Reserved = (uint)(int)param;
@@ -1114,11 +1137,11 @@ namespace Renlaza.Inventory
 						{
 							if (typeof(System.Data.Common.DbException).IsAssignableFrom(e.GetType()))
 							{
-								ServiceLocator<global::b.ErrorReporter>.GetCurrent().ShowError(e, (string)null);
+								Singleton<global::b.ErrorReporter>.GetInstance().ShowError(e, (string)null);
 							}
 							else
 							{
-								ServiceLocator<global::b.ErrorReporter>.GetCurrent().ShowError(e, false);
+								Singleton<global::b.ErrorReporter>.GetInstance().ShowErrorDetails(e, false);
 							}
 						}
 						break;
@@ -1127,14 +1150,14 @@ namespace Renlaza.Inventory
 					case ContainerBrowser.ControlCommands.Item9:
 						// Throws if no component is active, because GetActiveComponent then
 						// returns null; the outer catch reports it.
-						foreach (IAction frameAction in ServiceLocator<DataNodeManager>.GetCurrent().GetFrameActionsFor(activeDataNode, (activeDataNode == GetActiveComponent().CurrentDataNode)))
+						foreach (IAction frameAction in Singleton<DataNodeManager>.GetInstance().ResolveNode(activeDataNode, (activeDataNode == GetActiveComponent().CurrentDataNode)))
 						{
-							if (frameAction.BuiltinAction() == ActionKind.Close)
+							if (frameAction.Flags() == ActionKind.Group)
 							{
 								RxInventoryComponent rxItem = GetActiveComponent();
 								if (rxItem == null)
 									break;
-								frameAction.ReplaceCommand(rxItem);
+								frameAction.Evaluate(rxItem);
 								break;
 							}
 						}
@@ -1146,7 +1169,7 @@ namespace Renlaza.Inventory
 			}
 			catch (Exception e)
 			{
-				ServiceLocator<global::b.ErrorReporter>.GetCurrent().ShowError(e, typeof(System.Data.Common.DbException).IsAssignableFrom(e.GetType()));
+				Singleton<global::b.ErrorReporter>.GetInstance().ShowErrorDetails(e, typeof(System.Data.Common.DbException).IsAssignableFrom(e.GetType()));
 			}
 			return 0;
 		}
@@ -1160,15 +1183,15 @@ namespace Renlaza.Inventory
 				return 1;
 			}
 
-			IList<IAction> linklist = ServiceLocator<DataNodeManager>.GetCurrent().GetFrameActionsFor(iface, (iface == GetActiveComponent().CurrentDataNode));
+			IList<IAction> linklist = Singleton<DataNodeManager>.GetInstance().ResolveNode(iface, (iface == GetActiveComponent().CurrentDataNode));
 			foreach (IAction fa in linklist)
 			{
-				if (fa.BuiltinAction() == ActionKind.Rename)
+				if (fa.Flags() == ActionKind.User)
 				{
 					RxInventoryComponent rc = GetActiveComponent();
 					if (rc != null)
 					{
-						fa.ActionProperties()[0].SetValue(Resources.NameAttribute(), newnodename);
+						fa.Items()[0].SetValue(Resources.NameAttribute(), newnodename);
 						// prevent deleting of a dataNode on rename
 						if (newnodename == Resources.DeleteCommand())
 						{
@@ -1176,7 +1199,7 @@ namespace Renlaza.Inventory
 								Resources.RenameToDeleteCommandMessage()
 								);
 						}
-						fa.ReplaceCommand(rc);
+						fa.Evaluate(rc);
 					}
 				}
 			}
@@ -1197,12 +1220,15 @@ namespace Renlaza.Inventory
 		{
 			// Each instance releases the image list; only the last one stops the thread and
 			// disposes the provider.
-			Marshal.ReleaseComObject(scopeItemImageList);
+			// (A console written in managed code hands out a managed image list, which
+			// ReleaseComObject refuses.)
+			if (scopeItemImageList != null && Marshal.IsComObject(scopeItemImageList))
+				Marshal.ReleaseComObject(scopeItemImageList);
 			numberOfInstances--;
 			if (numberOfInstances == 0)
 			{
 				leaveAnimationThread = true;
-				ResourceStrings.DisposeDataProvider();
+				ResourceStrings.ShutdownServices();
 				// if the animationThread is waiting release it so it can leave now
 				animationThreadRunEvent.Set();
 				// Joins the worker only after the flag is set and the event released, otherwise
@@ -1222,7 +1248,7 @@ namespace Renlaza.Inventory
 			}
 			if (dataObject == null)
 			{
-				dataNode = ServiceLocator<DataNodeManager>.GetCurrent().RootDataNode();
+				dataNode = Singleton<DataNodeManager>.GetInstance().GetRoot();
 				return false;
 			}
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Reflection;
 using DirectoryBrowsing;
+using IDataNode = App.Bootstrap.INode;
 
 namespace Renlaza.Inventory
 {
@@ -52,15 +53,15 @@ namespace Renlaza.Inventory
 
 		public static byte[] ClassidArray {get; set;}
 
-		public RxInventoryDataObject(e.IDataNode dataNode, RxInventoryComponent component)
+		public RxInventoryDataObject(IDataNode dataNode, RxInventoryComponent component)
 		{
 			DataNode = dataNode;
 			Component = component;
 		}
 
-		public e.IDataNode DataNode { get; private set; }
+		public IDataNode DataNode { get; private set; }
 		public RxInventoryComponent Component { get; private set; }
-		public IList<e.IDataNode> MultiSelectedNodes { get; set; } 
+		public IList<IDataNode> MultiSelectedNodes { get; set; } 
 
 		public int GetData(ref ContainerBrowser.DataDescriptor pFormatEtc, ref ContainerBrowser.FormatDescriptor b)
 		{
@@ -145,12 +146,12 @@ namespace Renlaza.Inventory
 				{
 					if (Component != null)
 					{
-						IList<e.IDataNode> multiNodes;
+						IList<IDataNode> multiNodes;
 						if (MultiSelectedNodes == null)
 						{
 							// A single selection is treated as a one-element list so the loop
 							// below and the copy handle both cases alike.
-							multiNodes = new List<e.IDataNode> {DataNode};
+							multiNodes = new List<IDataNode> {DataNode};
 						}
 						else
 						{
@@ -159,9 +160,9 @@ namespace Renlaza.Inventory
 
 						bool hasExtension = false;
 
-						foreach (e.IDataNode multiNode in multiNodes)
+						foreach (IDataNode multiNode in multiNodes)
 						{
-							if (multiNode.B())
+							if (multiNode.GetValue("default-view-extension") != null)
 							{
 								hasExtension = true;
 							}
