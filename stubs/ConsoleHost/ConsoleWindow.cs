@@ -32,6 +32,7 @@ namespace ConsoleHost
 		private readonly StatusStrip statusStrip = new StatusStrip();
 		private readonly ToolStripStatusLabel status = new ToolStripStatusLabel();
 		private readonly List<ToolbarHost> toolbars = new List<ToolbarHost>();
+		private readonly SplitContainer split = new SplitContainer();
 
 		public ConsoleServices Services { get; private set; }
 		public RxInventoryComponentData Data { get; private set; }
@@ -67,9 +68,7 @@ namespace ConsoleHost
 			ControlPane.Visible = false;
 			descriptionBar.Dock = DockStyle.Top;
 			descriptionBar.Height = 20;
-			SplitContainer split = new SplitContainer();
 			split.Dock = DockStyle.Fill;
-			split.SplitterDistance = 280;
 			split.Panel1.Controls.Add(ScopeTree);
 			split.Panel2.Controls.Add(ResultList);
 			split.Panel2.Controls.Add(ControlPane);
@@ -475,6 +474,12 @@ namespace ConsoleHost
 			{
 				Release(dataObject);
 			}
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			split.SplitterDistance = 280;
 		}
 
 		protected override void OnFormClosed(FormClosedEventArgs e)

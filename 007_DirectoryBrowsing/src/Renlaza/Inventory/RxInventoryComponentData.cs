@@ -542,7 +542,7 @@ namespace Renlaza.Inventory
 								IDataNode current = en.Current;
 
 								// DataNodes marked as orphaned are skipped
-								if (!!Helpers.ToBoolean(current.GetValue(Resources.OrphanedTag())))
+								if (Helpers.ToBoolean(current.GetValue(Resources.OrphanedTag())))
 									continue;
 								if (child != 0)
 								{
