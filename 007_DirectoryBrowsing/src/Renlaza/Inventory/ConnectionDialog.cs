@@ -32,9 +32,11 @@ namespace Renlaza.Inventory
 			MinimizeBox = false;
 			MaximizeBox = false;
 			provider.DropDownStyle = ComboBoxStyle.DropDownList;
-			provider.DataSource = Enum.GetValues(typeof(DatabaseProvider));
+			foreach (object value in Enum.GetValues(typeof(DatabaseProvider)))
+				provider.Items.Add(value);
 			dialect.DropDownStyle = ComboBoxStyle.DropDownList;
-			dialect.DataSource = Enum.GetValues(typeof(ProviderKind));
+			foreach (object value in Enum.GetValues(typeof(ProviderKind)))
+				dialect.Items.Add(value);
 			password.UseSystemPasswordChar = true;
 			integratedSecurity.Text = nameof(ConnectionSettings.IntegratedSecurity);
 			TableLayoutPanel layout = new TableLayoutPanel();
