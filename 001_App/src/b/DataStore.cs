@@ -239,6 +239,25 @@ namespace b
         }
 
         /// <summary>
+        /// Makes sure the store's folder exists before the program reads or writes its settings
+        /// (the snap-in calls it ConnectionStore.Prepare at its start).
+        /// </summary>
+        public static void Prepare()
+        {
+            Directory.CreateDirectory(Singleton<DataStore>.GetInstance().directory);
+        }
+
+        /// <summary>
+        /// Whether the program's installation is known to be fully updated. No record of a
+        /// completed update is kept, so it never is, and the snap-in's licence notice shows
+        /// whenever a restriction applies.
+        /// </summary>
+        public bool FullyUpdated()
+        {
+            return false;
+        }
+
+        /// <summary>
         /// True when the program runs without an interactive user, as a service does.
         /// </summary>
         public bool IsSystemMode()
