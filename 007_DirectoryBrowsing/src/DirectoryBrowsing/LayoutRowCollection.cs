@@ -1,5 +1,7 @@
 namespace DirectoryBrowsing {
     using ComponentFactory.Krypton.Toolkit;
+    using LayoutRow = DirectoryBrowsing.SectionPanel;
+    using TablePanel = App.Filtering.BufferedTableLayoutPanel;
     using System.Collections.ObjectModel;
     using System.Drawing;
     using System.Windows.Forms;
@@ -11,7 +13,7 @@ namespace DirectoryBrowsing {
     /// </summary>
     public class LayoutRowCollection : Collection<LayoutRow> {
         
-        private e.TablePanel tablePanel;
+        private TablePanel tablePanel;
         
         internal LayoutRowCollection() {
         }
@@ -34,7 +36,7 @@ namespace DirectoryBrowsing {
                 this.tablePanel.RowCount = this.tablePanel.Controls.Count;
             }
             else {
-                this.tablePanel = new e.TablePanel();
+                this.tablePanel = new TablePanel();
                 this.tablePanel.SuspendLayout();
                 this.tablePanel.BackColor = Color.Transparent;
                 this.tablePanel.AutoSize = true;
@@ -50,11 +52,11 @@ namespace DirectoryBrowsing {
                             && (index < previous.Count))) {
                     // Rows that have a counterpart take over its existing control. Only the extra
                     // rows create a control and add a new table row.
-                    row.A(previous[index]);
+                    row.Build(previous[index]);
                 }
                 else {
-                    row.A(null);
-                    this.tablePanel.Controls.Add(row.A(), 0, index);
+                    row.Build(null);
+                    this.tablePanel.Controls.Add(row.GetPanel(), 0, index);
                     this.tablePanel.RowCount = this.tablePanel.Controls.Count;
                     this.tablePanel.RowStyles.Add(new RowStyle());
                 }
@@ -67,8 +69,8 @@ namespace DirectoryBrowsing {
         protected override void InsertItem(int index, LayoutRow item) {
             // Rows that have no control yet are kept in the list only. Their control is added
             // during SyncLayout.
-            if ((item.A() != null)) {
-                this.tablePanel.Controls.Add(item.A(), 0, index);
+            if ((item.GetPanel() != null)) {
+                this.tablePanel.Controls.Add(item.GetPanel(), 0, index);
                 this.tablePanel.RowCount = this.tablePanel.Controls.Count;
                 this.tablePanel.RowStyles.Add(new RowStyle());
             }
@@ -77,7 +79,7 @@ namespace DirectoryBrowsing {
         
         protected override void RemoveItem(int index) {
             LayoutRow item = base[index];
-            if ((item.A() != null)) {
+            if ((item.GetPanel() != null)) {
                 this.tablePanel.Controls.RemoveAt(index);
                 this.tablePanel.RowCount = this.tablePanel.Controls.Count;
                 this.tablePanel.RowStyles.RemoveAt(index);
@@ -89,8 +91,8 @@ namespace DirectoryBrowsing {
             foreach (LayoutRow item in this) {
                 // Finds the row by control identity rather than list index, because a row without
                 // a control has no table slot and would shift the indices.
-                int position = this.tablePanel.Controls.IndexOf(item.A());
-                if (((item.A() != null) 
+                int position = this.tablePanel.Controls.IndexOf(item.GetPanel());
+                if (((item.GetPanel() != null) 
                             && (position > -1))) {
                     this.tablePanel.Controls.RemoveAt(position);
                     this.tablePanel.RowCount = this.tablePanel.Controls.Count;

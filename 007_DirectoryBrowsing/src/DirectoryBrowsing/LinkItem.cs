@@ -1,5 +1,5 @@
 namespace DirectoryBrowsing {
-    using C;
+    using IconImage = Reporting.ImageSource;
     using ComponentFactory.Krypton.Toolkit;
     using E;
     using System;
@@ -86,7 +86,7 @@ namespace DirectoryBrowsing {
                 // gets one.
                 if (((label != null) 
                             && (label.Values.Image != null))) {
-                    label.Values.Image = value.a(16, 16);
+                    label.Values.Image = value.ToBitmap2(16, 16);
                 }
             }
         }

@@ -1,5 +1,5 @@
 namespace DirectoryBrowsing {
-    using C;
+    using TablePanel = App.Filtering.BufferedTableLayoutPanel;
     using ComponentFactory.Krypton.Toolkit;
     using E;
     using System.Collections.ObjectModel;
@@ -14,7 +14,7 @@ namespace DirectoryBrowsing {
     /// </summary>
     public class LinkItemCollection : Collection<LinkItem> {
         
-        private e.TablePanel hostPanel;
+        private TablePanel hostPanel;
         
         internal LinkItemCollection() {
         }
@@ -40,7 +40,7 @@ namespace DirectoryBrowsing {
                 }
             }
             else {
-                this.hostPanel = new e.TablePanel();
+                this.hostPanel = new TablePanel();
                 this.hostPanel.SuspendLayout();
                 this.hostPanel.BackColor = Color.Transparent;
                 this.hostPanel.AutoSize = true;

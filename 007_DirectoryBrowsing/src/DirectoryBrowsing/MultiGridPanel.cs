@@ -1,4 +1,4 @@
-namespace DirectoryBrowsing;
+namespace DirectoryBrowsing {
 
 using System;
 using System.Collections.Generic;
@@ -416,4 +416,5 @@ public class MultiGridPanel : UserControl
     }
 
     public delegate object ValueFactory<T>(T value);
+}
 }

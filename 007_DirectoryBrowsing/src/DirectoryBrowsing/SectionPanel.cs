@@ -1,9 +1,9 @@
-namespace DirectoryBrowsing;
+namespace DirectoryBrowsing {
 
 using System.Drawing;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
-using e;
+using TablePanel = App.Filtering.BufferedTableLayoutPanel;
 
 /// <summary>
 /// One titled block of links. Its controls are created on the first Build, or taken over from the
@@ -90,4 +90,5 @@ public class SectionPanel
         SetTitle(title);
         panel.ResumeLayout();
     }
+}
 }
