@@ -4,6 +4,8 @@
 /// </summary>
 internal partial class Resources
 {
+    public static string A() { return "A"; }
+    public static string a() { return "a"; }
     public static string AboutValue() { return "AboutValue"; }
     public static string ActionKeySeparator() { return "ActionKeySeparator"; }
     public static string AlternateProtocolOpenCommand() { return "AlternateProtocolOpenCommand"; }
@@ -25,9 +27,12 @@ internal partial class Resources
     public static string DelegateExecuteValueName() { return "DelegateExecuteValueName"; }
     public static string DeleteCommand() { return "DeleteCommand"; }
     public static string DisplayNameTag() { return "DisplayNameTag"; }
+    public static string E() { return "E"; }
+    public static string e() { return "e"; }
     public static string EmptyStatusText() { return "EmptyStatusText"; }
     public static string ErrorCaption() { return "ErrorCaption"; }
     public static string ExternalErrorKey() { return "ExternalErrorKey"; }
+    public static string F() { return "F"; }
     public static string FingerprintTag() { return "FingerprintTag"; }
     public static string GuidPrefix() { return "GuidPrefix"; }
     public static string GuidSuffix() { return "GuidSuffix"; }

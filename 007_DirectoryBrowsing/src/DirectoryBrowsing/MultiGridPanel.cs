@@ -7,9 +7,15 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
-using c;
-using e;
-using F;
+using App.Import;
+using Sql;
+using ActionKind = App.Import.TreeIconKind;
+using DataNodeManager = App.Bootstrap.TemplateProcessor;
+using GridContext = App.Import.ITreeView;
+using IAction = App.Import.RuleNode;
+using IActionGroup = App.Import.GroupNode;
+using IActionNode = App.Import.LabelHolder;
+using IDataNode = App.Bootstrap.INode;
 
 /// <summary>
 /// Hosts several ObjectGridView grids, keeps a selection in only one of them, and rebuilds a task
@@ -159,8 +165,8 @@ public class MultiGridPanel : UserControl
         ObjectGridView group = (ObjectGridView)sender;
         // Reloads the parent before the grid's own source, then has the host select the panel's
         // current item again.
-        group.DataSource.GetParent().Reload();
-        group.DataSource.Reload();
+        group.DataSource.Parent().Collapse();
+        group.DataSource.Collapse();
         GetHost().Select(SelectedItem);
     }
 
@@ -199,18 +205,18 @@ public class MultiGridPanel : UserControl
 
     private LinkItem CreateLink(IAction action)
     {
-        LinkItem link = new LinkItem(action.GetText(), new LinkItem.LinkActivatedHandler(delegate(object sender, EventArgs args)
+        LinkItem link = new LinkItem(((IActionNode)action).GetText(), new LinkItem.LinkActivatedHandler(delegate(object sender, EventArgs args)
         {
             // Actions whose id starts with this prefix are not executed; they start an edit
             // instead. They need at least one target, because element 0 is read.
-            if (action.GetId().StartsWith(Resources.StringValue01()))
+            if (action.Name().StartsWith(Resources.StringValue01()))
             {
                 // If the target is the panel's current item, the rename goes through the host.
                 // Otherwise the first grid with a selection edits its row, and if no grid has a
                 // selection nothing happens.
-                if (action.GetTargets()[0] == SelectedItem)
+                if (action.Items()[0] == SelectedItem)
                 {
-                    GetHost().Select(action.GetTargets()[0]);
+                    GetHost().Select(action.Items()[0]);
                     GetHost().PutInRenameMode();
                     return;
                 }
@@ -225,13 +231,13 @@ public class MultiGridPanel : UserControl
             }
             else
             {
-                action.Execute(GetHost());
+                action.Evaluate(GetHost());
             }
         }));
-        link.Icon = action.GetIcon();
-        link.ToolTipText = action.GetToolTip();
+        link.Icon = action.Condition();
+        link.ToolTipText = action.Filter();
         // If bit 1 of the flags is clear, the link is shown but disabled.
-        if (((int)action.GetFlags() & 1) == 0)
+        if (((int)action.Evaluator() & 1) == 0)
         {
             link.Enabled = false;
         }
@@ -247,18 +253,18 @@ public class MultiGridPanel : UserControl
     {
         SectionPanel generalSection = null;
         int depth = 0;
-        for (IActionGroup parent = group; parent.GetParent() != null; parent = parent.GetParent())
+        for (IActionGroup parent = group; parent.Parent() != null; parent = parent.Parent())
         {
             depth++;
         }
 
-        foreach (IActionNode node in group.GetChildren())
+        foreach (IActionNode node in group.GetText())
         {
             IActionGroup subGroup = node as IActionGroup;
             IAction action = node as IAction;
             // Internal, Hidden and Separator actions get no link. A node that is neither an action
             // nor a group is ignored.
-            if (action != null && action.GetKind() != ActionKind.Internal && action.GetKind() != ActionKind.Hidden && action.GetKind() != ActionKind.Separator)
+            if (action != null && action.Flags() != ActionKind.Internal && action.Flags() != ActionKind.Hidden && action.Flags() != ActionKind.Separator)
             {
                 LinkItem link = CreateLink(action);
                 if (depth == 0)
@@ -282,7 +288,7 @@ public class MultiGridPanel : UserControl
             {
                 if (depth == 0)
                 {
-                    SectionPanel childSection = new SectionPanel(subGroup.GetText());
+                    SectionPanel childSection = new SectionPanel(((IActionNode)subGroup).GetText());
                     AddActionRows(subGroup, flag, childSection, rows);
                     LinkItemCollection childLinks = childSection.GetChildren();
                     // Removes a trailing separator left by a nested subgroup.
@@ -315,7 +321,7 @@ public class MultiGridPanel : UserControl
 
     protected void BuildTree(IList<IDataNode> items, bool flag, LayoutRowCollection rows)
     {
-        IActionGroup root = ServiceLocator<DataNodeManager>.Get().GetActionTree(items, null, flag);
+        IActionGroup root = Singleton<DataNodeManager>.GetInstance().BuildGroup(items, null, flag);
         AddActionRows(root, flag, null, rows);
     }
 

@@ -1,5 +1,19 @@
 namespace DirectoryBrowsing {
-    using C;
+    using App.Bootstrap;
+    using App.Import;
+    using App.Storage.Xml;
+    using Sql;
+    using ActionKind = App.Import.TreeIconKind;
+    using DataNodeManager = App.Bootstrap.TemplateProcessor;
+    using GridBase = System.Windows.Forms.DataGridView;
+    using GridContext = App.Import.ITreeView;
+    using IAction = App.Import.RuleNode;
+    using IActionGroup = App.Import.GroupNode;
+    using IActionNode = App.Import.LabelHolder;
+    using IconImage = Reporting.ImageSource;
+    using IconProvider = Reporting.ImageStore;
+    using IDataNode = App.Bootstrap.INode;
+    using IRuleResult = App.Import.ItemHolder;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -9,7 +23,7 @@ namespace DirectoryBrowsing {
     using System.Windows.Forms;
     
     
-    public partial class ObjectGridView : e.GridBase {
+    public partial class ObjectGridView : GridBase {
         
         /// <summary>
         /// Drives the animated status icons. It ticks every 100 ms and is created only at run time,
@@ -17,11 +31,11 @@ namespace DirectoryBrowsing {
         /// </summary>
         private Timer animationTimer;
         
-        private b.RecordStateMap<e.IDataNode, F.IRuleResult> ruleResults;
+        private Dictionary<IDataNode, IRuleResult> ruleResults;
         
         private int animationFrame;
         
-        private e.IDataNode dataSource;
+        private IDataNode dataSource;
         
         /// <summary>
         /// Counts nested width-change notifications. Only the outermost call is passed to the base
@@ -30,7 +44,7 @@ namespace DirectoryBrowsing {
         private int columnWidthChangeDepth;
         
         public ObjectGridView() {
-            this.SelectedRecords = new List<e.IDataNode>();
+            this.SelectedRecords = new List<IDataNode>();
         }
         
         public event CellValueProvider CellValueSupplied;
@@ -43,7 +57,7 @@ namespace DirectoryBrowsing {
         /// Sets RowCount to the record count because the grid runs in virtual mode, and reads cell
         /// values on demand through OnCellValueNeeded.
         /// </summary>
-        public e.IDataNode DataSource {
+        public IDataNode DataSource {
             get {
                 return this.dataSource;
             }
@@ -59,9 +73,9 @@ namespace DirectoryBrowsing {
             }
         }
         
-        public F.GridContext ActionContext { get; set; }
+        public GridContext ActionContext { get; set; }
         
-        public IList<e.IDataNode> SelectedRecords { get; private set; }
+        public IList<IDataNode> SelectedRecords { get; private set; }
         
         protected override void OnCreateControl() {
             base.OnCreateControl();
@@ -95,14 +109,14 @@ namespace DirectoryBrowsing {
         private void OnContextMenuOpening(object sender, System.ComponentModel.CancelEventArgs args) {
             ContextMenuStrip menu = ((ContextMenuStrip)(sender));
             menu.Items.Clear();
-            F.IActionGroup actions;
+            IActionGroup actions;
             if ((this.SelectedRecords.Count == 0)) {
-                actions = c.ServiceLocator<e.DataNodeManager>.a().A(this.DataSource, null, false);
+                actions = Singleton<DataNodeManager>.GetInstance().ResolveGroup(this.DataSource, null, false);
             }
             else {
-                actions = c.ServiceLocator<e.DataNodeManager>.a().a(this.SelectedRecords, null, false);
+                actions = Singleton<DataNodeManager>.GetInstance().BuildGroup(this.SelectedRecords, null, false);
             }
-            if ((actions.A().Count > 0)) {
+            if ((actions.GetText().Count > 0)) {
                 this.BuildMenuItems(actions, menu.Items, false);
                 args.Cancel = false;
             }
@@ -116,25 +130,25 @@ namespace DirectoryBrowsing {
         /// are flattened inline behind a separator. No separator is added at the very top or
         /// straight after another separator.
         /// </summary>
-        private void BuildMenuItems(F.IActionGroup group, ToolStripItemCollection items, bool isSubmenu) {
-            foreach (F.IActionNode node in group.A()) {
-                F.IAction action = (node as F.IAction);
-                F.IActionGroup subgroup = (node as F.IActionGroup);
+        private void BuildMenuItems(IActionGroup group, ToolStripItemCollection items, bool isSubmenu) {
+            foreach (IActionNode node in group.GetText()) {
+                IAction action = (node as IAction);
+                IActionGroup subgroup = (node as IActionGroup);
                 if ((action != null)) {
-                    string text = action.A();
+                    string text = ((IActionNode)action).GetText();
                     // Inside submenus an action's alternate label, when one is set, replaces its
                     // main text.
                     if ((isSubmenu 
-                                && (string.IsNullOrEmpty(action.B()) != true))) {
-                        text = action.B();
+                                && (string.IsNullOrEmpty(action.Path()) != true))) {
+                        text = action.Path();
                     }
                     EventHandler onClick = (clickSender, clickArgs) => {
                         // Rename-type actions are not run directly. Renaming the data source
                         // itself is routed through the context, and any other record is edited in
                         // place in the grid.
-                        if (action.a().StartsWith(Resources.a())) {
-                            if ((action.D()[0] == this.DataSource)) {
-                                this.ActionContext.Select(action.D()[0]);
+                        if (action.Name().StartsWith(Resources.a())) {
+                            if ((action.Items()[0] == this.DataSource)) {
+                                this.ActionContext.Select(action.Items()[0]);
                                 this.ActionContext.PutInRenameMode();
                             }
                             else {
@@ -142,25 +156,25 @@ namespace DirectoryBrowsing {
                             }
                         }
                         else {
-                            action.A(this.ActionContext);
+                            action.Evaluate(this.ActionContext);
                         }
                     };
                     ToolStripMenuItem menuItem = new ToolStripMenuItem(text, null, onClick);
-                    menuItem.Enabled = ((action.b() & F.ActionStates.Enabled) != F.ActionStates.None);
-                    if ((action.c() != null)) {
-                        menuItem.Image = action.c().A(16, 16, false);
+                    menuItem.Enabled = ((action.Evaluator() & NodeFlags.Exclusive) != NodeFlags.None);
+                    if ((action.Condition() != null)) {
+                        menuItem.Image = action.Condition().ToBitmap5(16, 16, false);
                     }
-                    menuItem.ToolTipText = action.C();
+                    menuItem.ToolTipText = action.Filter();
                     items.Add(menuItem);
                 }
                 else {
                     if ((subgroup != null)) {
-                        if (subgroup.a()) {
+                        if (!subgroup.IsExpanded()) {
                             if (((items.Count > 0) 
                                         && (items[(items.Count - 1)] is ToolStripSeparator != true))) {
                                 items.Add(new ToolStripSeparator());
                             }
-                            ToolStripMenuItem submenu = new ToolStripMenuItem(subgroup.A());
+                            ToolStripMenuItem submenu = new ToolStripMenuItem(((IActionNode)subgroup).GetText());
                             items.Add(submenu);
                             this.BuildMenuItems(subgroup, submenu.DropDownItems, true);
                         }
@@ -190,7 +204,7 @@ namespace DirectoryBrowsing {
             // Those rows are left without a value.
             if ((args.RowIndex < this.dataSource.Count)) {
                 DataGridViewColumn column = this.Columns[args.ColumnIndex];
-                e.IDataNode record = this.dataSource[args.RowIndex];
+                IDataNode record = this.dataSource[args.RowIndex];
                 object value = null;
                 if ((this.CellValueSupplied != null)) {
                     value = this.CellValueSupplied(record, column);
@@ -201,32 +215,32 @@ namespace DirectoryBrowsing {
                     DataGridViewImageColumn imageColumn = (column as DataGridViewImageColumn);
                     if (((imageColumn != null) 
                                 && (column.Index == 0))) {
-                        value = this.GetRecordIcon(record).A(16, 16);
+                        value = this.GetRecordIcon(record).ToBitmap2(16, 16);
                     }
                     else {
-                        value = e.DataNodeManager.A(record.A(column.DataPropertyName), Resources.E());
+                        value = DataNodeManager.FormatValue(record.GetValue(column.DataPropertyName), Resources.E());
                     }
                 }
                 args.Value = value;
             }
         }
         
-        public IconImage GetRecordIcon(e.IDataNode record) {
-            string iconKey = e.DataNodeManager.a(record);
+        public IconImage GetRecordIcon(IDataNode record) {
+            string iconKey = DataNodeManager.GetIconName(record);
             // A record with a rule result shows an animation frame instead of its own icon. Frames
             // step by 4 modulo 30 and are numbered 1 to 30; for example, frame 8 gives (32 % 30) +
             // 1 = 3. When vK is set, the frame shows only in the first half of each 800 ms cycle,
             // so the icon blinks.
             if (((this.ruleResults != null) 
-                        && this.ruleResults.Contains(record))) {
-                F.IRuleResult result = this.ruleResults[record];
-                if (((result.vK != true) 
+                        && this.ruleResults.ContainsKey(record))) {
+                IRuleResult result = this.ruleResults[record];
+                if (((result.isSelected != true) 
                             || ((DateTime.Now.Millisecond % 800) <= 400))) {
                     iconKey = string.Format(Resources.e(), ((this.animationFrame * 4) 
                                     % 30) + 1);
                 }
             }
-            return c.ServiceLocator<IconProvider>.a().a(iconKey);
+            return Singleton<IconProvider>.GetInstance().GetImage(iconKey);
         }
         
         protected override void OnSelectionChanged(EventArgs args) {
@@ -244,16 +258,16 @@ namespace DirectoryBrowsing {
         
         protected override void OnKeyDown(KeyEventArgs args) {
             if ((args.KeyCode == Keys.Delete)) {
-                foreach (F.IAction action in c.ServiceLocator<e.DataNodeManager>.a().A(this.SelectedRecords, null, false)) {
-                    if ((action.f() == F.ActionKind.Delete)) {
-                        action.A(this.ActionContext);
+                foreach (IAction action in Singleton<DataNodeManager>.GetInstance().ResolveNodes(this.SelectedRecords, null, false)) {
+                    if ((action.Flags() == ActionKind.Group)) {
+                        action.Evaluate(this.ActionContext);
                     }
                 }
             }
             else {
                 if ((args.KeyCode == Keys.F2)) {
-                    foreach (F.IAction action in c.ServiceLocator<e.DataNodeManager>.a().A(this.SelectedRecords, null, false)) {
-                        if ((action.f() == F.ActionKind.Rename)) {
+                    foreach (IAction action in Singleton<DataNodeManager>.GetInstance().ResolveNodes(this.SelectedRecords, null, false)) {
+                        if ((action.Flags() == ActionKind.User)) {
                             this.BeginEditSelectedRow();
                         }
                     }
@@ -273,9 +287,9 @@ namespace DirectoryBrowsing {
         }
         
         protected override void OnDoubleClick(EventArgs args) {
-            foreach (F.IAction action in c.ServiceLocator<e.DataNodeManager>.a().A(this.SelectedRecords, null, false)) {
-                if (action.G()) {
-                    action.A(this.ActionContext);
+            foreach (IAction action in Singleton<DataNodeManager>.GetInstance().ResolveNodes(this.SelectedRecords, null, false)) {
+                if (action.Flags() == ActionKind.Database) {
+                    action.Evaluate(this.ActionContext);
                 }
             }
         }
@@ -285,11 +299,11 @@ namespace DirectoryBrowsing {
         /// them after the edit commit finishes instead of inside the cell-push callback.
         /// </summary>
         protected override void OnCellValuePushed(DataGridViewCellValueEventArgs args) {
-            e.IDataNode record = this.DataSource[args.RowIndex];
-            record.A(Resources.A(), args.Value);
-            foreach (F.IAction action in c.ServiceLocator<e.DataNodeManager>.a().A(record, false)) {
-                if (action.a().ToLower(CultureInfo.InvariantCulture).StartsWith(Resources.a())) {
-                    this.BeginInvoke(new MethodInvoker(() => action.A(this.ActionContext)));
+            IDataNode record = this.DataSource[args.RowIndex];
+            record.SetValue(Resources.A(), args.Value);
+            foreach (IAction action in Singleton<DataNodeManager>.GetInstance().ResolveNode(record, false)) {
+                if (action.Name().ToLower(CultureInfo.InvariantCulture).StartsWith(Resources.a())) {
+                    this.BeginInvoke(new MethodInvoker(() => action.Evaluate(this.ActionContext)));
                 }
             }
         }
@@ -297,8 +311,8 @@ namespace DirectoryBrowsing {
         protected override void OnColumnWidthChanged(DataGridViewColumnEventArgs args) {
             this.columnWidthChangeDepth = (this.columnWidthChangeDepth + 1);
             if (((this.DataSource != null) 
-                        && this.DataSource.E().Contains(args.Column.DataPropertyName))) {
-                this.DataSource.E()[args.Column.DataPropertyName].A(args.Column.Width);
+                        && this.DataSource.Details().Contains(args.Column.DataPropertyName))) {
+                this.DataSource.Details()[args.Column.DataPropertyName].SetPosition(args.Column.Width);
             }
             if ((this.columnWidthChangeDepth == 1)) {
                 base.OnColumnWidthChanged(args);
@@ -312,11 +326,11 @@ namespace DirectoryBrowsing {
         /// </summary>
         protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs args) {
             if (((this.DataSource != null) 
-                        && (b.ObjectChecks.B(this.DataSource.A(Resources.F())) != true))) {
+                        && (Helpers.ToBoolean(this.DataSource.GetValue(Resources.F())) != true))) {
                 string propertyName = this.Columns[args.ColumnIndex].DataPropertyName;
                 if (((string.IsNullOrEmpty(propertyName) != true) 
-                            && this.DataSource.E().Contains(propertyName))) {
-                    this.DataSource.E().A(this.DataSource.E()[propertyName], (Control.ModifierKeys == Keys.Control), (Control.ModifierKeys == Keys.Shift));
+                            && this.DataSource.Details().Contains(propertyName))) {
+                    this.DataSource.Details().ToggleSort(this.DataSource.Details()[propertyName], (Control.ModifierKeys == Keys.Control), (Control.ModifierKeys == Keys.Shift));
                     // If a refresh listener exists, the owner reloads the data. Otherwise the
                     // source is re-sorted and refreshed locally through the action context.
                     if ((this.RefreshRequested != null)) {
@@ -328,8 +342,8 @@ namespace DirectoryBrowsing {
                         }
                     }
                     else {
-                        this.DataSource.d().F();
-                        this.DataSource.F();
+                        this.DataSource.Parent().Collapse();
+                        this.DataSource.Collapse();
                         this.ActionContext.Refresh(this.DataSource);
                     }
                     this.Invalidate();
@@ -346,9 +360,9 @@ namespace DirectoryBrowsing {
         /// Compares by reference and selects only the first match. Nothing happens when the record
         /// is not in the source.
         /// </summary>
-        public virtual void SelectRecord(e.IDataNode record, bool beginEdit) {
+        public virtual void SelectRecord(IDataNode record, bool beginEdit) {
             int index = 0;
-            foreach (e.IDataNode item in this.DataSource) {
+            foreach (IDataNode item in this.DataSource) {
                 if ((item == record)) {
                     base.ClearSelection();
                     this.Rows[index].Selected = true;
@@ -356,7 +370,7 @@ namespace DirectoryBrowsing {
                     if ((beginEdit == true)) {
                         // Posts key message 256 with code 113 to this grid's own handle, so
                         // editing starts after focus settles.
-                        E.NativeInput.a(this.Handle, 256, ((System.IntPtr)(113)), ((System.IntPtr)(0)));
+                        E.NativeInput.PostMessage(this.Handle, 256, ((System.IntPtr)(113)), ((System.IntPtr)(0)));
                     }
                     break;
                 }
@@ -364,6 +378,6 @@ namespace DirectoryBrowsing {
             }
         }
         
-        public delegate object CellValueProvider(e.IDataNode record, DataGridViewColumn column);
+        public delegate object CellValueProvider(IDataNode record, DataGridViewColumn column);
     }
 }

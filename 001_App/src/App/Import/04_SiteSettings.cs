@@ -44,7 +44,12 @@ namespace App.Import
         None = Device,
         Checked = Group,
         Disabled = User,
-        Enabled = Unknown
+        Enabled = Unknown,
+        // The kinds the 007 task pane (MultiGridPanel) gives no link; no template rule is given
+        // one of them.
+        Internal = 8,
+        Hidden = 9,
+        Separator = 10
     }
 
     /// <summary>
