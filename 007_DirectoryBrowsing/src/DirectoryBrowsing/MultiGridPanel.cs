@@ -1,4 +1,4 @@
-namespace DirectoryBrowsing {
+namespace DirectoryBrowsing;
 
 using System;
 using System.Collections.Generic;
@@ -422,5 +422,4 @@ public class MultiGridPanel : UserControl
     }
 
     public delegate object ValueFactory<T>(T value);
-}
 }

@@ -1,4 +1,4 @@
-namespace DirectoryBrowsing {
+namespace DirectoryBrowsing;
 
 using System.Drawing;
 using System.Windows.Forms;
@@ -90,5 +90,4 @@ public class SectionPanel
         SetTitle(title);
         panel.ResumeLayout();
     }
-}
 }
