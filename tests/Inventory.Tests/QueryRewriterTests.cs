@@ -15,18 +15,11 @@ namespace Inventory.Tests
     {
         private static readonly DbSession Session = TestDatabase.Open(new NpgsqlConnection()).Primary;
 
-        private static Statement Parse(string sql)
-        {
-            SqlStatementParser parser = new SqlStatementParser();
-            parser.Parse(sql);
-            return parser.SqlRootNode[0];
-        }
-
         [Fact]
         public void Select_TakesTheSchemaSpellingQualifiesColumnsAndDescribesTheResult()
         {
             ColumnDefinitionCollection columns;
-            Statement rewritten = Session.RewriteStatementWithFilter(Parse("SELECT d.name, id FROM device AS d"), out columns);
+            Statement rewritten = Session.RewriteStatementWithFilter(SqlStatementParser.ParseFirstNode("SELECT d.name, id FROM device AS d", false), out columns);
 
             Assert.Equal("gettext622\"d\"GetText43\"Name\"gettext639\"name\",\"d\"GetText43\"Id\"gettext639\"id\"gettext625\"Device\"cachedstring639\"d\"gettext626GetText7",
                 rewritten.ToSql(new SqlOptions(ProviderKind.PostgreSqlProvider, ParseOptions.Default)));
@@ -40,14 +33,14 @@ namespace Inventory.Tests
         [Fact]
         public void Insert_TakesTheSchemaSpellingOfTableAndColumns()
         {
-            Statement rewritten = Session.RewriteStatement(Parse("INSERT INTO DEVICE (NAME) VALUES ('x')"));
+            Statement rewritten = Session.RewriteStatement(SqlStatementParser.ParseFirstNode("INSERT INTO DEVICE (NAME) VALUES ('x')", false));
             Assert.Equal("insert into Device (Name) values ('x')", rewritten.ToSql(SqlOptions.CreateDefault()));
         }
 
         [Fact]
         public void AmbiguousColumn_IsRejected()
         {
-            SchemaException error = Assert.Throws<SchemaException>(() => Session.RewriteStatement(Parse("SELECT id FROM device AS x INNER JOIN device AS y ON x.id = y.id")));
+            SchemaException error = Assert.Throws<SchemaException>(() => Session.RewriteStatement(SqlStatementParser.ParseFirstNode("SELECT id FROM device AS x INNER JOIN device AS y ON x.id = y.id", false)));
             Assert.Equal("io", Assert.IsType<QueryException>(error.InnerException).Message);
         }
     }

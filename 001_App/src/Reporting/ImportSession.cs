@@ -75,8 +75,7 @@ namespace Reporting
             {
                 if (!historyOnly || table.KeepsHistory)
                 {
-                    string keyColumn = table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
-                    connection.ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table.Name), new BinaryExpression(FilterOperator.Equal, new ColumnRef(keyColumn), new ConstantValue(objectId))));
+                    connection.ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table.Name), IsObject(table, objectId)));
                 }
             }
         }
@@ -94,12 +93,21 @@ namespace Reporting
                 {
                     if (table.KeepsHistory)
                     {
-                        string keyColumn = table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
-                        SqlCondition condition = QueryFactory.AndConditions(new BinaryExpression(FilterOperator.Equal, new ColumnRef(keyColumn), new ConstantValue(objectId)), new BinaryExpression(FilterOperator.Equal, new ColumnRef(RxColumnKeys.ValidFromKey), new ConstantValue(date)));
+                        SqlCondition condition = QueryFactory.AndConditions(IsObject(table, objectId), new BinaryExpression(FilterOperator.Equal, new ColumnRef(RxColumnKeys.ValidFromKey), new ConstantValue(date)));
                         connection.ExecuteNonQuery(new DeleteStatement(new TableIdentifier(table.Name), condition));
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The rows of one object in a catalog table: by object id, or by the owning object's id
+        /// where the table has none.
+        /// </summary>
+        private static SqlCondition IsObject(TableDefinition table, Guid objectId)
+        {
+            string keyColumn = table.HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
+            return new BinaryExpression(FilterOperator.Equal, new ColumnRef(keyColumn), new ConstantValue(objectId));
         }
 
         /// <summary>
