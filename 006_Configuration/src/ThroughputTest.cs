@@ -1,5 +1,16 @@
 using System;
+using System.IO;
 using System.Xml;
+using App.Bootstrap;
+using App.Catalog;
+using App.Storage.Xml;
+using b;
+using DataAccess;
+using Expressions;
+using Mapping;
+using Reporting;
+using Sql;
+using ColumnDefinition = App.Catalog.ColumnDefinition;
 
 namespace Configuration
 {
@@ -12,22 +23,22 @@ namespace Configuration
 		/// </summary>
 		public static void RunImportBatches()
 		{
-			using (B.ParserService parser = e.ParserServiceFactory.A(StringTable.StringValue131()))
+			using (DbSession parser = AppBootstrap.OpenSession(StringTable.StringValue131()))
 			{
-                f.fc importer = new f.fc();
+                RecordStore importer = new RecordStore();
 
                 var batchGuid = new Guid(StringTable.StringValue132());
 
-				G.GS definition = ((d.dB<string, G.GS>)c.ServiceRegistry<G.Gs>.a()).A(StringTable.StringValue031());
+				ObjectType definition = ((DataViewCollection<string, ObjectType>)Singleton<MetadataSchema>.GetInstance()).Find(StringTable.StringValue031());
 
 				var key = StringTable.StringValue133();
                 
                 foreach (var batch in new[] {1, 2, 3})
                 {
 
-                    var records = new f.fB();
+                    var records = new IndexedCollection();
 
-                    var record = new f.fa();
+                    var record = new RowValues();
 					records.Add(record);
 
 					var startDate = DateTime.MinValue;
@@ -36,7 +47,7 @@ namespace Configuration
 
 					if (batch == 1)
 					{
-                        record.A(new f.fA(((d.dB<string, G.GQ>)definition.a()).A(StringTable.StringValue030()), new c.cR(StringTable.StringValue134(), D.DI.String)));
+                        record.AddValue(new FieldValue(((DataViewCollection<string, ColumnDefinition>)definition.GetColumns()).Find(StringTable.StringValue030()), new ConstantValue(StringTable.StringValue134(), ColumnDataType.StringType)));
                         startDate = new DateTime(2000, 1, 10);
 
 						endDate = new DateTime(2000, 1, 20);
@@ -44,7 +55,7 @@ namespace Configuration
 
 					if (batch == 2)
 					{
-                        record.A(new f.fA(((d.dB<string, G.GQ>)definition.a()).A(StringTable.StringValue030()), new c.cR(StringTable.StringValue134(), D.DI.String)));
+                        record.AddValue(new FieldValue(((DataViewCollection<string, ColumnDefinition>)definition.GetColumns()).Find(StringTable.StringValue030()), new ConstantValue(StringTable.StringValue134(), ColumnDataType.StringType)));
                         startDate = new DateTime(2000, 1, 25);
 
 						endDate = new DateTime(2000, 1, 30);
@@ -52,45 +63,45 @@ namespace Configuration
 
 					if (batch == 3)
 					{
-                        record.A(new f.fA(((d.dB<string, G.GQ>)definition.a()).A(StringTable.StringValue030()), new c.cR(StringTable.StringValue134(), D.DI.String)));
+                        record.AddValue(new FieldValue(((DataViewCollection<string, ColumnDefinition>)definition.GetColumns()).Find(StringTable.StringValue030()), new ConstantValue(StringTable.StringValue134(), ColumnDataType.StringType)));
 
                         startDate = new DateTime(2000, 1, 20);
 
 						endDate = new DateTime(2000, 1, 25);
 					}
 
-                    importer.A(parser, batchGuid, new f.fC(key, null, definition), records, startDate, endDate);
+                    importer.SaveSegments(parser, batchGuid, new NodeKey(key, null, definition), records, startDate, endDate);
                 }
             }
 		}
 		public static void RunLoadTest()
 		{
 			// The setup statements and the two XML loads share one transaction, committed by
-			// transaction.a() at the end.
-			using (var transaction = new B.Bu(e.ParserServiceFactory.A(StringTable.StringValue135())))
+			// transaction.Release() at the end.
+			using (var transaction = new ScopedHandle(AppBootstrap.OpenSession(StringTable.StringValue135())))
 			{
-				var parser = e.ParserServiceFactory.A();
-                parser.b().A(b.bD.A(c.ServiceRegistry<B.AppContext>.a().b(StringTable.StringValue136())));
+				var parser = AppBootstrap.CurrentSession();
+                parser.TableMap.Merge(DatabaseSchema.LoadFromStream(File.OpenRead(Singleton<DataStore>.GetInstance().ResolveFile(StringTable.StringValue136()))));
 
-				transaction.A().b().A(b.bD.A(c.ServiceRegistry<B.AppContext>.a().b(StringTable.StringValue137())));
+				transaction.GetInner().TableMap.Merge(DatabaseSchema.LoadFromStream(File.OpenRead(Singleton<DataStore>.GetInstance().ResolveFile(StringTable.StringValue137()))));
 
-				using (var reader = XmlReader.Create(c.ServiceRegistry<B.AppContext>.a().b(StringTable.StringValue138()), new XmlReaderSettings() {CloseInput = true, IgnoreComments = true, IgnoreWhitespace = true}))
+				using (var reader = XmlReader.Create(Singleton<DataStore>.GetInstance().ResolveFile(StringTable.StringValue138()), new XmlReaderSettings() {CloseInput = true, IgnoreComments = true, IgnoreWhitespace = true}))
 				{
-                    B.Bx.A(reader, transaction.A(), StringTable.StringValue139(), null);
+                    XmlDataSerializer.ReadTable(reader, transaction.GetInner(), StringTable.StringValue139(), null);
 				}
 
-                transaction.A().b().A(b.bD.A(c.ServiceRegistry<B.AppContext>.a().b(StringTable.StringValue140())));
+                transaction.GetInner().TableMap.Merge(DatabaseSchema.LoadFromStream(File.OpenRead(Singleton<DataStore>.GetInstance().ResolveFile(StringTable.StringValue140()))));
 
-				using (var jView = XmlReader.Create(c.ServiceRegistry<B.AppContext>.a().b(StringTable.StringValue141()), new XmlReaderSettings() {CloseInput = true, IgnoreComments = true, IgnoreWhitespace = true}))
+				using (var jView = XmlReader.Create(Singleton<DataStore>.GetInstance().ResolveFile(StringTable.StringValue141()), new XmlReaderSettings() {CloseInput = true, IgnoreComments = true, IgnoreWhitespace = true}))
 				{
-                    B.Bx.A(jView, transaction.A(), StringTable.StringValue139(), null);
+                    XmlDataSerializer.ReadTable(jView, transaction.GetInner(), StringTable.StringValue139(), null);
 				}
 
-                transaction.A().b().A(StringTable.StringValue142(), null);
-				transaction.a();
+                transaction.GetInner().TableMap.SaveToFile(StringTable.StringValue142(), null);
+				transaction.Release();
 			}
 
-            e.ParserServiceFactory.A().a(StringTable.StringValue143());
+            AppBootstrap.CurrentSession().ExecuteNonQuery(StringTable.StringValue143());
 
 			var startTime = DateTime.Now;
 
@@ -103,13 +114,13 @@ namespace Configuration
 			{
 				while (true)
 				{
-					using (B.ParserService monitorParser = e.ParserServiceFactory.A(StringTable.StringValue168()))
+					using (DbSession monitorParser = AppBootstrap.OpenSession(StringTable.StringValue168()))
 					{
 						// Takes the same lock as the insert loop, so Count and the row count are
 						// read between inserts and never in the middle of one.
 						lock (typeof(ThroughputTest))
 						{
-							var dtable = monitorParser.C(StringTable.StringValue169());
+							var dtable = monitorParser.QueryTable(StringTable.StringValue169());
 
                             var rowCount = System.Convert.ToInt32(dtable.Rows[0][StringTable.StringValue170()]);
 
@@ -131,7 +142,7 @@ namespace Configuration
 				lock (typeof(ThroughputTest))
 				{
 					++Count;
-                    e.ParserServiceFactory.A().a(string.Format(StringTable.StringValue144(), Guid.NewGuid().ToString(StringTable.StringValue091())));
+                    AppBootstrap.CurrentSession().ExecuteNonQuery(string.Format(StringTable.StringValue144(), Guid.NewGuid().ToString(StringTable.StringValue091())));
 				}
 			}
 		}
