@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -8,6 +9,7 @@ using App.Explorer;
 using App.Import;
 using App.Storage.Xml;
 using Expressions;
+using Reporting;
 using Sql;
 using Xunit;
 
@@ -123,6 +125,71 @@ namespace Inventory.Tests
             Assert.Null(query.GetValue("cP"));
         }
 
+        [Fact]
+        public void ProductCommands_OfferEachCommandForTheSelectionItFits()
+        {
+            DataNode folder = Product(true, Guid.NewGuid()), product = Product(false, Guid.NewGuid());
+
+            // Paste (the move with its cycle check) needs something cut and a folder to drop it on.
+            RuleNode paste = Command("pasteproductorfolder", folder);
+            paste.FilteredItems(new INode[] { product });
+            Assert.Equal("PasteText", ((LabelHolder)registry.ResolveWithHandler("ProductsTitle", paste, false)).GetText());
+            paste = Command("pasteproductorfolder", product);
+            paste.FilteredItems(new INode[] { folder });
+            Assert.Null(registry.ResolveWithHandler("ProductsTitle", paste, false));
+
+            RuleNode rename = registry.ResolveWithHandler("ProductsTitle", Command("renameproductorfolder", folder), false);
+            Assert.Equal("RenameFolderText", ((LabelHolder)rename).GetText());
+            Assert.Equal(TreeIconKind.Single, rename.Flags());
+            // Folders and products are not deleted together; devices are assigned to one product.
+            Assert.Null(registry.ResolveWithHandler("ProductsTitle", Command("deleteproductorfolder", folder, product), false));
+            Assert.Null(registry.ResolveWithHandler("ProductsTitle", Command("assigndevicetoproduct", folder, product), false));
+            Assert.NotNull(registry.ResolveWithHandler("ProductsTitle", Command("assigndevicetoproduct", product, Product(false, (Guid)product.GetValue("DeviceProductColumn"))), false));
+        }
+
+        private static DataNode Product(bool isFolder, Guid id)
+        {
+            DataNode row = new DataNode();
+            row.SetValue("IsFolderColumn", isFolder);
+            row.SetValue("TargetIdColumn", id);
+            row.SetValue("DeviceProductColumn", id);
+            return row;
+        }
+
+        [Fact]
+        public void ExplorerHandler_ScansTheSelectedTargetsThroughTheScanner()
+        {
+            using (TestDatabase db = new TestDatabase())
+            {
+                db.AddTables("<table name=\"RS_SCANGROUPS\"><column name=\"ID\" type=\"uniqueid\"/><column name=\"NAME\" type=\"string\"/>"
+                    + "<column name=\"DESCRIPTION\" type=\"string\"/><column name=\"ARGUMENTS\" type=\"text\"/></table>");
+                Singleton<DataAccess.DatabaseManager>.Reset();
+                Singleton<DataAccess.DatabaseManager>.SetFactory(() => db.Manager);
+                Singleton<ScanGroupRegistry>.Reset();
+                Singleton<ScanGroupRegistry>.SetFactory(() => new ScanGroupRegistry());
+                Singleton<ScanManager>.Reset();
+                Singleton<ScanManager>.SetFactory(() => new ScanManager());
+                ScanJob2 network = new ScanJob2();
+                Singleton<ScanGroupRegistry>.GetInstance().Add(network);
+                Row target = new Row();
+                target.SetValue("bL", network.Id);
+                target.SetValue("Cj", Guid.NewGuid());
+
+                // The menu element's setting "Ci" takes the targets from the rows: a row without
+                // its target name disables the entry.
+                RuleNode item = Command("bd", target);
+                item.Element().SetAttribute("CC", "Ci");
+                Assert.Equal(TreeIconKind.Disabled, registry.ResolveWithHandler("b", item, false).Flags());
+
+                target.SetValue("CJ", "host1");
+                item = registry.ResolveWithHandler("b", item, false);
+                Assert.Equal(TreeIconKind.Enabled, item.Flags());
+                Assert.True(item.Evaluate(tree));
+                Assert.NotNull(Singleton<ScanManager>.GetInstance().FindTracker(network));
+                Assert.Equal(1, tree.Reloads);
+            }
+        }
+
         private static List<string> Names(GroupNode menu)
         {
             List<string> names = new List<string>();
@@ -131,13 +198,27 @@ namespace Inventory.Tests
             return names;
         }
 
+        /// <summary>
+        /// A row that tells its column names apart by case: a DataNode does not, and the stand-in
+        /// names of two columns the explorer reads from one row (CJ, Cj) differ only in case.
+        /// </summary>
+        private class Row : DataNode, INode
+        {
+            private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+            public new object GetValue(string name) { object value; values.TryGetValue(name, out value); return value; }
+            public new void SetValue(string name, object value) { values[name] = value; }
+        }
+
         private class Tree : ITreeView
         {
             public readonly List<INode> Refreshed = new List<INode>();
             public readonly List<INode> Selected = new List<INode>();
 
             public void UpdateToolbar(IList<INode> nodes) { }
-            public void ReloadAnimatedItems() { }
+            public int Reloads;
+
+            public void ReloadAnimatedItems() { Reloads++; }
             public INode Select(INode node) { Selected.Add(node); return node; }
             public void SelectResultViewNode(INode node, bool focus) { }
             public void PutInRenameMode() { }
