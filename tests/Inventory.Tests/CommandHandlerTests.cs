@@ -126,6 +126,54 @@ namespace Inventory.Tests
         }
 
         [Fact]
+        public void DeviceTreeCommands_ExportsTheSelectedQueryWithItsReportAsXml()
+        {
+            Ui ui = new Ui { File = Path.Combine(AppServices.Folder, Path.GetRandomFileName()) };
+            Singleton<b.ErrorReporter>.Reset();
+            Singleton<b.ErrorReporter>.SetFactory(() => ui);
+            // A query as the tree holds it once its report definition is loaded (from a table
+            // with a hidden name, so it is given here).
+            Row query = new Row { Report = new ReportDefinition() };
+            query.SetValue("BB", "cZ");
+            query.SetValue("aA", "Servers");
+            query.SetValue("az", Guid.NewGuid());
+
+            // Resolve lowers the name, so "cD" is offered under the import's text (cd); the
+            // callback, which does not lower it, runs the export.
+            RuleNode item = registry.ResolveWithHandler("Cw", Command("cD", query), false);
+            Assert.Equal("cn", ((LabelHolder)item).GetText());
+            Assert.True(item.Evaluate(tree));
+
+            XmlDocument file = new XmlDocument();
+            file.Load(ui.File);
+            Assert.Equal("cW", file.DocumentElement.Name);
+            XmlElement exported = (XmlElement)file.DocumentElement.SelectSingleNode("EZ");
+            Assert.Equal("Servers", exported.GetAttribute("aA"));
+            Assert.Equal(new ReportDefinition().ToXml().DocumentElement.Name, exported.LastChild.Name);
+        }
+
+        [Fact]
+        public void DeviceTreeCommands_CustomCommandRunsItsProgramOncePerLine()
+        {
+            Ui ui = new Ui();
+            Singleton<b.ErrorReporter>.Reset();
+            Singleton<b.ErrorReporter>.SetFactory(() => ui);
+            string made = Path.Combine(AppServices.Folder, Path.GetRandomFileName());
+
+            // The lines come from the selected devices' values (a query on the device table,
+            // whose name is hidden); running them is the step after.
+            DeviceTreeCommands.RunCustomCommands(new ActionItem { Command = "/usr/bin/touch" }, new[] { made });
+            for (int wait = 0; wait < 50 && !File.Exists(made); wait++)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(File.Exists(made));
+            Assert.Empty(ui.Messages);
+
+            // A program that cannot be started is reported with its line.
+            DeviceTreeCommands.RunCustomCommands(new ActionItem { Command = "/nonexistent/program" }, new[] { "x" });
+            Assert.StartsWith("/nonexistent/program", Assert.Single(ui.Messages));
+        }
+
+        [Fact]
         public void ProductCommands_OfferEachCommandForTheSelectionItFits()
         {
             DataNode folder = Product(true, Guid.NewGuid()), product = Product(false, Guid.NewGuid());
@@ -205,9 +253,25 @@ namespace Inventory.Tests
         private class Row : DataNode, INode
         {
             private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+            public ReportDefinition Report;
+
+            public new ReportDefinition Icon() { return Report; }
 
             public new object GetValue(string name) { object value; values.TryGetValue(name, out value); return value; }
             public new void SetValue(string name, object value) { values[name] = value; }
+        }
+
+        /// <summary>
+        /// The UI service with the user's answers given: the file chosen in a file dialog, and
+        /// messages recorded instead of shown.
+        /// </summary>
+        private class Ui : Renlaza.FXWF.GuiAbstractionWF
+        {
+            public string File;
+            public readonly List<string> Messages = new List<string>();
+
+            public override System.Windows.Forms.DialogResult ShowFileDialog(ref string fileName, string filter, string defaultExtension, bool save) { fileName = File; return System.Windows.Forms.DialogResult.OK; }
+            public override System.Windows.Forms.DialogResult ShowMessage(string text, string caption, System.Windows.Forms.MessageBoxButtons buttons, System.Windows.Forms.MessageBoxIcon icon) { Messages.Add(text); return System.Windows.Forms.DialogResult.OK; }
         }
 
         private class Tree : ITreeView
