@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -8,6 +9,7 @@ using App.Explorer;
 using App.Import;
 using App.Storage.Xml;
 using Expressions;
+using Reporting;
 using Sql;
 using Xunit;
 
@@ -123,6 +125,119 @@ namespace Inventory.Tests
             Assert.Null(query.GetValue("cP"));
         }
 
+        [Fact]
+        public void DeviceTreeCommands_ExportsTheSelectedQueryWithItsReportAsXml()
+        {
+            Ui ui = new Ui { File = Path.Combine(AppServices.Folder, Path.GetRandomFileName()) };
+            Singleton<b.ErrorReporter>.Reset();
+            Singleton<b.ErrorReporter>.SetFactory(() => ui);
+            // A query as the tree holds it once its report definition is loaded (from a table
+            // with a hidden name, so it is given here).
+            Row query = new Row { Report = new ReportDefinition() };
+            query.SetValue("BB", "cZ");
+            query.SetValue("aA", "Servers");
+            query.SetValue("az", Guid.NewGuid());
+
+            // Resolve lowers the name, so "cD" is offered under the import's text (cd); the
+            // callback, which does not lower it, runs the export.
+            RuleNode item = registry.ResolveWithHandler("Cw", Command("cD", query), false);
+            Assert.Equal("cn", ((LabelHolder)item).GetText());
+            Assert.True(item.Evaluate(tree));
+
+            XmlDocument file = new XmlDocument();
+            file.Load(ui.File);
+            Assert.Equal("cW", file.DocumentElement.Name);
+            XmlElement exported = (XmlElement)file.DocumentElement.SelectSingleNode("EZ");
+            Assert.Equal("Servers", exported.GetAttribute("aA"));
+            Assert.Equal(new ReportDefinition().ToXml().DocumentElement.Name, exported.LastChild.Name);
+        }
+
+        [Fact]
+        public void DeviceTreeCommands_CustomCommandRunsItsProgramOncePerLine()
+        {
+            Ui ui = new Ui();
+            Singleton<b.ErrorReporter>.Reset();
+            Singleton<b.ErrorReporter>.SetFactory(() => ui);
+            string made = Path.Combine(AppServices.Folder, Path.GetRandomFileName());
+
+            // The lines come from the selected devices' values (a query on the device table,
+            // whose name is hidden); running them is the step after.
+            DeviceTreeCommands.RunCustomCommands(new ActionItem { Command = "/usr/bin/touch" }, new[] { made });
+            for (int wait = 0; wait < 50 && !File.Exists(made); wait++)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(File.Exists(made));
+            Assert.Empty(ui.Messages);
+
+            // A program that cannot be started is reported with its line.
+            DeviceTreeCommands.RunCustomCommands(new ActionItem { Command = "/nonexistent/program" }, new[] { "x" });
+            Assert.StartsWith("/nonexistent/program", Assert.Single(ui.Messages));
+        }
+
+        [Fact]
+        public void ProductCommands_OfferEachCommandForTheSelectionItFits()
+        {
+            DataNode folder = Product(true, Guid.NewGuid()), product = Product(false, Guid.NewGuid());
+
+            // Paste (the move with its cycle check) needs something cut and a folder to drop it on.
+            RuleNode paste = Command("pasteproductorfolder", folder);
+            paste.FilteredItems(new INode[] { product });
+            Assert.Equal("PasteText", ((LabelHolder)registry.ResolveWithHandler("ProductsTitle", paste, false)).GetText());
+            paste = Command("pasteproductorfolder", product);
+            paste.FilteredItems(new INode[] { folder });
+            Assert.Null(registry.ResolveWithHandler("ProductsTitle", paste, false));
+
+            RuleNode rename = registry.ResolveWithHandler("ProductsTitle", Command("renameproductorfolder", folder), false);
+            Assert.Equal("RenameFolderText", ((LabelHolder)rename).GetText());
+            Assert.Equal(TreeIconKind.Single, rename.Flags());
+            // Folders and products are not deleted together; devices are assigned to one product.
+            Assert.Null(registry.ResolveWithHandler("ProductsTitle", Command("deleteproductorfolder", folder, product), false));
+            Assert.Null(registry.ResolveWithHandler("ProductsTitle", Command("assigndevicetoproduct", folder, product), false));
+            Assert.NotNull(registry.ResolveWithHandler("ProductsTitle", Command("assigndevicetoproduct", product, Product(false, (Guid)product.GetValue("DeviceProductColumn"))), false));
+        }
+
+        private static DataNode Product(bool isFolder, Guid id)
+        {
+            DataNode row = new DataNode();
+            row.SetValue("IsFolderColumn", isFolder);
+            row.SetValue("TargetIdColumn", id);
+            row.SetValue("DeviceProductColumn", id);
+            return row;
+        }
+
+        [Fact]
+        public void ExplorerHandler_ScansTheSelectedTargetsThroughTheScanner()
+        {
+            using (TestDatabase db = new TestDatabase())
+            {
+                db.AddTables("<table name=\"RS_SCANGROUPS\"><column name=\"ID\" type=\"uniqueid\"/><column name=\"NAME\" type=\"string\"/>"
+                    + "<column name=\"DESCRIPTION\" type=\"string\"/><column name=\"ARGUMENTS\" type=\"text\"/></table>");
+                Singleton<DataAccess.DatabaseManager>.Reset();
+                Singleton<DataAccess.DatabaseManager>.SetFactory(() => db.Manager);
+                Singleton<ScanGroupRegistry>.Reset();
+                Singleton<ScanGroupRegistry>.SetFactory(() => new ScanGroupRegistry());
+                Singleton<ScanManager>.Reset();
+                Singleton<ScanManager>.SetFactory(() => new ScanManager());
+                ScanJob2 network = new ScanJob2();
+                Singleton<ScanGroupRegistry>.GetInstance().Add(network);
+                Row target = new Row();
+                target.SetValue("bL", network.Id);
+                target.SetValue("Cj", Guid.NewGuid());
+
+                // The menu element's setting "Ci" takes the targets from the rows: a row without
+                // its target name disables the entry.
+                RuleNode item = Command("bd", target);
+                item.Element().SetAttribute("CC", "Ci");
+                Assert.Equal(TreeIconKind.Disabled, registry.ResolveWithHandler("b", item, false).Flags());
+
+                target.SetValue("CJ", "host1");
+                item = registry.ResolveWithHandler("b", item, false);
+                Assert.Equal(TreeIconKind.Enabled, item.Flags());
+                Assert.True(item.Evaluate(tree));
+                Assert.NotNull(Singleton<ScanManager>.GetInstance().FindTracker(network));
+                Assert.Equal(1, tree.Reloads);
+            }
+        }
+
         private static List<string> Names(GroupNode menu)
         {
             List<string> names = new List<string>();
@@ -131,13 +246,43 @@ namespace Inventory.Tests
             return names;
         }
 
+        /// <summary>
+        /// A row that tells its column names apart by case: a DataNode does not, and the stand-in
+        /// names of two columns the explorer reads from one row (CJ, Cj) differ only in case.
+        /// </summary>
+        private class Row : DataNode, INode
+        {
+            private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+            public ReportDefinition Report;
+
+            public new ReportDefinition Icon() { return Report; }
+
+            public new object GetValue(string name) { object value; values.TryGetValue(name, out value); return value; }
+            public new void SetValue(string name, object value) { values[name] = value; }
+        }
+
+        /// <summary>
+        /// The UI service with the user's answers given: the file chosen in a file dialog, and
+        /// messages recorded instead of shown.
+        /// </summary>
+        private class Ui : Renlaza.FXWF.GuiAbstractionWF
+        {
+            public string File;
+            public readonly List<string> Messages = new List<string>();
+
+            public override System.Windows.Forms.DialogResult ShowFileDialog(ref string fileName, string filter, string defaultExtension, bool save) { fileName = File; return System.Windows.Forms.DialogResult.OK; }
+            public override System.Windows.Forms.DialogResult ShowMessage(string text, string caption, System.Windows.Forms.MessageBoxButtons buttons, System.Windows.Forms.MessageBoxIcon icon) { Messages.Add(text); return System.Windows.Forms.DialogResult.OK; }
+        }
+
         private class Tree : ITreeView
         {
             public readonly List<INode> Refreshed = new List<INode>();
             public readonly List<INode> Selected = new List<INode>();
 
             public void UpdateToolbar(IList<INode> nodes) { }
-            public void ReloadAnimatedItems() { }
+            public int Reloads;
+
+            public void ReloadAnimatedItems() { Reloads++; }
             public INode Select(INode node) { Selected.Add(node); return node; }
             public void SelectResultViewNode(INode node, bool focus) { }
             public void PutInRenameMode() { }
