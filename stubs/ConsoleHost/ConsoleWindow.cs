@@ -219,7 +219,7 @@ namespace ConsoleHost
 		/// Selecting a scope item: the view type, then the list (images, SHOW) or the window
 		/// (INITOCX, SHOW), then SELECT to the component and its control bar.
 		/// </summary>
-		private void ShowScopeItem(ScopeItem item)
+		public void ShowScopeItem(ScopeItem item)
 		{
 			IntPtr dataObject = ScopeDataObject(item);
 			try

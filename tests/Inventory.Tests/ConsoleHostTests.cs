@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using App.Bootstrap;
 using App.Import;
 using ConsoleHost;
 using Renlaza.Inventory;
@@ -153,6 +154,67 @@ namespace Inventory.Tests
             Assert.Equal(3u, host.Window.Root.State);
             Assert.Contains(opened, d => d.StartsWith("MessageBoxForm"));
             Assert.Empty(host.Window.Root.Children);
+        }
+
+        /// <summary>
+        /// A scope item of the console holding a node, with a cookie as the snap-in makes them:
+        /// the data model's nodes come from the database (see the class summary).
+        /// </summary>
+        private ScopeItem AddItem(DataNode node)
+        {
+            ScopeItem item = null;
+            host.Run(w =>
+            {
+                item = w.Services.AddRoot("node");
+                item.Cookie = (IntPtr)ComObjectHandle.ToHandle(new ComObjectHandle(node));
+            });
+            return item;
+        }
+
+        [Fact]
+        public void ScopeTree_TheViewSelectsAnExpandedNodeThroughItsScopeItem()
+        {
+            DataNode node = new DataNode();
+            ScopeItem item = AddItem(node);
+            host.Run(w => item.Node.Expand());
+            Assert.Equal(3u, item.State);
+
+            // The snap-in kept the scope item's ID on the node (EXPAND); the view finds it there.
+            host.Run(w =>
+            {
+                Assert.True(((ITreeView)w.Component).IsExpandedOnce(node));
+                Assert.Same(node, ((ITreeView)w.Component).Select(node));
+            });
+            Assert.Same(item.Node, host.Window.ScopeTree.SelectedNode);
+        }
+
+        [Fact]
+        public void ResultView_ANodesWindowIsThe002PanelOfThatNameShowingTheNode()
+        {
+            DataNode product = new DataNode();
+            product.SetValue("item", "LicenseManagement.LMProduct");
+            DataNode report = new DataNode();
+            report.SetValue("item", "Tree.ReportTree");
+
+            // The window view: the console hosts the snap-in's control (INITOCX), the control
+            // makes the panel by its registered name and shows the node in it. Loading the
+            // panel's data stops at the icon archive (a hidden resource name): an error is shown.
+            host.Run(w => w.ShowScopeItem(AddItem(product)));
+            Renlaza.Inventory.ContainerControl pane = ((RxInventoryComponent)host.Window.Component).ContainerControl;
+            A.DesignerFormBase panel = null;
+            host.Run(w => panel = Assert.IsType<App.Devices.LicenseProductPanel>(pane.GetActiveControl()));
+            Assert.True(host.Window.ControlPane.Contains(panel));
+            Assert.Same(product, panel.C);
+            Assert.Same(host.Window.Component, panel.D());
+
+            // Another node's window replaces it.
+            host.Run(w => w.ShowScopeItem(AddItem(report)));
+            host.Run(w =>
+            {
+                Assert.IsType<App.Devices.ReportTreeForm>(pane.GetActiveControl());
+                Assert.False(panel.Visible);
+            });
+            Assert.Same(report, ((A.DesignerFormBase)pane.GetActiveControl()).C);
         }
     }
 }

@@ -118,10 +118,11 @@ namespace Renlaza.FXWF
 				}
 			}
 			// Throws when no loaded type carries a matching registered name; the type found must
-			// derive from Form and have a parameterless constructor.
+			// have a parameterless constructor. Mended: the result was cast to Form, but the
+			// result-pane panels (002 DesignerFormBase) are user controls; callers cast it.
 			if (formType == null)
 				throw new Exception(string.Format(StringTable.GetString140(), name));
-			var form = (Form)Activator.CreateInstance(formType);
+			var form = Activator.CreateInstance(formType);
 			return form;
 		}
 

@@ -410,6 +410,7 @@ namespace Renlaza.Inventory {
             object control = Marshal.GetObjectForIUnknown(param);
             if (control is ContainerControl) {
               ContainerControl = (ContainerControl)control;
+              ContainerControl.View = this;
             } else if (control is SHDocVw.IWebBrowser2) {
               webBrowser2 = control;
             }
@@ -924,12 +925,15 @@ namespace Renlaza.Inventory {
       IDataNode masterDataNode = null;
       // Walks up the parent chain to the nearest node with a scope ID and expands that ancestor. A
       // node with no such ancestor in its chain would recurse into a null parent.
-      if (dataNode.GetValue("expand") == null) {
+      // Mended: the scope ID was read here (and in Select, Refresh, IsExpandedOnce) under
+      // "expand", while the snap-in stores it under Resources.ConsoleItemTag() (Notify,
+      // RefreshNameSpace, TotalRestart).
+      if (dataNode.GetValue(Resources.ConsoleItemTag()) == null) {
         masterDataNode = expandNode(dataNode.NextSibling(), true);
       }
-      if (dataNode.GetValue("expand") != null) {
+      if (dataNode.GetValue(Resources.ConsoleItemTag()) != null) {
         if (expandSelf) {
-          Console.Configure((uint)dataNode.GetValue("expand"), 1);
+          Console.Configure((uint)dataNode.GetValue(Resources.ConsoleItemTag()), 1);
         }
         return dataNode;
       }
@@ -947,7 +951,7 @@ namespace Renlaza.Inventory {
         if (changed) {
           masterDataNode.Expand();
           componentData.RefreshNameSpace(masterDataNode);
-          if (dataNode.GetValue("expand") != null) {
+          if (dataNode.GetValue(Resources.ConsoleItemTag()) != null) {
             return dataNode;
           }
         }
@@ -965,7 +969,7 @@ namespace Renlaza.Inventory {
       IDataNode current = expandNode(dataNode, expand);
 
       if (CurrentDataNode != dataNode) {
-        Console.Configure((uint)current.GetValue("expand"));
+        Console.Configure((uint)current.GetValue(Resources.ConsoleItemTag()));
       } else {
         bool isList = !(CurrentDataNode.GetValue("item") == null);
         bool isResultPaneShown = (ContainerControl.GetActiveControl() != null && ContainerControl.GetActiveControl().Visible);
@@ -973,7 +977,7 @@ namespace Renlaza.Inventory {
         // The view is reselected only when the node's kind (container list or plain) differs from
         // what the result pane currently shows.
         if (isList != isResultPaneShown) {
-          Console.Configure((uint)current.GetValue("expand"));
+          Console.Configure((uint)current.GetValue(Resources.ConsoleItemTag()));
         }
       }
       return current;
@@ -1011,7 +1015,7 @@ namespace Renlaza.Inventory {
       }
       // update only scope icon
       if ((refreshMode & RefreshMode.Details) != 0) {
-        object nodeId = dataNode.GetValue("expand");
+        object nodeId = dataNode.GetValue(Resources.ConsoleItemTag());
         if (nodeId != null) {
           ContainerBrowser.ColumnInfo item = new ContainerBrowser.ColumnInfo();
           item.Flags = 12;
@@ -1029,7 +1033,7 @@ namespace Renlaza.Inventory {
     }
 
     public bool IsExpandedOnce(IDataNode node) {
-      object nodeId = node.GetValue("expand");
+      object nodeId = node.GetValue(Resources.ConsoleItemTag());
       if (nodeId == null) {
         return false;
       }
