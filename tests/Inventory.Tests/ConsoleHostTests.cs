@@ -117,7 +117,8 @@ namespace Inventory.Tests
     /// <summary>
     /// The snap-in in the stand-in console under the X display. The database connection, the
     /// data model's root and the icon archive are reached through hidden strings, so start-up
-    /// reports the failed connection and the tree holds the console's root item only.
+    /// reports the failed connection and the tree holds the console's root item only. The other
+    /// jobs run on nodes given to the console as the snap-in gives them (a cookie each).
     /// </summary>
     [Collection("Snap-in")]
     public class ConsoleHostTests
