@@ -118,10 +118,11 @@ namespace Renlaza.FXWF
 				}
 			}
 			// Throws when no loaded type carries a matching registered name; the type found must
-			// derive from Form and have a parameterless constructor.
+			// have a parameterless constructor. It was cast to Form here, which refused the
+			// registered panels (user controls) the snap-in's container control asks for by name.
 			if (formType == null)
 				throw new Exception(string.Format(StringTable.GetString140(), name));
-			var form = (Form)Activator.CreateInstance(formType);
+			var form = Activator.CreateInstance(formType);
 			return form;
 		}
 

@@ -17,6 +17,11 @@ namespace Renlaza.Inventory
 		private Control activeControl;
 		private IDataNode activeNode;
 
+		/// <summary>
+		/// The snap-in's tree view, handed to the panels shown (set by the component).
+		/// </summary>
+		public App.Import.ITreeView View { get; set; }
+
 		public Control GetActiveControl()
 		{
 			return activeControl;
@@ -54,9 +59,14 @@ namespace Renlaza.Inventory
 			}
 			if (activeControl != null && activeControl != control)
 				activeControl.Visible = false;
+			// A result-pane panel is left and shown with the node (A.DesignerFormBase).
+			if (activeControl is A.DesignerFormBase)
+				((A.DesignerFormBase)activeControl).LeaveNode();
 			activeControl = control;
 			control.Visible = true;
 			control.BringToFront();
+			if (control is A.DesignerFormBase)
+				((A.DesignerFormBase)control).ShowNode(node, View);
 			if (putInRenameMode)
 				control.Focus();
 		}

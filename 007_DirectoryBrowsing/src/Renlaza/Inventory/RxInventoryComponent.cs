@@ -410,6 +410,7 @@ namespace Renlaza.Inventory {
             object control = Marshal.GetObjectForIUnknown(param);
             if (control is ContainerControl) {
               ContainerControl = (ContainerControl)control;
+              ContainerControl.View = this;
             } else if (control is SHDocVw.IWebBrowser2) {
               webBrowser2 = control;
             }
