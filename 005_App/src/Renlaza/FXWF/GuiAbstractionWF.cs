@@ -118,8 +118,8 @@ namespace Renlaza.FXWF
 				}
 			}
 			// Throws when no loaded type carries a matching registered name; the type found must
-			// have a parameterless constructor. Mended: the result was cast to Form, but the
-			// result-pane panels (002 DesignerFormBase) are user controls; callers cast it.
+			// have a parameterless constructor. It was cast to Form here, which refused the
+			// registered panels (user controls) the snap-in's container control asks for by name.
 			if (formType == null)
 				throw new Exception(string.Format(StringTable.GetString140(), name));
 			var form = Activator.CreateInstance(formType);
