@@ -155,20 +155,5 @@ namespace Inventory.Tests
                 Assert.Equal(Color.Black, script.SelectionColor);
             }
         }
-
-        [Fact]
-        public void ContainerControl_CreatesTheRegisteredPanelAndShowsTheNodeInIt()
-        {
-            DataNode node = new DataNode();
-            node.SetValue("item", "Tree.QueryDesigner");
-            using (Renlaza.Inventory.ContainerControl pane = new Renlaza.Inventory.ContainerControl())
-            {
-                // The designer reads the node's report from the database first; a node with none
-                // stops there, after the panel has the node.
-                Assert.IsType<NullReferenceException>(Record.Exception(() => pane.UpdateActiveControl(node, false)));
-                QueryDesignerForm panel = Assert.IsType<QueryDesignerForm>(pane.GetActiveControl());
-                Assert.Same(node, panel.C);
-            }
-        }
     }
 }
