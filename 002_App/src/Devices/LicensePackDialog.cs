@@ -148,7 +148,7 @@ namespace App.Devices
         public LicensePackDialog()
         {
             InitializeComponent();
-            ((GuiAbstractionWF) Singleton<ErrorReporter>.GetInstance()).A(this);
+            ((GuiAbstractionWF) Singleton<ErrorReporter>.GetInstance()).LocalizeComponent(this);
         }
 
         public LicensePack Data
