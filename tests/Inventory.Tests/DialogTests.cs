@@ -148,6 +148,7 @@ namespace Inventory.Tests
                         ((Form)editor).Show();
                         // Loading stops at the software list: its query is a hidden whole statement.
                         Assert.IsType<DataException>(stop);
+                        Assert.Equal(4, ((DataGridView)Field(editor, "mNewSRLDGV")).Rows.Count);
                         ((Button)Field(editor, "mOkButton")).PerformClick();
 
                         Assert.Equal(DialogResult.OK, ((Form)editor).DialogResult);

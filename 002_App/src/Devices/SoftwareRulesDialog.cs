@@ -131,14 +131,19 @@ namespace App.Devices
 
         /// <summary>
         /// Written anew (the loading code was lost): lists the software found in the inventory
-        /// with the number of devices it is on, keyed by software index, for the left grid and
-        /// the rule names; binds the right grid to the product's rules. The software query is a
+        /// with the number of devices it is on, keyed by software index, for the software grid and
+        /// the rule names; binds the rules grid to the product's rules. The software query is a
         /// hidden string; its result columns are the names DeviceInfo's MemberKey attributes give.
         /// </summary>
         private void SoftwareRulesDialog_Load(object sender, EventArgs e)
         {
             mAvailableSoftware = new CloneableKeyedCollection<Guid, DeviceInfo>(GetSoftwareIndex);
             mPackageStringLookup = new Dictionary<Guid, string>();
+            // The rules are bound before the software is listed, so they show even where the
+            // software query stops.
+            mAddRuleBS = new BindingSource();
+            mAddRuleBS.DataSource = this.Rules;
+            this.mNewSRLDGV.DataSource = mAddRuleBS;
             using (new WaitCursorScope())
             {
                 System.Data.DataTable software = AppBootstrap.CurrentSession().QueryTable(StringTable.AvailableSoftwareQuery());
@@ -158,9 +163,6 @@ namespace App.Devices
                     }
                 }
             }
-            mAddRuleBS = new BindingSource();
-            mAddRuleBS.DataSource = this.Rules;
-            this.mNewSRLDGV.DataSource = mAddRuleBS;
             this.ApplyFilter(null);
             this.mAvailableSoftwareDGV.ClearSelection();
             this.mNewSRLDGV.ClearSelection();
