@@ -139,6 +139,19 @@ namespace Inventory.Tests
                 Exception stop = null;
                 ThreadExceptionEventHandler record = (sender, e) => stop = e.Exception;
                 Application.ThreadException += record;
+                // Where loading stops, the error handler a snap-in start left in this process
+                // shows its error dialog: it is closed as a user would.
+                System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 200 };
+                closer.Tick += delegate
+                {
+                    foreach (Form form in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+                        if (form.Modal && !form.InvokeRequired)
+                        {
+                            form.DialogResult = DialogResult.Cancel;
+                            form.Close();
+                        }
+                };
+                closer.Start();
                 try
                 {
                     using ((Form)editor)
@@ -157,6 +170,7 @@ namespace Inventory.Tests
                 }
                 finally
                 {
+                    closer.Dispose();
                     Application.ThreadException -= record;
                 }
             }
