@@ -68,8 +68,9 @@ namespace Inventory.Tests
                 foreach (Form form in Application.OpenForms)
                     forms.Add(form);
             }
-            catch (InvalidOperationException)
+            catch (SystemException)
             {
+                // The list changed while it was read (another UI thread opened or closed a form).
                 return;
             }
             foreach (Form form in forms)
@@ -79,13 +80,21 @@ namespace Inventory.Tests
                     if (form is ConsoleWindow || form is SplashForm || !form.IsHandleCreated || !form.Visible || !closing.Add(form))
                         continue;
                 }
-                form.BeginInvoke((MethodInvoker)delegate
+                try
                 {
-                    lock (Dialogs)
-                        Dialogs.Add(form.GetType().Name + ":" + form.Text);
-                    form.DialogResult = DialogResult.Cancel;
-                    form.Close();
-                });
+                    form.BeginInvoke((MethodInvoker)delegate
+                    {
+                        lock (Dialogs)
+                            Dialogs.Add(form.GetType().Name + ":" + form.Text);
+                        form.DialogResult = DialogResult.Cancel;
+                        form.Close();
+                    });
+                }
+                catch (InvalidOperationException)
+                {
+                    // Closed between the check and the call: an exception left on this timer
+                    // thread would end the test process.
+                }
             }
         }
 
