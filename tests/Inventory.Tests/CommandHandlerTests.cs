@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Xml;
 using App.Bootstrap;
@@ -30,8 +29,7 @@ namespace Inventory.Tests
         public CommandHandlerTests()
         {
             Singleton<LoggerBase>.SetFactory(() => new ExceptionLogger());
-            // The icon table is missing art: every icon name resolves to one blank icon.
-            Singleton<Reporting.ImageStore>.SetFactory(() => { Reporting.ImageStore icons = new Reporting.ImageStore(); icons.AddResolver(name => BlankIcon()); return icons; });
+            AppServices.UseBlankIcons();
             Singleton<DataAccess.PathResolver>.SetFactory(() => new DataAccess.PathResolver());
             Singleton<StringLocalizer>.SetFactory(() => new StringLocalizer(System.Globalization.CultureInfo.InvariantCulture));
             Singleton<b.DataStore>.SetFactory(() => new b.DataStore("InventoryTests", "Settings"));
@@ -39,17 +37,6 @@ namespace Inventory.Tests
             // tree root or the database (hidden strings stop both here) ends the start-up there,
             // with the handlers already registered.
             Record.Exception(() => registry.DiscoverPlugins());
-        }
-
-        private static byte[] BlankIcon()
-        {
-            using (Bitmap bitmap = new Bitmap(16, 16))
-            using (Icon icon = Icon.FromHandle(bitmap.GetHicon()))
-            using (MemoryStream data = new MemoryStream())
-            {
-                icon.Save(data);
-                return data.ToArray();
-            }
         }
 
         private static RuleNode Command(string name, params INode[] rows)

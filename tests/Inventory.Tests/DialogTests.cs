@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -127,7 +126,7 @@ namespace Inventory.Tests
             {
                 AppServices.Start(db.Manager);
                 GuiAbstractionWF.Register();
-                Singleton<Reporting.ImageStore>.SetFactory(() => { Reporting.ImageStore icons = new Reporting.ImageStore(); icons.AddResolver(name => BlankIcon()); return icons; });
+                AppServices.UseBlankIcons();
                 db.AddTables("<table name=\"RL_SOFTWARERULES\"><column name=\"PRODUCTID\" type=\"uniqueid\" nullable=\"false\"/><column name=\"SOFTWAREINDEX\" type=\"uniqueid\" nullable=\"false\"/>"
                     + "<column name=\"EXISTRULE\" type=\"integer\" nullable=\"false\"/><column name=\"NOTEXISTRULE\" type=\"integer\" nullable=\"false\"/></table>");
                 Guid product = Guid.NewGuid();
@@ -243,17 +242,6 @@ namespace Inventory.Tests
                 Services.AccessSettings settings = (Services.AccessSettings)Singleton<b.DataStore>.GetInstance().GetProperty(StringTable.GetString718(), typeof(Services.AccessSettings));
                 Assert.True(settings.Enabled);
                 Assert.Equal(new[] { "alice", "bob" }, settings.Users);
-            }
-        }
-
-        private static byte[] BlankIcon()
-        {
-            using (Bitmap bitmap = new Bitmap(16, 16))
-            using (Icon icon = Icon.FromHandle(bitmap.GetHicon()))
-            using (MemoryStream data = new MemoryStream())
-            {
-                icon.Save(data);
-                return data.ToArray();
             }
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Globalization;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using App.Bootstrap;
@@ -32,19 +31,7 @@ namespace Inventory.Tests
             Singleton<PathResolver>.SetFactory(() => new PathResolver());
             Singleton<StringLocalizer>.SetFactory(() => new StringLocalizer(CultureInfo.InvariantCulture));
             GuiAbstractionWF.Register();
-            // The icon archive is missing art: every icon name resolves to one blank icon.
-            Singleton<ImageStore>.SetFactory(() => { ImageStore icons = new ImageStore(); icons.AddResolver(name => BlankIcon()); return icons; });
-        }
-
-        private static byte[] BlankIcon()
-        {
-            using (Bitmap bitmap = new Bitmap(16, 16))
-            using (Icon icon = Icon.FromHandle(bitmap.GetHicon()))
-            using (MemoryStream data = new MemoryStream())
-            {
-                icon.Save(data);
-                return data.ToArray();
-            }
+            AppServices.UseBlankIcons();
         }
 
         private static T Member<T>(object screen, string name)
