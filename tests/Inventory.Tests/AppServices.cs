@@ -45,22 +45,5 @@ namespace Inventory.Tests
             if (project != null)
                 Singleton<DatabaseManager>.SetFactory(() => project);
         }
-
-        /// <summary>
-        /// The icon archive is missing art (its resource name is hidden): every icon name resolves
-        /// to one blank icon.
-        /// </summary>
-        public static void UseBlankIcons()
-        {
-            byte[] blank;
-            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(16, 16))
-            using (System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(bitmap.GetHicon()))
-            using (MemoryStream data = new MemoryStream())
-            {
-                icon.Save(data);
-                blank = data.ToArray();
-            }
-            Singleton<Reporting.ImageStore>.SetFactory(() => { Reporting.ImageStore icons = new Reporting.ImageStore(); icons.AddResolver(name => blank); return icons; });
-        }
     }
 }

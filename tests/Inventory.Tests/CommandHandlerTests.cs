@@ -28,8 +28,8 @@ namespace Inventory.Tests
 
         public CommandHandlerTests()
         {
+            AppServices.Start(null);
             Singleton<LoggerBase>.SetFactory(() => new ExceptionLogger());
-            AppServices.UseBlankIcons();
             Singleton<DataAccess.PathResolver>.SetFactory(() => new DataAccess.PathResolver());
             Singleton<StringLocalizer>.SetFactory(() => new StringLocalizer(System.Globalization.CultureInfo.InvariantCulture));
             Singleton<b.DataStore>.SetFactory(() => new b.DataStore("InventoryTests", "Settings"));

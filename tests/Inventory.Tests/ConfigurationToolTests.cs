@@ -230,8 +230,9 @@ namespace Inventory.Tests
             // DatabaseManager stops at loading the Npgsql connection type (hidden names).
             foreach (string[] command in commands)
                 Assert.Equal("GetText177", Run(command)[1].Trim());
-            // The reports stop at the icon archive's hidden resource name, before the database.
-            Assert.Contains("inputStream", Run("-StringValue068", "x", Path.Combine(folder, "report.pdf"))[1]);
+            // The reports stop at the data model's root: its container is named under one hidden
+            // name and read under another, so it has no first child.
+            Assert.Contains("Parameter name: index", Run("-StringValue068", "x", Path.Combine(folder, "report.pdf"))[1]);
             // The process to start is a hidden program name.
             Assert.NotEqual("", Run("-StringValue046", typeof(ScriptLoader).Assembly.Location)[1]);
         }

@@ -126,7 +126,6 @@ namespace Inventory.Tests
             {
                 AppServices.Start(db.Manager);
                 GuiAbstractionWF.Register();
-                AppServices.UseBlankIcons();
                 db.AddTables("<table name=\"RL_SOFTWARERULES\"><column name=\"PRODUCTID\" type=\"uniqueid\" nullable=\"false\"/><column name=\"SOFTWAREINDEX\" type=\"uniqueid\" nullable=\"false\"/>"
                     + "<column name=\"EXISTRULE\" type=\"integer\" nullable=\"false\"/><column name=\"NOTEXISTRULE\" type=\"integer\" nullable=\"false\"/></table>");
                 Guid product = Guid.NewGuid();

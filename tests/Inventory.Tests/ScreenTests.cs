@@ -28,10 +28,10 @@ namespace Inventory.Tests
     {
         public ScreenTests()
         {
+            AppServices.Start(null);
             Singleton<PathResolver>.SetFactory(() => new PathResolver());
             Singleton<StringLocalizer>.SetFactory(() => new StringLocalizer(CultureInfo.InvariantCulture));
             GuiAbstractionWF.Register();
-            AppServices.UseBlankIcons();
         }
 
         private static T Member<T>(object screen, string name)

@@ -88,14 +88,15 @@ namespace E
 
 		/// <summary>
 		/// Puts the icon into the list at the index, or adds it when the index is -1; returns its
-		/// index, -1 when the list or icon is unknown.
+		/// index, -1 when the list or icon is unknown. The icon comes as a 32-bit handle: in a
+		/// 64-bit process that is only part of the icon's handle, so there it is unknown too.
 		/// </summary>
 		public static int PutImageFor(int imageList, int index, int icon)
 		{
 			ImageList list;
 			lock (imageLists)
 			{
-				if (imageList < 1 || imageList > imageLists.Count || icon == 0)
+				if (imageList < 1 || imageList > imageLists.Count || icon == 0 || IntPtr.Size > 4)
 					return -1;
 				list = imageLists[imageList - 1];
 			}
