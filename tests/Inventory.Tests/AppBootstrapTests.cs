@@ -32,8 +32,10 @@ namespace Inventory.Tests
             Assert.False(Singleton<DatabaseManager>.IsCreated);
 
             Singleton<ImportSession>.GetInstance();
+            Singleton<ScanManager>.GetInstance();
             AppBootstrap.ShutdownServices();
             Assert.False(Singleton<ImportSession>.IsCreated);
+            Assert.False(Singleton<ScanManager>.IsCreated);
         }
     
         /// <summary>

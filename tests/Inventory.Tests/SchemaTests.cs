@@ -54,6 +54,10 @@ namespace Inventory.Tests
                 Script(manager, model.Tables.Find("Device")));
             Assert.Equal(new[] { "alter table \"Note\" add gyconstraint \"PK_Note\" primary key (\"Id\")" }, Script(manager, model.Tables.Find("Note")));
             Assert.Equal(new[] { "create table \"Log\" (\"At\" timestamp not null)" }, Script(manager, model.Tables.Find("Log")));
+            // A new table's key goes into its CREATE TABLE, after the columns (the list separator is hidden).
+            TableSchema keyed = Load("<dbschema><tables><table name=\"Tag\"><column name=\"Id\" type=\"integer\" nullable=\"false\"/>"
+                + "<primaryindex name=\"PK_Tag\" unique=\"true\"><column name=\"Id\"/></primaryindex></table></tables></dbschema>").Tables.Find("Tag");
+            Assert.Equal(new[] { "create table \"Tag\" (\"Id\" integer not nullGetText17constraint \"PK_Tag\" primary key (\"Id\"))" }, Script(manager, keyed));
         }
 
         private static string[] Script(DatabaseManager manager, TableSchema table)

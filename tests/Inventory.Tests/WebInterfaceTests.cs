@@ -4,6 +4,12 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Web;
+using System.Web.Hosting;
+using App.Catalog;
+using DataAccess;
+using Sql;
+using WebUI;
 using Xunit;
 
 namespace Inventory.Tests
@@ -92,6 +98,37 @@ namespace Inventory.Tests
                         return response.StatusCode;
                 }
                 Thread.Sleep(1000);
+            }
+        }
+    }
+
+    [Collection("App services")]
+    public class CsrfGuardTests
+    {
+        /// <summary>
+        /// Each request starts with CsrfGuard.Initialize: the project database manager stays, the
+        /// metadata schema is made anew over it.
+        /// </summary>
+        [Fact]
+        public void Initialize_KeepsTheDatabaseManagerForTheNextRequest()
+        {
+            using (TestDatabase db = new TestDatabase())
+            {
+                AppServices.Start(db.Manager);
+                Singleton<DatabaseManager>.GetInstance();
+                // The site's folder, as the ASP.NET host gives it to the application's domain.
+                AppDomain.CurrentDomain.SetData(".appPath", AppServices.Folder);
+                HttpContext.Current = new HttpContext(new SimpleWorkerRequest("/", AppServices.Folder, "Servers", "", TextWriter.Null));
+                try
+                {
+                    CsrfGuard.Initialize();
+                    Assert.True(Singleton<DatabaseManager>.IsCreated);
+                    Assert.False(Singleton<MetadataSchema>.IsCreated);
+                }
+                finally
+                {
+                    HttpContext.Current = null;
+                }
             }
         }
     }

@@ -31,9 +31,8 @@ namespace Reporting
         private static AsyncCallback ignoreCompletionCallback;
 
         /// <summary>
-        /// Mended: the class had no constructor, so its lists were never created (every network
-        /// command of the explorer stopped at GetItems or the tracker list); the trackers are
-        /// keyed by GetTrackerId.
+        /// Creates the lists (the trackers are keyed by GetTrackerId) and starts the scheduler's
+        /// run, whose completion is ignored; Shutdown waits for it.
         /// </summary>
         public ScanManager()
         {
@@ -42,6 +41,11 @@ namespace Reporting
             this.syncRoot = new object();
             this.insertQueue = new Queue<ScanResultItem>();
             this.SetItems(new FilterableBindingList<ScanResultItem>());
+            if (ignoreCompletionCallback == null)
+            {
+                ignoreCompletionCallback = new AsyncCallback(IgnoreCompletion);
+            }
+            this.runResult = this.scheduler.BeginRun(ignoreCompletionCallback, null);
         }
 
         public FilterableBindingList<ScanResultItem> GetItems()

@@ -64,6 +64,15 @@ namespace Reporting
         }
 
         /// <summary>
+        /// Stand-in: starts the scanning engine's run on a pool thread. The runners scan nothing,
+        /// so the run ends when no runner is left.
+        /// </summary>
+        public IAsyncResult BeginRun(AsyncCallback callback, object state)
+        {
+            return new Func<int, bool>(WaitForWorkers).BeginInvoke(int.MaxValue, callback, state);
+        }
+
+        /// <summary>
         /// Waits up to the given time for the running runners to end; false when some still run.
         /// </summary>
         public bool WaitForWorkers(int milliseconds)

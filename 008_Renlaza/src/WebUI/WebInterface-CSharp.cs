@@ -2086,11 +2086,10 @@ namespace WebUI
         {
             if ((false == initialized))
             {
-                // Pointed: B.Br.b() registered the settings store; RunWithMode below registers it.
                 AppBootstrap.RunWithMode(true, true, Path.Combine(HttpContext.Current.Request.PhysicalApplicationPath, StringTable.Fragment90()));
                 initialized = true;
             }
-            Singleton<DatabaseManager>.Reset();
+            Singleton<MetadataSchema>.Reset();
         }
 
         public static bool ValidateRequest(HttpContext a)

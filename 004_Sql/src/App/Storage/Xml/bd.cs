@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml.Serialization;
 using System.Data;
 using System.Globalization;
@@ -1113,10 +1114,9 @@ namespace App.Storage.Xml
                         result.RemoveChild(dropStatement);
                     }
                 }
-                // A primary key is put into the column list only when the schema table has none.
-                // For a new table it becomes part of CREATE TABLE. Mended: an existing table
-                // without one got it here too, besides the separate ALTER below (twice, and the
-                // key in the column list broke the cast to cx there).
+                // A primary key is put into the column list only for a new table, where it becomes
+                // part of CREATE TABLE; an existing table without one gets it in the separate ALTER
+                // below.
                 if (existing == null && item.PrimaryIndex != null)
                 {
                     ColumnNameList keyColumns = new ColumnNameList();
@@ -1154,7 +1154,7 @@ namespace App.Storage.Xml
                             result.RemoveChild(new UpdateStatement(new TableIdentifier(tableName), defaults, null));
                         }
                     }
-                    foreach (cx addedColumn in newColumns)
+                    foreach (cx addedColumn in newColumns.OfType<cx>())
                     {
                         // On Npgsql, every added BinaryType column gets an extra statement after the
                         // create or alter.
