@@ -319,7 +319,7 @@ namespace Reporting
                 xml.WriteEndElement();
             }
             xml.WriteEndElement();
-            // Mended: the grouped children are enumerated, so they are copied into a list here.
+            // The grouped children are enumerated, so they are copied into a list here.
             IList<INode> source = new List<INode>(this.GetGroupedChildren(node));
             if (!string.IsNullOrEmpty(options.SortKey))
             {

@@ -76,8 +76,7 @@ namespace Reporting
             document.Printer().DefaultPageSettings.Landscape = true;
             document.Printer().DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(40, 40, 40, 40);
             document.SetUseFixedMargins(false);
-            // Mended: nothing took the page settings made above into the report, so writing the
-            // PDF always stopped for want of a page size.
+            // The page settings made above go into the report.
             document.LoadPrinterSettings();
             BuildDocument(document, fontSize);
             document.SaveToStream(outputStream);
@@ -252,8 +251,8 @@ namespace Reporting
             document.SetHeader(header);
             footerRow = new Panel();
             footerRow.FillWidth = true;
-            // Keeps only the part after the backslash in the Windows identity. Mended: a name with
-            // no backslash (no domain, as under Mono) made the index throw; it is kept whole.
+            // Keeps only the part after the backslash in the Windows identity; a name with no
+            // backslash (no domain) is kept whole.
             StyledText user = new StyledText(AppBootstrap.FormatText(StringTable.EE(), System.Linq.Enumerable.Last(System.Security.Principal.WindowsIdentity.GetCurrent().Name.Split('\\'))), font);
             user.HorizontalAlignment = GroupingMode.None;
             footerRow.Add2(user);

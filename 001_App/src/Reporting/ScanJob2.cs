@@ -220,7 +220,7 @@ set
                                 optionElement.SetAttribute( StringTable.EnabledAttribute(), StringTable.TrueText() );
                             }
 
-                            // Mended: the option's text is its description; it has no value field.
+                            // The option's text is its description.
                             optionElement.InnerText = option.description;
                         }
                     }

@@ -291,8 +291,7 @@ namespace Reporting
                     ScanResultItem item = (ScanResultItem)result;
                     ScanRunner runner = (ScanRunner)item.ScanRequest.GetProperties()[typeof(ScanRunner)];
                     // Items still loading or applying, with no stage, or discarded, are not shown
-                    // in the list. (Mended: "no stage" was read as ProcessingStage.None; the enum
-                    // names it Initial.)
+                    // in the list.
                     bool flag = ((item.ScanResultState == ProcessingStage.Applying) || (item.ScanResultState == ProcessingStage.Loading)) || ((item.ScanResultState == ProcessingStage.Initial) || (item.InsertState == InsertState.Discarded));
                     if (this.GetItems().Contains(item))
                     {

@@ -14,7 +14,7 @@ namespace Reporting
 	public class ScanOptions : ICloneable
 	{
 		/// <summary>
-		/// Mended: nothing created the lists of a new instance; the GetKey helpers key them.
+		/// Creates the lists of a new instance, keyed by the GetKey helpers.
 		/// </summary>
 		public ScanOptions()
 		{

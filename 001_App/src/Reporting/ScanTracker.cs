@@ -163,7 +163,6 @@ namespace Reporting
             System.Threading.Monitor.Enter(obj_0 = this.stateCounts);
             try
             {
-                // Mended: read as InsertState.None, which the enum names NotSet.
                 if (previous != InsertState.NotSet)
                 {
                     this.stateCounts[previous] = (this.stateCounts[previous] - 1);

@@ -49,10 +49,8 @@ namespace b
         }
 
         /// <summary>
-        /// Returns null when a text setting was never stored. (Mended: a setting of a value type or
-        /// of a type with a default constructor that was never stored is a new instance of its type,
-        /// as the callers read the connection settings and the SQL parser test form's settings
-        /// without a null check.)
+        /// Returns null when a text setting was never stored; a setting of a value type or of a type
+        /// with a default constructor that was never stored is a new instance of its type.
         /// </summary>
         public object GetSetting(string key, Type type)
         {

@@ -145,9 +145,8 @@ namespace App.Explorer
     {
         /// <summary>
         /// These selectors map lookup pairs to their keys; each one returns the pair's Key
-        /// unchanged. Mended: nothing created the four lookup collections (SeedCatalog reads
-        /// them); each is now created with its key helper, and stays empty: what filled them is
-        /// not in the recovered code.
+        /// unchanged. The four lookup collections (SeedCatalog reads them) are created with their
+        /// key helpers and stay empty.
         /// </summary>
         public static CloneableKeyedCollection<Guid,
                                   KeyValuePair<Guid,

@@ -94,7 +94,7 @@ namespace Reporting
             // The base draws the border first, with the line drawn over it. The base Render uses
             // the base Margin.
             base.Render(context, zeile, style, zusatz);
-            // Mended: the line was drawn on every row (page), not only on the rule's own.
+            // The line is drawn only on the rule's own rows.
             if (zeile < this.Level || zeile > this.Level + RowSpan) return;
 
             // With an empty colour, the thickness is ignored and a standard black pen is used.

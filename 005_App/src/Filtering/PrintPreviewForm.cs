@@ -388,7 +388,6 @@ namespace App.Filtering
             this.printsetupbutton.Name = "printsetupbutton";
             this.printsetupbutton.Size = new System.Drawing.Size(23, 22);
             this.printsetupbutton.Text = "toolStripButton6";
-            // Mended: the page-setup and print buttons had each other's handlers.
             this.printsetupbutton.Click += new System.EventHandler(this.Setup);
             // 
             // printbutton

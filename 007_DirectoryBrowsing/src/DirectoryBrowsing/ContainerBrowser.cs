@@ -743,9 +743,7 @@ namespace DirectoryBrowsing
             public int Index;
             public uint Flags;
             /// <summary>
-            /// Mended: the item's parameter (lParam) was typed as the data-node interface, which
-            /// would be marshaled as an interface pointer inside the struct; it is a pointer-sized
-            /// value.
+            /// The item's parameter (lParam) is a pointer-sized value.
             /// </summary>
             public IntPtr Image;
             public int Level;

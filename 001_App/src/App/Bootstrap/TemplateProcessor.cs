@@ -25,7 +25,7 @@ namespace App.Bootstrap
         private CloneableKeyedCollection<string, ProviderBase> providers;
 
         /// <summary>
-        /// Mended: nothing created the provider collection; GetProviderKey keys it.
+        /// Creates the provider collection, keyed by GetProviderKey.
         /// </summary>
         public TemplateProcessor()
         {

@@ -159,7 +159,6 @@ namespace App.Catalog
         /// The registry is keyed over RX_PROPERTIES, and the whole DataSet is passed along so each
         /// ObjectType can filter the other tables.
         /// </summary>
-        /// <remarks>Mended: the session was passed as the method group CurrentSession, not its result.</remarks>
         private MetadataSchema(DataSet data)
             : base(new DataView(data.Tables["RX_PROPERTIES"]), AppBootstrap.CurrentSession(), new object[] { data })
         {

@@ -523,7 +523,6 @@ namespace App.Import
                                 }
 
                                 FieldValue timeField;
-                                // Mended: FieldValue is a struct, so it starts as its default, not null.
                                 timeField = default(FieldValue);
 
                                 if (values.ContainsKey(StringTable.CollectionTimeField()))
@@ -717,8 +716,7 @@ namespace App.Import
                 String[] fields;
                 fields = line.Split('\t');
 
-                // Mended: the two tests were joined with &&, so a file with another header was
-                // never refused.
+                // An empty file or one with another header is refused.
                 if (fields.Length < 1 || fields[0] != StringTable.FileHeader())
                 {
                     throw new FormattedException2(StringTable.InvalidFileMessage());

@@ -20,8 +20,7 @@ namespace App.Import
         private string name;
 
         /// <summary>
-        /// Mended: nothing created the three collections, so every load failed on them; the
-        /// parameters are keyed by GetKey.
+        /// Creates the three collections; the parameters are keyed by GetKey.
         /// </summary>
         public ReportDefinition()
         {

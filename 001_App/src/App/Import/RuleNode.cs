@@ -161,8 +161,7 @@ namespace App.Import {
             if (!string.IsNullOrEmpty(subKey)) {
                 fullKey = (fullKey + '|' + subKey);
             }
-            // Mended: the icon was handed to Flags, which takes the tree icon kind; it is the
-            // node's icon, kept in the Condition field the constructor also fills.
+            // The node's icon is kept in the Condition field the constructor also fills.
             SetCondition(Singleton<ImageStore>.GetInstance().GetImage(fullKey));
         }
         public delegate bool RuleHandler(RuleNode node, ITreeView view);

@@ -925,9 +925,8 @@ namespace Renlaza.Inventory {
       IDataNode masterDataNode = null;
       // Walks up the parent chain to the nearest node with a scope ID and expands that ancestor. A
       // node with no such ancestor in its chain would recurse into a null parent.
-      // Mended: the scope ID was read here (and in Select, Refresh, IsExpandedOnce) under
-      // "expand", while the snap-in stores it under Resources.ConsoleItemTag() (Notify,
-      // RefreshNameSpace, TotalRestart).
+      // The scope ID is kept under Resources.ConsoleItemTag() (Notify, RefreshNameSpace,
+      // TotalRestart).
       if (dataNode.GetValue(Resources.ConsoleItemTag()) == null) {
         masterDataNode = expandNode(dataNode.NextSibling(), true);
       }
@@ -1047,8 +1046,7 @@ namespace Renlaza.Inventory {
     public void TotalRestart() {
       ContainerControl.ClearCache();
       componentData.TotalRestart(this);
-      // Mended: the call named GetActions, with no overload for a view and a null list; the
-      // providers are given the view again, as at the start (CreateComponent).
+      // The providers are given the view again, as at the start (CreateComponent).
       Singleton<DataNodeManager>.GetInstance().ApplyToProviders(this, null);
     }
 

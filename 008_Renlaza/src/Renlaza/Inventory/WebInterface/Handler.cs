@@ -180,7 +180,7 @@ namespace Renlaza.Inventory.WebInterface
                 context.Response.Cache.SetExpires(DateTime.Now.AddHours(24));
                 context.Response.Cache.SetCacheability(HttpCacheability.Public);
 
-                // Mended: the offset was 8, which kept "e/" of the 10-character prefix.
+                // The name follows the 10-character prefix.
                 string source = exchangeURI.Substring(10);
                 // URL segments become backslash-separated names, which is the form findResource is
                 // given here.
@@ -282,7 +282,7 @@ namespace Renlaza.Inventory.WebInterface
             {
                 XmlDocument styleSheetXml = new XmlDocument();
 
-                // Mended: the offset was 7, which kept "orm/" of the 11-character prefix.
+                // The name follows the 11-character prefix.
                 string styleSheetResource = exchangeURI.Substring(11);
                 // Clearing the resolver stops the stylesheet load from fetching external DTDs or
                 // entities.
@@ -294,8 +294,7 @@ namespace Renlaza.Inventory.WebInterface
                     XslTransform transform = new XslTransform();
                     // The transform is loaded against the request context. The stylesheet document
                     // itself is then written out as the response.
-                    // Mended: XslTransform has no Load(HttpContext, XmlDocument); it loads the
-                    // stylesheet alone, which checks that it compiles.
+                    // Loading the stylesheet checks that it compiles.
                     transform.Load(styleSheetXml);
 
                     styleSheetXml.Save(context.Response.OutputStream);
@@ -304,7 +303,7 @@ namespace Renlaza.Inventory.WebInterface
             }
             if (exchangeURI.StartsWith("/ViewItem/"))
             {
-                // Mended: the offset was 5, which kept "Item/" of the 10-character prefix.
+                // The value follows the 10-character prefix.
                 string searchValue = exchangeURI.Substring(10);
 
                 DbSession viewTable = AppBootstrap.OpenSession("VueCategory");
