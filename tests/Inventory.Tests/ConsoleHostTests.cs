@@ -124,8 +124,8 @@ namespace Inventory.Tests
     }
 
     /// <summary>
-    /// The snap-in in the stand-in console under the X display. The database connection, the
-    /// data model's root and the icon archive are reached through hidden strings, so start-up
+    /// The snap-in in the stand-in console under the X display. The database connection and the
+    /// data model's root are reached through hidden strings, so start-up
     /// reports the failed connection and the tree holds the console's root item only. The other
     /// jobs run on nodes given to the console as the snap-in gives them (a cookie each).
     /// </summary>
@@ -208,7 +208,7 @@ namespace Inventory.Tests
 
             // The window view: the console hosts the snap-in's control (INITOCX), the control
             // makes the panel by its registered name and shows the node in it. Loading the
-            // panel's data stops at the icon archive (a hidden resource name): an error is shown.
+            // panel's data stops at the product's items (from the database): an error is shown.
             host.Run(w => w.ShowScopeItem(AddItem(product)));
             Renlaza.Inventory.ContainerControl pane = ((RxInventoryComponent)host.Window.Component).ContainerControl;
             A.DesignerFormBase panel = null;

@@ -47,15 +47,13 @@ namespace Inventory.Tests
     {
         /// <summary>
         /// The plugin folder is read from the registry under hidden key names, its files are found
-        /// by a hidden pattern, and their icons go to the icon store, whose own icons are a hidden
-        /// resource: it is registered empty here. Initialize finds no root node: the root's report
-        /// name is set under one hidden key and read under another.
+        /// by a hidden pattern, and their icons go to the icon store. Initialize finds no root node:
+        /// the root's report name is set under one hidden key and read under another.
         /// </summary>
         [Fact]
         public void Templates_BecomeRuleTreesThroughThePluginProviders()
         {
             AppServices.Start(null);
-            Singleton<ImageStore>.SetFactory(() => new ImageStore());
             string plugins = Path.Combine(AppServices.Folder, "install", "InstallationDirectoryValueName");
             Directory.CreateDirectory(plugins);
             File.Copy(typeof(TemplateProvider).Assembly.Location, Path.Combine(plugins, "PluginPatternSearch"), true);
