@@ -720,7 +720,7 @@ namespace App.Bootstrap {
 				if((visible ? m_visibles : m_children) == null ||
 					readerIndex >= (visible ? m_visibles : m_children).Count ||
 					m_bRebuildHierarchy) {
-					if(m_asyncResult == null) {
+					if(m_asyncResult == null && m_exception == null) {
 						Monitor.Exit(m_lock);
 						yield break;
 					}
@@ -947,7 +947,7 @@ namespace App.Bootstrap {
 			if(match != null) {
 				while(!match(parent)) {
 					parent = (DataNode)parent.NextSibling();
-					if(parent.NextSibling() == null) {
+					if(parent == null || parent.NextSibling() == null) {
 						return list;
 					}
 				}
