@@ -166,7 +166,7 @@ namespace App.Catalog
         }
         public TableView GetTables() { return _Tables; }
         /// <summary>
-        /// Reads the four catalog tables into one DataSet; a null source throws
+        /// Reads the five catalog tables into one DataSet; a null source throws
         /// ArgumentNullException.
         /// </summary>
         public static MetadataSchema Load(DbSession pSource)
@@ -183,6 +183,9 @@ namespace App.Catalog
             DataTable pRx_Relations = pSource.QueryTable(QueryFactory.CreateSelect(StringTable.Gz(), (SqlCondition)null));
             pRx_Relations.TableName = StringTable.Gz();
             data.Tables.Add(pRx_Relations);
+            DataTable pRx_Tables = pSource.QueryTable(QueryFactory.CreateSelect("RX_TABLES", (SqlCondition)null));
+            pRx_Tables.TableName = "RX_TABLES";
+            data.Tables.Add(pRx_Tables);
 
             DataTable pRx_Columns, pRx_Groups;
             // Column rows are fetched sorted by two keys, so the views built on them see a stable
