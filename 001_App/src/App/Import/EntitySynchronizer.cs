@@ -49,10 +49,10 @@ namespace App.Import
                         Dictionary<TKey, IList<INode>> byKey = new Dictionary<TKey, IList<INode>>();
                         IList<INode> matches;
 
-                        // The key index covers all input nodes and not only this group's nodes, so
-                        // equal keys under different owners are updated from this copy too. Every
+                        // The key index covers only this group's nodes, so nodes under other
+                        // owners are not updated from this copy. Every
                         // node must hold a value of type TKey, or the cast throws.
-                        foreach (INode node in nodes)
+                        foreach (INode node in entry.Value)
                         {
                             TKey key = (TKey)node.GetValue(keyName);
                             if (!byKey.TryGetValue(key, out matches))
