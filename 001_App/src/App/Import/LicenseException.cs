@@ -339,8 +339,9 @@ namespace Reporting
 		/// </returns>
 		protected string GetString(string tableName, string columnName)
 		{
-			// A DBNull or non-string cell makes this cast throw; only a missing cell gives null.
-			return (string)GetValue(tableName, columnName);
+			// A non-string cell makes this cast throw; a missing or DBNull cell gives null.
+			object value = GetValue(tableName, columnName);
+			return value is DBNull ? null : (string)value;
 		}
 
 		/// <summary>
