@@ -105,8 +105,8 @@ namespace App.Import
         public static ReportDefinition CreateFromRow(DataRow reportRow)
         {
             ReportDefinition report = new ReportDefinition();
-            report.LoadFromRow(reportRow);            
             report.name = (string)reportRow[StringTable.y()];
+            report.LoadFromRow(reportRow);            
 
             return report;
         }
