@@ -211,7 +211,7 @@ namespace App.Import {
                         conditions.Add(current);
                     }
                 }
-                if (conditions.Count != 0) {
+                if (conditions.Count != 0 && Items().Count > 0) {
                     INode start = Items()[0];
                     // With returnFirstItem set, any usable rule returns the first item without
                     // evaluating its conditions.
