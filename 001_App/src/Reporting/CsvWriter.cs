@@ -65,8 +65,8 @@ namespace Reporting
                 {
                     if (!firstColumn)
                     {
-                        // Always appends a literal comma, independent of the configured separator.
-                        line.Append(',');
+                        // Appends the configured column separator.
+                        line.Append(this.columnSeparator);
                     }
 
                     object value = row.GetValue(column.Key());
@@ -97,9 +97,10 @@ namespace Reporting
                         strValue = value.ToString();
                     }
 
-                    // Fields that contain either checked string are quoted, and occurrences of the
+                    // Fields that contain either checked string or the column separator are quoted, and occurrences of the
                     // second string are replaced before writing.
-                    bool containsComma = strValue.Contains(StringTable.FC()) || strValue.Contains(StringTable.eu());
+                    bool containsComma = strValue.Contains(StringTable.FC()) || strValue.Contains(StringTable.eu())
+                        || (!string.IsNullOrEmpty(this.columnSeparator) && strValue.Contains(this.columnSeparator));
                     if (containsComma)
                     {
                         line.Append('"');
