@@ -95,5 +95,23 @@ namespace Reporting
         this.AddToIndex(item);
       base.InsertItem(index, item);
     }
+
+    protected override void SetItem(int index, RowValues item)
+    {
+      if (this.hashIndex != null)
+      {
+        RowValues old = this[index];
+        List<RowValues> bucket;
+        int key = old.ComputeHash();
+        if (this.hashIndex.TryGetValue(key, out bucket))
+        {
+          bucket.Remove(old);
+          if (bucket.Count == 0)
+            this.hashIndex.Remove(key);
+        }
+        this.AddToIndex(item);
+      }
+      base.SetItem(index, item);
+    }
   }
 }
