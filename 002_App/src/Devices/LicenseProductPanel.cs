@@ -87,8 +87,8 @@ namespace App.Devices
 			base.ApplyLayout();
 			ArrangeSplitContainer(splitContainer);
 			// Keeps the right panel 200 pixels wide whatever the panel width; a width under 200
-			// gives a negative distance.
-			splitContainer.SplitterDistance = splitContainer.Width - 200;
+			// puts the splitter at the left edge.
+			splitContainer.SplitterDistance = Math.Max(0, splitContainer.Width - 200);
 		}
 		private void licenseKeysDataGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{
