@@ -1282,7 +1282,7 @@ namespace App.Devices
                     // Setting the value one step away and back forces a ValueChanged notification
                     // even when the number is unchanged, which re-runs UpdateTimeControls and
                     // refreshes the query text.
-                    this.lastNUpDown.Value = count + 1;
+                    this.lastNUpDown.Value = count < this.lastNUpDown.Maximum ? count + 1 : count - 1;
                     this.lastNUpDown.Value = count;
                 }
                 else if (this.lastNDaysRadio.Checked)
@@ -1294,9 +1294,9 @@ namespace App.Devices
                     // so 30 in the box becomes a Between from -30 to 0.
                     pqm.TimeExpression1 = new ConstantValue(-times);
                     pqm.TimeExpression2 = new ConstantValue(0);
-                    // Same nudge as for the last-N box: step to times + 1 and back so the up-down
+                    // Same nudge as for the last-N box: step one away and back so the up-down
                     // raises ValueChanged and the dependent controls refresh.
-                    this.lastNDaysUpDown.Value = times + 1;
+                    this.lastNDaysUpDown.Value = times < this.lastNDaysUpDown.Maximum ? times + 1 : times - 1;
                     this.lastNDaysUpDown.Value = times;
                 }
                 SqlCondition where = i.Where;
