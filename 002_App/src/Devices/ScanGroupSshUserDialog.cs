@@ -144,7 +144,7 @@ namespace App.Devices
 			// A null spec yields a one-element array holding null, so the user name box is set to
 			// null and the key path stays unset; a spec split into more than two parts keeps only
 			// the first two.
-			string[] array = (GetUserSpec() == null) ? new string[1] : GetUserSpec().Split(StringTable.GetString557().ToCharArray());
+			string[] array = (GetUserSpec() == null) ? new string[1] : GetUserSpec().Split(new string[1] { StringTable.GetString557() }, StringSplitOptions.None);
 			string text = array[0];
 			string text2 = null;
 			if (array.Length > 1)
@@ -161,7 +161,7 @@ namespace App.Devices
 			// Suppresses the password and passphrase TextChanged handlers while the stored values
 			// are filled in, so loading does not rewrite either box.
 			isLoading = true;
-			passwordTextBox.Text = GetPasswordSaved() ? StringTable.GetString16() : StringTable.GetString558();
+			passwordTextBox.Text = GetPasswordSaved() ? StringTable.GetString558() : StringTable.GetString16();
 			if (text2 != null)
 			{
 				// The saved secret is a single encrypted value, so the passphrase box shows the
