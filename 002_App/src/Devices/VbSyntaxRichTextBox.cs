@@ -216,7 +216,7 @@ namespace App.Devices
                 App.Grid.NativeMethods.SendMessage(this.Handle, 11, 0, 0);
                 int savedSelectionStart = base.SelectionStart;
                 base.SelectionStart = start;
-                base.SelectionLength = end - start;
+                base.SelectionLength = end - start + 1;
                 base.SelectionColor = System.Drawing.Color.Black;
                 string word = global::StringTable.GetString16();
                 int stringStart = -1;
