@@ -399,7 +399,7 @@ namespace App.LinkGrid
 				kUserNameTextBox.Text = TargetName;
 				// The real password is never put back; the box gets a fixed text chosen by
 				// IsSecure.
-				kPasswordTextBox.Text = IsSecure ? StringTable.GetString16() : StringTable.FT();
+				kPasswordTextBox.Text = IsSecure ? StringTable.FT() : StringTable.GetString16();
 				// Cleared so the first focus on the password box replaces this fixed text.
 				TextDefaulted = false;
 			}
