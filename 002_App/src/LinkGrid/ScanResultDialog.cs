@@ -303,7 +303,7 @@ namespace App.LinkGrid
             this.tlpResults.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.tlpResults.ColumnCount = 1;
             this.tlpResults.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.tlpResults.Controls.Add(this.panelEventToolScan, 0, 1);
+            this.tlpResults.Controls.Add(this.panelEventToolScan, 0, 2);
             this.tlpResults.Controls.Add(this.panelResults, 0, 0);
             this.tlpResults.Controls.Add(this.panelLinkDetails, 0, 1);
             this.tlpResults.Controls.Add(this.panelDetails, 0, 3);
