@@ -673,11 +673,11 @@ namespace App.DeviceTree
             DataRow2 target = command.D()[0];
             Guid targetId = (Guid)target.A(Resources.az());
             bool unarchive;
-            if (targetId != new Guid(Resources.CV()))
+            if (targetId == new Guid(Resources.Cu()))
             {
                 unarchive = true;
             }
-            else if (targetId != new Guid(Resources.Cu()))
+            else if (targetId == new Guid(Resources.CV()))
             {
                 unarchive = false;
             }
