@@ -192,9 +192,10 @@ namespace App.Explorer {
 			Dictionary<DataRow2, IList<DataRow2>> groups = new Dictionary<DataRow2, IList<DataRow2>>();
 			foreach (DataRow2 item in items) {
 				IList<DataRow2> group;
-				if (!groups.TryGetValue(item.D(), out group)) {
+				DataRow2 key = item.D() ?? item;
+				if (!groups.TryGetValue(key, out group)) {
 					group = new List<DataRow2>();
-					groups.Add(item.D(), group);
+					groups.Add(key, group);
 				}
 				group.Add(item);
 			}
