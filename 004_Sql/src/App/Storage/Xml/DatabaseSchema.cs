@@ -89,7 +89,7 @@ namespace App.Storage.Xml {
         /// Bere v potaz pouze BASE TABLE
         /// </summary>
         public void Refresh() {
-            Populate(true);
+            PopulateLocked(true);
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace App.Storage.Xml {
             DbSession session = this.source;
 
             // Populate leaves the lock to its callers. PopulateLocked and ResetTable take the
-            // upgradeable lock, while the constructor and Refresh call it without the lock.
+            // upgradeable lock (Refresh goes through PopulateLocked), while the constructor calls it without the lock.
             this.Table = null;
             this.excludedNames.Clear();
 
