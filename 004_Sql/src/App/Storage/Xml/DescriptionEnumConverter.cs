@@ -80,6 +80,34 @@ namespace App.Storage.Xml
             return field.Name.ToLower(CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Writes a combined flags value as the comma-separated texts of its members, in
+        /// declaration order. Bits that no member covers are reported as by ToString.
+        /// </summary>
+        private string FlagsToString(long Value)
+        {
+            long remaining = Value;
+            string text = null;
+            foreach (FieldInfo item in this.m_value.GetFields())
+            {
+                if (!item.IsSpecialName)
+                {
+                    long itemValue = Convert.ToInt64(item.GetValue(null));
+                    if (itemValue != 0 && (remaining & itemValue) == itemValue)
+                    {
+                        string part = this.ToString(item.GetValue(null));
+                        text = (text == null) ? part : text + "," + part;
+                        remaining &= ~itemValue;
+                    }
+                }
+            }
+            if (remaining != 0 || text == null)
+            {
+                return this.ToString(Value);
+            }
+            return text;
+        }
+
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
             // Integers are turned into the enum directly and are not checked against the defined
@@ -151,6 +179,10 @@ namespace App.Storage.Xml
                         throw new ArgumentException(string.Format(StringTable.GetText41(), value.ToString(), this.m_value.Name));
                     }
                     return Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture);
+                }
+                if (this.m_value.IsDefined(typeof(FlagsAttribute), false) && !Enum.IsDefined(this.m_value, value))
+                {
+                    return this.FlagsToString(Convert.ToInt64(value));
                 }
                 return this.ToString(value);
             }
