@@ -626,7 +626,27 @@ namespace App.Storage.Xml
 					else
 						sbValue.Append(cur);
 				else
-					if (cur == '\0' || cur == separator)
+					if (escaping)
+				{
+					sbName.Append(cur);
+					escaping = false;
+				}
+				else if (quoting)
+				{
+					if (cur == '\0')
+						throw new Exception(StringTable.GetText362());
+
+					if (cur == '\"')
+						if (c == '\"')
+							escaping = true;
+						else
+							quoting = false;
+					else
+						sbName.Append(cur);
+				}
+				else if (cur == '"')
+					quoting = true;
+				else if (cur == '\0' || cur == separator)
 				{
 					if (sbName.Length > 0)
 					{
