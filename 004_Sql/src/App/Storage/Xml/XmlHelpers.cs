@@ -103,6 +103,11 @@ namespace App.Storage.Xml
 			for (int i = 0; i < originalText.Length; ++i)
 			{
 				char c = originalText[i];
+				if (char.IsSurrogatePair(originalText, i))
+				{
+					++i;
+					continue;
+				}
 				if ((c >= 0 && c <= 0x1f && c != '\t' && c != '\n' && c != '\r') || (c > 0xD7FF && c < 0xE000) || (c > 0xFFFD))
 				{
 					if (sb == null)
