@@ -220,8 +220,8 @@ namespace DataAccess
 
             try
             {
-                // The counter drops before the commit is tried. If Commit throws, the level is
-                // already lowered and the transaction field still holds the failed transaction.
+                // The counter drops before the commit is tried. If Commit throws at the outermost
+                // level, the failed transaction is disposed and the field cleared in the catch.
                 transactionLevel--;
                 if (transactionLevel == 0)
                 {
@@ -239,6 +239,12 @@ namespace DataAccess
             }
             catch (Exception e)
             {
+                if (transactionLevel == 0 && transaction != null)
+                {
+                    transaction.Dispose();
+                    transaction = null;
+                    this.State = ItemState.Second;
+                }
                 tracer.Exit(StringTable.GetText96());
                 throw new StorageException(StringTable.GetText97(), e);
             }
@@ -674,6 +680,10 @@ namespace DataAccess
                         for (int i = 0; i < commands.Length; i++)
                         {
                             IDbCommand cmd = commands[i];
+                            if (cmd == null)
+                            {
+                                continue;
+                            }
                             Producer<object> executeNonQuery = delegate
                             {
                                 return cmd.ExecuteNonQuery();
@@ -1322,10 +1332,10 @@ namespace DataAccess
                         Singleton<Logger>.GetInstance().LogDebug(StringTable.GetText138(), this.ConnectionName);
                     }
 
-                    // Dispose rolls back one level of an open transaction. Nested levels above it
-                    // keep the transaction open.
+                    // Dispose rolls back an open transaction at every nesting level.
                     if (transaction != null)
                     {
+                        transactionLevel = 1;
                         RollbackTransaction();
                     }
 
