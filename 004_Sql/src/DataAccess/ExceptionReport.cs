@@ -9,6 +9,7 @@ namespace DataAccess {
     using System.Text;
 
     public static class MiniDumpWriter {
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 4)]
         struct ExceptionInformation
         {
             /// <summary>
