@@ -19,6 +19,7 @@ namespace DataAccess
 		private ColumnDefinitionCollection columns;
 		private DbSession session;
 		private global::System.Collections.Generic.Dictionary<int, int> hashCounters;
+		private string currentRowKey;
 		private Callback onDispose;
 		private global::System.Data.DataTable schemaTable;
 
@@ -120,6 +121,7 @@ namespace DataAccess
 
 		public bool Advance()
 		{
+			currentRowKey = null;
 			return dataReader.Read();
 		}
 
@@ -186,6 +188,11 @@ namespace DataAccess
 			{
 				// synthetic key
 				if (hashCounters == null) hashCounters = new Dictionary<int, int>();
+				if (currentRowKey != null)
+				{
+					value = currentRowKey;
+					return true;
+				}
 				int num = 0;
 
 				foreach (ColumnDefinition drinfo1 in GetColumns())
@@ -209,7 +216,8 @@ namespace DataAccess
 					}
 					hashCounters[num] = num3;
 
-					value = num.ToString(StringTable.GetText142()) + num3.ToString(StringTable.GetText143());
+					currentRowKey = num.ToString(StringTable.GetText142()) + num3.ToString(StringTable.GetText143());
+					value = currentRowKey;
 					return true;
 				}
 			}
