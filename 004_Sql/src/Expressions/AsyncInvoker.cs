@@ -227,6 +227,9 @@ namespace Expressions {
         /// </summary>
         public void ClearPending() {
             lock (pendingItems) {
+                foreach (AsyncInvokeResult item in pendingItems) {
+                    item.Complete();
+                }
                 pendingItems.Clear();
             }
         }
