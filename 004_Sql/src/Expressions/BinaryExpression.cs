@@ -200,18 +200,18 @@ namespace Expressions
                 // Starts true, so an empty list counts as all-text. With a list, the result stays
                 // true only if every item is a text type; the loop stops at the first item that is
                 // not.
-                bool right_is_date = true;
+                bool right_is_text = true;
 
                 if (rightColumn != null)
                 {
-                    right_is_date = QueryFactory.IsTextType(rightColumn.DataType);
+                    right_is_text = QueryFactory.IsTextType(rightColumn.DataType);
                 }
                 else if (inlist != null)
                 {
                     foreach (SqlDataSource h1 in inlist)
                     {
-                        right_is_date = QueryFactory.IsTextType(h1.DataType);
-                        if (!right_is_date)
+                        right_is_text = QueryFactory.IsTextType(h1.DataType);
+                        if (!right_is_text)
                         {
                             break;
                         }
@@ -222,24 +222,24 @@ namespace Expressions
                     throw new DataException(StringTable.GetString782());
                 }
 
-                if (QueryFactory.IsTextType(leftArg.DataType) && right_is_date)
+                if (QueryFactory.IsTextType(leftArg.DataType) && right_is_text)
                 {
                     // The wrappers hold clones, so the original operands stay where they are in
                     // the tree. ParentNode is set without AddChild, so the wrappers serve this
                     // rendering only and the tree is unchanged.
-                    leftArg = new DateFunctionNode(ExpressionKind.DateValue, (SqlDataSource)leftColumn.Clone());
+                    leftArg = new DateFunctionNode(ExpressionKind.Upper, (SqlDataSource)leftColumn.Clone());
                     leftArg.ParentNode = this;
 
                     if (rightColumn != null)
                     {
-                        rightArg = new DateFunctionNode(ExpressionKind.DateValue, (SqlDataSource)rightColumn.Clone());
+                        rightArg = new DateFunctionNode(ExpressionKind.Upper, (SqlDataSource)rightColumn.Clone());
                     }
                     else if (inlist != null)
                     {
                         OperandList inlist2 = new OperandList();
                         foreach (SqlDataSource la in inlist)
                         {
-                            inlist2.Add(new DateFunctionNode(ExpressionKind.DateValue, (SqlDataSource)la.Clone()));
+                            inlist2.Add(new DateFunctionNode(ExpressionKind.Upper, (SqlDataSource)la.Clone()));
                         }
                         rightArg = inlist2;
                     }
