@@ -129,6 +129,9 @@ namespace Expressions {
                 // The state is checked again under the locks, and the loop goes round again if
                 // another reader took the data first.
                 waitResult = System.Threading.WaitHandle.WaitAny(waitHandles);
+                if (error != null) {
+                    throw error;
+                }
                 lock (readLock) {
                     lock (queueLock) {
                         if (currentChunk == null) {
@@ -202,8 +205,16 @@ namespace Expressions {
             // it. A write goes through at once when the buffer is empty, so a chunk larger than
             // the limit cannot deadlock.
             while (GetBufferLimit() > 0 && (bufferedBytes + count) > GetBufferLimit() && bufferedBytes != 0) {
-                spaceAvailableEvent.Reset();
+                lock (queueLock) {
+                    if (!(GetBufferLimit() > 0 && (bufferedBytes + count) > GetBufferLimit() && bufferedBytes != 0)) {
+                        continue;
+                    }
+                    spaceAvailableEvent.Reset();
+                }
                 spaceAvailableEvent.WaitOne();
+                if (error != null) {
+                    throw error;
+                }
             }
 
             byte[] tmpBuffer = new byte[count];
@@ -244,6 +255,14 @@ namespace Expressions {
         /// </summary>
         public void SetError(System.Exception exception) {
             error = exception;
+            System.Threading.ManualResetEvent closedEvent = writingClosedEvent;
+            if (closedEvent != null) {
+                closedEvent.Set();
+            }
+            System.Threading.ManualResetEvent spaceEvent = spaceAvailableEvent;
+            if (spaceEvent != null) {
+                spaceEvent.Set();
+            }
         }
 
         /// <summary>
