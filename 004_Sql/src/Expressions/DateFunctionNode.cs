@@ -463,13 +463,14 @@ namespace Expressions
                     return new ConstantValue(Convert.ToDecimal(Math.Abs(Convert.ToDouble(Argument1.Resolve(currentRow).Value, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture));
 
                 case ExpressionKind.Substring: // substr
-                    // string.Substring is used here, so a start or length past the end of the text
-                    // throws ArgumentOutOfRangeException instead of yielding a shorter result.
+                    // The start is one-based as in the rendered SQL, and a start or length past the
+                    // end of the text yields a shorter result.
                     string value = Convert.ToString(Argument1.Resolve(currentRow).Value, CultureInfo.InvariantCulture);
-                    int start = Convert.ToInt32(Argument2.Resolve(currentRow).Value, CultureInfo.InvariantCulture);
-                    if (Argument3 != null)
-                        return new ConstantValue(value.Substring(start, Convert.ToInt32(Argument3.Resolve(currentRow).Value, CultureInfo.InvariantCulture)));
-                    return new ConstantValue(value.Substring(start));
+                    int start = Convert.ToInt32(Argument2.Resolve(currentRow).Value, CultureInfo.InvariantCulture) - 1;
+                    int end = Argument3 != null ? start + Convert.ToInt32(Argument3.Resolve(currentRow).Value, CultureInfo.InvariantCulture) : value.Length;
+                    start = Math.Min(Math.Max(start, 0), value.Length);
+                    end = Math.Min(Math.Max(end, start), value.Length);
+                    return new ConstantValue(value.Substring(start, end - start));
 
                 case ExpressionKind.ToText: // toString
                     return new ConstantValue(Convert.ToString(Argument1.Resolve(currentRow).Value, CultureInfo.InvariantCulture));
