@@ -206,7 +206,7 @@ namespace Expressions {
                 if (tMd != null) {
                     foreach (App.Storage.Xml.ColumnDefinition tableColumn in GetSchema().Tables.Find(tMd.TableName).Columns) {
                         if (App.Storage.Xml.Helpers.MatchGlobPattern(tableColumn.Name, pattern)) {
-                            alist.Add(new Sql.SelectColumn(new Sql.ColumnRef(new Sql.TableIdentifier(tMd.TableName), tableColumn.Name)));
+                            alist.Add(new Sql.SelectColumn(new Sql.ColumnRef(new Sql.TableIdentifier(source.Name), tableColumn.Name)));
                         }
                     }
                 } else if (stMd != null) {
@@ -394,7 +394,7 @@ namespace Expressions {
                 foreach (Sql.JoinTable source in query.SelectTableList) {
                     for (Sql.JoinTable current = source; current != null; current = current.SelectTable) {
                         string alias = current.TableRef.Alias;
-                        Sql.TableIdentifier table = source.TableRef.Table as Sql.TableIdentifier;
+                        Sql.TableIdentifier table = current.TableRef.Table as Sql.TableIdentifier;
                         if (alias == null) {
                             if (table != null) {
                                 alias = table.TableName;
