@@ -12,7 +12,8 @@ namespace Expressions {
 
         /// <summary>
         /// Runs one stage. When the stage writes to a pipe, writing is closed afterwards so the
-        /// next stage's reads reach end of stream. A stage that throws leaves the pipe open.
+        /// next stage's reads reach end of stream; when the stage throws, the error is set on the
+        /// pipe instead, so the next stage's reads throw it.
         /// </summary>
         private sealed class FilterWorker {
             public Stream input;
@@ -20,7 +21,16 @@ namespace Expressions {
             public StreamTransform filter;
 
             public void Run() {
-                filter(input, output);
+                try {
+                    filter(input, output);
+                } catch (Exception error) {
+                    // Only the last stage runs on the calling thread; there the exception propagates.
+                    if (!(output is BufferedPipeStream)) {
+                        throw;
+                    }
+                    ((BufferedPipeStream)output).SetError(error);
+                    return;
+                }
                 if (output is BufferedPipeStream) {
                     ((BufferedPipeStream)output).CloseWriting(false);
                 }
