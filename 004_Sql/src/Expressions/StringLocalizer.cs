@@ -469,6 +469,9 @@ namespace Expressions {
                     if( keyFound ) {
                         break;
                     }
+                    if( ci.Name.Length == 0 ) {
+                        break;
+                    }
                     // Wurde die Meldung nicht gefunden, überprüfen, ob die übergeordnete Kultur einen entsprechenden Eintrag hat
                     ci = ci.Parent;
                 }
