@@ -213,9 +213,9 @@ namespace Mapping
         }
 
         /// <summary>
-        /// DBNull becomes null. Enums go through their TypeConverter, so both underlying numbers
-        /// and names can be converted. Everything else is converted via the column type derived
-        /// from the member type.
+        /// DBNull becomes null. An enum's text goes through its TypeConverter, so names can be
+        /// converted, and a number becomes the member with that value. Everything else is
+        /// converted via the column type derived from the member type.
         /// </summary>
         private object FromDbValue(Type type, object value)
         {
@@ -225,7 +225,8 @@ namespace Mapping
             }
             else if (type.IsEnum)
             {
-                value = TypeDescriptor.GetConverter(type).ConvertFrom(value);
+                value = value is string ? TypeDescriptor.GetConverter(type).ConvertFrom(value)
+                    : Enum.ToObject(type, Convert.ChangeType(value, Enum.GetUnderlyingType(type)));
             }
             else
             {
@@ -237,7 +238,7 @@ namespace Mapping
 
         private object ToExternalValue(Type type, object value)
         {
-            if (value != null && value.GetType().IsEnum)
+            if (value != null && value.GetType().IsEnum && value.GetType() != type)
             {
                 value = TypeDescriptor.GetConverter(value).ConvertTo(value, type);
             }
@@ -273,13 +274,17 @@ namespace Mapping
             T1 item = base[index];
             T0 key = GetKey(item);
 
-            // An item removed before it was saved drops out of the pending inserts and updates. It
-            // still goes to removedItems, so a DELETE is issued for its key on save.
+            // An item removed before it was saved drops out of the pending inserts and updates.
+            // Only an item that was not pending insert goes to removedItems, so a DELETE is issued
+            // for its key on save.
+            bool wasAdded = false;
+
             foreach (T1 added in addedItems)
             {
                 if (object.Equals(GetKey(added), key))
                 {
                     addedItems.Remove(added);
+                    wasAdded = true;
                     break;
                 }
             }
@@ -294,18 +299,18 @@ namespace Mapping
             }
 
             itemsByKey.Remove(key);
-            removedItems.Add(item);
+            if (!wasAdded) { removedItems.Add(item); }
             base.RemoveItem(index);
         }
 
         protected override void SetItem(int index, T1 item)
         {
             T1 oldItem = base[index];
-            // Replacing an element is tracked as a delete of the old item plus an insert of the
-            // new one, even when both share the same key.
+            // Replacing an element is tracked as a delete of the old item (unless it was still
+            // pending insert) plus an insert of the new one, even when both share the same key.
             T0 oldKey = (T0)keyMapping.Getter(oldItem);
             itemsByKey.Remove(oldKey);
-            removedItems.Add(oldItem);
+            if (!addedItems.Remove(oldItem)) { removedItems.Add(oldItem); }
             T0 newKey = (T0)keyMapping.Getter(item);
             itemsByKey.Add(newKey, item);
             addedItems.Add(item);
@@ -551,7 +556,8 @@ namespace Mapping
 
                         foreach (ColumnMapping mapping in mappings)
                         {
-                            if (!string.IsNullOrEmpty(mapping.ColumnAttribute.GetColumnName()))
+                            if (!string.IsNullOrEmpty(mapping.ColumnAttribute.GetColumnName()) &&
+                                (columnFilter == null || columnFilter(mapping.ColumnAttribute.GetColumnName())))
                             {
                                 mapping.Setter(keyItem, FromDbValue(mapping.MemberType, reader[mapping.ColumnAttribute.GetColumnName()]));
                             }
