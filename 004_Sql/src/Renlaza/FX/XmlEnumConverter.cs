@@ -71,6 +71,28 @@ namespace Renlaza.FX
             }
         }
 
+        private string GetXmlFlagsString(object ob)
+        {
+            // Combined flag values become the names of their set members, separated by commas.
+            long remaining = System.Convert.ToInt64(ob);
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (System.Reflection.FieldInfo fi in _enumType.GetFields()) {
+                if (!fi.IsSpecialName) {
+                    long fv = System.Convert.ToInt64(fi.GetValue(null));
+                    if (fv != 0 && (remaining & fv) == fv) {
+                        if (sb.Length > 0) sb.Append(',');
+                        sb.Append(GetXmlEnumString(fi.GetValue(null)));
+                        remaining &= ~fv;
+                    }
+                }
+            }
+            if (remaining != 0 || sb.Length == 0)
+            {
+                return GetXmlEnumString(ob);
+            }
+            return sb.ToString();
+        }
+
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
             // Integer input becomes the enum value directly, without any check that it is defined.
@@ -145,6 +167,10 @@ namespace Renlaza.FX
                         return System.Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture);
                     }
                     throw new ArgumentException(string.Format(StringTable.GetText41(), value.ToString(), _enumType.Name));
+                }
+                else if (_enumType.IsDefined(typeof(FlagsAttribute), false) && !Enum.IsDefined(_enumType, value))
+                {
+                    return GetXmlFlagsString(value);
                 }
                 else 
                 {
