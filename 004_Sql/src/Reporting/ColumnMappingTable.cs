@@ -372,9 +372,9 @@ namespace Reporting
             }
 
             int OrderByIndex = 0;
-            // Sort positions are 1-based; with 3 rows the array has 4 slots, and slot 0 is never
-            // filled.
-            OrderByItem[] TemporaryOrderBy = new OrderByItem[All.Count + 1];    // 順序は1ベースなので、要素数を1つ拡張しておけばインデックスとマッチする
+            // Sort positions are 1-based; the items are kept in order of position, and equal
+            // positions keep row order, so a stale or repeated position drops no sort column.
+            List<KeyValuePair<int, OrderByItem>> TemporaryOrderBy = new List<KeyValuePair<int, OrderByItem>>();
             OrderByItem OrderByOfNewItem = null;
             foreach (DataRow Item in All)
             {
@@ -474,7 +474,7 @@ namespace Reporting
                 {
                     // Setting only a direction on the edited row puts it last: with 3 rows,
                     // position 3.
-                    MemberIndex = TemporaryOrderBy.Length - 1;
+                    MemberIndex = All.Count;
                 }
 
                 if (!Convert.IsDBNull(SortOrder) && !Convert.IsDBNull(MemberIndex))
@@ -492,12 +492,17 @@ namespace Reporting
                         }
                         else
                         {
-                            TemporaryOrderBy[MemberIndexAsInt] = TemporaryOrderExpression;
+                            int Slot = TemporaryOrderBy.Count;
+                            while (Slot > 0 && TemporaryOrderBy[Slot - 1].Key > MemberIndexAsInt)
+                            {
+                                Slot--;
+                            }
+                            TemporaryOrderBy.Insert(Slot, new KeyValuePair<int, OrderByItem>(MemberIndexAsInt, TemporaryOrderExpression));
                         }
                     }
                 }
             }
-            foreach (OrderByItem TemporaryOrderByItem in TemporaryOrderBy)
+            foreach (OrderByItem TemporaryOrderByItem in TemporaryOrderBy.ConvertAll(Entry => Entry.Value))
             {
                 // The edited row's item goes in at its chosen position and shifts the others back
                 // instead of replacing them.
