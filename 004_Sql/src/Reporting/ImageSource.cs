@@ -281,7 +281,7 @@ namespace Reporting
                 return icon;
             }
             //create Icon
-            System.Drawing.Bitmap bitmap = this.ToBitmap2(width, height);
+            System.Drawing.Bitmap bitmap = (System.Drawing.Bitmap)this.ToBitmap2(width, height).Clone();
             foreach (ImageSource overImage in overImages)
             {
                 using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
@@ -337,9 +337,8 @@ namespace Reporting
                     retval = Image;
                 }
 
-                // Rescales only when both width and height differ. A 16x32 source asked for at
-                // 16x16 is returned unscaled.
-                if (width >= 0 && height >= 0 && retval.Width != width && retval.Height != height)
+                // Rescales when either width or height differs from the requested size.
+                if (width >= 0 && height >= 0 && (retval.Width != width || retval.Height != height))
                 {
                     System.Drawing.Bitmap temp = new System.Drawing.Bitmap(width, height);
                     using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(temp))
@@ -376,7 +375,7 @@ namespace Reporting
                     else
                     {
                         using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(retval))
-                            subIco.Draw(g, 0, 0, width, height, bitDepth, inversed);
+                            subIco.Draw(g, 0, 0, width >= 0 ? width : retval.Width, height >= 0 ? height : retval.Height, bitDepth, inversed);
                     }
                 }
             }
