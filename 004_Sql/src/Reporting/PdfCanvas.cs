@@ -68,14 +68,14 @@ namespace Reporting
             PdfSharp.Drawing.XRect clip = rect;
             // An empty rectangle is pushed as is, which clears clipping for that level instead of
             // narrowing it.
-            if (!rect.IsEmpty && clipStack.Count > 0)
+            if (!rect.IsEmpty && clipStack.Count > 0 && !clipStack.Peek().IsEmpty)
             {
                 PdfSharp.Drawing.XRect outer = clipStack.Peek();
                 // Intersects with the enclosing clip so a child never draws outside its parent,
                 // e.g. (0,0)-(50,50) inside (10,10)-(40,80) gives (10,10)-(40,50).
                 clip = new PdfSharp.Drawing.XRect(
                     new PdfSharp.Drawing.XPoint(Math.Max(clip.Left, outer.Left), Math.Max(clip.Top, outer.Top)),
-                    new PdfSharp.Drawing.XPoint(Math.Min(clip.Right, outer.Right), Math.Min(clip.Bottom, outer.Bottom)));
+                    new PdfSharp.Drawing.XPoint(Math.Max(Math.Max(clip.Left, outer.Left), Math.Min(clip.Right, outer.Right)), Math.Max(Math.Max(clip.Top, outer.Top), Math.Min(clip.Bottom, outer.Bottom))));
             }
             ApplyClip(clip);
             clipStack.Push(clip);
