@@ -151,14 +151,14 @@ namespace Reporting
             // Das Bild darf nur in seiner Startzeile gezeichnet werden!
             if (this.Level == zeile)
             {
-                // The image is offset by the padding, but Size already includes the padding, so
-                // the drawn rectangle covers image plus padding. Drawing happens only on the start
+                // The image is offset by the padding, and since Size already includes the padding,
+                // it is subtracted again so the drawn rectangle covers only the image. Drawing happens only on the start
                 // row, with no border or background.
                 context.DrawImage(bild,
                     new XRect(Origin.X + Padding.Left,
                         Origin.Y + Padding.Top,
-                        Size.Width,
-                        Size.Height));
+                        Size.Width - Padding.Left - Padding.Right,
+                        Size.Height - Padding.Top - Padding.Bottom));
             }
         }
 
