@@ -81,10 +81,9 @@ namespace Sql
             // The length must fit in an Int32 before the cast.
             if (2147483647 > fileStream.Length)
             {
-                // Only Length - 2 bytes are read and hashed, so the last two bytes of the file are
-                // left out. A file shorter than 2 bytes makes the size negative and throws.
-                Byte = new Byte[(Int32)fileStream.Length-2];
-                fileStream.Read(Byte, 0, (Int32)fileStream.Length-2);
+                // All Length bytes of the file are read and hashed.
+                Byte = new Byte[(Int32)fileStream.Length];
+                fileStream.Read(Byte, 0, (Int32)fileStream.Length);
             }
             else
                 throw new Exception(StringTable.GetText512());
