@@ -15,6 +15,7 @@ namespace Sql
 
         #region Instance Fields
         private static volatile T0 instance;
+        private static volatile bool ready;
         private static Factory factory;
         private static Action<T0> afterBuilt;
         private static Object syncRoot = new Object();
@@ -36,7 +37,7 @@ namespace Sql
         /// </summary>
         public static T0 GetInstance()
         {
-            if (instance == null)
+            if (!ready)
                 lock (syncRoot)
                     if (instance == null)
                     {
@@ -44,11 +45,13 @@ namespace Sql
                         {
                             instance = factory();
                             
-                            // afterBuilt runs after instance is set and still inside the lock.
-                            // Another thread that skips the lock may see the instance before
-                            // afterBuilt has finished.
+                            // afterBuilt runs after instance is set and inside the lock, so a call
+                            // back into GetInstance on this thread gets the instance, while other
+                            // threads wait on the lock until afterBuilt has finished.
                             if (afterBuilt != null)
                                 afterBuilt(instance);
+
+                            ready = true;
 
                             if (Singleton<Logger>.IsCreated)
                                 Singleton<Logger>.GetInstance().LogError(StringTable.GetText513(), typeof(T0).ToString());
@@ -94,6 +97,7 @@ namespace Sql
                 if (cObDispose != null)
                     ((IDisposable)cObDispose).Dispose();
 
+                ready = false;
                 instance = default(T0);
 
                 if (Singleton<Logger>.IsCreated)
