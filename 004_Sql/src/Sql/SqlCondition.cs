@@ -168,10 +168,16 @@ namespace Sql {
                     }
                 }
 
-                return new BinaryCondition(
+                var rebuilt = new BinaryCondition(
                     child.OPType,
                     child.LeftCondition.Simplify(),
-                    child.RightCondition.Simplify()).Simplify();
+                    child.RightCondition.Simplify());
+                if ((rebuilt.OPType == SortOrder.KQ || rebuilt.OPType == SortOrder.Kq)
+                    && (rebuilt.ContainsOperand(rebuilt.OPType, rebuilt.LeftCondition)
+                        || rebuilt.ContainsOperand(rebuilt.OPType, rebuilt.RightCondition))) {
+                    return rebuilt.Simplify();
+                }
+                return rebuilt;
             }
             return (SqlCondition)this.Clone();
         }
