@@ -50,10 +50,15 @@ namespace Sql
         }
 
         /// <summary>
-        /// Insert does not call AddChild, unlike Add and the indexer.
+        /// Insert calls AddChild, like Add and the indexer.
         /// </summary>
         public void Insert(int index, T0 item)
         {
+            SqlNode node = item as SqlNode;
+            if (node != null)
+            {
+                AddChild(node);
+            }
             items.Insert(index, item);
         }
 
