@@ -437,7 +437,7 @@ namespace App.Filtering
             FilterTable view = (FilterTable)sender;
             if (e.Column.ColumnName == StringTable.GetString235())
             {
-                string name = (string)e.ProposedValue;
+                string name = e.ProposedValue as string;
                 if (name == null)
                 {
                     updatingColumn = false;
