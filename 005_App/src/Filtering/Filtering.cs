@@ -53,13 +53,18 @@ namespace App.Filtering
       }
       KeyValuePair<string, ComponentFactory.Krypton.Toolkit.KryptonPalette> selected = new KeyValuePair<string, ComponentFactory.Krypton.Toolkit.KryptonPalette>();
       // Saved names carry no surrounding markers, so Contains is used to match them against the
-      // decorated keys. The first entry that satisfies either test is taken.
+      // decorated keys. The first entry matching the saved name is taken; the default entry is
+      // kept only when no entry matches.
       foreach (KeyValuePair<string, ComponentFactory.Krypton.Toolkit.KryptonPalette> entry in GetPalettes())
       {
-        if (entry.Key.Contains(schemeElement.InnerText) || (selected.Key == null && entry.Key == "«Office 2010 Silver»"))
+        if (entry.Key.Contains(schemeElement.InnerText))
         {
           selected = entry;
           break;
+        }
+        if (selected.Key == null && entry.Key == "«Office 2010 Silver»")
+        {
+          selected = entry;
         }
       }
       ApplyPalette(selected);
@@ -232,6 +237,13 @@ namespace App.Filtering
       );
       // Blocks until Close is called. EndInvoke then waits for the worker and its callback to
       // finish before ex is read.
+      Shown += (object sender, EventArgs e) =>
+      {
+        if (ex != null)
+        {
+          Close();
+        }
+      };
       ShowDialog();
       invoker.EndInvoke(result);
       progressScope.Dispose();
