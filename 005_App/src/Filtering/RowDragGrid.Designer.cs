@@ -144,6 +144,8 @@ namespace App.Filtering
                     this.DoDragDrop(Rows[this.dragRowIndex], System.Windows.Forms.DragDropEffects.Move);
                 }
             }
+
+            base.OnMouseMove(e);
         }
 
         /// <summary>
