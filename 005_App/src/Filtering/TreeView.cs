@@ -133,8 +133,10 @@ namespace App.Filtering
                         m.Msg = 0x0318;  //WM_PRINTCLIENT
                         m.WParam = bmpGraphics.GetHdc();
                         base.WndProc(ref m);
-                        bmpGraphics.ReleaseHdc();
                         App.Grid.NativeMethods.A(hPaintRegion, 0, 0, clipInfo.TC.sf, clipInfo.TC.sG, m.WParam, 0, 0, 0x00CC0020);
+                        bmpGraphics.ReleaseHdc();
+                        bmpGraphics.Dispose();
+                        bmp.Dispose();
                         App.Grid.NativeMethods.a(this.Handle, ref clipInfo);
 
                         m.Result = IntPtr.Zero;
