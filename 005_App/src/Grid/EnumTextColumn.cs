@@ -38,8 +38,12 @@ namespace App.Grid
 
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
         {
-            // The item list is built once, from the runtime type of the first value seen, so every
-            // row must hold the same enum type and a null value fails here.
+            // The item list is built once, from the runtime type of the first non-null value seen,
+            // so every row must hold the same enum type; a null value goes straight to the base cell.
+            if (value == null)
+            {
+                return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+            }
             if (_itemList == null)
             {
                 _itemList = EnumItemCollection.CreateFromType(value.GetType());
@@ -58,6 +62,11 @@ namespace App.Grid
 
         protected override void Paint(System.Drawing.Graphics graphics, System.Drawing.Rectangle clipBounds, System.Drawing.Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
         {
+            if (value == null)
+            {
+                base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
+                return;
+            }
             if (_itemList == null)
             {
                 _itemList = EnumItemCollection.CreateFromType(value.GetType());
