@@ -378,16 +378,16 @@ namespace App.Grid
             {
                 return System.ComponentModel.TypeDescriptor.GetConverter(value.GetType()).ConvertTo(value, typeof(string));
             }
-            else if (value != null && column.DataSource != null)
+            else if (value != null && (this.DataSource != null || column.DataSource != null))
             {
-                // Values that are not expressions are looked up in the column's source by
-                // ValueMember and shown by DisplayMember. The raw ToString is used when nothing
+                // Values that are not expressions are looked up in the cell's source, or else the
+                // column's, by ValueMember and shown by DisplayMember. The raw ToString is used when nothing
                 // matches.
-                foreach (object o in (System.Collections.IEnumerable)column.DataSource)
+                foreach (object o in (System.Collections.IEnumerable)(this.DataSource != null ? this.DataSource : column.DataSource))
                 {
-                    if (object.Equals(value, this.GetMemberValue(o, column.ValueMember)))
+                    if (object.Equals(value, this.GetMemberValue(o, (this.DataSource != null ? this.ValueMember : column.ValueMember))))
                     {
-                        return this.GetMemberValue(o, column.DisplayMember).ToString();
+                        return this.GetMemberValue(o, (this.DataSource != null ? this.DisplayMember : column.DisplayMember)).ToString();
                     }
                 }
                 return value.ToString();
