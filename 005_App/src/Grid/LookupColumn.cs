@@ -103,7 +103,13 @@ namespace App.Grid
 
         public override object Clone()
         {
-            return base.Clone();
+            LookupColumn clone = (LookupColumn)base.Clone();
+            clone.DataSource = this.DataSource;
+            clone.DisplayMember = this.DisplayMember;
+            clone.ValueMember = this.ValueMember;
+            clone.ShowCheckBox = this.ShowCheckBox;
+            clone.NullAsEmpty = this.NullAsEmpty;
+            return clone;
         }
 
         public override DataGridViewCell CellTemplate
