@@ -253,8 +253,9 @@ namespace App.Grid
             MouseEventArgs me = e as MouseEventArgs;
             if (e != null)
             {
-                TreeViewHitTestInfo hitTestInfo = ((TreeView)sender).HitTest(me.X, me.Y);
-                if (hitTestInfo.Location == TreeViewHitTestLocations.Label
+                TreeViewHitTestInfo hitTestInfo = me != null ? _overlayTree.HitTest(me.X, me.Y) : null;
+                if (hitTestInfo == null
+                    || hitTestInfo.Location == TreeViewHitTestLocations.Label
                     || hitTestInfo.Location == TreeViewHitTestLocations.Image)
                 {
                     //Only allow a node to be selected if it is not a category node
