@@ -60,7 +60,7 @@ namespace Configuration
 						string fullName = StringTable.StringValue004();
 
 						// Walks the path from its right end, building the dotted tail name; the
-						// last shorter prefix found in the table wins, so the element nests under
+						// first (longest) prefix found in the table wins, so the element nests under
 						// its nearest registered ancestor.
 						while ( path.IndexOf( '\\' ) >= 0 ) {
 							int index = path.LastIndexOf( '\\' );
@@ -76,6 +76,7 @@ namespace Configuration
 							if ( table.ContainsKey( path ) ) {
 								keywordStr = fullName;
 								parent = table[path];
+								break;
 							}
 						}
 
