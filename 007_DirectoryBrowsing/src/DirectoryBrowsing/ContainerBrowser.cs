@@ -152,6 +152,8 @@ namespace DirectoryBrowsing
         [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("00000117-0000-0000-C000-000000000046")]
         public interface IActiveObjectHost : ContainerBrowser.IWindowHelper
         {
+            new void GetWindow([Out, ComAliasName("test.wireHWND")] IntPtr phwnd);
+            new void ContextSensitiveHelp([In] int p0);
             void RemoteTranslateAccelerator();
             void OnFrameWindowActivate([In] int p0);
             void OnDocWindowActivate([In] int p0);
@@ -538,6 +540,7 @@ namespace DirectoryBrowsing
         [ComImport(), Guid("43136EB6-D36C-11CF-ADBC-00AA00A80033"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
         private interface IPrivateBrowser : ContainerBrowser.IStatusBarHost
         {
+            new void SetStatusInfo(ref ContainerBrowser.MenuItemInfo p0);
             ContainerBrowser.ResultCodes Open();
             ContainerBrowser.ResultCodes Open([MarshalAs(UnmanagedType.Interface)] object p0, ContainerBrowser.IDataTransfer p1);
             ContainerBrowser.ResultCodes Open(ContainerBrowser.IDataTransfer p0);
@@ -841,6 +844,12 @@ namespace DirectoryBrowsing
         [ComImport(), Guid("00000116-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
         public interface IMenuHost : ContainerBrowser.IBorderHost, ContainerBrowser.IWindowHelper
         {
+            new void GetWindow([Out, ComAliasName("test.wireHWND")] IntPtr phwnd);
+            new void ContextSensitiveHelp([In] int p0);
+            new void GetBorder(out BorderRect p0);
+            new void RequestBorderSpace([In] ref BorderRect p0);
+            new void SetBorderSpace([In] ref BorderRect p0);
+            new void SetActiveObject([In, MarshalAs(UnmanagedType.Interface)] ContainerBrowser.IActiveObjectHost p0, [In, MarshalAs(UnmanagedType.LPWStr)] string p1);
             /// <summary>
             /// The shared menu handle travels inside AdvisePacket, so its 4-byte union field
             /// decides the handle width that is marshaled.
@@ -1108,6 +1117,8 @@ namespace DirectoryBrowsing
         [ComImport, Guid("00000115-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
         public interface IBorderHost : ContainerBrowser.IWindowHelper
         {
+            new void GetWindow([Out, ComAliasName("test.wireHWND")] IntPtr phwnd);
+            new void ContextSensitiveHelp([In] int p0);
             void GetBorder(out BorderRect p0);
             void RequestBorderSpace([In] ref BorderRect p0);
             void SetBorderSpace([In] ref BorderRect p0);
