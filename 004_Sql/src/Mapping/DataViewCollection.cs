@@ -237,15 +237,16 @@ namespace Mapping
           if (dataRow.Table.Columns.Contains(columnName))
           {
             var value = dataRow[columnName];
-            // DBNull becomes null; enums go through their type converter, other values through
-            // ConstantValue conversion.
+            // DBNull becomes null; an enum's text goes through its type converter and a number
+            // becomes the member with that value; other values go through ConstantValue conversion.
             if (value == DBNull.Value)
             {
               value = null;
             }
             else if (dataType.IsEnum)
             {
-              value = TypeDescriptor.GetConverter(dataType).ConvertFrom(value);
+              value = value is string ? TypeDescriptor.GetConverter(dataType).ConvertFrom(value)
+                : Enum.ToObject(dataType, Convert.ChangeType(value, Enum.GetUnderlyingType(dataType)));
             }
             else
             {
