@@ -256,8 +256,8 @@ namespace Reporting
 
         /// <summary>
         /// Replaces characters XML 1.0 cannot hold with '?': control characters except tab, newline
-        /// and carriage return, lone surrogate code units, and U+FFFE/U+FFFF. This means valid
-        /// surrogate pairs are replaced too.
+        /// and carriage return, lone surrogate code units, and U+FFFE/U+FFFF. Valid surrogate
+        /// pairs are kept.
         /// </summary>
         private static string SanitizeText(string text)
         {
@@ -267,6 +267,11 @@ namespace Reporting
             for (int index = 0; index < text.Length; index++)
             {
                 char ch = text[index];
+                if (char.IsSurrogatePair(text, index))
+                {
+                    index++;
+                    continue;
+                }
                 if ((ch >= '\x0000' && ch <= '\x001f') &&
                     (ch != '\t' && ch != '\n' && ch != '\r'))
                 {
