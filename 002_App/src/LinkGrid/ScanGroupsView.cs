@@ -186,7 +186,7 @@ namespace App.LinkGrid
             // Fixing Panel2 keeps the right panel at 200 pixels when the view is resized. The
             // distance is set after the split's width is known.
             splitMain.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
-            splitMain.SplitterDistance = splitMain.Width - 200;
+            splitMain.SplitterDistance = System.Math.Max(0, splitMain.Width - 200);
         }
 
         /// <summary>
