@@ -448,17 +448,7 @@ namespace App.Catalog
                 {
                     if (Helpers.MatchGlobPattern(column.Name, pattern))
                     {
-                        TableIdentifier table = source.ParameterType as TableIdentifier;
-                        string tableName;
-                        if (table != null)
-                        {
-                            tableName = table.TableName;
-                        }
-                        else
-                        {
-                            tableName = source.Name;
-                        }
-                        items.Add(new SelectColumn(new ColumnRef(new TableIdentifier(tableName), column.Name), null));
+                        items.Add(new SelectColumn(new ColumnRef(new TableIdentifier(source.Name), column.Name), null));
                     }
                 }
             }
