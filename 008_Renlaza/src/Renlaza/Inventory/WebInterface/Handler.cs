@@ -527,6 +527,7 @@ namespace Renlaza.Inventory.WebInterface
                             listSeparator = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
                         }
                         CsvWriter xlsSevices = new CsvWriter( sourceItems[0] );
+                        xlsSevices.SetSeparator( listSeparator );
                         // Encoding.Default is the server's ANSI code page, not UTF-8, so non-ASCII
                         // names depend on that setting.
                         using (StreamWriter xlsxWriter = new StreamWriter(context.Response.OutputStream, Encoding.Default))
