@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using App.Bootstrap;
 using App.Storage.Xml;
 using DataAccess;
@@ -36,6 +38,32 @@ namespace Inventory.Tests
             AppBootstrap.ShutdownServices();
             Assert.False(Singleton<ImportSession>.IsCreated);
             Assert.False(Singleton<ScanManager>.IsCreated);
+        }
+
+        private sealed class Probe { public volatile bool Ready; }
+
+        /// <summary>
+        /// A service's after-built action (the project database's upgrade) asks for the service
+        /// again on its own thread and gets it; another thread waits until the action is done.
+        /// </summary>
+        [Fact]
+        public void Singleton_OtherThreadsWaitForTheAfterBuiltAction()
+        {
+            ManualResetEventSlim entered = new ManualResetEventSlim(), release = new ManualResetEventSlim();
+            Singleton<Probe>.SetFactory(() => new Probe(), probe =>
+            {
+                Assert.Same(probe, Singleton<Probe>.GetInstance());
+                entered.Set();
+                release.Wait(5000);
+                probe.Ready = true;
+            });
+            Task<Probe> builder = Task.Run(() => Singleton<Probe>.GetInstance());
+            Assert.True(entered.Wait(5000));
+            Task<bool> other = Task.Run(() => Singleton<Probe>.GetInstance().Ready);
+            Thread.Sleep(200);
+            release.Set();
+            Assert.True(other.Result);
+            Assert.True(builder.Result.Ready);
         }
     
         /// <summary>

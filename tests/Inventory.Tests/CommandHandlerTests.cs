@@ -74,6 +74,21 @@ namespace Inventory.Tests
             Assert.NotNull(save.Handler());
         }
 
+        /// <summary>
+        /// The export and print commands group the selected rows by their parent; rows without a
+        /// parent each make a group of their own.
+        /// </summary>
+        [Fact]
+        public void DocumentExportPlugin_GroupsSelectedRowsWithoutAParent()
+        {
+            INode first = new DataNode(), second = new DataNode();
+            IDictionary<INode, IList<INode>> groups = (IDictionary<INode, IList<INode>>)typeof(DocumentExportPlugin)
+                .GetMethod("GroupByParent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { new List<INode> { first, second } });
+            Assert.Same(first, Assert.Single(groups[first]));
+            Assert.Same(second, Assert.Single(groups[second]));
+        }
+
         [Fact]
         public void DeviceTreeCommands_OffersTheStoredCustomCommandsForSelectedDevices()
         {

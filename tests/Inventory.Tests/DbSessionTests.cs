@@ -60,6 +60,27 @@ namespace Inventory.Tests
             }
         }
 
+        /// <summary>
+        /// A session disposed inside nested transactions rolls the whole transaction back, so the
+        /// next session on that connection writes outside it.
+        /// </summary>
+        [Fact]
+        public void Dispose_RollsBackEveryNestedLevel()
+        {
+            using (TestDatabase db = new TestDatabase())
+            {
+                DbSession session = db.Manager.GetConnection("Nested");
+                session.BeginTransaction();
+                session.BeginTransaction();
+                session.ExecuteNonQuery(new TextStatement("INSERT INTO \"Device\" VALUES (1, 'a')"));
+                session.Dispose();
+                DbSession again = db.Manager.GetConnection("Again");
+                again.ExecuteNonQuery(new TextStatement("INSERT INTO \"Device\" VALUES (2, 'b')"));
+                again.Dispose();
+                Assert.Equal(1L, db.Scalar("SELECT count(*) FROM \"Device\""));
+            }
+        }
+
         [Fact]
         public void ServerError_CarriesTheStatementAndLeavesTheSessionUsable()
         {

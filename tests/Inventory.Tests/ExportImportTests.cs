@@ -1,8 +1,11 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using App.Import;
 using App.Storage.Xml;
+using Expressions;
 using ICSharpCode.SharpZipLib.BZip2;
 using Npgsql;
 using Reporting;
@@ -49,6 +52,28 @@ namespace Inventory.Tests
         }
 
         /// <summary>
+        /// The export's pipe between the XML writer and the compressing thread: an error set by
+        /// either side wakes the other side blocked on it, which then throws that error.
+        /// </summary>
+        [Fact]
+        public void ExportPipe_AnErrorWakesTheBlockedSide()
+        {
+            BufferedPipeStream toReader = new BufferedPipeStream(4);
+            Task<int> reader = Task.Run(() => toReader.Read(new byte[4], 0, 4));
+            Thread.Sleep(200);
+            toReader.SetError(new IOException("writer"));
+            toReader.CloseWriting(false);
+            Assert.Equal("writer", Assert.Throws<AggregateException>(() => reader.Wait(5000)).InnerException.Message);
+
+            BufferedPipeStream toWriter = new BufferedPipeStream(4);
+            toWriter.Write(new byte[4], 0, 4);
+            Task writer = Task.Run(() => toWriter.Write(new byte[4], 0, 4));
+            Thread.Sleep(200);
+            toWriter.SetError(new IOException("reader"));
+            Assert.Equal("reader", Assert.Throws<AggregateException>(() => writer.Wait(5000)).InnerException.Message);
+        }
+
+        /// <summary>
         /// The import counts the stored objects before it opens the file, so it stops before the
         /// file is read, and the refusal of a file from a newer build is not reached.
         /// </summary>
@@ -60,6 +85,21 @@ namespace Inventory.Tests
                 AppServices.Start(db.Manager);
                 AssertStopsAtTheSchemaRefresh(() => new ConfigImporter().Import(Path.Combine(AppServices.Folder, "none.xml"), default(LoadState), null, true));
             }
+        }
+
+        /// <summary>
+        /// An imported report definition is read under its own name, which its saved user layout
+        /// is looked up by.
+        /// </summary>
+        [Fact]
+        public void ReportDefinition_FromARowKeepsTheRowsName()
+        {
+            AppServices.Start(null);
+            System.Data.DataTable table = new System.Data.DataTable();
+            foreach (string column in new[] { "y", "v", "BT", "Bt" })
+                table.Columns.Add(column);
+            table.Rows.Add("Devices", null, null, "<BL/>");
+            Assert.Equal("Devices", ReportDefinition.CreateFromRow(table.Rows[0]).Name);
         }
 
         /// <summary>

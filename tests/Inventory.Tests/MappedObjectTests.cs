@@ -75,6 +75,20 @@ namespace Inventory.Tests
             }
         }
 
+        [Fact]
+        public void MappedCollection_AnItemRemovedAndAddedAgainBeforeSavingIsInserted()
+        {
+            using (TestDatabase db = new TestDatabase())
+            {
+                DeviceList devices = new DeviceList(db.Session);
+                Device device = new Device { Id = 3, Name = "d" };
+                devices.Add(device);
+                devices.Remove(device);
+                devices.Add(device);
+                Assert.Equal("insert into \"Device\" (\"Name\"GetText17\"Id\") values ('d'GetText173)", Rejected(devices));
+            }
+        }
+
         private static string Rejected(DeviceList devices)
         {
             return (string)Assert.Throws<PostgresException>(() => devices.SaveChanges()).Data["GetText20"];

@@ -38,6 +38,22 @@ namespace Inventory.Tests
         }
 
         [Fact]
+        public void Wildcard_OverAnAliasedTableIsQualifiedByTheAlias()
+        {
+            Statement rewritten = Session.RewriteStatement(SqlStatementParser.ParseFirstNode("SELECT d.[N*] FROM device AS d", false));
+            Assert.Contains("\"d\"GetText43\"Name\"", rewritten.ToSql(new SqlOptions(ProviderKind.PostgreSqlProvider, ParseOptions.Default)));
+        }
+
+        [Fact]
+        public void TextComparison_RendersOnPostgres()
+        {
+            Statement rewritten = Session.RewriteStatement(SqlStatementParser.ParseFirstNode("SELECT id FROM device WHERE name = 'x'", false));
+            // Both text operands are compared through the upper-case function (a hidden name).
+            Assert.Equal("gettext622\"Device\"GetText43\"Id\"gettext639\"id\"gettext625\"Device\"gettext626getstring758\"Device\"GetText43\"Name\"GetText11GetText7gettext110getstring758GetText109p0GetText11GetText7",
+                rewritten.ToSql(new SqlOptions(ProviderKind.PostgreSqlProvider, ParseOptions.Default)));
+        }
+
+        [Fact]
         public void AmbiguousColumn_IsRejected()
         {
             SchemaException error = Assert.Throws<SchemaException>(() => Session.RewriteStatement(SqlStatementParser.ParseFirstNode("SELECT id FROM device AS x INNER JOIN device AS y ON x.id = y.id", false)));

@@ -124,6 +124,24 @@ namespace Inventory.Tests
             Assert.Equal("PING", entry.Icon);
         }
 
+        /// <summary>
+        /// The licence product panel keeps its right part 200 pixels wide; in a narrower pane the
+        /// layout still goes through.
+        /// </summary>
+        [Fact]
+        public void LicenseProductPanel_LaysOutInAPaneNarrowerThanItsRightPart()
+        {
+            using (Form form = new Form { ClientSize = new Size(150, 300) })
+            {
+                LicenseProductPanel panel = new LicenseProductPanel { Dock = DockStyle.Fill };
+                form.Controls.Add(panel);
+                form.Show();
+                panel.ApplyLayout();
+                SplitContainer split = Member<SplitContainer>(panel, "splitContainer");
+                Assert.Equal(split.Panel1MinSize, split.SplitterDistance);
+            }
+        }
+
         [Fact]
         public void VbSyntaxRichTextBox_ColoursStringsAndCommentsOfTheText()
         {

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Globalization;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using App.Filtering;
 using ComponentFactory.Krypton.Toolkit;
@@ -84,7 +85,29 @@ namespace Inventory.Tests
 
             Singleton<b.SettingsKeys>.Reset();
             Assert.Equal(black.Key, new PaletteSelector().GetCurrentPalette().Key);
+
+            // A scheme listed after the default one is restored too.
+            KeyValuePair<string, KryptonPalette> sparkle = (KeyValuePair<string, KryptonPalette>)first.GetPalettes()[7];
+            first.ApplyPalette(sparkle);
+            Singleton<b.SettingsKeys>.Reset();
+            Assert.Equal(sparkle.Key, new PaletteSelector().GetCurrentPalette().Key);
             File.Delete(file);
+        }
+
+        /// <summary>
+        /// A key whose texts are all for cultures outside the localizer's culture chain is shown
+        /// as the key itself.
+        /// </summary>
+        [Fact]
+        public void Translate_KeyWithoutATextInTheCultureChainIsTheKey()
+        {
+            StringLocalizer localizer = new StringLocalizer(CultureInfo.InvariantCulture);
+            ResourceGroup group = new ResourceGroup("K");
+            group.Values.Add(new ResourceValue { Culture = "de", Text = "K de" });
+            ((NamedItemCollection)typeof(StringLocalizer).GetField("strings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(localizer)).Add(group);
+            Task<string> translated = Task.Run(() => localizer.Translate("«K»"));
+            Assert.True(translated.Wait(5000));
+            Assert.Equal("K", translated.Result);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Xml;
+using App.Storage.Xml;
 using DataAccess;
 using Xunit;
 
@@ -37,6 +38,12 @@ namespace Inventory.Tests
                     () => read.Add("end"));
 
             Assert.Equal(new[] { "row 0/2", "id=1", "name=a?b", "price=12", "end", "row 1/2", "id=3", "price=2.5", "end" }, read);
+        }
+
+        [Fact]
+        public void Sanitizing_KeepsCharactersOutsideTheBasicPlane()
+        {
+            Assert.Equal("a\U0001F600b?", XmlHelpers.SanitizeXmlString("a\U0001F600b\uD800"));
         }
     }
 }
