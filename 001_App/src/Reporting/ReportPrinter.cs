@@ -15,7 +15,7 @@ namespace Reporting
     /// Prints grouped node data as landscape tables, either through a print preview dialog, to a
     /// named output file, or to a caller-supplied stream.
     /// </summary>
-    public class ReportPrinter : ff
+    public class ReportPrinter : ReportExporter
     {
         private IList<INode> nodes;
 

@@ -22,7 +22,7 @@ namespace App.Explorer {
     using DialogFlags = System.Windows.Forms.MessageBoxButtons;
     using DialogIcon = System.Windows.Forms.MessageBoxIcon;
     using Executor = App.Bootstrap.TemplateProcessor;
-    using IExporter = Reporting.ff;
+    using IExporter = Reporting.ReportExporter;
     using ItemFormatter = Reporting.CsvWriter;
     using LicenseState = App.Storage.Xml.Helpers;
     using ItemKind = App.Import.TreeIconKind;
