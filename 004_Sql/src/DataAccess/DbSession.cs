@@ -570,7 +570,7 @@ namespace DataAccess
                 if (expressiones == null)
                 {
                     expressiones = new StatementBlock();
-                    expressiones.RemoveChild(p_Expression);
+                    expressiones.Append(p_Expression);
                 }
 
                 object result = null;
@@ -661,7 +661,7 @@ namespace DataAccess
                 if (expressiones == null)
                 {
                     expressiones = new StatementBlock();
-                    expressiones.RemoveChild(p_SqlRootNode);
+                    expressiones.Append(p_SqlRootNode);
                 }
 
                 int result = 0;
@@ -900,7 +900,7 @@ namespace DataAccess
                 if (expressiones == null)
                 {
                     expressiones = new StatementBlock();
-                    expressiones.RemoveChild(p_SqlRootNode);
+                    expressiones.Append(p_SqlRootNode);
                 }
 
                 DataTable datatable = null;

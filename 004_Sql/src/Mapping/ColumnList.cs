@@ -3,8 +3,8 @@ using Sql;
 namespace Mapping
 {
     /// <summary>
-    /// The column definitions and constraints of a CREATE TABLE; RemoveChild appends an item,
-    /// as in StatementBlock.
+    /// The column definitions and constraints of a CREATE TABLE; Append adds an item, as in
+    /// StatementBlock.
     /// </summary>
     public class ColumnList : StatementCollection<SqlNode>
     {
@@ -12,7 +12,7 @@ namespace Mapping
         {
         }
 
-        public new void RemoveChild(SqlNode item)
+        public void Append(SqlNode item)
         {
             Add(item);
         }

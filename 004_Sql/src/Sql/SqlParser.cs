@@ -993,12 +993,12 @@ namespace Sql
 				case 4:
 				{
 					StatementBlock block = new StatementBlock();
-					block.RemoveChild(StackValue(1).Node);
+					block.Append(StackValue(1).Node);
 					CurrentValue.Node = block;
 					return;
 				}
 				case 5:
-					((StatementBlock)StackValue(3).Node).RemoveChild(StackValue(1).Node);
+					((StatementBlock)StackValue(3).Node).Append(StackValue(1).Node);
 					CurrentValue.Node = StackValue(3).Node;
 					return;
 				case 6:
@@ -1140,14 +1140,14 @@ namespace Sql
 				case 48:
 				{
 					ColumnList columns = new ColumnList();
-					columns.RemoveChild(StackValue(1).Node);
+					columns.Append(StackValue(1).Node);
 					CurrentValue.Node = columns;
 					return;
 				}
 				case 49:
 				{
 					ColumnList columns = (ColumnList)StackValue(3).Node;
-					columns.RemoveChild(StackValue(1).Node);
+					columns.Append(StackValue(1).Node);
 					CurrentValue.Node = columns;
 					return;
 				}

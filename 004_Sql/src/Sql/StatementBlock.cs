@@ -16,10 +16,10 @@ namespace Sql
     #region Methods
 
     /// <summary>
-    /// Despite its name, this appends: a nested block is flattened by moving its statements one by
-    /// one into this block, and any other statement is added directly.
+    /// Appends: a nested block is flattened by moving its statements one by one into this block,
+    /// and any other statement is added directly.
     /// </summary>
-    public new void RemoveChild(SqlNode statement)
+    public void Append(SqlNode statement)
     {
       StatementBlock statements = statement as StatementBlock;
       if (statements != null)
@@ -30,7 +30,7 @@ namespace Sql
         {
           Statement item = statements[0];
           statements.Remove(item);
-          RemoveChild(item);
+          Append(item);
         }
       }
       else

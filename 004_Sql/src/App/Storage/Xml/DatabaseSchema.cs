@@ -367,7 +367,7 @@ namespace App.Storage.Xml {
                         sqlTrans = new StatementBlock();
                         foreach (TableSchema table in dbSchema.Tables) {
                             StatementBlock addSql = TableSchema.BuildDiffScript(this, table, this.source);
-                            sqlTrans.RemoveChild(addSql);
+                            sqlTrans.Append(addSql);
                         }
                         this.source.ExecuteNonQuery(sqlTrans);
                         iteration++;

@@ -1111,7 +1111,7 @@ namespace App.Storage.Xml
                     if (droppedColumns.Count > 0)
                     {
                         ISpecifiedNode dropStatement = new ISpecifiedNode(new TableIdentifier(tableName), BoolOption.Legacy, droppedColumns);
-                        result.RemoveChild(dropStatement);
+                        result.Append(dropStatement);
                     }
                 }
                 // A primary key is put into the column list only for a new table, where it becomes
@@ -1131,7 +1131,7 @@ namespace App.Storage.Xml
                     if (existing == null)
                     {
                         SqlCreateNode createStatement = new SqlCreateNode(new TableIdentifier(tableName), newColumns);
-                        result.RemoveChild(createStatement);
+                        result.Append(createStatement);
                     }
                     else
                     {
@@ -1148,10 +1148,10 @@ namespace App.Storage.Xml
                             }
                         }
                         ISpecifiedNode addStatement = new ISpecifiedNode(new TableIdentifier(tableName), BoolOption.Standard, addedColumns);
-                        result.RemoveChild(addStatement);
+                        result.Append(addStatement);
                         if (defaults.Count > 0)
                         {
-                            result.RemoveChild(new UpdateStatement(new TableIdentifier(tableName), defaults, null));
+                            result.Append(new UpdateStatement(new TableIdentifier(tableName), defaults, null));
                         }
                     }
                     foreach (cx addedColumn in newColumns.OfType<cx>())
@@ -1160,7 +1160,7 @@ namespace App.Storage.Xml
                         // create or alter.
                         if (session.Dialect == DatabaseProvider.NpgsqlProvider && addedColumn.ColumnDataType.SqlDataType == ColumnDataType.BinaryType)
                         {
-                            result.RemoveChild(new TextStatement(string.Format(StringTable.GetText336(), addedColumn.ColumnName, tableName)));
+                            result.Append(new TextStatement(string.Format(StringTable.GetText336(), addedColumn.ColumnName, tableName)));
                         }
                     }
                 }
@@ -1176,7 +1176,7 @@ namespace App.Storage.Xml
                             indexColumns.UnescapeHex(indexColumn.Name);
                         }
                         SqlMergeNode createIndex = new SqlMergeNode(index.Name, new TableIdentifier(tableName), index.IsUnique, indexColumns);
-                        result.RemoveChild(createIndex);
+                        result.Append(createIndex);
                     }
                 }
                 // An existing table that had no primary key gets it in a separate ALTER, after its
@@ -1191,14 +1191,14 @@ namespace App.Storage.Xml
                     }
                     addedKeys.Add(new DialectNode(new SetOperation(item.PrimaryIndex.Name, keyColumns, ColumnFlags.Flag2 | (item.PrimaryIndex.IsUnique ? ColumnFlags.Flag4 : ColumnFlags.NoFlags))));
                     ISpecifiedNode keyStatement = new ISpecifiedNode(new TableIdentifier(tableName), BoolOption.Standard, addedKeys);
-                    result.RemoveChild(keyStatement);
+                    result.Append(keyStatement);
                 }
             }
             else
             {
                 if (schema.Tables.Contains(tableName))
                 {
-                    result.RemoveChild(new FromClause(new TableIdentifier(tableName)));
+                    result.Append(new FromClause(new TableIdentifier(tableName)));
                 }
             }
             return result;
