@@ -406,15 +406,15 @@ namespace DataAccess
         }
 
         /// <summary>
-        /// Every session except parExcept is asked to keep its connection open. The loop runs under
-        /// the same lock as GetConnection.
+        /// Every session except parExcept is marked so that its Jet connection is closed and
+        /// reopened before its next operation. The loop runs under the same lock as GetConnection.
         /// </summary>
         internal void CloseOtherConnections(DbSession parExcept)
         {
             lock (connections)
                 foreach (DbSession cSQLConn in connections)
                     if (cSQLConn != parExcept)
-                        cSQLConn.KeepConnectionOpen();
+                        cSQLConn.MarkForReopen();
         }
 
         protected virtual void ReleaseResources(bool parDisposing)

@@ -28,7 +28,7 @@ namespace DataAccess
 
         private Tracer tracer = new Tracer("DBConnection", false);
         internal IDbConnection connection;
-        internal bool externallyOpened = false;
+        internal bool reopenPending = false;
         private string name;
         private bool isDefault;
         /// <summary>
@@ -116,9 +116,9 @@ namespace DataAccess
             private set { state = value; }
         }
 
-        public void KeepConnectionOpen()
+        public void MarkForReopen()
         {
-            externallyOpened = true;
+            reopenPending = true;
         }
 
         private QueryRewriter Rewriter
@@ -517,14 +517,14 @@ namespace DataAccess
         }
 
         /// <summary>
-        /// Closes a Jet connection that was kept open by KeepConnectionOpen, as long as no
-        /// transaction is running.
+        /// Closes a Jet connection that MarkForReopen marked, as long as no transaction is
+        /// running.
         /// </summary>
         public void CloseIfIdle()
         {
             if (this.Settings.SqlDialect ==
                 ProviderKind.MsJetProvider
-                && externallyOpened
+                && reopenPending
                 && transactionLevel == 0
                 && connection.State == ConnectionState.Open)
             {
@@ -533,16 +533,16 @@ namespace DataAccess
         }
 
         /// <summary>
-        /// Jet only. A connection held open by KeepConnectionOpen is closed and reopened before
-        /// each operation outside a transaction. Reopening also clears externallyOpened, so the
-        /// next call does not cycle the connection again.
+        /// Jet only. A connection that MarkForReopen marked is closed and reopened before the next
+        /// operation outside a transaction. Reopening also clears reopenPending, so the next call
+        /// does not cycle the connection again.
         /// </summary>
         private void EnsureConnection()
         {
             if (this.Settings.SqlDialect ==
                 ProviderKind.MsJetProvider)
             {
-                if (externallyOpened && transactionLevel == 0
+                if (reopenPending && transactionLevel == 0
                     && connection.State == ConnectionState.Open)
                 {
                     connection.Close();
@@ -550,7 +550,7 @@ namespace DataAccess
 
                 if (connection.State == ConnectionState.Closed)
                 {
-                    externallyOpened = false;
+                    reopenPending = false;
                     connection.Open();
                 }
             }
@@ -1339,9 +1339,8 @@ namespace DataAccess
                         RollbackTransaction();
                     }
 
-                    // The connection is closed here only if it was kept open by
-                    // KeepConnectionOpen.
-                    if (externallyOpened)
+                    // The connection is closed here only if MarkForReopen marked it.
+                    if (reopenPending)
                     {
                         connection.Close();
                     }
