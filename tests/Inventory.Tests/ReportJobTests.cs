@@ -26,7 +26,7 @@ namespace Inventory.Tests
             AppServices.Start(null);
             DataNode root = new DataNode();
             DataNode devices = new DataNode();
-            devices.RemoveChild(root);
+            devices.SetParent(root);
             IList<INode> nodes = new List<INode> { devices };
 
             Assert.Throws<DirectoryNotFoundException>(() => new ReportGenerator().Print(nodes, "Devices", Path.Combine(AppServices.Folder, "report.html")));

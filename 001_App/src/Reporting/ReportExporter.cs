@@ -19,22 +19,22 @@ namespace Reporting
 		}
 
 		/// <summary>
-		/// Returns one entry per distinct NextSibling value, in first-seen order; each key node
+		/// Returns one entry per distinct Parent value, in first-seen order; each key node
 		/// stores its grouped items under a fixed key so GetGroupedChildren can read them back.
 		/// </summary>
-		protected IList<INode> GroupBySibling(IList<INode> items)
+		protected IList<INode> GroupByParent(IList<INode> items)
 		{
 			List<INode> list = new List<INode>();
 			Dictionary<INode, IList<INode>> dictionary = new Dictionary<INode, IList<INode>>();
             IList<INode> refList;
 			foreach (INode item in items)
 			{
-				// NextSibling is called twice per new key, so it must return the same node both
+				// Parent is called twice per new key, so it must return the same node both
 				// times for the lookup and add to agree.
-				if (!dictionary.TryGetValue(item.NextSibling(), out refList))
+				if (!dictionary.TryGetValue(item.Parent(), out refList))
 				{
 					refList = new List<INode>();
-					dictionary.Add(item.NextSibling(), refList);
+					dictionary.Add(item.Parent(), refList);
 				}
 				refList.Add(item);
 			}
@@ -74,14 +74,14 @@ namespace Reporting
 
 		protected IEnumerable<INode> GetGroupedChildren(INode node)
 		{
-			// Items stored by GroupBySibling are filtered again so only those whose NextSibling is
+			// Items stored by GroupByParent are filtered again so only those whose Parent is
 			// this node are yielded.
 			IList<INode> grouped = GetData(node, StringTable.dy()) as IList<INode>;
 			if (grouped != null)
 			{
 				foreach (INode item in grouped)
 				{
-					if (item.NextSibling() == node)
+					if (item.Parent() == node)
 					{
 						yield return item;
 					}

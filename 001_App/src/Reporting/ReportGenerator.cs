@@ -59,7 +59,7 @@ namespace Reporting
                 }
             }
             Dictionary<OutputWriter, IList<INode>> dictionary = new Dictionary<OutputWriter, IList<INode>>();
-            IList<INode> list = this.GroupBySibling(nodes);
+            IList<INode> list = this.GroupByParent(nodes);
             dictionary.Add(writer, new List<INode>(list));
             foreach (INode root in list)
             {
@@ -402,15 +402,15 @@ namespace Reporting
 
         private void WriteBreadcrumb(XmlTextWriter xml, INode node, ReportOptions options)
         {
-            // Recurses up the NextSibling chain first, so the trail reads from the top down to
-            // this node. A node equal to its own Parent() ends the chain and shows fixed text.
-            if ((node != node.Parent()) && (node.NextSibling() != null))
+            // Recurses up the Parent chain first, so the trail reads from the top down to
+            // this node. A node equal to its own Root() ends the chain and shows fixed text.
+            if ((node != node.Root()) && (node.Parent() != null))
             {
-                this.WriteBreadcrumb(xml, node.NextSibling(), options);
+                this.WriteBreadcrumb(xml, node.Parent(), options);
                 xml.WriteString(StringTable.aD());
             }
             string text = AppBootstrap.FormatText(TemplateProcessor.FormatValue(node.GetValue(StringTable.s()), StringTable.ac()), new object[0]);
-            if (node == node.Parent())
+            if (node == node.Root())
             {
                 text = StringTable.eJ();
             }
@@ -559,14 +559,14 @@ namespace Reporting
             }
 
             /// <summary>
-            /// Follows the NextSibling chain from the node to the first node recorded with an
+            /// Follows the Parent chain from the node to the first node recorded with an
             /// owning writer, and returns that page's URL plus the node's anchor. A node without an
             /// anchor is linked only if it owns a page itself. Returns null when no owner is found.
             /// </summary>
             public override string GetNodeUrl(INode node)
             {
                 string itemName = (string) this.Generator.GetData(node, StringTable.Eg());
-                for (INode iD = node; iD != null; iD = iD.NextSibling())
+                for (INode iD = node; iD != null; iD = iD.Parent())
                 {
                     OutputWriter owner = this.Generator.GetData(iD, StringTable.Ef()) as OutputWriter;
                     if (owner != null)

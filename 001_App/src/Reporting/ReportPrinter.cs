@@ -96,12 +96,12 @@ namespace Reporting
             document.Body().Margin = new Margins(0, 0.4 * fontSize, 0, 0.4 * fontSize);
             document.Body().A(0.6 * fontSize);
 
-            IList<INode> groups = GroupBySibling(nodes);
+            IList<INode> groups = GroupByParent(nodes);
 
             bool hasFlag;
             int count;
             TableLayout table;
-            // First pass: adds one summary table per visible group that is not its own parent and
+            // First pass: adds one summary table per visible group that is not its own root and
             // has either more than one child or at least one flagged child.
             foreach (INode group in groups)
             {
@@ -115,8 +115,8 @@ namespace Reporting
                         hasFlag = true;
                     }
                 }
-                // A group that is its own parent is skipped, and so is one that is not visible.
-                if (group != group.Parent() && group.IsVisible())
+                // A group that is its own root is skipped, and so is one that is not visible.
+                if (group != group.Root() && group.IsVisible())
                 {
                     if (count > 1 || hasFlag)
                     {

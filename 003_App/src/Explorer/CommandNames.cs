@@ -39,7 +39,7 @@ namespace App.Explorer
 
         public static object A(this INode row, string name) { return row.GetValue(name); }
         public static void A(this INode row, string name, object value) { row.SetValue(name, value); }
-        public static INode D(this INode row) { return row.Parent(); }
+        public static INode D(this INode row) { return row.Root(); }
         public static SortableColumnList E(this INode row) { return row.Details(); }
 
         /// <summary>

@@ -237,7 +237,7 @@ namespace App.Explorer {
             // column and is copied back into the displayed name after saving.
             if (command.Items().Count == 1) {
                 DataRow2 row = command.Items()[0];
-                ProductTable products = this.LoadProducts(row.Parent(), ResourceHelper.CurrentSession());
+                ProductTable products = this.LoadProducts(row.Root(), ResourceHelper.CurrentSession());
                 Product product = products.GetItem((Guid)row.GetValue(Resources.IdColumn()));
                 product.Name = (string)row.GetValue(Resources.EditedNameColumn());
                 products.MarkModified(product);
@@ -283,7 +283,7 @@ namespace App.Explorer {
                 // Deletes use a separately named session instead of the default one used
                 // elsewhere.
                 using (DataSession2 transaction = new DataSession2(ResourceHelper.OpenSession(Resources.DeleteSessionName()))) {
-                    ProductTable products = this.LoadProducts(first.Parent(), transaction.GetInner());
+                    ProductTable products = this.LoadProducts(first.Root(), transaction.GetInner());
                     List<SaveAction> pendingSaves = new List<SaveAction>();
                     foreach (DataRow2 row in command.Items()) {
                         Product product = products.GetItem((Guid)row.GetValue(Resources.IdColumn()));
@@ -330,7 +330,7 @@ namespace App.Explorer {
                     products.SaveChanges();
                     transaction.Release();
                 }
-                actions.Refresh(first.Parent());
+                actions.Refresh(first.Root());
             }
             return true;
         }
@@ -380,9 +380,9 @@ namespace App.Explorer {
                     ProductTable products;
                     // One product table is kept per source parent, so rows copied from the same
                     // parent share one loaded table. The same keys are refreshed at the end.
-                    if (!tables.TryGetValue(row.Parent(), out products)) {
-                        products = this.LoadProducts(row.Parent(), transaction.GetInner());
-                        tables.Add(row.Parent(), products);
+                    if (!tables.TryGetValue(row.Root(), out products)) {
+                        products = this.LoadProducts(row.Root(), transaction.GetInner());
+                        tables.Add(row.Root(), products);
                     }
                     Product product = products.GetItem((Guid)row.GetValue(Resources.IdColumn()));
                     // An item pasted onto itself is ignored.
@@ -458,7 +458,7 @@ namespace App.Explorer {
             // Builds the key chain from this node up to the root, inserting at the front so the
             // path reads root-first. For a node two levels down the list is [parent key, node
             // key]. Each lambda captures its own key from that pass.
-            for (DataRow2 ancestor = node; ancestor != Singleton<Executor>.GetInstance().GetRoot(); ancestor = ancestor.Parent()) {
+            for (DataRow2 ancestor = node; ancestor != Singleton<Executor>.GetInstance().GetRoot(); ancestor = ancestor.Root()) {
                 Guid key = (Guid)ancestor.GetValue(Resources.NodeKeyColumn());
                 path.Insert(0, row => (Guid)row.GetValue(Resources.NodeKeyColumn()) == key);
             }
@@ -525,7 +525,7 @@ namespace App.Explorer {
         public bool ApplyLicensePack(CommandContext command, ActionContext actions) {
             if (command.Items().Count == 1) {
                 DataRow2 row = command.Items()[0];
-                LicensePackTable packs = this.LoadLicensePacks(row.Parent());
+                LicensePackTable packs = this.LoadLicensePacks(row.Root());
                 // A row whose id is no longer in the table is ignored, with no dialog shown.
                 if (packs.ContainsKey((Guid)row.GetValue(Resources.IdColumn()))) {
                     LicensePack pack = packs.GetItem((Guid)row.GetValue(Resources.IdColumn()));
@@ -563,7 +563,7 @@ namespace App.Explorer {
                 DataRow2 first = command.Items()[0];
                 if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteLicensePacks(), (object)command.Items().Count), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
                     return false;
-                LicensePackTable packs = this.LoadLicensePacks(first.Parent());
+                LicensePackTable packs = this.LoadLicensePacks(first.Root());
                 foreach (DataRow2 row in command.Items()) {
                     LicensePack pack = packs.GetItem((Guid)row.GetValue(Resources.IdColumn()));
                     ((Collection<LicensePack>)packs).Remove(pack);
@@ -751,7 +751,7 @@ namespace App.Explorer {
             SelectionHelper.Reselect<Guid>(nodes, Resources.IdColumn(), actions);
             // The product node is found again by id under its parent and refreshed deeply, so
             // child nodes such as packs and rules are reloaded too.
-            actions.Refresh(node.Parent().FindFirst((Predicate<DataRow2>)null, new Predicate<DataRow2>[] {
+            actions.Refresh(node.Root().FindFirst((Predicate<DataRow2>)null, new Predicate<DataRow2>[] {
                 row => object.Equals(row.GetValue(Resources.IdColumn()), (object)nodeId)
             }), RefreshMode.Recursive);
         }

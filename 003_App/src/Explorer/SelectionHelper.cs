@@ -20,10 +20,10 @@ namespace App.Explorer
             foreach (INode row in rows)
             {
                 List<T> keys;
-                if (!keysByParent.TryGetValue(row.Parent(), out keys))
+                if (!keysByParent.TryGetValue(row.Root(), out keys))
                 {
                     keys = new List<T>();
-                    keysByParent.Add(row.Parent(), keys);
+                    keysByParent.Add(row.Root(), keys);
                 }
                 keys.Add((T)row.GetValue(keyColumn));
             }

@@ -165,7 +165,7 @@ public class MultiGridPanel : UserControl
         ObjectGridView group = (ObjectGridView)sender;
         // Reloads the parent before the grid's own source, then has the host select the panel's
         // current item again.
-        group.DataSource.Parent().Collapse();
+        group.DataSource.Root().Collapse();
         group.DataSource.Collapse();
         GetHost().Select(SelectedItem);
     }

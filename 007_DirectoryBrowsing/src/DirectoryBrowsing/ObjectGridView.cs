@@ -342,7 +342,7 @@ namespace DirectoryBrowsing {
                         }
                     }
                     else {
-                        this.DataSource.Parent().Collapse();
+                        this.DataSource.Root().Collapse();
                         this.DataSource.Collapse();
                         this.ActionContext.Refresh(this.DataSource);
                     }

@@ -1911,8 +1911,8 @@ namespace WebUI
         {
             StringBuilder c = new StringBuilder();
             INode d;
-            for (d = b; ((d.NextSibling() != null) 
-                        && (d != this.RootNode)); d = d.NextSibling())
+            for (d = b; ((d.Parent() != null) 
+                        && (d != this.RootNode)); d = d.Parent())
             {
                 string e;
                 e = ((string)(d.GetValue(StringTable.Fragment77())));

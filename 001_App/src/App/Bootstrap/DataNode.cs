@@ -83,20 +83,20 @@ namespace App.Bootstrap {
 
 		#region INode Property Implementations
 		INode m_owner;
-		public INode Parent() {
+		public INode Root() {
 			return this.m_owner;
 		}
 
-		public void AddChild(INode i) {
+		public void SetRoot(INode i) {
 			m_owner = i;
 		}
 
 		INode m_parent;
-		public INode NextSibling() {
+		public INode Parent() {
 			return this.m_parent;
 		}
 
-		public void RemoveChild(INode i) {
+		public void SetParent(INode i) {
 			m_parent = i;
 		}
 
@@ -306,11 +306,11 @@ namespace App.Bootstrap {
 		}
 
 		void AttachChild(INode i) {
-			if(i.NextSibling() != null) {
+			if(i.Parent() != null) {
 				throw new DataNodeException(StringTable.r());
 			}
-			i.RemoveChild(this);
-			((DataNode)i).AddChild(this.Parent());
+			i.SetParent(this);
+			((DataNode)i).SetRoot(this.Root());
 		}
 		
 		public override string ToString() {
@@ -636,7 +636,7 @@ namespace App.Bootstrap {
 			Dictionary<INode, DataRow> rowCache = new Dictionary<INode, DataRow>();
 			return delegate(INode node) {
 				DataRow row;
-				DataNode parent = (DataNode)node.NextSibling();
+				DataNode parent = (DataNode)node.Parent();
 				if(!rowCache.TryGetValue(parent, out row)) {
 					DataTable table = new DataTable();
 					row = table.NewRow();
@@ -935,8 +935,8 @@ namespace App.Bootstrap {
 
 
 		/// <summary>
-		/// Walks up through NextSibling until match accepts a node. The topmost node, whose
-		/// NextSibling is null, is never accepted, and the result is then empty. Each child
+		/// Walks up through Parent until match accepts a node. The topmost node, whose
+		/// Parent is null, is never accepted, and the result is then empty. Each child
 		/// predicate then filters one level deeper, using all children rather than only the visible
 		/// ones.
 		/// </summary>
@@ -946,8 +946,8 @@ namespace App.Bootstrap {
 			DataNode parent = this;
 			if(match != null) {
 				while(!match(parent)) {
-					parent = (DataNode)parent.NextSibling();
-					if(parent == null || parent.NextSibling() == null) {
+					parent = (DataNode)parent.Parent();
+					if(parent == null || parent.Parent() == null) {
 						return list;
 					}
 				}
@@ -1025,7 +1025,7 @@ namespace App.Bootstrap {
 				getExpression = getExpression.Substring(dotIdx + 1);
 
 				if(NameComparer.A(objTarget, StringTable.z())) {
-					child = (DataNode)child.NextSibling();
+					child = (DataNode)child.Parent();
 				}
 				else break;
 			}
@@ -1039,7 +1039,7 @@ namespace App.Bootstrap {
 							return result;
 						}
 					}
-					child = (DataNode)child.NextSibling();
+					child = (DataNode)child.Parent();
 				}
 				return null;
 			}
@@ -1140,12 +1140,12 @@ namespace App.Bootstrap {
 				}
 			}
 			else if(keyLower == StringTable.aC()) {
-				// Builds a path from this node up to, but not including, Parent(), joined with
+				// Builds a path from this node up to, but not including, Root(), joined with
 				// aD(). The result is cached as a field, so later reads return it through the
 				// lookup above.
 				string path = null;
 				INode tmp = this;
-				while(tmp != null && !ReferenceEquals(tmp, this.Parent())) {
+				while(tmp != null && !ReferenceEquals(tmp, this.Root())) {
 					string identifier = TemplateProcessor.FormatValue(tmp.GetValue(StringTable.s()), StringTable.ac());
 					if(path != null) {
 						path = identifier + StringTable.aD() + path;
@@ -1153,7 +1153,7 @@ namespace App.Bootstrap {
 					else {
 						path = identifier;
 					}
-					tmp = tmp.NextSibling();
+					tmp = tmp.Parent();
 				}
 				value = path;
 				m_Fields.Add(key, value);
@@ -1198,8 +1198,8 @@ namespace App.Bootstrap {
 				value = cnt;
 			}
 			else if(keyLower.StartsWith(StringTable.af())) {
-				if(NextSibling() != null) {
-					((DataNode)NextSibling()).AssignRowNames();
+				if(Parent() != null) {
+					((DataNode)Parent()).AssignRowNames();
 
 					value = m_Fields[StringTable.af()];
 				}
@@ -1360,8 +1360,8 @@ namespace App.Bootstrap {
 		public object Clone() {
 			DataNode node = new DataNode();
 
-			node.AddChild(this.Parent());
-			node.RemoveChild(this.NextSibling());
+			node.SetRoot(this.Root());
+			node.SetParent(this.Parent());
 			foreach(KeyValuePair<string, object> field in m_Fields) {
 				node.m_Fields.Add(field.Key, field.Value);
 			}

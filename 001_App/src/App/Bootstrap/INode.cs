@@ -16,10 +16,10 @@ namespace App.Bootstrap
         bool IsExpanded();
         bool IsVisible();
         bool IsLeaf();
+        INode Root();
+        void SetRoot(INode node);
         INode Parent();
-        void AddChild(INode node);
-        INode NextSibling();
-        void RemoveChild(INode node);
+        void SetParent(INode node);
         ReportDefinition Icon();
         SortableColumnList Details();
         IEnumerable<string> GetPropertyNames();

@@ -58,8 +58,8 @@ namespace App.Bootstrap
 
         /// <summary>
         /// Registers icons for the provider assembly, then builds a single node under a new
-        /// container and stores its parent as the root; the application-changing flag is set on the
-        /// root only when options are returned.
+        /// container, makes the node its own root and stores it as the root; the
+        /// application-changing flag is set on the root only when options are returned.
         /// </summary>
         public void Initialize()
         {
@@ -69,20 +69,20 @@ namespace App.Bootstrap
             container.SetValue(Res.ContextDirectoryPath, Res.DefaultString);
 
             INode node = container[0];
-            node.AddChild(node);
+            node.SetRoot(node);
 
             this.SetOptions(Singleton<ImportSession>.GetInstance().GetRegistration().GetDueNotice());
 
             if (this.GetOptions() != null)
             {
-                node.Parent().SetValue(Res.IsApplicationChangingAttrColumn, true);
+                node.Root().SetValue(Res.IsApplicationChangingAttrColumn, true);
             }
             else
             {
-                node.Parent().HasValue(Res.IsApplicationChangingAttrColumn);
+                node.Root().HasValue(Res.IsApplicationChangingAttrColumn);
             }
 
-            this.SetRoot(node.Parent());
+            this.SetRoot(node.Root());
 
         }
 

@@ -8,7 +8,7 @@ namespace App.Import
 {
     /// <summary>
     /// Updates tree nodes after a refresh, grouping the given nodes by the owner returned from
-    /// NextSibling.
+    /// Parent.
     /// </summary>
     public static class EntitySynchronizer
     {
@@ -22,7 +22,7 @@ namespace App.Import
 
                 foreach (INode node in nodes)
                 {
-                    owner = node.NextSibling();
+                    owner = node.Parent();
                     if (!groups.TryGetValue(owner, out members))
                     {
                         members = new List<INode>();

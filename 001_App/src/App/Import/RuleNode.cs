@@ -221,7 +221,7 @@ namespace App.Import {
                     // Without a scope the search starts one level up, at the first item's parent,
                     // so the item's siblings are searched too.
                     if ((object) scope == null) {
-                        start = start.Parent();
+                        start = start.Root();
                     }
                     IList<INode> matches = ((DataNode)start).FindAllByCondition(scope, conditions.ToArray());
                     if (matches.Count > 0) {

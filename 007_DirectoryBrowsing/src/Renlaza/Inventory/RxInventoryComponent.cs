@@ -549,10 +549,10 @@ namespace Renlaza.Inventory {
       }
       if ((resultdataitem.Mask & 2) > 0) {
         // Height carries the column index; indexes past the parent's column count are ignored.
-        if (resultdataitem.Height >= node.NextSibling().Details().Count) {
+        if (resultdataitem.Height >= node.Parent().Details().Count) {
           return;
         }
-        object nodeVal = node.GetValue(node.NextSibling().Details()[resultdataitem.Height].Key());
+        object nodeVal = node.GetValue(node.Parent().Details()[resultdataitem.Height].Key());
         // Empty values are shown as a non-breaking space.
         string s = DataNodeManager.FormatValue(nodeVal, "\xa0");
         resultdataitem.Handle = Marshal.StringToCoTaskMemAuto(s);
@@ -928,7 +928,7 @@ namespace Renlaza.Inventory {
       // The scope ID is kept under Resources.ConsoleItemTag() (Notify, RefreshNameSpace,
       // TotalRestart).
       if (dataNode.GetValue(Resources.ConsoleItemTag()) == null) {
-        masterDataNode = expandNode(dataNode.NextSibling(), true);
+        masterDataNode = expandNode(dataNode.Parent(), true);
       }
       if (dataNode.GetValue(Resources.ConsoleItemTag()) != null) {
         if (expandSelf) {

@@ -1122,7 +1122,7 @@ namespace Renlaza.Inventory
 						iface.SetValue(Resources.ConsoleItemTag(), (uint)(int)param);
 						try
 						{
-							if (activeDataNode == activeDataNode.Parent())
+							if (activeDataNode == activeDataNode.Root())
 							{
 								ContainerBrowser.ColumnInfo tviit = new ContainerBrowser.ColumnInfo();
 								tviit.Reserved = (uint)(int)param;
