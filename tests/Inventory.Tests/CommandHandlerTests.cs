@@ -135,7 +135,7 @@ namespace Inventory.Tests
             Singleton<b.ErrorReporter>.SetFactory(() => ui);
             // A query as the tree holds it once its report definition is loaded (from a table
             // with a hidden name, so it is given here).
-            Row query = new Row { Report = new ReportDefinition() };
+            Row query = new Row { Definition = new ReportDefinition() };
             query.SetValue("BB", "cZ");
             query.SetValue("aA", "Servers");
             query.SetValue("az", Guid.NewGuid());
@@ -255,9 +255,9 @@ namespace Inventory.Tests
         private class Row : DataNode, INode
         {
             private readonly Dictionary<string, object> values = new Dictionary<string, object>();
-            public ReportDefinition Report;
+            public ReportDefinition Definition;
 
-            public new ReportDefinition Icon() { return Report; }
+            public new ReportDefinition Report() { return Definition; }
 
             public new object GetValue(string name) { object value; values.TryGetValue(name, out value); return value; }
             public new void SetValue(string name, object value) { values[name] = value; }

@@ -61,7 +61,7 @@ namespace Reporting
 
                 bool firstColumn = true;
 
-                foreach (SortColumn column in this.table.Icon().Fields)
+                foreach (SortColumn column in this.table.Report().Fields)
                 {
                     if (!firstColumn)
                     {

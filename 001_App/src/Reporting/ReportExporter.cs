@@ -106,7 +106,7 @@ namespace Reporting
 			{
 				node.IsValid(false);
 			}
-			if (node.Icon() != null)
+			if (node.Report() != null)
 			{
 				list.Add(node);
 			}

@@ -189,7 +189,7 @@ namespace Reporting
             table.DefaultCell = new ReportCell();
             table.OddCell = (ReportCell)table.DefaultCell.Clone();
             table.OddCell.Background = XColor.FromArgb(222, 222, 222);
-            foreach (SortColumn column in node.Icon().Fields)
+            foreach (SortColumn column in node.Report().Fields)
             {
                 ReportShape cell = new ReportShape { Cell = column.DisplayText(), Width = column.Position() };
                 // The column's alignment depends on its tooltip matching a fixed value; every
@@ -205,7 +205,7 @@ namespace Reporting
                 {
                     ReportChart row = new ReportChart();
                     int index = 0;
-                    foreach (SortColumn column in node.Icon().Fields)
+                    foreach (SortColumn column in node.Report().Fields)
                     {
                         row.Cells[index] = TemplateProcessor.FormatValue(child.GetValue(column.Key()), StringTable.X());
                         index++;

@@ -65,7 +65,7 @@ namespace App.Devices
 
             ObjectType schemaPropertiesCache = Singleton<MetadataSchema>.GetInstance().Find(StringTable.GetString0());
 
-            FilterCriteria editElementManager = this.C.Icon().GetMainSection();
+            FilterCriteria editElementManager = this.C.Report().GetMainSection();
 
             AppBootstrap.CurrentSession().RewriteStatement((Statement)(SelectStatement)((DataNode)(object)this.C).ResolveTemplate((SqlNode)editElementManager.GetValueType(), editElementManager));
 

@@ -131,7 +131,7 @@
       this.ListIconFile                      = (string)base.C.GetValue( StringTable.GetString215() );
       SelectColumnCollection col = new SelectColumnCollection();
       // A column whose value from B() equals the marker string is added without a value from a().
-      foreach ( SortColumn duic in base.C.Icon().Fields )
+      foreach ( SortColumn duic in base.C.Report().Fields )
         col.Add( new SelectColumn( new ColumnRef( duic.Key() ), ( duic.Expression() != StringTable.GetString216() ) ? duic.Expression() : null ) );
       SelectStatement selection = new SelectStatement( col, new DerivedTable( StringTable.GetString0() ), (SqlCondition)null );
       _wizColumns.Filter = ( (SqlNode)selection ).ToSql( SqlOptions.CreateDefault() );
@@ -238,7 +238,7 @@
           base.C.SetValue( StringTable.GetString220(), tableName );
         }
         else
-          dataSource = base.C.Icon();
+          dataSource = base.C.Report();
 
         // Replace the stored column set with the selected one
         List<SortColumn> columns = new List<SortColumn>( base.C.Details() );

@@ -795,9 +795,9 @@ namespace App.Devices
             this.whereSelector.IconSource = Singleton<Reporting.ImageStore>.GetInstance();
             this.havingSelector.IconList = (ImageList) DeviceTreeCommands.GetSharedState();
             this.havingSelector.IconSource = Singleton<Reporting.ImageStore>.GetInstance();
-            base.C.Icon().OpenDesigner();
-            base.C.Icon().LoadFromDatabase(AppBootstrap.CurrentSession());
-            this.columnTree.RootItems = BuildReportItems(base.C.Icon().GetMainSection().GetValueType(), false, false);
+            base.C.Report().OpenDesigner();
+            base.C.Report().LoadFromDatabase(AppBootstrap.CurrentSession());
+            this.columnTree.RootItems = BuildReportItems(base.C.Report().GetMainSection().GetValueType(), false, false);
             this.ReadQuery();
             this.isDirty = false;
 
@@ -827,7 +827,7 @@ namespace App.Devices
 
         private void ReadQuery()
         {
-            SelectStatement n = (SelectStatement) base.C.Icon().GetMainSection().GetValueType().Clone();
+            SelectStatement n = (SelectStatement) base.C.Report().GetMainSection().GetValueType().Clone();
             base.C.Details().RestoreSorting(n);
             this.allTimeRadio.Checked = true;
 
@@ -939,7 +939,7 @@ namespace App.Devices
             }
             BinaryExpression condition = new BinaryExpression(FilterOperator.Equal, new ColumnRef(StringTable.GetString335()));
             this.ingestTimeCheckBox.Checked = false;
-            foreach (BindingCondition feed in base.C.Icon().GetMainSection().GetChildren())
+            foreach (BindingCondition feed in base.C.Report().GetMainSection().GetChildren())
             {
                 if (feed.Distinct && !feed.Qualified && feed.DistinctOn.ToSql(SqlOptions.CreateDefault()) == condition.ToSql(SqlOptions.CreateDefault()))
                 {
@@ -998,10 +998,10 @@ namespace App.Devices
             // stored.
             if (AppBootstrap.CurrentSession().ProviderKind != ProviderKind.RenlazaProvider)
             {
-                if (!string.IsNullOrEmpty(base.C.Icon().Settings.SqlView))
+                if (!string.IsNullOrEmpty(base.C.Report().Settings.SqlView))
                 {
                     this.addFieldCheckBox.Checked = true;
-                    this.fieldAliasTextBox.Text = base.C.Icon().Settings.SqlView;
+                    this.fieldAliasTextBox.Text = base.C.Report().Settings.SqlView;
                 }
                 else
                 {
@@ -1431,16 +1431,16 @@ namespace App.Devices
                 // The list is copied so that matching feeds can be removed while it is being
                 // walked. At most one feed for the condition is then added back, according to the
                 // check box.
-                foreach (BindingCondition feed in new List<BindingCondition>(base.C.Icon().GetMainSection().GetChildren()))
+                foreach (BindingCondition feed in new List<BindingCondition>(base.C.Report().GetMainSection().GetChildren()))
                 {
                     if (feed.Distinct && !feed.Qualified && feed.DistinctOn.ToSql(SqlOptions.CreateDefault()) == condition.ToSql(SqlOptions.CreateDefault()))
                     {
-                        base.C.Icon().GetMainSection().GetChildren().Remove(feed);
+                        base.C.Report().GetMainSection().GetChildren().Remove(feed);
                     }
                 }
                 if (ingestTime)
                 {
-                    base.C.Icon().GetMainSection().GetChildren().Add(new BindingCondition(false, true, condition));
+                    base.C.Report().GetMainSection().GetChildren().Add(new BindingCondition(false, true, condition));
                 }
             }
             else if (str == StringTable.fx())
@@ -1454,12 +1454,12 @@ namespace App.Devices
             // The old column list was copied before it was cleared. That copy lets
             // CopyColumnSettings keep each column's previous width when its key matches.
             CopyColumnSettings(base.C.Details(), i, fsList, false);
-            base.C.Icon().Fields.ApplyOrdering(i);
-            base.C.Icon().GetMainSection().SetValueType(i);
+            base.C.Report().Fields.ApplyOrdering(i);
+            base.C.Report().GetMainSection().SetValueType(i);
             // The current value is passed back into itself before the new alias is set.
-            base.C.Icon().Settings.SqlViewText = base.C.Icon().Settings.SqlView;
-            base.C.Icon().Settings.SqlView = this.addFieldCheckBox.Checked ? this.fieldAliasTextBox.Text : null;
-            base.C.Icon().SaveToDatabase(AppBootstrap.CurrentSession());
+            base.C.Report().Settings.SqlViewText = base.C.Report().Settings.SqlView;
+            base.C.Report().Settings.SqlView = this.addFieldCheckBox.Checked ? this.fieldAliasTextBox.Text : null;
+            base.C.Report().SaveToDatabase(AppBootstrap.CurrentSession());
             // Dirty and revert are reset before the refresh. A refresh that fails still leaves the
             // new query stored and the form clean.
             this.isDirty = false;

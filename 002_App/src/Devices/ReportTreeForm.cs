@@ -115,8 +115,8 @@ namespace App.Devices
 			topicSelector.IconList = ( ImageList )DeviceTreeCommands.GetSharedState();
 			topicSelector.IconSource = Singleton<Reporting.ImageStore>.GetInstance();
 			
-			base.C.Icon().OpenDesigner();
-			base.C.Icon().LoadFromDatabase( AppBootstrap.CurrentSession() );
+			base.C.Report().OpenDesigner();
+			base.C.Report().LoadFromDatabase( AppBootstrap.CurrentSession() );
 			
 			// Reloading the value lists and the tree resets the form to the saved report, so the
 			// edit state starts clean and Cancel is disabled.
@@ -148,7 +148,7 @@ namespace App.Devices
 			
 			// When several filters have B() true, the last one wins here, matching the filter Save
 			// writes to.
-			foreach( FilterCriteria filter in base.C.Icon().Sections )
+			foreach( FilterCriteria filter in base.C.Report().Sections )
 			{
 				if( filter.GetIsAnd() )
 				{
@@ -235,7 +235,7 @@ namespace App.Devices
 				{
 					// Children of this class are cleared, so it shows as a single node.
 					item.IsValid( false );
-					item.Icon().Sections.Clear();
+					item.Report().Sections.Clear();
 				}
 			}
 			
@@ -320,12 +320,12 @@ namespace App.Devices
 			//Continue Recursively
 			if( Helpers.ToBoolean( myListEntry.GetValue( StringTable.GetString341() ) ) )
 			{
-				if( myListEntry.Icon() == null )
+				if( myListEntry.Report() == null )
 				{
 					myListEntry.IsValid( false );
 				}
 				bool useReports = false;
-				foreach( FilterCriteria fo in myListEntry.Icon().Sections )
+				foreach( FilterCriteria fo in myListEntry.Report().Sections )
 				{
 					if( fo.GetIsAnd() )
 					{
@@ -356,7 +356,7 @@ namespace App.Devices
 		private void Save( object sender, EventArgs e )
 		{
 			FilterCriteria selectedFilter = null;
-			foreach( FilterCriteria filter in base.C.Icon().Sections )
+			foreach( FilterCriteria filter in base.C.Report().Sections )
 			{
 				if( filter.GetIsAnd() )
 				{
@@ -431,16 +431,16 @@ namespace App.Devices
 			
 			// The GetString348 parameter is always removed first and re-added only when the
 			// project class is included, so clearing that class leaves no stale parameter.
-			foreach( var parameter in new List<BindingParameter>( base.C.Icon().Elements ) )
+			foreach( var parameter in new List<BindingParameter>( base.C.Report().Elements ) )
 			{
 				if( Helpers.MatchGlobPattern( parameter.Name, StringTable.GetString348() ) )
 				{
-					base.C.Icon().Elements.Remove( parameter );
+					base.C.Report().Elements.Remove( parameter );
 				}
 			}
 			if( unionTopics.Contains( new Guid( StringTable.GetString347() ) ) )
 			{
-				base.C.Icon().Elements.Add( new BindingParameter( StringTable.GetString348(), new ConstantValue( ( Guid )base.C.GetValue( StringTable.GetString342() ) ) ) );
+				base.C.Report().Elements.Add( new BindingParameter( StringTable.GetString348(), new ConstantValue( ( Guid )base.C.GetValue( StringTable.GetString342() ) ) ) );
 			}
 			
 			// The report is saved within a session and then refreshed, and dirty is cleared so
@@ -448,7 +448,7 @@ namespace App.Devices
 			base.C.Collapse();
 			using( var session = new ScopedHandle( AppBootstrap.CurrentSession() ) )
 			{
-				base.C.Icon().SaveToDatabase( session.GetInner() );
+				base.C.Report().SaveToDatabase( session.GetInner() );
 				session.Release();
 			}
 			dirty = false;

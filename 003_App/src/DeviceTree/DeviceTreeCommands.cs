@@ -119,7 +119,7 @@ namespace App.DeviceTree
 
         public override CommandContext Resolve(CommandContext command, bool recursive)
         {
-            if (command.D()[0].Icon() == null)
+            if (command.D()[0].Report() == null)
             {
                 command.D()[0].a(false);
             }
@@ -229,7 +229,7 @@ namespace App.DeviceTree
             if (actionId == Resources.Cz() || actionId == Resources.cA())
             {
                 DataRow2 parent = command.D()[0];
-                if (parent.Icon() == null)
+                if (parent.Report() == null)
                 {
                     parent.a(false);
                 }
@@ -253,7 +253,7 @@ namespace App.DeviceTree
             if (actionId == Resources.ca() || actionId == Resources.cB())
             {
                 DataRow2 parent = command.D()[0];
-                if (parent.Icon() == null)
+                if (parent.Report() == null)
                 {
                     parent.a(false);
                 }
@@ -2151,7 +2151,7 @@ namespace App.DeviceTree
                 node.a(false);
                 string nodeType = (string)node.A(Resources.BB());
                 bool hasCustomColumns = false;
-                foreach (FilterCriteria column in node.Icon().Sections)
+                foreach (FilterCriteria column in node.Report().Sections)
                 {
                     if (!column.GetIsAnd())
                     {
@@ -2176,7 +2176,7 @@ namespace App.DeviceTree
                 element.SetAttribute(Resources.du(), (string)node.A(Resources.du()));
                 if (nodeType.StartsWith(Resources.cZ()))
                 {
-                    node.Icon().AppendContentXml(element);
+                    node.Report().AppendContentXml(element);
                     parent.AppendChild(element);
                 }
                 else

@@ -101,11 +101,11 @@ namespace App.Bootstrap {
 		}
 
 		ReportDefinition m_conditions;
-		public ReportDefinition Icon() {
+		public ReportDefinition Report() {
 			return this.m_conditions;
 		}
 
-		void SetIcon(ReportDefinition i) {
+		void SetReport(ReportDefinition i) {
 			m_conditions = i;
 		}
 
@@ -325,7 +325,7 @@ namespace App.Bootstrap {
 		void Load(bool wait) {
 			// With no report definition yet, one is created from the login value first. IsValid
 			// ends by collapsing this node, so the check below always starts a fresh load.
-			if(this.Icon() == null) {
+			if(this.Report() == null) {
 				IsValid(false);
 			}
 			lock(m_lock) {
@@ -378,7 +378,7 @@ namespace App.Bootstrap {
 					m_bRebuildHierarchy = false;
 				}
 
-				if(this.Icon() != null) {
+				if(this.Report() != null) {
 
 					connection = AppBootstrap.OpenSession(StringTable.t());
 
@@ -388,7 +388,7 @@ namespace App.Bootstrap {
 						m_dataColumns = new ColumnDefinitionCollection();
 
 						// When the authentication flag is set, only GetIsAnd sections are queried.
-						foreach(FilterCriteria condition in this.Icon().Sections) {
+						foreach(FilterCriteria condition in this.Report().Sections) {
 							if(!authenticationByIp || condition.GetIsAnd()) {
 
 								SelectStatement dataElementRecurse = (SelectStatement)ResolveTemplate((SqlNode)condition.GetValueType(), condition);
@@ -828,20 +828,20 @@ namespace App.Bootstrap {
 			string loginName = (string)GetValue(StringTable.V());
 
 			if(!string.IsNullOrEmpty(loginName)) {
-				if(this.Icon() == null || reLoad) {
-					SetIcon(ReportDefinition.Create(loginName, AppBootstrap.CurrentSession()));
+				if(this.Report() == null || reLoad) {
+					SetReport(ReportDefinition.Create(loginName, AppBootstrap.CurrentSession()));
 				}
 				else {
-					ok = this.Icon().LoadFromDatabase(AppBootstrap.CurrentSession());
+					ok = this.Report().LoadFromDatabase(AppBootstrap.CurrentSession());
 				}
 
 				// When this field is present, every section is removed, and a later load yields no
 				// children.
 				if(m_Fields.ContainsKey(StringTable.Z())) {
-					this.Icon().Sections.Clear();
+					this.Report().Sections.Clear();
 				}
 
-				foreach(FilterCriteria conditionLoginName in this.Icon().Sections) {
+				foreach(FilterCriteria conditionLoginName in this.Report().Sections) {
 					if(!conditionLoginName.GetIsAnd()) {
 						SetIsVisible(true);
 
@@ -849,7 +849,7 @@ namespace App.Bootstrap {
 					}
 				}
 
-				foreach(BindingParameter ff in this.Icon().Elements) {
+				foreach(BindingParameter ff in this.Report().Elements) {
 					SetValue(ff.Name, Expression(ff, null, null));
 				}
 			}
@@ -886,7 +886,7 @@ namespace App.Bootstrap {
 		}
 
 		public SortableColumnList Details() {
-			return this.Icon().Fields;
+			return this.Report().Fields;
 		}
 
 		/// <summary>

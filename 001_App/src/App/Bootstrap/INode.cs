@@ -20,7 +20,7 @@ namespace App.Bootstrap
         void SetRoot(INode node);
         INode Parent();
         void SetParent(INode node);
-        ReportDefinition Icon();
+        ReportDefinition Report();
         SortableColumnList Details();
         IEnumerable<string> GetPropertyNames();
         IEnumerator<INode> EnumerateDescendants(bool recursive);

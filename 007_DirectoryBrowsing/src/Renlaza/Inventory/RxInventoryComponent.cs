@@ -514,7 +514,7 @@ namespace Renlaza.Inventory {
       } else {
         dataNode = ComObjectHandle.FromHandle(cookie).Target();
       }
-      if (dataNode.Icon() == null) {
+      if (dataNode.Report() == null) {
         dataNode.IsValid(false);
       }
 
@@ -599,7 +599,7 @@ namespace Renlaza.Inventory {
       } else {
         dataNode = ComObjectHandle.FromHandle((int)cookie).Target();
       }
-      if (dataNode.Icon() == null) {
+      if (dataNode.Report() == null) {
         dataNode.IsValid(false);
       }
 
@@ -937,7 +937,7 @@ namespace Renlaza.Inventory {
         return dataNode;
       }
 
-      if (masterDataNode != null && masterDataNode.Icon() != null) {
+      if (masterDataNode != null && masterDataNode.Report() != null) {
         bool changed = false;
         // Clears column filters on the ancestor so that a node hidden by a filter can show up
         // after the namespace refresh.

@@ -1113,7 +1113,7 @@ namespace Renlaza.Inventory
 				{
 					case ContainerBrowser.ControlCommands.Item11:
 						IDataNode iface = activeDataNode;
-						if (iface.Icon() == null)
+						if (iface.Report() == null)
 						{
 							iface.IsValid(false);
 						}
