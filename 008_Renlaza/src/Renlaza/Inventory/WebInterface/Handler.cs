@@ -526,13 +526,13 @@ namespace Renlaza.Inventory.WebInterface
                             // example "," for en-US or ";" for de-DE.
                             listSeparator = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
                         }
-                        CsvWriter xlsSevices = new CsvWriter( sourceItems[0] );
-                        xlsSevices.SetSeparator( listSeparator );
+                        CsvWriter csvWriter = new CsvWriter( sourceItems[0] );
+                        csvWriter.SetSeparator( listSeparator );
                         // Encoding.Default is the server's ANSI code page, not UTF-8, so non-ASCII
                         // names depend on that setting.
-                        using (StreamWriter xlsxWriter = new StreamWriter(context.Response.OutputStream, Encoding.Default))
+                        using (StreamWriter responseWriter = new StreamWriter(context.Response.OutputStream, Encoding.Default))
                         {
-                            xlsSevices.WriteCsv( xlsxWriter );
+                            csvWriter.WriteCsv( responseWriter );
                         }
                     }
                     else if (NameComparer.A(renderFormat, "xlsx"))
