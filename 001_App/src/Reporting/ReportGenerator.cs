@@ -7,7 +7,6 @@ namespace Reporting
     using App.Bootstrap;
     using System;
     using System.Collections.Generic;
-    using System.Collections.ObjectModel;
     using System.DirectoryServices;
     using System.Drawing;
     using System.Drawing.Drawing2D;
@@ -272,7 +271,7 @@ namespace Reporting
             // Column widths become integer percentages of their sum. For example, positions 2, 3
             // and 5 give 20, 30 and 50. Truncation can make the total fall short of 100.
             int totalWidth = 0;
-            foreach (SortColumn column in (Collection<SortColumn>) node.Report().Fields)
+            foreach (SortColumn column in node.Report().Fields)
             {
                 totalWidth += column.Position();
             }
@@ -280,7 +279,7 @@ namespace Reporting
             this.StartElement(xml, StringTable.EZ(), null);
             xml.WriteAttributeString(StringTable.BN(), StringTable.Ez());
             xml.WriteEndElement();
-            foreach (SortColumn column in (Collection<SortColumn>) node.Report().Fields)
+            foreach (SortColumn column in node.Report().Fields)
             {
                 this.StartElement(xml, StringTable.EZ(), null);
                 xml.WriteAttributeString(StringTable.BN(), ((column.Position() * 100) / totalWidth) + ((string) StringTable.eA()));
@@ -291,7 +290,7 @@ namespace Reporting
             xml.WriteAttributeString(StringTable.eB(), StringTable.eb());
             xml.WriteString(StringTable.X());
             xml.WriteEndElement();
-            foreach (SortColumn column in (Collection<SortColumn>) node.Report().Fields)
+            foreach (SortColumn column in node.Report().Fields)
             {
                 this.StartElement(xml, StringTable.ea(), null);
                 if (!(string.IsNullOrEmpty(column.Tooltip()) || NameComparer.A(column.Tooltip(), StringTable.eC())))
@@ -366,7 +365,7 @@ namespace Reporting
                     xml.WriteEndElement();
                     xml.WriteEndElement();
                     int columnIndex = 0;
-                    foreach (SortColumn column in (Collection<SortColumn>) node.Report().Fields)
+                    foreach (SortColumn column in node.Report().Fields)
                     {
                         this.StartElement(xml, StringTable.Ew(), null);
                         string text = null;
