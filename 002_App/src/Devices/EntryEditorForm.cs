@@ -19,8 +19,6 @@ using Sql;
 using CatalogItem = App.Catalog.ColumnDefinition;
 using CommandContext = App.Import.RuleNode;
 using CommandItem = App.DeviceTree.ActionItem;
-using DialogIcon = System.Windows.Forms.MessageBoxIcon;
-using DialogOptions = System.Windows.Forms.MessageBoxButtons;
 using EntryService = App.DeviceTree.DeviceTreeCommands;
 using GuiHost = b.ErrorReporter;
 using ImageOpenDialog = App.Filtering.ShellPathDialog;
@@ -359,7 +357,7 @@ namespace App.Devices
             if (this.nameTextBox.Text.Length == 0 || this.pathTextBox.Text.Trim().Length == 0 || ((!this.pathTextBox.Text.StartsWith(StringTable.GetString89()) || !this.pathTextBox.Text.EndsWith(StringTable.GetString90())) && this.argumentsTextBox.Text.Length == 0))
             {
                 // Mostrar mensaje.
-                Singleton<GuiHost>.GetInstance().A(StringTable.GetString96(), StringTable.GetString88(), DialogOptions.OK, DialogIcon.Warning);
+                Singleton<GuiHost>.GetInstance().A(StringTable.GetString96(), StringTable.GetString88(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
             // Validar valores ingresados.

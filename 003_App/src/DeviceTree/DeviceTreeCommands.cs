@@ -39,9 +39,6 @@ namespace App.DeviceTree
     using DataRow2 = App.Bootstrap.INode;
     using DataSession = DataAccess.DbSession;
     using DataSession2 = DataAccess.ScopedHandle;
-    using DialogFlags = System.Windows.Forms.MessageBoxButtons;
-    using DialogIcon = System.Windows.Forms.MessageBoxIcon;
-    using DialogOptions = System.Windows.Forms.MessageBoxDefaultButton;
     using Executor = App.Bootstrap.TemplateProcessor;
     using FilterClause = Sql.SqlCondition;
     using FilterExpression = Expressions.BinaryExpression;
@@ -299,12 +296,12 @@ namespace App.DeviceTree
                         DataTable references = ResourceHelper.CurrentSession().QueryTable((CellValue)FilterFactory.CreateSelect(Resources.af(), (FilterClause)new FilterExpression(FilterOperator.Equal, (CellText)new CellName(Resources.aZ()), (CellValue)new CellWrapper(nodeId.Value))));
                         if (references.Rows.Count > 0)
                         {
-                            Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.cT(), new object[] { Executor.FormatNode(node, Resources.ct()) }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning);
+                            Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.cT(), new object[] { Executor.FormatNode(node, Resources.ct()) }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             return false;
                         }
                     }
                 }
-                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.cU(), new object[] { (object)command.D().Count }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.cU(), new object[] { (object)command.D().Count }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -530,7 +527,7 @@ namespace App.DeviceTree
             SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
             if (selection.Count > 0)
             {
-                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Db(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Db(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -594,7 +591,7 @@ namespace App.DeviceTree
             SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
             if (selection.Count > 0)
             {
-                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DF(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DF(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -622,7 +619,7 @@ namespace App.DeviceTree
             SelectionSet<bool> selection = new SelectionSet<bool>(command, null);
             if (selection.Count > 0)
             {
-                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Df(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Df(), new object[] { selection.Count, selection[0].DeviceName }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -763,23 +760,23 @@ namespace App.DeviceTree
                 {
                     if (count > 1)
                     {
-                        Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dj(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning, DialogOptions.Button1);
+                        Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dj(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                         return false;
                     }
                     if (((ICollection<DataRow2>)command.D()[0].D()).Count > 1)
                     {
-                        if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DK(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                        if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DK(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                         {
                             return false;
                         }
                     }
                     else
                     {
-                        Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dk(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.OK, DialogIcon.Warning, DialogOptions.Button1);
+                        Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dk(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                         return false;
                     }
                 }
-                else if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DL(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                else if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DL(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -809,7 +806,7 @@ namespace App.DeviceTree
         public bool RemoveUserInfoExecute(CommandContext command, ActionContext tree)
         {
             string firstUser = (string)command.D()[0].A(Resources.Dn());
-            if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DN(), new object[] { command.D().Count, firstUser }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) != DialogResult.Yes)
+            if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DN(), new object[] { command.D().Count, firstUser }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
             {
                 return false;
             }
@@ -924,7 +921,7 @@ namespace App.DeviceTree
             SelectionSet<string> selection = new SelectionSet<string>(command, Resources.DO());
             if (selection.Count == 1)
             {
-                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DT(), new object[] { selection[0].Values.Count, selection[0].DeviceName, selection[0].Values[0] }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.Yes)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.DT(), new object[] { selection[0].Values.Count, selection[0].DeviceName, selection[0].Values[0] }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     using (DataSession2 session = new DataSession2(ResourceHelper.CurrentSession()))
                     {
@@ -1023,7 +1020,7 @@ namespace App.DeviceTree
             }
             ListGenRuleService store = new ListGenRuleService();
             SelectionSet<string> selection = new SelectionSet<string>(command, column);
-            if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dz(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.dA(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+            if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Dz(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.dA(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
             {
                 return false;
             }
@@ -1290,10 +1287,10 @@ namespace App.DeviceTree
                 DataTable members = dataSession.QueryTable((CellValue)new SelectStatement(new SelectColumnCollection(new string[] { Resources.BV() }), new DerivedTable(Resources.Bu()), (FilterClause)new FilterExpression(FilterOperator.Equal, (CellText)new CellName(Resources.BU()), (CellValue)new CellWrapper(classId))));
                 if (members.Rows.Count > 0)
                 {
-                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dI(), new object[] { members.Rows.Count }), ResourceHelper.FormatText(Resources.di(), new object[0]), DialogFlags.OK, DialogIcon.Warning);
+                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dI(), new object[] { members.Rows.Count }), ResourceHelper.FormatText(Resources.di(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return true;
                 }
-                if (Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dJ(), new object[0]), ResourceHelper.FormatText(Resources.di(), new object[0]), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dJ(), new object[0]), ResourceHelper.FormatText(Resources.di(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                 {
                     return false;
                 }
@@ -1489,7 +1486,7 @@ namespace App.DeviceTree
             {
                 return true;
             }
-            if (Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dq(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.dR(), new object[0]), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.No)
+            if (Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.dq(), new object[] { selection.SelectedCount }), ResourceHelper.FormatText(Resources.dR(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             {
                 return false;
             }
@@ -2022,7 +2019,7 @@ namespace App.DeviceTree
                 }
                 else
                 {
-                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(isLink ? Resources.EW() : Resources.Ev(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.Ew(), new object[0]), DialogFlags.OK, DialogIcon.Information);
+                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(isLink ? Resources.EW() : Resources.Ev(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.Ew(), new object[0]), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
             return true;
@@ -2046,7 +2043,7 @@ namespace App.DeviceTree
         {
             if (command.D().Count > 0)
             {
-                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Ex(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.aE(), new object[0]), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.Yes)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Ex(), new object[] { command.D().Count }), ResourceHelper.FormatText(Resources.aE(), new object[0]), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     CommandCollection documents = new CommandCollection(ResourceHelper.CurrentSession());
                     ((MappedCollection<Guid, CommandItem>)documents).LoadWhere(Resources.ah(), (object)(Guid)command.D()[0].A(Resources.ah()), new Predicate<string>(ExcludeContentColumnForDelete));
@@ -2301,7 +2298,7 @@ namespace App.DeviceTree
                 }
                 if (property == null)
                 {
-                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.eE(), new object[] { column }), Resources.ee(), DialogFlags.OK, DialogIcon.Warning);
+                    Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.eE(), new object[] { column }), Resources.ee(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return null;
                 }
                 bool alreadyAdded = false;
@@ -2375,12 +2372,12 @@ namespace App.DeviceTree
                 catch (Exception exception)
                 {
                     string content = string.Concat(new string[] { action.Command, Resources.dv(), text, Environment.NewLine, Environment.NewLine, exception.Message });
-                    Singleton<ConfirmDialog>.GetInstance().A(content, Resources.ee(), DialogFlags.OK, DialogIcon.Warning);
+                    Singleton<ConfirmDialog>.GetInstance().A(content, Resources.ee(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             }
             if (NameComparer.A(action.Command, Resources.eD()))
             {
-                Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.eG(), new object[] { number }), Resources.eg(), DialogFlags.OK, DialogIcon.Information);
+                Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.eG(), new object[] { number }), Resources.eg(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

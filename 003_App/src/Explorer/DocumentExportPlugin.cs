@@ -19,8 +19,6 @@ namespace App.Explorer {
     using ConfirmDialog = b.ErrorReporter;
     using CsvExporter = Reporting.ReportPrinter;
     using DataRow2 = App.Bootstrap.INode;
-    using DialogFlags = System.Windows.Forms.MessageBoxButtons;
-    using DialogIcon = System.Windows.Forms.MessageBoxIcon;
     using Executor = App.Bootstrap.TemplateProcessor;
     using IExporter = Reporting.ReportExporter;
     using ItemFormatter = Reporting.CsvWriter;
@@ -116,7 +114,7 @@ namespace App.Explorer {
 			// Without an installed printer the user gets a warning and the command reports failure
 			// instead of trying to print.
 			if (PrinterSettings.InstalledPrinters.Count == 0) {
-				Singleton<ConfirmDialog>.GetInstance().A(Resources.Bn(), Resources.BO(), DialogFlags.OK, DialogIcon.Warning);
+				Singleton<ConfirmDialog>.GetInstance().A(Resources.Bn(), Resources.BO(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return false;
 			}
             List<DataRow2> rows = DocumentExportPlugin.CollectRows(context);

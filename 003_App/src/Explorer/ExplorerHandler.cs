@@ -34,9 +34,6 @@ using DataRow2 = App.Bootstrap.INode;
 using DataSession2 = DataAccess.ScopedHandle;
 using DE = Expressions.FilterOperator;
 using df = Mapping.PrefixedIpAddress;
-using DialogFlags = System.Windows.Forms.MessageBoxButtons;
-using DialogIcon = System.Windows.Forms.MessageBoxIcon;
-using DialogOptions = System.Windows.Forms.MessageBoxDefaultButton;
 using dC = Mapping.ValueFormatter;
 using dc = Mapping.MessageHandler;
 using Executor = App.Bootstrap.TemplateProcessor;
@@ -149,7 +146,7 @@ namespace App.Explorer
 
         private void SelectIfChanged(ActionContext context)
         {
-            if (Singleton<ConfirmDialog>.GetInstance().A(Resources.et(), Resources.eU(), DialogFlags.YesNo, DialogIcon.Question) == DialogResult.Yes)
+            if (Singleton<ConfirmDialog>.GetInstance().A(Resources.et(), Resources.eU(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 context.Refresh(Singleton<Executor>.GetInstance().A());
                 context.Select(FindLatestNode());
@@ -290,8 +287,8 @@ namespace App.Explorer
                 {
                     Singleton<ConfirmDialog>.GetInstance().A(ResourceHelper.FormatText(Resources.Bv(), new object[] { nodeName }),
                                                         Resources.BW(),
-                                                        DialogFlags.OK,
-                                                        DialogIcon.Warning);
+                                                        MessageBoxButtons.OK,
+                                                        MessageBoxIcon.Warning);
                 }
             }
             return null;
@@ -744,9 +741,9 @@ namespace App.Explorer
                 
                 if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.Cg(), new object[] { menuActions.D().Count }),
                                                         ResourceHelper.FormatText(Resources.aE(), new object[0]),
-                                                        DialogFlags.YesNo,
-                                                        DialogIcon.Question,
-                                                        DialogOptions.Button2) == DialogResult.No)
+                                                        MessageBoxButtons.YesNo,
+                                                        MessageBoxIcon.Question,
+                                                        MessageBoxDefaultButton.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -856,9 +853,9 @@ namespace App.Explorer
 
                 if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.CH(), new object[] { menuActions.D().Count }),
                                                         ResourceHelper.FormatText(Resources.aE(), new object[0]),
-                                                        DialogFlags.YesNo,
-                                                        DialogIcon.Question,
-                                                        DialogOptions.Button2) == DialogResult.No)
+                                                        MessageBoxButtons.YesNo,
+                                                        MessageBoxIcon.Question,
+                                                        MessageBoxDefaultButton.Button2) == DialogResult.No)
                 {
                     return false;
                 }
@@ -1106,9 +1103,9 @@ namespace App.Explorer
                 // afterwards. The scanner node is reloaded either way.
                 DialogResult answer = Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.CM(), new object[0]),
                                                                           Resources.Cm(),
-                                                                          DialogFlags.YesNo,
-                                                                          DialogIcon.Question,
-                                                                          DialogOptions.Button1);
+                                                                          MessageBoxButtons.YesNo,
+                                                                          MessageBoxIcon.Question,
+                                                                          MessageBoxDefaultButton.Button1);
 
                 IList<DataRow2> scannerNodes = Singleton<Executor>.GetInstance().A().A(null, new Predicate<DataRow2>(IsScannerNodeToRefresh));
 

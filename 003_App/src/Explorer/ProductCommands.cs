@@ -26,9 +26,6 @@ using Connector = App.Bootstrap.DataNode;
 using DataRow2 = App.Bootstrap.INode;
 using DataSession = DataAccess.DbSession;
 using DataSession2 = DataAccess.ScopedHandle;
-using DialogFlags = System.Windows.Forms.MessageBoxButtons;
-using DialogIcon = System.Windows.Forms.MessageBoxIcon;
-using DialogOptions = System.Windows.Forms.MessageBoxDefaultButton;
 using Executor = App.Bootstrap.TemplateProcessor;
 using FilterExpression = Expressions.BinaryExpression;
 using FilterFactory = Expressions.QueryFactory;
@@ -275,10 +272,10 @@ namespace App.Explorer {
                 bool isFolder = LicenseState.ToBoolean(first.GetValue(Resources.IsFolderColumn()));
                 if (isFolder) {
                     // Button2 makes No the default answer in the confirmation.
-                    if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteFolders(), (object)command.Items().Count, first.GetValue(Resources.NameKey())), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                    if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteFolders(), (object)command.Items().Count, first.GetValue(Resources.NameKey())), ResourceHelper.FormatText(Resources.ConfirmCaption()), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                         return false;
                 }
-                else if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteProducts(), (object)command.Items().Count, first.GetValue(Resources.NameKey())), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                else if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteProducts(), (object)command.Items().Count, first.GetValue(Resources.NameKey())), ResourceHelper.FormatText(Resources.ConfirmCaption()), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                     return false;
                 // Deletes use a separately named session instead of the default one used
                 // elsewhere.
@@ -291,7 +288,7 @@ namespace App.Explorer {
                         // equals its id cannot be deleted; the user is told which folder, and the
                         // method returns before Commit is reached.
                         if (isFolder && transaction.GetInner().QueryTable((CellValue)FilterFactory.CreateSelect(Resources.ProductTableName(), new FilterExpression(FilterOperator.Equal, new CellName(Resources.ParentIdField()), new CellWrapper(product.Id)))).Rows.Count > 0) {
-                            Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.FolderNotEmptyMessage(), (object)product.Name), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.OK, DialogIcon.Warning, DialogOptions.Button2);
+                            Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.FolderNotEmptyMessage(), (object)product.Name), ResourceHelper.FormatText(Resources.ConfirmCaption()), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                             // Returning true here ends the whole delete, including rows later in
                             // the selection and the queued saves, which run only after the loop.
                             return true;
@@ -561,7 +558,7 @@ namespace App.Explorer {
         public bool RemoveLicensePack(CommandContext command, ActionContext actions) {
             if (command.Items().Count > 0) {
                 DataRow2 first = command.Items()[0];
-                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteLicensePacks(), (object)command.Items().Count), ResourceHelper.FormatText(Resources.ConfirmCaption()), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button2) == DialogResult.No)
+                if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(ResourceHelper.FormatText(Resources.ConfirmDeleteLicensePacks(), (object)command.Items().Count), ResourceHelper.FormatText(Resources.ConfirmCaption()), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                     return false;
                 LicensePackTable packs = this.LoadLicensePacks(first.Root());
                 foreach (DataRow2 row in command.Items()) {
@@ -664,7 +661,7 @@ namespace App.Explorer {
                     // exception is thrown. Answering No leaves licensePackId null, so assignments
                     // are written with no pack.
                     if (!currentProduct.HasValue) {
-                        if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(Resources.AssignLicenseQuestion(), Resources.AssignLicenseCaption(), DialogFlags.YesNo, DialogIcon.Question, DialogOptions.Button1) == DialogResult.Yes) {
+                        if (Singleton<ConfirmDialog>.GetInstance().ShowMessage(Resources.AssignLicenseQuestion(), Resources.AssignLicenseCaption(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes) {
                             IGuidHolder picker = (IGuidHolder)Singleton<ConfirmDialog>.GetInstance().CreateWindow(Resources.LicensePackPickerDialog());
                             picker.Key = productId;
                             // Cancelling the picker aborts before any row is saved.

@@ -5,7 +5,6 @@ namespace DirectoryBrowsing {
     using Sql;
     using ActionKind = App.Import.TreeIconKind;
     using DataNodeManager = App.Bootstrap.TemplateProcessor;
-    using GridBase = System.Windows.Forms.DataGridView;
     using GridContext = App.Import.ITreeView;
     using IAction = App.Import.RuleNode;
     using IActionGroup = App.Import.GroupNode;
@@ -23,7 +22,7 @@ namespace DirectoryBrowsing {
     using System.Windows.Forms;
     
     
-    public partial class ObjectGridView : GridBase {
+    public partial class ObjectGridView : DataGridView {
         
         /// <summary>
         /// Drives the animated status icons. It ticks every 100 ms and is created only at run time,

@@ -16,11 +16,6 @@ using Reporting;
 using ComponentFactory.Krypton.Toolkit;
 using Expressions;
 using App.Storage.Xml;
-using DialogOutcome = System.Windows.Forms.DialogResult;
-using MessageButtons = System.Windows.Forms.MessageBoxButtons;
-using MessageIcon = System.Windows.Forms.MessageBoxIcon;
-using MessageOptions = System.Windows.Forms.MessageBoxDefaultButton;
-using KeyModifiers = System.Windows.Forms.Keys;
 
 namespace Renlaza.FXWF
 {
@@ -126,7 +121,7 @@ namespace Renlaza.FXWF
 			return form;
 		}
 
-		public override DialogOutcome ShowFormDialog(object window)
+		public override DialogResult ShowFormDialog(object window)
 		{
 			var form = (Form)window;
 			return form.ShowDialog(this.Owner);
@@ -313,7 +308,7 @@ namespace Renlaza.FXWF
 			return list;
 		}
 
-		public override DialogOutcome ShowFileDialog(ref string fileName, string filter, string defaultExtension, bool save)
+		public override DialogResult ShowFileDialog(ref string fileName, string filter, string defaultExtension, bool save)
 		{
 			// The scope is disposed in the finally block on every return path, including when the
 			// dialog throws.
@@ -355,13 +350,13 @@ namespace Renlaza.FXWF
 			return new WaitCursorScope();
 		}
 
-		public override DialogOutcome ShowMessage(string text, string caption, MessageButtons buttons, MessageIcon icon)
+		public override DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
 		{
 			// Defaults to the first button as the default choice.
-			return this.ShowMessage(text, caption, buttons, icon, MessageOptions.Button1);
+			return this.ShowMessage(text, caption, buttons, icon, MessageBoxDefaultButton.Button1);
 		}
 
-		public override DialogOutcome ShowMessage(string text, string caption, MessageButtons buttons, MessageIcon icon, MessageOptions options)
+		public override DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton options)
 		{
 			// Text and caption are translated, so pass untranslated keys.
 			return MessageBox.Show(this.Owner, Translate(text), Translate(caption), buttons, icon, options);
@@ -372,7 +367,7 @@ namespace Renlaza.FXWF
 			Clipboard.SetText(text);
 		}
 
-		public override KeyModifiers GetModifierKeys()
+		public override Keys GetModifierKeys()
 		{
 			return Control.ModifierKeys;
 		}

@@ -25,7 +25,6 @@ using IActionGroup = App.Import.GroupNode;
 using IActionNode = App.Import.LabelHolder;
 using IDataColumn = App.Bootstrap.SortColumn;
 using IDataNode = App.Bootstrap.INode;
-using ListBoxHost = System.Windows.Forms.ListBox;
 using RefreshMode = App.Import.RefreshOptions;
 using ResourceStrings = App.Bootstrap.AppBootstrap;
 using SchemaService = Expressions.StringLocalizer;
@@ -1084,7 +1083,7 @@ namespace Renlaza.Inventory {
 
     private sealed class ListCopyHandler {
       public IDataColumn column;
-      public ListBoxHost listBox;
+      public ListBox listBox;
       public List<KeyValuePair<object, string>> list;
       public RxInventoryComponent owner;
 
