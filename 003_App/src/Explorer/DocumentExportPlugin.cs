@@ -17,16 +17,11 @@ namespace App.Explorer {
     using CommandBase = App.Import.ProviderBase;
     using CommandContext = App.Import.RuleNode;
     using ConfirmDialog = b.ErrorReporter;
-    using CsvExporter = Reporting.ReportPrinter;
     using DataRow2 = App.Bootstrap.INode;
     using Executor = App.Bootstrap.TemplateProcessor;
-    using IExporter = Reporting.ReportExporter;
-    using ItemFormatter = Reporting.CsvWriter;
-    using LicenseState = App.Storage.Xml.Helpers;
     using ItemKind = App.Import.TreeIconKind;
     using MenuContainer = App.Import.GroupNode;
     using ResourceHelper = App.Bootstrap.AppBootstrap;
-    using TextExporter = Reporting.ReportGenerator;
 	/// <summary>
 	/// Adds save, export and report commands to the item menu, and turns a matching command key
 	/// into a print command.
@@ -82,7 +77,7 @@ namespace App.Explorer {
 					// ANSI code page rather than UTF-8.
 					using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.Default)) {
 						// Only the first selected item is written, even when several are selected.
-						ItemFormatter formatter = new ItemFormatter(context.D()[0]);
+						CsvWriter formatter = new CsvWriter(context.D()[0]);
 						formatter.WriteCsv(writer);
 					}
 				}
@@ -119,7 +114,7 @@ namespace App.Explorer {
 			}
             List<DataRow2> rows = DocumentExportPlugin.CollectRows(context);
 			string fileName = DocumentExportPlugin.BuildFileName(context.D());
-			IExporter exporter = new CsvExporter();
+			ReportExporter exporter = new ReportPrinter();
             exporter.Print(rows, fileName, null);
 			return true;
 		}
@@ -142,7 +137,7 @@ namespace App.Explorer {
 			if (result != DialogResult.OK) {
 				return false;
 			}
-			TextExporter exporter = new TextExporter();
+			ReportGenerator exporter = new ReportGenerator();
 			// The confirmed file name is passed twice, once in each of the two name arguments.
 			exporter.Generate(rows, fileName, fileName, null);
 			return true;
@@ -151,7 +146,7 @@ namespace App.Explorer {
 			string fileName = DocumentExportPlugin.BuildFileName(context.D());
 			DialogResult result = Singleton<ConfirmDialog>.GetInstance().A(ref fileName, ResourceHelper.FormatText(Resources.Bq()), Resources.BR(), true);
 			if (result == DialogResult.OK) {
-				IExporter exporter = new CsvExporter();
+				ReportExporter exporter = new ReportPrinter();
 				// The second argument is rebuilt from the selection, so it ignores any name the
 				// user typed; only the last argument carries the confirmed name.
 				exporter.Print(context.D(), DocumentExportPlugin.BuildFileName(context.D()), fileName);
@@ -161,7 +156,7 @@ namespace App.Explorer {
 		private static List<DataRow2> CollectRows(CommandContext context) {
 			IDictionary<DataRow2, IList<DataRow2>> groups = DocumentExportPlugin.GroupByParent(context.D());
             List<DataRow2> rows = new List<DataRow2>();
-			bool markRows = LicenseState.ToBoolean(context.e().GetAttribute(Resources.Br()));
+			bool markRows = Helpers.ToBoolean(context.e().GetAttribute(Resources.Br()));
 			// Groups come out in dictionary order, so rows with the same parent stay together but
 			// group order is not guaranteed.
 			foreach (KeyValuePair<DataRow2, IList<DataRow2>> group in groups) {
@@ -225,7 +220,7 @@ namespace App.Explorer {
 			}
 			// The result is passed through with an underscore, so an empty selection still yields
 			// a name from an empty string.
-			return LicenseState.ReplaceInvalidFileNameChars(name, '_');
+			return Helpers.ReplaceInvalidFileNameChars(name, '_');
 		}
 	}
 }
