@@ -100,7 +100,6 @@ namespace Expressions {
         Sign = 29,
         Abs = 30,
         ToText = 31,
-        DateValue = 32,
         Time = 33,
         Date = 34,
         Null = 35,
