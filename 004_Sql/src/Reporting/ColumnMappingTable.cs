@@ -512,10 +512,7 @@ namespace Reporting
                     OrderByOfNewItem = null;
                 }
 
-                if (TemporaryOrderByItem != null)
-                {
-                    OrderBy.Add((OrderByItem)TemporaryOrderByItem.Clone());
-                }
+                OrderBy.Add((OrderByItem)TemporaryOrderByItem.Clone());
             }
 
             // A position beyond the end, or one never reached, is appended last.
