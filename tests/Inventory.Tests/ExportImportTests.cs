@@ -46,6 +46,8 @@ namespace Inventory.Tests
                 string path = Path.Combine(AppServices.Folder, "backup.xml.bz2");
                 File.WriteAllText(path, "old");
                 AssertStopsAtTheSchemaRefresh(() => new DatabaseExporter().Export(path, true, Progress()));
+                // Without a progress reporter it runs up to the same stop.
+                AssertStopsAtTheSchemaRefresh(() => new DatabaseExporter().Export(path, true, null));
                 Assert.Equal("old", File.ReadAllText(path));
                 Assert.False(File.Exists(path + "bB"));
             }
@@ -71,6 +73,14 @@ namespace Inventory.Tests
             Thread.Sleep(200);
             toWriter.SetError(new IOException("reader"));
             Assert.Equal("reader", Assert.Throws<AggregateException>(() => writer.Wait(5000)).InnerException.Message);
+
+            // A writer that has written everything and waits for the reader to finish.
+            BufferedPipeStream toClosing = new BufferedPipeStream(4);
+            toClosing.Write(new byte[4], 0, 4);
+            Task closing = Task.Run(() => toClosing.CloseWriting(true));
+            Thread.Sleep(200);
+            toClosing.SetError(new IOException("reader"));
+            Assert.True(closing.Wait(5000));
         }
 
         /// <summary>

@@ -232,7 +232,7 @@ namespace Expressions {
 
         /// <summary>
         /// CloseWriting does nothing if an error has been set. Passing true blocks until a reader
-        /// has seen the end of the stream.
+        /// has seen the end of the stream or an error is set.
         /// </summary>
         public void CloseWriting(bool waitForReader) {
             if (error != null) {
@@ -262,6 +262,10 @@ namespace Expressions {
             System.Threading.ManualResetEvent spaceEvent = spaceAvailableEvent;
             if (spaceEvent != null) {
                 spaceEvent.Set();
+            }
+            System.Threading.ManualResetEvent finishedEvent = readingFinishedEvent;
+            if (finishedEvent != null) {
+                finishedEvent.Set();
             }
         }
 

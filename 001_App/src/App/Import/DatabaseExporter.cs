@@ -48,12 +48,15 @@ namespace App.Import
 			{
 				stageTextHandler = new Formatter(GetStageText);
 			}
-			reporter.SetTopFormatter(stageTextHandler);
 			if (((detailTextHandler == null)))
 			{
 				detailTextHandler = new Formatter(GetDetailText);
 			}
-			reporter.SetBottomFormatter(detailTextHandler);
+			if (((reporter != null)))
+			{
+				reporter.SetTopFormatter(stageTextHandler);
+				reporter.SetBottomFormatter(detailTextHandler);
+			}
 			var session = AppBootstrap.OpenSession(StringTable.ba());
 			try
 			{
@@ -180,6 +183,10 @@ namespace App.Import
 							// more input and Join never returns.
 							worker.pipe.CloseWriting(true);
 							thread.Join();
+							// An error the worker met after the writer had finished, such as a
+							// failed final flush, fails the export too.
+							Exception workerError = failed ? null : worker.error;
+							failed = failed || workerError != null;
 							// Deleting the temp file is best effort. An error here is swallowed so
 							// it cannot hide the original exception.
 							if (failed)
@@ -191,6 +198,10 @@ namespace App.Import
 								catch
 								{
 								}
+							}
+							if (((workerError != null)))
+							{
+								throw workerError;
 							}
 						}
 					}
@@ -617,6 +628,7 @@ namespace App.Import
 			public OutputFileHolder holder;
 			public CompressionSettings settings;
 			public BufferedPipeStream pipe;
+			public Exception error;
 			public void CompressAndCopy()
 			{
 				try
@@ -640,7 +652,8 @@ namespace App.Import
 				{
 					// The error is handed to the pipe instead of escaping the thread. This keeps
 					// an unhandled exception from ending the process and leaves the writer side to
-					// see the failure.
+					// see the failure; Export checks it after the worker has ended.
+					this.error = error;
 					pipe.SetError(error);
 				}
 			}
