@@ -126,6 +126,10 @@ namespace Reporting {
                             return (false);
                         }
                     }
+                    // The loop stops at the topmost ancestor before comparing it.
+                    if (node == ancestor) {
+                        return (false);
+                    }
                 }
                 // Renumbers the parent's children from 1 in their current order and places the
                 // node just before the sibling. With three children ordered 1, 2, 3 and the node

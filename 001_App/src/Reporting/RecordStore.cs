@@ -199,7 +199,7 @@ namespace Reporting
 			if (!indexes.ContainsKey(tableName))
 			{
 				var columns = new SelectColumnCollection();
-				columns.Add(new SelectColumn(new SqlFunctionCall(ReportAlignment.Average, new ColumnRef(RxColumnKeys.IndexKey)), StringTable.dA()));
+				columns.Add(new SelectColumn(new SqlFunctionCall(ReportAlignment.Max, new ColumnRef(RxColumnKeys.IndexKey)), StringTable.dA()));
 				var idKey = Singleton<MetadataSchema>.GetInstance().GetTables().Find(tableName).HasObjId ? RxColumnKeys.ObjectIdKey : RxColumnKeys.CompOfKey;
 				var query = new SelectStatement(columns, new DerivedTable(tableName), new BinaryExpression(FilterOperator.Equal, new ColumnRef(idKey), new ConstantValue(scopeId)));
 				DataTable result = connection.QueryTable(query);

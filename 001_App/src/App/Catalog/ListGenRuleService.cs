@@ -170,7 +170,7 @@ namespace App.Catalog {
         }
         
         private void SetValues(DataAccess.DbSession connection, System.Guid id, System.Collections.Generic.IDictionary<string, object> values, bool split) {
-            using (DataAccess.ScopedHandle scope = new DataAccess.ScopedHandle(App.Bootstrap.AppBootstrap.CurrentSession())) {
+            using (DataAccess.ScopedHandle scope = new DataAccess.ScopedHandle(connection)) {
                 ObjectType objectType = Sql.Singleton<MetadataSchema>.GetInstance().Find(StringTable.K());
                 Reporting.RecordStore store = new Reporting.RecordStore();
                 Reporting.RowValues row = new Reporting.RowValues();
