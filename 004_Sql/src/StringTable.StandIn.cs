@@ -581,7 +581,6 @@ internal partial class StringTable
     public static string GetString341() { return "GetString341"; }
     public static string GetString342() { return "GetString342"; }
     public static string GetString343() { return "GetString343"; }
-    public static string GetString344() { return "GetString344"; }
     public static string GetString345() { return "GetString345"; }
     public static string GetString346() { return "GetString346"; }
     public static string GetString347() { return "GetString347"; }

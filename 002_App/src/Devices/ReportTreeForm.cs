@@ -215,7 +215,7 @@ namespace App.Devices
 			
 			foreach( var item in items )
 			{
-				var classId = ( Guid )item.GetValue( StringTable.GetString344() );
+				var classId = ( Guid )item.GetValue( StringTable.GetString342() );
 				if( classId == new Guid( StringTable.GetString345() ) )
 				{
 					item.SetValue( StringTable.GetString17(), StringTable.GetString346() );
