@@ -129,7 +129,11 @@ namespace App.Storage.Xml
                     LockToken token = Helpers.AcquireUpgradeableLock(DatabaseSchema.GetLock());
                     try
                     {
-                        this.LoadFromDatabase();
+                        // Another thread may have loaded the table while the lock was upgraded.
+                        if (!this.loaded)
+                        {
+                            this.LoadFromDatabase();
+                        }
                     }
                     finally
                     {
