@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using ComponentFactory.Krypton.Toolkit;
 using DirectoryBrowsing;
 using Xunit;
 
@@ -26,6 +27,30 @@ namespace Inventory.Tests
             Assert.Single(links.Controls);
             Assert.Equal("three", links.Controls[0].Text);
             Assert.Same(second.GetChildren()[0], links.Controls[0].Tag);
+        }
+
+        /// <summary>
+        /// A link rebuilt where a separator was, and a separator where a link was, each get a
+        /// control of their own kind in that row.
+        /// </summary>
+        [Fact]
+        public void RebuiltSectionSwapsLinkAndSeparatorControls()
+        {
+            SectionPanel first = new SectionPanel("first");
+            first.GetChildren().Add(new LinkItem("one", null));
+            first.GetChildren().Add(new LinkItem(null, null));
+            first.Build(null);
+            SectionPanel second = new SectionPanel("second");
+            second.GetChildren().Add(new LinkItem(null, null));
+            second.GetChildren().Add(new LinkItem("two", null));
+            second.Build(first);
+
+            Control links = second.GetChildren().HostPanel;
+            Assert.Equal(2, links.Controls.Count);
+            Assert.IsNotType<KryptonLinkLabel>(links.Controls[0]);
+            Assert.IsType<KryptonLinkLabel>(links.Controls[1]);
+            Assert.Equal("two", links.Controls[1].Text);
+            Assert.Same(second.GetChildren()[1], links.Controls[1].Tag);
         }
     }
 }

@@ -71,6 +71,12 @@ namespace DirectoryBrowsing {
             // during SyncLayout.
             if ((item.GetPanel() != null)) {
                 this.tablePanel.Controls.Add(item.GetPanel(), 0, index);
+                // The control takes the same index among the table's controls, and the rows after
+                // it move down by one, so item i stays in row i.
+                this.tablePanel.Controls.SetChildIndex(item.GetPanel(), index);
+                for (int row = (index + 1); (row < this.tablePanel.Controls.Count); row = (row + 1)) {
+                    this.tablePanel.SetRow(this.tablePanel.Controls[row], row);
+                }
                 this.tablePanel.RowCount = this.tablePanel.Controls.Count;
                 this.tablePanel.RowStyles.Add(new RowStyle());
             }

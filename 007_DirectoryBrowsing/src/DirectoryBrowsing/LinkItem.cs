@@ -82,11 +82,11 @@ namespace DirectoryBrowsing {
             set {
                 this.icon = value;
                 KryptonLinkLabel label = (this.HostControl as KryptonLinkLabel);
-                // Only labels created with a placeholder image take the icon. A separator never
-                // gets one.
+                // Only labels created with a placeholder image take the icon, and a null icon puts
+                // a blank placeholder back. A separator never gets one.
                 if (((label != null) 
                             && (label.Values.Image != null))) {
-                    label.Values.Image = value.ToBitmap2(16, 16);
+                    label.Values.Image = ((value != null) ? value.ToBitmap2(16, 16) : new Bitmap(16, 16));
                 }
             }
         }
@@ -105,12 +105,14 @@ namespace DirectoryBrowsing {
         }
         
         /// <summary>
-        /// With a previous item, this adopts its tooltip and control, and the property setters
-        /// below then overwrite that control's text, tooltip, state and icon. Without one, a null
-        /// text makes a thin horizontal separator instead of a link.
+        /// With a previous item of the same kind (link or separator), this adopts its tooltip and
+        /// control, and the property setters below then overwrite that control's text, tooltip,
+        /// state and icon. Without one, a null text makes a thin horizontal separator instead of a
+        /// link.
         /// </summary>
         public void Initialize(LinkItem previous) {
-            if ((previous != null)) {
+            if (((previous != null) 
+                        && ((previous.text == null) == (this.text == null)))) {
                 this.toolTip = previous.toolTip;
                 this.HostControl = previous.HostControl;
             }

@@ -58,6 +58,13 @@ namespace DirectoryBrowsing {
                     // Matched items take over the existing control. Only the extra items create
                     // controls and add rows.
                     item.Initialize(previous[index]);
+                    // A link in a separator's place, or the other way round, has a control of its
+                    // own, which replaces the previous one in its row.
+                    if ((item.HostControl != previous[index].HostControl)) {
+                        previous[index].HostControl.Dispose();
+                        this.hostPanel.Controls.Add(item.HostControl, 0, index);
+                        this.hostPanel.Controls.SetChildIndex(item.HostControl, index);
+                    }
                 }
                 else {
                     item.Initialize(null);
@@ -75,6 +82,12 @@ namespace DirectoryBrowsing {
             // Synchronize runs.
             if ((item.HostControl != null)) {
                 this.hostPanel.Controls.Add(item.HostControl, 0, index);
+                // The control takes the same index among the panel's controls, and the rows after
+                // it move down by one, so item i stays in row i.
+                this.hostPanel.Controls.SetChildIndex(item.HostControl, index);
+                for (int row = (index + 1); (row < this.hostPanel.Controls.Count); row = (row + 1)) {
+                    this.hostPanel.SetRow(this.hostPanel.Controls[row], row);
+                }
                 this.hostPanel.RowCount = this.hostPanel.Controls.Count;
                 this.hostPanel.RowStyles.Add(new RowStyle());
             }
