@@ -242,10 +242,11 @@ namespace Renlaza.Inventory
 
 		public RxInventoryComponentData()
 		{
-			// MMC instantiates this class several times, only the first instance is initialized
-			if (numberOfInstances > 0)
-				return;
+			// MMC instantiates this class several times, only the first instance is initialized;
+			// every instance is counted, since each one is destroyed
 			numberOfInstances++;
+			if (numberOfInstances > 1)
+				return;
 			// With more than 8 bits of colour and XP theming active, icons are requested with a
 			// bit count of 8; otherwise -1 is passed on to GetIcon.
 			if (GuiAbstractionWF.GetColorDepth() > 8 && NativeInput.IsXpThemingActive())
@@ -303,9 +304,9 @@ namespace Renlaza.Inventory
 					});
 				thread.Start();
 
-				// Busy-waits until the splash thread has assigned the form, since the code below
-				// calls SetDisplayDuration on it and would fail on null.
-				while (splashWindow == null)
+				// Busy-waits until the splash thread has assigned the form, or has ended after
+				// failing to make it; then the form stays null and the calls below skip it.
+				while (splashWindow == null && thread.IsAlive)
 				{
 					Thread.Sleep(10);
 				}
@@ -316,7 +317,7 @@ namespace Renlaza.Inventory
 				{
 					// A display duration of 0 hides the splash so the error box and the database
 					// dialog are not covered by it.
-					splashWindow.SetDisplayDuration(0);
+					splashWindow?.SetDisplayDuration(0);
 					ErrorDialog.ShowErrorWithSource(e, ResourceStrings.FormatText("«rxInventory»"), null);
 					// After a failed connection the user may pick another database, and the
 					// singletons are built again against whatever the store now holds.
@@ -326,7 +327,7 @@ namespace Renlaza.Inventory
 				}
 				catch (UpdateRequiredException e)
 				{
-					splashWindow.SetDisplayDuration(0);
+					splashWindow?.SetDisplayDuration(0);
 					handleUpdateRequired(e);
 					// The process is killed after the update prompt, whether or not a patch was
 					// started.
@@ -346,7 +347,7 @@ namespace Renlaza.Inventory
 				{
 					if (!Singleton<ConnectionStore>.GetInstance().FullyUpdated() || Singleton<ServiceStatus>.GetInstance().Count() > 0)
 					{
-						splashWindow.SetDisplayDuration(0);
+						splashWindow?.SetDisplayDuration(0);
 						MessageBox.Show(null,
 						           ResourceStrings.FormatText(cln.GetMessage()),
 						           ResourceStrings.FormatText("«License»"),
@@ -359,18 +360,18 @@ namespace Renlaza.Inventory
 				LicenseChecker deploy = new LicenseChecker("inventory");
 				if (deploy.CheckForUpdateAvailable(typeof(DataNodeManager).Assembly))
 				{
-					splashWindow.SetDisplayDuration(0);
+					splashWindow?.SetDisplayDuration(0);
 					deploy.DoPatch();
 				}
 				else
 				{
 					// With no pending update the splash stays up for 2000 more before closing.
-					splashWindow.SetDisplayDuration(2000);
+					splashWindow?.SetDisplayDuration(2000);
 				}
 			}
 			catch (Exception e)
 			{
-				splashWindow.SetDisplayDuration(0);
+				splashWindow?.SetDisplayDuration(0);
 				ErrorDialog.ShowFatalError(e, true, null);
 			}
 		}
