@@ -533,18 +533,20 @@ namespace DirectoryBrowsing
         }
 
         /// <summary>
-        /// Every Open overload declares the class ResultCodes as its return type, not an HRESULT
-        /// int. That type, together with the interface's slot order, decides what is marshaled
-        /// back.
+        /// Every Open overload returns its HRESULT as an int, one of the ResultCodes values.
         /// </summary>
         [ComImport(), Guid("43136EB6-D36C-11CF-ADBC-00AA00A80033"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
         private interface IPrivateBrowser : ContainerBrowser.IStatusBarHost
         {
             new void SetStatusInfo(ref ContainerBrowser.MenuItemInfo p0);
-            ContainerBrowser.ResultCodes Open();
-            ContainerBrowser.ResultCodes Open([MarshalAs(UnmanagedType.Interface)] object p0, ContainerBrowser.IDataTransfer p1);
-            ContainerBrowser.ResultCodes Open(ContainerBrowser.IDataTransfer p0);
-            ContainerBrowser.ResultCodes Open(IntPtr p0, int p1, int p2, ref Int64 p3);
+            [PreserveSig()]
+            int Open();
+            [PreserveSig()]
+            int Open([MarshalAs(UnmanagedType.Interface)] object p0, ContainerBrowser.IDataTransfer p1);
+            [PreserveSig()]
+            int Open(ContainerBrowser.IDataTransfer p0);
+            [PreserveSig()]
+            int Open(IntPtr p0, int p1, int p2, ref Int64 p3);
         }
 
         [ComImport(), Guid("43136EB9-D36C-11CF-ADBC-00AA00A80033"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
@@ -567,10 +569,9 @@ namespace DirectoryBrowsing
         {
             void SetName([MarshalAs(UnmanagedType.LPWStr)] string p0);
             /// <summary>
-            /// The string goes in only. Without StringBuilder or out, nothing the callee writes
-            /// comes back to the caller.
+            /// The name the callee writes comes back through the out parameter.
             /// </summary>
-            void GetName([MarshalAs(UnmanagedType.LPWStr)] string p0);
+            void GetName([MarshalAs(UnmanagedType.LPWStr)] out string p0);
             void SetCursor(ContainerBrowser.CursorKind p0);
             void Reset();
         }
@@ -1044,7 +1045,7 @@ namespace DirectoryBrowsing
         public struct FormatDescriptor
         {
             public uint Tag;
-            public int Size;
+            public IntPtr Size;
             /// <summary>
             /// Object marshals as a VARIANT, so Value must hold a type that converts to a VARIANT.
             /// </summary>

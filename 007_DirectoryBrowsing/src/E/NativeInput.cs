@@ -225,7 +225,7 @@ namespace E
 		/// Stand-in: a COM stream over a global memory block (CreateStreamOnHGlobal) has no managed
 		/// counterpart; it refuses.
 		/// </summary>
-		public static void A(int hGlobal, int deleteOnRelease, out IStream stream)
+		public static void A(IntPtr hGlobal, int deleteOnRelease, out IStream stream)
 		{
 			stream = null;
 			throw new PlatformNotSupportedException();

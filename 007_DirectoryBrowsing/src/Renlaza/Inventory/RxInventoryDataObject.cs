@@ -74,8 +74,8 @@ namespace Renlaza.Inventory
 				// Declares exactly one type identifier, the one from ClassidArray.
 				ms.Length = 1;
 				ms.Data = ClassidArray;
-				b.Size = (int)Marshal.AllocHGlobal(Marshal.SizeOf(ms));
-				Marshal.StructureToPtr(ms, (IntPtr)b.Size, false);
+				b.Size = Marshal.AllocHGlobal(Marshal.SizeOf(ms));
+				Marshal.StructureToPtr(ms, b.Size, false);
 				return 0;
 			}
 			else
