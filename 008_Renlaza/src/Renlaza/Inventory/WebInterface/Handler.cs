@@ -510,6 +510,7 @@ namespace Renlaza.Inventory.WebInterface
                             // The PDF is built in memory first, because the report is written
                             // before any of it is copied to the response.
                             output_services.PrintToStream(sourceItems, importName, pscale, ms);
+                            ms.Position = 0;
                             Helpers.CopyStream(ms, context.Response.OutputStream);
                         }
                     }
